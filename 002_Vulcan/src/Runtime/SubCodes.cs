@@ -1,0 +1,120 @@
+using System;
+
+namespace Vulcan.Runtime
+{
+    /// <summary>
+    /// VO-compatible Subcode Enum
+    /// </summary>
+    public enum SubCodes : uint         
+    {
+  /// <summary>
+  ///	no error exists 	
+  /// </summary>
+        ENOERROR       = 0       ,		
+        
+  /// <summary>
+  /// General RDD error code 	
+  /// </summary>
+        ERDD                           = 1100,
+        ERDD_OPEN_FILE                 = 1101,
+        ERDD_OPEN_MEMO                 = 1102,
+        ERDD_OPEN_ORDER                = 1103,
+        ERDD_CREATE_FILE               = 1104,
+        ERDD_CREATE_MEMO               = 1105,
+        ERDD_CREATE_ORDER              = 1106,
+        ERDD_READ                      = 1110,
+        ERDD_WRITE                     = 1111,
+        ERDD_CORRUPT                   = 1112,
+        ERDD_CORRUPT_HEADER            = 1113,
+        ERDD_RDDVERSION                = 1115,
+        ERDD_DATATYPE                  = 1120,
+        ERDD_DATAWIDTH                 = 1121,
+        ERDD_UNLOCKED                  = 1122,
+        ERDD_SHARED                    = 1123,
+        ERDD_APPENDLOCK                = 1124,
+        ERDD_READONLY                  = 1125,
+        ERDD_NULLKEY                   = 1126,
+        ERDD_NTXLIMIT                  = 1127,
+        ERDD_TAGLIMIT                  = 1128,
+        ERDD_INIT_LOCK                 = 1130,
+        ERDD_READ_LOCK                 = 1131,
+        ERDD_WRITE_LOCK                = 1132,
+        ERDD_READ_UNLOCK               = 1133,
+        ERDD_WRITE_UNLOCK              = 1134,
+        ERDD_READ_LOCK_TIMEOUT         = 1135,
+        ERDD_WRITE_LOCK_TIMEOUT        = 1136,
+        ERDD_READ_UNLOCK_TIMEOUT       = 1137,
+        ERDD_WRITE_UNLOCK_TIMEOUT      = 1138,
+        ERDD_CLOSE_FILE                = 1140,
+        ERDD_CLOSE_MEMO                = 1141,
+        ERDD_CLOSE_ORDER               = 1142,
+        ERDD_INVALID_ORDER             = 1150,
+        ERDD_RECNO_MISSING             = 1151,
+        ERDD_NOORDER                   = 1152,
+        ERDD_UNSUPPORTED               = 1153,
+        ERDD_WRITE_NTX                 = 1200,
+        ERDD_KEY_NOT_FOUND             = 1201,
+        ERDD_KEY_EVAL                  = 1202,
+        ERDD_VAR_TYPE                  = 1203,
+        ERDD_READ_BUFFER               = 1206,
+        ERDD_SORT_INIT                 = 1207,
+        ERDD_SORT_ADVANCE              = 1208,
+        ERDD_SORT_SORT                 = 1209,
+        ERDD_SORT_COMPLETE             = 1210,
+        ERDD_SORT_END                  = 1211,
+        ERDD_READ_TEMPFILE             = 1212,
+        ERDD_STREAM_NUM                = 1213,
+        ERDD_CREATE_TEMPFILE           = 1214,
+        DISKIO_WRITE                   = 1216,
+        ERDD_WRONG_DRIVERTYPE          = 1217,
+        ERDD_OUTOFMEMORY               = 1218,
+        ERDD_INVALIDARG                = 1219,
+        
+        ///<summary>RDD-specific error codes should start at 2000</summary>
+        ERDD_USER                      = 2000,
+
+        /// <summary>DB level sub error code	</summary>
+        EDB                        = 1000,
+        EDB_SEEK                   = 1001,
+        EDB_SKIP                   = 1002,
+        EDB_GOTO                   = 1003,
+        EDB_SETRELATION            = 1004,
+        EDB_USE                    = 1005,
+        EDB_CREATEINDEX            = 1006,
+        EDB_SETORDER               = 1007,
+        EDB_SETINDEX               = 1008,
+        EDB_FIELDNAME              = 1009,
+        EDB_BADALIAS               = 1010,
+        EDB_DUPALIAS               = 1011,
+        EDB_SETFILTER              = 1012,
+        EDB_CYCLICREL              = 1013,
+        EDB_CREATETABLE            = 1014,
+        EDB_RDDNOTFOUND            = 1015,
+        EDB_FIELDINDEX             = 1017,
+        EDB_SELECT                 = 1018,
+        EDB_SYMSELECT              = 1019,
+        EDB_TOTAL                  = 1020,
+        EDB_RECNO                  = 1021,
+        EDB_EXPRESSION             = 1022,
+        EDB_EXPR_WIDTH             = 1023,
+        EDB_DRIVERLOAD             = 1030,
+        EDB_PARAM                  = 1031,
+        EDB_NOAREAS                = 1032,
+        EDB_NOMEM                  = 1033,
+        EDB_NOFIELDS               = 1035,
+        EDB_BAD_ERROR_INFO         = 1036,
+        EDB_WRONGFIELDNAME         = 1037,
+        EDB_ORDDESTROY             = 1038,
+        EDB_NOINITFUNC             = 1039,
+        EDB_ERRORINIT              = 1040,
+        EDB_DBSTRUCT               = 1041,
+        EDB_NOTABLE                = 1050,
+        EDB_NOORDER                = 1051,
+        EDB_ASSERTION              = 1053,
+        ERDD_SCOPETYPEMISMATCH    = 8007,
+        ERDD_NOTCUSTOM            = 8008,
+        ERDD_INVALIDRECORDLIST   = 9001,
+
+    	ERDD_NOEVENTHANDLER		  = 1220,
+    }
+}

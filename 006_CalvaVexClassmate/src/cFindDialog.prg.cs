@@ -1,0 +1,76 @@
+using System;
+using System.Runtime.InteropServices;
+using Vulcan;
+using Vulcan.Internal;
+using Vulcan.VO;
+using static VulcanRTFuncs.Functions;
+using static CalvaVex_Classmate_Gui.Functions;
+namespace CalvaVex.Classmate
+{
+	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
+	public class cFindDialog : cCommonDialog
+	{
+		protected unsafe _winFINDREPLACE* sFR;
+
+		protected uint nMsgID;
+
+		public override unsafe bool EndDialog(int nResult)
+		{
+			this.gch.Free();
+			VeltaTro.Functions.RemoveProp((void*)this.hWnd, nWindowObjectProp);
+			this.nResult = nResult;
+			bool result = true;
+			return result;
+		}
+
+		public virtual unsafe string FindText
+		{
+			get
+			{
+				return Psz2String(((_winFINDREPLACE*)this.sFR)->lpstrFindWhat);
+			}
+			set
+			{
+				MemCopyString((void*)((_winFINDREPLACE*)this.sFR)->lpstrFindWhat, value + "\0", (uint)Min(((_winFINDREPLACE*)this.sFR)->wFindWhatLen, (uint)(value.Length + 1)));
+			}
+		}
+
+		public override unsafe bool Show(int nShowState)
+		{
+			uint uFlags = ((_winFINDREPLACE*)this.sFR)->Flags;
+			((_winFINDREPLACE*)this.sFR)->Flags = uFlags | 256u;
+			((_winFINDREPLACE*)this.sFR)->lCustData = (int)this.sSelf;
+			((_winFINDREPLACE*)this.sFR)->lpfnHook = (void*)Marshal.GetFunctionPointerForDelegate(delCommonFindTextDlg);
+			this.nError = 0u;
+			this.gch = GCHandle.Alloc(this);
+			this.sSelf->pSelf = GCHandle.ToIntPtr(this.gch);
+			this.hWnd = (IntPtr)VeltaTro.Functions.FindText(this.sFR);
+			if (this.hWnd == IntPtr.Zero)
+			{
+				this.nError = VeltaTro.Functions.CommDlgExtendedError();
+				return false;
+			}
+			return true;
+		}
+
+		public virtual unsafe uint Flags
+		{
+			get
+			{
+				return ((_winFINDREPLACE*)this.sFR)->Flags;
+			}
+			set
+			{
+				((_winFINDREPLACE*)this.sFR)->Flags = value;
+			}
+		}
+
+		public virtual uint MessageID
+		{
+			get
+			{
+				return this.nMsgID;
+			}
+		}
+	}
+}

@@ -1,0 +1,193 @@
+using System;
+using System.Runtime.InteropServices;
+using CalvaVex.Classmate;
+using Vulcan;
+using VulcanRTFuncs;
+namespace CalvaVex.Classmate
+{
+    [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+    public class cMDIChild : cWindow
+    {
+        protected cToolbar oLocalToolbar;
+        protected unsafe void* hLastFocusedControl;
+        protected cIOleInPlaceUIWindow oIOleInPlaceUIWindow;
+        public override unsafe int _Default(cEvent oEvent)
+        {
+            return VeltaTro.Functions.DefMDIChildProc(oEvent.hWnd, oEvent.uMsg, oEvent.wParam, oEvent.lParam);
+        }
+        public override cIOleInPlaceFrame IOleInPlaceFrame
+        {
+            get
+            {
+                return (this.oParent.IOleInPlaceFrame);
+            }
+        }
+        public override bool DrawMenuBar()
+        {
+            return (this.oParent.DrawMenuBar());
+        }
+        public override cToolbar ActiveToolbar
+        {
+            get
+            {
+                return (this.oLocalToolbar);
+            }
+        }
+        public override unsafe bool Destroy()
+        {
+            if ((this.oIOleInPlaceUIWindow != null))
+            {
+                this.oIOleInPlaceUIWindow = null;
+            }
+            if ((this.oToolBar != null))
+            {
+                ((cControl)this.oToolBar).EndWindow();
+            }
+            this.oToolBar = null;
+            this.oLocalToolbar = null;
+            this.hLastFocusedControl = null;
+            this.oIOleInPlaceUIWindow = null;
+            base.Destroy();
+            return true;
+        }
+        public override void EnableEmbedding()
+        {
+            if (this.oParent != null)
+            {
+                this.oParent.EnableEmbedding();
+            }
+            if (this.oIOleInPlaceUIWindow == null)
+            {
+                this.oIOleInPlaceUIWindow = new cIOleInPlaceUIWindow(this);
+            }
+            return;
+        }
+        public override cIOleInPlaceUIWindow IOleInPlaceUIWindow
+        {
+            get
+            {
+                return (this.oIOleInPlaceUIWindow);
+            }
+        }
+        public virtual unsafe cToolbar LocalToolBar
+        {
+            get
+            {
+                return (this.oLocalToolbar);
+            }
+            set
+            {
+                int nHeightAdjust;
+                cDimension sSize;
+                nHeightAdjust = 0;
+                if ((this.oLocalToolbar != null) && this.oLocalToolbar.IsVisible())
+                {
+                    sSize = ((cWindow)this.oLocalToolbar).Size;
+                    nHeightAdjust -= sSize.Height;
+                    this.oLocalToolbar.Hide();
+                }
+                if ((this.oLocalToolbar = value) != null)
+                {
+                    VeltaTro.Functions.SetWindowPos(((cWindow)this.oLocalToolbar).Handle(0), (void*)(0), 0, 0, 0, 0, __WindowFlags.SWP_NOSIZE | __WindowFlags.SWP_NOMOVE | __WindowFlags.SWP_NOREDRAW | __WindowFlags.SWP_NOACTIVATE | __WindowFlags.SWP_NOSENDCHANGING);
+                    this.oLocalToolbar.Show(1);
+                    sSize = ((cWindow)this.oLocalToolbar).Size;
+                    nHeightAdjust += sSize.Height;
+                }
+                if (nHeightAdjust != 0)
+                {
+                    this.OffsetControls(0, nHeightAdjust);
+                }
+            }
+        }
+        public override cMenu Menu
+        {
+            set
+            {
+                this.oMenu = value;
+                if (this == ((cMDIShell)(object)this.oParent).GetActiveMDIChild())
+                {
+                    ((cWindow)this).SendMessage(__WindowMessages.WM_MDIACTIVATE, 0, (int)(IntPtr)this.hWnd);
+                }
+            }
+        }
+        public override int OnMenuSelect(cMenuSelectEvent oEvent)
+        {
+            cMenu oMenu;
+            cStatusBar oStatusBar;
+            cMenuItem oMnuItem;
+            if (((oMenu = oEvent.Menu) != null))
+            {
+                oStatusBar = this.StatusBar;
+                if ((oStatusBar != null))
+                {
+                    if ((!this.IsZoomed() || (oEvent.MenuID != 0)))
+                    {
+                        oMnuItem = oMenu.GetItemAttributes(oEvent.MenuID, oEvent.IsPosition);
+                        if ((oMnuItem != null))
+                        {
+                            oStatusBar.TemporaryText = oMnuItem.Description;
+                        }
+                    }
+                }
+                if ((oMenu == this.oMenu))
+                {
+                    return this.oParent._Default(oEvent);
+                }
+            }
+            return this._Default(oEvent);
+        }
+        public virtual cMDIShell ShellWindow
+        {
+            get
+            {
+                return (cMDIShell)(object)this.oParent;
+            }
+        }
+        public override unsafe bool Show(int nShowState)
+        {
+            this.AlignControls();
+            base.Show(nShowState);
+            this.SetFocus();
+            return true;
+        }
+        public override cStatusBar StatusBar
+        {
+            get
+            {
+                if (this.oStatusBar == null)
+                {
+                    return (this.oParent.StatusBar);
+                }
+                else
+                {
+                    return (this.oStatusBar);
+                }
+            }
+        }
+        public override unsafe cToolbar ToolBar
+        {
+            set
+            {
+                cMDIShell oShell;
+                if ((this.oToolBar != null))
+                {
+                    this.oToolBar.Hide();
+                }
+                oShell = (cMDIShell)(object)this.oParent;
+                if ((this.oToolBar = value) != null)
+                {
+                    VeltaTro.Functions.SetParent(((cWindow)this.oToolBar).Handle(0), oShell.Handle(0));
+                    if ((this == oShell.GetActiveMDIChild()) && (IntPtr)this.pIOleInPlaceActiveObject == IntPtr.Zero)
+                    {
+                        this.oToolBar.Show(1);
+                    }
+                    else
+                    {
+                        this.oToolBar.Hide();
+                    }
+                }
+                oShell.AlignControls();
+            }
+        }
+    }
+}

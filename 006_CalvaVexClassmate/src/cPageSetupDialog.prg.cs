@@ -1,0 +1,106 @@
+using System;
+using System.Runtime.InteropServices;
+using Vulcan;
+using Vulcan.Internal;
+using Vulcan.VO;
+using static VulcanRTFuncs.Functions;
+using static CalvaVex_Classmate_Gui.Functions;
+namespace CalvaVex.Classmate
+{
+	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
+	public class cPageSetupDialog : cCommonDialog
+	{
+		protected unsafe _winPAGESETUPDLG* sPS;
+
+		public virtual unsafe uint Flags
+		{
+			get
+			{
+				return ((_winPAGESETUPDLG*)this.sPS)->Flags;
+			}
+			set
+			{
+				((_winPAGESETUPDLG*)this.sPS)->Flags = value;
+			}
+		}
+
+		public virtual unsafe void* hDevMode
+		{
+			get
+			{
+				return ((_winPAGESETUPDLG*)this.sPS)->hDevMode;
+			}
+			set
+			{
+				((_winPAGESETUPDLG*)this.sPS)->hDevMode = value;
+			}
+		}
+
+		public virtual unsafe void* hDevNames
+		{
+			get
+			{
+				return ((_winPAGESETUPDLG*)this.sPS)->hDevNames;
+			}
+			set
+			{
+				((_winPAGESETUPDLG*)this.sPS)->hDevNames = value;
+			}
+		}
+
+		public virtual unsafe cBoundingBox Margins
+		{
+			get
+			{
+				cBoundingBox aBox = new cBoundingBox();
+				aBox.Left = ((_winPAGESETUPDLG*)this.sPS)->rtMargin.left;
+				aBox.Top = ((_winPAGESETUPDLG*)this.sPS)->rtMargin.top;
+				aBox.Right = ((_winPAGESETUPDLG*)this.sPS)->rtMargin.right;
+				aBox.Bottom = ((_winPAGESETUPDLG*)this.sPS)->rtMargin.bottom;
+				return aBox;
+			}
+			set
+			{
+				((_winPAGESETUPDLG*)this.sPS)->rtMargin.left = value.Left;
+				((_winPAGESETUPDLG*)this.sPS)->rtMargin.top = value.Top;
+				((_winPAGESETUPDLG*)this.sPS)->rtMargin.right = value.Right;
+				((_winPAGESETUPDLG*)this.sPS)->rtMargin.bottom = value.Bottom;
+				this.Flags = this.Flags | 2u;
+			}
+		}
+
+		public virtual unsafe cBoundingBox MinMargins
+		{
+			get
+			{
+				cBoundingBox aBox = new cBoundingBox();
+				aBox.Left = ((_winPAGESETUPDLG*)this.sPS)->rtMinMargin.left;
+				aBox.Top = ((_winPAGESETUPDLG*)this.sPS)->rtMinMargin.top;
+				aBox.Right = ((_winPAGESETUPDLG*)this.sPS)->rtMinMargin.right;
+				aBox.Bottom = ((_winPAGESETUPDLG*)this.sPS)->rtMinMargin.bottom;
+				return aBox;
+			}
+			set
+			{
+				((_winPAGESETUPDLG*)this.sPS)->rtMinMargin.left = value.Left;
+				((_winPAGESETUPDLG*)this.sPS)->rtMinMargin.top = value.Top;
+				((_winPAGESETUPDLG*)this.sPS)->rtMinMargin.right = value.Right;
+				((_winPAGESETUPDLG*)this.sPS)->rtMinMargin.bottom = value.Bottom;
+				this.Flags = this.Flags | 1u;
+			}
+		}
+
+		public virtual unsafe cDimension PaperSize
+		{
+			get
+			{
+				return new cDimension(((_winPAGESETUPDLG*)this.sPS)->ptPaperSize.x, ((_winPAGESETUPDLG*)this.sPS)->ptPaperSize.y);
+			}
+			set
+			{
+				((_winPAGESETUPDLG*)this.sPS)->ptPaperSize.x = value.Width;
+				((_winPAGESETUPDLG*)this.sPS)->ptPaperSize.y = value.Height;
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace CalvaVex.ReportPro3
+{
+	public class rpaDummyPrintServer : rpAPrintServer
+	{
+		public rpaDummyPrintServer()
+		{
+		}
+	}
+}

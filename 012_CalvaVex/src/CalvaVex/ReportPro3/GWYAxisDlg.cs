@@ -1,0 +1,394 @@
+using System.Runtime.InteropServices;
+using Vulcan;
+using static VulcanRTFuncs.Functions;
+using static PririZa.Functions;
+using static WelnoRix.Functions;
+using CalvaVex.Classmate;
+using static CalvaVex.Classmate.Functions;
+
+namespace CalvaVex.ReportPro3 {
+	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)] 
+	public class GraphWizardYAxisTab : rpGWBaseTab
+	{
+		protected cCheckBox oDCAutoScaleBtn;
+		protected cGroupBox oDCSep1;
+		protected cTextControl oDCMinText;
+		protected cSingleLineEdit oDCMinValueEdit;
+		protected cTextControl oDCMaxText;
+		protected cSingleLineEdit oDCMaxValueEdit;
+		protected cTextControl oDCBaseText;
+		protected cSingleLineEdit oDCBaseEdit;
+		protected cTextControl oDCFormatText;
+		protected cComboBox oDCFormatComboBox;
+		protected cPushButton oCCLabelFontBtn;
+		protected cGroupBox oDCSep2;
+		protected cTextControl oDCMajorStepText;
+		protected cSingleLineEdit oDCMajorStepEdit;
+		protected cTextControl oDCMinorStepText;
+		protected cSingleLineEdit oDCMinorStepEdit;
+		protected cPushButton oCCMajorColorBtn;
+		protected cPushButton oCCMinorColorBtn;
+		protected cGroupBox oDCSep3;
+		protected cTextControl oDCTitleText;
+		protected cSingleLineEdit oDCTitleEdit;
+		protected cPushButton oCCTitleFontBtn;
+		protected cTextControl oDCHeaderText;
+		protected cSingleLineEdit oDCHeaderEdit;
+		protected cPushButton oCCHeaderFontBtn;
+		protected cCheckBox oDCAutoStepBtn;
+
+		public override void MajorColorBtn()
+		{
+			rpGraph oGraph = this.SampleGraph;
+			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+			cColorDialog oColDlg = new cColorDialog(this);
+			oColDlg.Color = oYAxis.StepMajorColor;
+			if(oColDlg.Show(1))
+			{
+				oYAxis.StepMajorColor = oColDlg.Color;
+				RepaintSample();
+			}
+		}
+
+		public override void HeaderFontBtn()
+		{
+			rpGraph oGraph = this.SampleGraph;
+			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+			if(GWSetFont(this, oYAxis.oHeaderFont))
+			{
+				RepaintSample();
+			}
+		}
+
+		public override void LabelFontBtn()
+		{
+			rpGraph oGraph = this.SampleGraph;
+			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+			if(GWSetFont(this, oYAxis.oLabelFont))
+			{
+				RepaintSample();
+			}
+		}
+
+		public override void MinorColorBtn()
+		{
+			rpGraph oGraph = this.SampleGraph;
+			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+			cColorDialog oColDlg = new cColorDialog(this);
+			oColDlg.Color = oYAxis.StepMinorColor;
+			if(oColDlg.Show(1))
+			{
+				oYAxis.StepMinorColor = oColDlg.Color;
+				RepaintSample();
+			}
+		}
+
+		public override int OnControlClick(cControlClickEvent oEvent)
+		{
+			if(lStable)
+			{
+				cControl oControl = oEvent.Control;
+				rpGraph oGraph = this.SampleGraph;
+				rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+				if(oControl == oDCAutoScaleBtn)
+				{
+					oYAxis.AutoSize = oDCAutoScaleBtn.Checked;
+					if(oDCAutoScaleBtn.Checked)
+					{
+						oDCMinValueEdit.Enabled = false;
+						oDCMaxValueEdit.Enabled = false;
+						oDCBaseEdit.Enabled = false;
+					}
+					else
+					{
+						oYAxis.Min = (double)Val(oDCMinValueEdit.TextValue);
+						oYAxis.Max = (double)Val(oDCMaxValueEdit.TextValue);
+						oDCMinValueEdit.Enabled = true;
+						oDCMaxValueEdit.Enabled = true;
+						oDCBaseEdit.Enabled = true;
+					}
+					RepaintSample();
+				}
+				else
+				if(oControl == oDCAutoStepBtn)
+				{
+					oYAxis.AutoStep = oDCAutoStepBtn.Checked;
+					if(oDCAutoStepBtn.Checked)
+					{
+						oDCMinorStepEdit.Enabled = false;
+						oDCMajorStepEdit.Enabled = false;
+					}
+					else
+					{
+						oYAxis.StepMinor = (double)Val(oDCMinorStepEdit.TextValue);
+						oYAxis.StepMajor = (double)Val(oDCMajorStepEdit.TextValue);
+						oDCMinorStepEdit.Enabled = true;
+						oDCMajorStepEdit.Enabled = true;
+					}
+					RepaintSample();
+				}
+			}
+			return (base.OnControlClick(oEvent));
+		}
+
+		public override int OnPaint(cEvent oEvent)
+		{
+			var oGraph = SampleGraph;
+			cHDC oPaintDC = new cHDC();
+			oPaintDC.BeginPaint(this);
+			oGraph.Display(oPaintDC.hDC, false, 10, 10, 210, 210);
+			oPaintDC.EndPaint(this);
+			return (0);
+		}
+
+		public override int OnEditChange(cControlEvent oEvent)
+		{
+			if(lStable)
+			{
+				cControl oControl = (cControl)oEvent.Control;
+				rpGraph oGraph = this.SampleGraph;
+				rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+				double dMinVal, dMaxVal;
+				if(oControl == oDCMinValueEdit ||
+				   oControl == oDCMaxValueEdit)
+				{
+					dMinVal = (double)Val(oDCMinValueEdit.TextValue);
+					dMaxVal = (double)Val(oDCMaxValueEdit.TextValue);
+					if(dMinVal < dMaxVal)
+					{
+						oYAxis.Min = dMinVal;
+						oYAxis.Max = dMaxVal;
+						RepaintSample();
+					}
+				}
+				else
+				if(oControl == oDCBaseEdit)
+				{
+					oYAxis.Base = (double)Val(oDCBaseEdit.TextValue);
+					RepaintSample();
+				}
+				else
+				if(oControl == oDCFormatComboBox)
+				{
+					oYAxis.cPicture = oDCFormatComboBox.CurrentItem;
+					RepaintSample();
+				}
+				else
+				if(oControl == oDCMajorStepEdit ||
+				   oControl == oDCMinorStepEdit)
+				{
+					dMinVal = (double)Val(oDCMajorStepEdit.TextValue);
+					dMaxVal = (double)Val(oDCMinorStepEdit.TextValue);
+					if(dMinVal > (double)0.0 && dMaxVal > 0 && dMinVal > dMaxVal)
+					{
+						oYAxis.StepMajor = dMinVal;
+						oYAxis.StepMinor = dMaxVal;
+						RepaintSample();
+					}
+				}
+				else
+				if(oControl == oDCTitleEdit)
+				{
+					oYAxis.Title = oDCTitleEdit.TextValue;
+					if(Empty(oDCTitleEdit.TextValue))
+						oCCTitleFontBtn.Enabled = false;
+					else
+						oCCTitleFontBtn.Enabled = true;
+					RepaintSample();
+				}
+				else
+				if(oControl == oDCHeaderEdit)
+				{
+					oYAxis.Header = oDCHeaderEdit.TextValue;
+					if(Empty(oDCHeaderEdit.TextValue))
+						oCCHeaderFontBtn.Enabled = false;
+					else
+						oCCHeaderFontBtn.Enabled = true;
+					RepaintSample();
+				}
+			}
+			return (base.OnEditChange(oEvent));
+		}
+
+		public override int OnListBoxSelect(cControlEvent oEvent)
+		{
+			if(lStable)
+			{
+				cControl oControl = (cControl)oEvent.Control;
+				rpGraph oGraph = this.SampleGraph;
+				rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+				if(oControl == oDCFormatComboBox)
+				{
+					oYAxis.cPicture = oDCFormatComboBox.CurrentItem;
+					RepaintSample();
+				}
+			}
+			return (base.OnListBoxSelect(oEvent));
+		}
+
+		public override cWindow PostInit(cWindow oParent, __Usual uExtra)
+		{
+			cHelpTopic = "Graph Wizard - Y-Axis Tab";
+			this.Caption = rpLangString(4977);
+
+			oDCAutoScaleBtn.Caption = rpLangString(4963);
+			oDCSep1.Caption = rpLangString(4962);
+			oDCMinText.Caption = rpLangString(4964);
+			oDCMaxText.Caption = rpLangString(4965);
+			oDCBaseText.Caption = rpLangString(4966);
+			oDCFormatText.Caption = rpLangString(4967);
+			oDCSep2.Caption = rpLangString(4968);
+			oDCMajorStepText.Caption = rpLangString(4970);
+			oDCMinorStepText.Caption = rpLangString(4971);
+			oDCTitleText.Caption = rpLangString(4948);
+			oDCHeaderText.Caption = rpLangString(4961);
+			oDCAutoStepBtn.Caption = rpLangString(4969);
+
+			oDCFormatComboBox.FillUsing(new __Array(new __Usual[]
+			{
+				"9",
+				"99",
+				"999",
+				"999,999",
+				"999,999,999",
+				"999,999,999.99",
+				"$ 999,999,999.99"
+			}));
+
+			return (this);
+		}
+
+		public override void TabSelected()
+		{
+			lStable = false;
+			rpGraph oGraph = this.SampleGraph;
+			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+			oDCAutoScaleBtn.Checked = oYAxis.AutoSize;
+			oDCMinValueEdit.TextValue = AllTrim(Str(oYAxis.Min, 15, 3));
+			oDCMaxValueEdit.TextValue = AllTrim(Str(oYAxis.Max, 15, 3));
+			oDCBaseEdit.TextValue = AllTrim(Str(oYAxis.Base, 15, 3));
+			oDCFormatComboBox.CurrentItem = oYAxis.cPicture;
+			oDCAutoStepBtn.Checked = oYAxis.AutoStep;
+			oDCMinorStepEdit.TextValue = AllTrim(Str(oYAxis.StepMinor, 15, 3));
+			oDCMajorStepEdit.TextValue = AllTrim(Str(oYAxis.StepMajor, 15, 3));
+			oDCTitleEdit.TextValue = oYAxis.Title;
+			oDCHeaderEdit.TextValue = oYAxis.Header;
+			if(oDCAutoScaleBtn.Checked)
+			{
+				oDCMinValueEdit.Enabled = false;
+				oDCMaxValueEdit.Enabled = false;
+				oDCBaseEdit.Enabled = false;
+			}
+			else
+			{
+				oDCMinValueEdit.Enabled = true;
+				oDCMaxValueEdit.Enabled = true;
+				oDCBaseEdit.Enabled = true;
+			}
+			if(oDCAutoStepBtn.Checked)
+			{
+				oDCMinorStepEdit.Enabled = false;
+				oDCMajorStepEdit.Enabled = false;
+			}
+			else
+			{
+				oDCMinorStepEdit.Enabled = true;
+				oDCMajorStepEdit.Enabled = true;
+			}
+			if(Empty(oDCTitleEdit.TextValue))
+				oCCTitleFontBtn.Enabled = false;
+			else
+				oCCTitleFontBtn.Enabled = true;
+			if(Empty(oDCHeaderEdit.TextValue))
+				oCCHeaderFontBtn.Enabled = false;
+			else
+				oCCHeaderFontBtn.Enabled = true;
+			lStable = true;
+		}
+
+		public override void TitleFontBtn()
+		{
+			rpGraph oGraph = this.SampleGraph;
+			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
+			if(GWSetFont(this , oYAxis.oTitleFont))
+			{
+				RepaintSample();
+			}
+		}
+	}
+
+	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)] 
+	public class rpLabelWizard : rpBaseWizard
+	{
+		public override bool InitParams(string cDataDict)
+		{
+			cHelpTopic = "Label Report Wizard";
+			this.Caption = rpLangString(4820);
+
+			this.oDesigner = new rpDesigner(oParent);
+			bool lRet;
+			rpReport oRpRpt = oDesigner.oRpReport;
+			oRpRpt.cDataDict = cDataDict;
+			VulcanRTFuncs.Functions.AAdd(oDesigner.Sections , new rpSection(oDesigner.oRpReport, 7, (object)null));
+			oDesigner.nSection = 1;
+
+			oDCTabControl.AddTab(rpLangString(4828), new rpwTitleTab(this, new rpTitle2BMP()), 0);
+			oDCTabControl.AddTab(rpLangString(4835), new rpwLabelTab(this), 0);
+			oDCTabControl.AddTab(rpLangString(4829), new rpwDataSourceTab(this), 0);
+			oDCTabControl.AddTab(rpLangString(4830), new rpwLabelFieldsTab(this), 0);
+			oDCTabControl.AddTab(rpLangString(4831), new rpwSortingTab(this), 0);
+			oDCTabControl.AddTab(rpLangString(4833), new rpwFilteringTab(this), 0);
+
+			this.EnableControls();
+			Show(5);
+			lRet = (Result == 1);
+			return (lRet);
+		}
+
+		public override void ProduceReport()
+		{
+			rpReport oRpt = oDesigner.oRpReport;
+			rpSection oSection = oDesigner.Section;
+			__Array aFields , aVars;
+			uint nFields , nVars;
+			rpwBaseTab tabPage;
+			aFields = oSection.Fields;
+			nFields = ALen(aFields);
+			aVars = oSection.Variables;
+			nVars = ALen(aVars);
+
+			tabPage = (rpwBaseTab)oDCTabControl.GetPageFromIndex(1);
+			tabPage.BuildReport(oDesigner, oRpt, oSection, aFields, nFields, aVars, nVars);
+
+			tabPage = (rpwBaseTab)oDCTabControl.GetPageFromIndex(0);
+			tabPage.BuildReport(oDesigner, oRpt, oSection, aFields, nFields, aVars, nVars);
+
+			tabPage = (rpwBaseTab)oDCTabControl.GetPageFromIndex(2);
+			tabPage.BuildReport(oDesigner, oRpt, oSection, aFields, nFields, aVars, nVars);
+
+			tabPage = (rpwBaseTab)oDCTabControl.GetPageFromIndex(4);
+			tabPage.BuildReport(oDesigner, oRpt, oSection, aFields, nFields, aVars, nVars);
+
+			tabPage = (rpwBaseTab)oDCTabControl.GetPageFromIndex(5);
+			tabPage.BuildReport(oDesigner, oRpt, oSection, aFields, nFields, aVars, nVars);
+
+			tabPage = (rpwBaseTab)oDCTabControl.GetPageFromIndex(3);
+			tabPage.BuildReport(oDesigner, oRpt, oSection, aFields, nFields, aVars, nVars);
+
+			oSection.SelectTool(99);
+			var aSections = oDesigner.Sections;
+			oDesigner.SectionNo = (int)AScan(aSections , oSection);
+
+			oDesigner.ReportUpdated();
+			oDesigner.MenuInitialize();
+
+			oDesigner.Show(1);
+			oDesigner.ForcePaint();
+
+			oRpt.ValidateExpressions();
+
+			cMDIShell oShell = (cMDIShell)oParent;
+			oShell.SetActiveMDIChild(oDesigner);
+		}
+	}
+}

@@ -1,0 +1,232 @@
+using System;
+using Vulcan;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using CalvaVex.Classmate;
+
+namespace CalvaVex.ReportPro3
+{
+    [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+    public class rpArchiveViewerMDIChild : cMDIChild
+    {
+        protected rpArchiveViewerControl oViewerControl;
+
+        public override void Menu_PageFirst()
+        {
+            oViewerControl.OnToolbarFirstPage();
+            return;
+        }
+
+        public override void Menu_CrossTabReportWizard()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.CrossTabReportWizard(shell.DefaultDataDict);
+            return;
+        }
+
+        public override void Menu_FileClose()
+        {
+
+            EndWindow();
+            return;
+        }
+
+        public override void Menu_LabelReportWizard()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.LabelReportWizard(shell.DefaultDataDict);
+            return;
+        }
+
+        public override bool LoadReportArchive(string cFile)
+        {
+            if (oViewerControl.LoadRPA(cFile))
+            {
+                Caption = PririZa.Functions.rpLangString(4326u) + " " + oViewerControl.cFileName;
+                return true;
+            }
+            return false;
+        }
+
+        public override int OnMenuInit(cMenuInitEvent oEvent)
+        {
+            if (oEvent.Menu == (cMenu)oMenu)
+            {
+                cToolbar toolBar = ToolBar;
+                oMenu.EnableItem(10016u, toolBar.IsEnabled(10002u), false);
+                oMenu.EnableItem(10017u, toolBar.IsEnabled(10003u), false);
+                oMenu.EnableItem(10018u, toolBar.IsEnabled(10004u), false);
+                oMenu.EnableItem(10019u, toolBar.IsEnabled(10005u), false);
+                oMenu.CheckItem(10021u, toolBar.IsChecked(10007u), false);
+                oMenu.CheckItem(10022u, toolBar.IsChecked(10008u), false);
+                oMenu.EnableItem(10023u, toolBar.IsEnabled(10009u), false);
+                oMenu.CheckItem(10023u, toolBar.IsChecked(10009u), false);
+            }
+            return base.OnMenuInit(oEvent);
+        }
+
+        public override void Menu_HelpUsingHelp()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.HelpUsingHelp();
+            return;
+        }
+
+        public override void Menu_Print()
+        {
+            oViewerControl.OnToolbarPrint();
+            return;
+        }
+
+        public override void Menu_WindowTileHorizontal()
+        {
+            ShellWindow.TileChildWindows(1);
+            return;
+        }
+
+        public override void Menu_FileExit()
+        {
+
+            oParent.EndWindow();
+            return;
+        }
+
+        public override void Menu_HelpAbout()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.HelpAbout();
+            return;
+        }
+
+        public override void Menu_PagePrior()
+        {
+            oViewerControl.OnToolbarPrevPage();
+            return;
+        }
+
+        public override void Menu_HelpIndex()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.HelpIndex();
+            return;
+        }
+
+        public override void Menu_NewCrossTabReport()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.NewCrossTabReport(shell.DefaultDataDict);
+            return;
+        }
+
+        public override void Menu_NewLabelReport()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.NewLabelReport(shell.DefaultDataDict);
+            return;
+        }
+
+        public override void Menu_NewReport()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.NewReport(shell.DefaultDataDict);
+            return;
+        }
+
+        public override void Menu_OpenReport()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.OpenReport(shell.DefaultDataDict);
+            return;
+        }
+
+        public override void Menu_PageAutoSize()
+        {
+            oToolBar.CheckItem(10009u, !oToolBar.IsChecked(10009u));
+            oViewerControl.OnToolbarSplitbarLock();
+            return;
+        }
+
+        public override void Menu_PageDouble()
+        {
+            oViewerControl.OnToolbarDoublePage();
+            return;
+        }
+
+        public override void Menu_PageGoto()
+        {
+            oViewerControl.OnToolbarGotoPage();
+            return;
+        }
+
+        public override void Menu_PageSingle()
+        {
+            oViewerControl.OnToolbarSinglePage();
+            return;
+        }
+
+        public override void Menu_PageLast()
+        {
+            oViewerControl.OnToolbarLastPage();
+            return;
+        }
+
+        public override void Menu_PageNext()
+        {
+            oViewerControl.OnToolbarNextPage();
+            return;
+        }
+
+        public override void Menu_PrintExport()
+        {
+            rpPreviewControl previewControl = (rpPreviewControl)(object)oViewerControl;
+            previewControl.OnToolbarExport();
+            return;
+        }
+
+        public override void Menu_StandardReportWizard()
+        {
+            rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
+            shell.StandardReportWizard(shell.DefaultDataDict);
+            return;
+        }
+
+        public override void Menu_WindowCascade()
+        {
+            ShellWindow.CascadeChildWindows(0);
+            return;
+        }
+
+        public override void Menu_WindowTile()
+        {
+            ShellWindow.TileChildWindows(0);
+            return;
+        }
+
+        public override int OnCreate(cEvent oEvent)
+        {
+            int nReturn = 0;
+            SetIcon(1, new cPreviewIcon());
+            Caption = PririZa.Functions.rpLangString(4326u);
+            Menu = new rpPreviewMenu((__Usual)(object)this);
+            oMenu.AutoUpdateToolbar = false;
+            Accelerator = new rpPreviewMenuAccelerator();
+            ToolBar = new rpAViewerToolBar((__Usual)(object)this);
+            oToolBar.DeleteItem(0u);
+            oViewerControl = new rpArchiveViewerControl((__Usual)(object)this, 1000, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual._NIL, (__Usual)(object)oToolBar);
+            oViewerControl.AlignMode = 6;
+            ToolBar.EventHandler = oViewerControl;
+            return nReturn;
+        }
+
+        public unsafe override int OnMenuSelect(cMenuSelectEvent oEvent)
+        {
+            if ((oEvent.lParam == (IntPtr)oMenu.hFileMenu) && (VulcanRTFuncs.Functions.LoWord(oEvent.wParam) == 8))
+            {
+                WelnoRix.Functions.UpdateQuickFileMenu(oMenu, 8, (cMDIShell)oParent);
+            }
+            return base.OnMenuSelect(oEvent);
+        }
+
+
+    }
+}

@@ -1,0 +1,77 @@
+#pragma warning disable 1591
+
+namespace CalvaVex.ReportPro3
+{
+    using System.Runtime.InteropServices;
+
+    using Vulcan;
+
+using CalvaVex.Classmate;
+
+using static WelnoRix.Functions;
+
+//---------------------------------------------------------
+
+
+[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+public class rpBandPaddingDlg : rpDialog
+{
+	protected cMaskedEdit          oDCSizeEdit;
+	protected cTextControl         oDCSizeText;
+	protected cPushButton          oCCOkBtn;
+	protected cPushButton          oCCCancelBtn;
+
+    protected int                  nMaxSize;
+
+    public override int BandPadding
+	{
+        get
+        {
+			return User2TWIPS((__VOFloat)oDCSizeEdit.Value);
+		}
+	}
+	
+	
+	
+	public override bool InitParams(string cCaption, int nHeightTWIPS, int nMaxSize)
+	{
+        this.Caption = cCaption;
+
+        this.oDCSizeText.Caption = PririZa.Functions.rpLangString(5070u);
+
+        this.oCCOkBtn.Caption    = PririZa.Functions.rpLangString(4005u);
+        this.oCCCancelBtn.Caption= PririZa.Functions.rpLangString(4002u);
+
+		this.oDCSizeEdit.Value   = TWIPS2User(nHeightTWIPS);
+
+		this.nMaxSize = nMaxSize;
+
+        this.Show(1);
+   		
+
+	  return (this.Result == 1);
+	}
+
+	//----------------------------------------------
+	//  Events
+	
+	//----------------------------------------------
+	
+	public override void OkBtn()
+	{
+
+		if (User2TWIPS((__VOFloat)oDCSizeEdit.Value) > this.nMaxSize)
+		{
+			PririZa.Functions.ErrorMsg(this, PririZa.Functions.rpLangString(4203u), PririZa.Functions.rpLangString(5069u) + CalvaVex_Classmate_Function.Functions.Float2Str(TWIPS2User(this.nMaxSize),10u,3u));
+		}		
+		else
+		{
+	      this.EndDialog(1);
+		}
+	
+		return;
+	}
+	
+}
+
+}

@@ -1,0 +1,250 @@
+#pragma warning disable 1591
+
+namespace CalvaVex.ReportPro3
+{
+    using System.Runtime.InteropServices;
+
+    using Vulcan;
+
+using CalvaVex.Classmate;
+
+using static VulcanRTFuncs.Functions;
+
+[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+public class rpBaseWizard : rpDialog
+        {
+	protected cTabControl          oDCTabControl;
+	protected cSpeedButton         oCCPreviousBtn;
+	protected cSpeedButton         oCCNextBtn;
+	protected cPushButton          oCCFinishBtn;
+	protected cPushButton          oCCCancelBtn;
+	
+    public rpDesigner oDesigner;
+
+	
+	
+	public override void EnableControls()
+	{
+	int oTab;
+	int oLastTab;
+	
+
+	oTab     = oDCTabControl.SelectedTab;
+	oLastTab = oDCTabControl.TabCount       -1;
+	
+	this.oCCPreviousBtn.Enabled = oTab > 0;
+	this.oCCNextBtn.Enabled     = oTab < oLastTab;
+
+	return;
+	}
+	
+	
+
+	//----------------------------------------------
+	//  Events
+	
+	//----------------------------------------------
+	public override void FinishBtn()
+	{
+
+    if (this.ValidateTabs())
+    {
+	   this.ProduceReport();
+	   
+       this.EndDialog(1);
+
+    }
+	return;
+	}
+
+
+	public override cWindow PostInit(cWindow oParent, __Usual uExtra)
+	{
+	
+	this.oCCPreviousBtn.Caption = PririZa.Functions.rpLangString(4809u);
+
+	this.oCCNextBtn.Caption     = PririZa.Functions.rpLangString(4822u);
+
+	this.oCCFinishBtn.Caption   = PririZa.Functions.rpLangString(4813u);
+
+	this.oCCCancelBtn.Caption   = PririZa.Functions.rpLangString(4002u);
+	   
+	   
+	return (cWindow)this;
+
+	}
+	
+	
+	public override cWindow GetTab(__Symbol symName)
+	{
+	int nTabs;
+	int nRun;
+    cWindow oTab;
+
+	nTabs = oDCTabControl.TabCount      - 1;
+
+    for (nRun = 0; nRun <= nTabs; nRun++)
+    {
+	   oTab = oDCTabControl.GetPageFromIndex((uint)nRun);
+	   
+	   if (IsInstanceOf(oTab, (string)symName))
+	   {
+	   return oTab;
+	   }
+	
+    }
+	
+	
+	
+	return null;           // no page found
+    }
+
+	public override void NextBtn()
+	{
+	rpwBaseTab oTab;
+	
+	
+	this.oDCTabControl.SelectedTab = this.oDCTabControl.SelectedTab +1;
+
+	oTab      = (rpwBaseTab)this.oDCTabControl.SelectedTabPage;
+
+	oTab.OnTabSelected();
+
+    this.EnableControls();
+	
+	return;
+    }
+
+    public override int OnClose(cEvent oEvent)
+    {
+		if (this.oDesigner != null)
+	   {
+        if (this.Result == 0)
+        {
+           this.oDesigner.lReportUpdated = false;
+           this.oDesigner.EndWindow();
+
+           this.oDesigner = null;
+        }
+        else
+        {
+           this.oDesigner.SetFocus();
+        }
+        }
+        return base.OnClose(oEvent);
+
+    }
+
+	public override void OnDataSourceChanged(rpDataSource oDataSource)
+	{
+	int nTabs;
+	int nRun;
+	rpwBaseTab oTab;
+	
+	nTabs = oDCTabControl.TabCount       - 1;
+	for (nRun = 0; nRun <= nTabs; nRun++)
+	{
+	oTab = (rpwBaseTab)oDCTabControl.GetPageFromIndex((uint)nRun);
+
+	   oTab.OnDataSourceChanged(oDataSource);
+	
+	}
+	return;
+	}
+	
+	public override int OnTabControlSelectionChange(cTabControlSelectionChangeEvent oEvent)
+	{
+	rpwBaseTab oTab;
+
+	if (!oEvent.IsChanging)
+	{
+	  oTab = (rpwBaseTab)this.oDCTabControl.SelectedTabPage;
+	  
+	  oTab.OnTabSelected();  
+
+	  this.EnableControls();
+	  
+	}
+	
+	return base.OnTabControlSelectionChange(oEvent);
+	}
+	
+	
+	public override void PreviousBtn()
+	{
+	rpwBaseTab oTab;
+
+	this.oDCTabControl.SelectedTab = this.oDCTabControl.SelectedTab -1;
+
+	oTab = (rpwBaseTab)this.oDCTabControl.SelectedTabPage;
+
+	oTab.OnTabSelected();
+
+   this.EnableControls();
+	
+	return;
+    }
+    
+	public override void ProduceReport()
+	{
+    return;
+	}	
+	
+	
+	public override void SelectTab(__Symbol symName)
+	{
+	int nTabs;
+	int nRun;
+    rpwBaseTab oTab;
+	
+	nTabs = oDCTabControl.TabCount       - 1;
+
+    for (nRun = 0; nRun <= nTabs; nRun++)
+    {
+	   oTab = (rpwBaseTab)this.oDCTabControl.GetPageFromIndex((uint)nRun);
+	   
+	   if (IsInstanceOf(oTab, (string)symName))
+	   {
+	      if (this.oDCTabControl.SelectedTab != nRun)		// if not already selected
+	      {
+	         this.oDCTabControl.SelectedTab = nRun;
+
+             oTab.OnTabSelected();
+	      }
+	
+		 return;
+	   }
+	
+    }
+	
+	return;
+    }    
+
+
+	public override bool ValidateTabs()
+	{
+
+	int nTabs;
+	int nRun;
+    rpwBaseTab oTab;
+	
+	nTabs = this.oDCTabControl.TabCount       - 1;
+
+    for (nRun = 0; nRun <= nTabs; nRun++)
+    {
+	   oTab = (rpwBaseTab)this.oDCTabControl.GetPageFromIndex((uint)nRun);
+	   
+	   if (!oTab.Validate())
+	   {
+	      return false;
+	   }
+	
+    }
+
+    return true;    // all good
+    }
+
+
+}
+
+}

@@ -1,0 +1,217 @@
+using System;
+using System.Runtime.InteropServices;
+using Vulcan;
+using CalvaVex.Classmate;
+using static VulcanRTFuncs.Functions;
+using static CalvaVex_Classmate_Gui.Functions;
+using static PririZa.Functions;
+
+namespace CalvaVex.ReportPro3
+{
+    /// <summary>
+    /// The rpDOBackgroundDlg class.
+    /// </summary>
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+    public class rpDOBackgroundDlg : rpDialog
+    {
+        private const int DialogOK = 1;
+        private const int DialogModal = 1;
+
+        protected rpDOExampleControl oDCDOExample;
+        protected cListBox oDCFillStyleListBox;
+        protected cGroupBox oDCColorGroupBox;
+        protected cTextControl oDCRedText;
+        protected cHorizontalSlider oDCRedSlider;
+        protected cMaskedEdit oDCRedEdit;
+        protected cTextControl oDCGreenText;
+        protected cHorizontalSlider oDCGreenSlider;
+        protected cMaskedEdit oDCGreenEdit;
+        protected cTextControl oDCBlueText;
+        protected cHorizontalSlider oDCBlueSlider;
+        protected cMaskedEdit oDCBlueEdit;
+        protected cPushButton oCCApplyAllBtn;
+        protected cPushButton oCCOkBtn;
+        protected cPushButton oCCCancelBtn;
+
+        public __Usual BackColor;
+        public __Usual BackStyle;
+        protected rpRectangle oObject;
+        protected bool lActive;
+
+        #region Methods
+        public override void ApplyAllBtn()
+        {
+            if (IsNil(BackColor))
+            {
+                BackColor = oObject.BackColor;
+            }
+
+            if (IsNil(BackStyle))
+            {
+                BackStyle = oObject.BackStyle;
+            }
+
+            this.EndDialog(DialogOK);
+        }
+
+        public override void GetBackGroundColor()
+        {
+            BackColor = RGB((byte)oDCRedSlider.Position,
+                (byte)oDCGreenSlider.Position,
+                (byte)oDCBlueSlider.Position);
+        }
+        
+        public override bool InitParams(rpRectangle oObj, bool lPoly)
+        {
+            cHelpTopic = "Object Background";
+            this.Caption = rpLangString(4575);
+
+            oDCColorGroupBox.Caption = rpLangString(4583);
+            oDCRedText.Caption = rpLangString(4611);
+            oDCGreenText.Caption = rpLangString(4600);
+            oDCBlueText.Caption = rpLangString(4577);
+            oCCOkBtn.Caption = rpLangString(4005);
+            oCCCancelBtn.Caption = rpLangString(4002);
+            oCCApplyAllBtn.Caption = rpLangString(4533);
+
+            oObject = (rpRectangle)oObj.Clone();
+            oDCDOExample.DrawObject = oObject;
+
+            if (!lPoly)
+            {
+                oCCApplyAllBtn.Hide();
+            }
+
+            oDCFillStyleListBox.AddItem(rpLangString(4627),-2);
+            oDCFillStyleListBox.AddItem(rpLangString(4619),-1);
+            oDCFillStyleListBox.AddItem(rpLangString(4571),3);
+            oDCFillStyleListBox.AddItem(rpLangString(4572),2);
+            oDCFillStyleListBox.AddItem(rpLangString(4630),5);
+            oDCFillStyleListBox.AddItem(rpLangString(4602),0);
+            oDCFillStyleListBox.AddItem(rpLangString(4628),1);
+            oDCFillStyleListBox.AddItem(rpLangString(4584),4);
+            oDCFillStyleListBox.CurrentItemValue = oObject.BackStyle;
+
+            var nColor = oObject.BackColor;
+            oDCRedSlider.Position = (int)RGBRed(nColor);
+            oDCRedEdit.Value = oDCRedSlider.Position;
+            oDCGreenSlider.Position = (int)RGBGreen(nColor);
+            oDCGreenEdit.Value = oDCGreenSlider.Position;
+            oDCBlueSlider.Position = (int)RGBBlue(nColor);
+            oDCBlueEdit.Value = oDCBlueSlider.Position;
+
+            lActive = true;
+            this.Show(DialogModal);
+
+            return (this.Result == DialogOK);
+        }
+
+        public override void RepaintExample()
+        {
+            oObject.SetBackground(BackColor, BackStyle);
+
+            oDCDOExample.DrawExample();
+        }
+        #endregion
+
+        #region Callback Methods
+        /// <summary>
+        /// OnChange event for any of the editboxes
+        /// </summary>
+        public override int OnEditChange(cControlEvent oEvent)
+        {
+            if (lActive)
+            {
+                lActive = false;
+
+                var oControl = (cControl)oEvent.Control;
+                if (oControl == oDCRedEdit)
+                {
+                    if (oDCRedEdit.Value > 255)
+                    {
+                        oDCRedEdit.Value = 255;
+                    }
+                    else if (oDCRedEdit.Value < 0)
+                    {
+                        oDCRedEdit.Value = 0;
+                    }
+                    oDCRedSlider.Position = (int)oDCRedEdit.Value;
+                    GetBackGroundColor();
+                }
+                else if (oControl == oDCGreenEdit)
+                {
+                    if (oDCGreenEdit.Value > 255)
+                    {
+                        oDCGreenEdit.Value = 255;
+                    }
+                    else if (oDCGreenEdit.Value < 0)
+                    {
+                        oDCGreenEdit.Value = 0;
+                    }
+                    oDCGreenSlider.Position = (int)oDCGreenEdit.Value;
+                    GetBackGroundColor();
+                }
+                else if (oControl == oDCBlueEdit)
+                {
+                    if (oDCBlueEdit.Value > 255)
+                    {
+                        oDCBlueEdit.Value = 255;
+                    }
+                    else if (oDCBlueEdit.Value < 0)
+                    {
+                        oDCBlueEdit.Value = 0;
+                    }
+                    oDCBlueSlider.Position = (int)oDCBlueEdit.Value;
+                    GetBackGroundColor();
+                }
+                RepaintExample();
+                lActive = true;
+            }
+
+            return base.OnEditChange(oEvent);
+        }
+
+        /// <summary>
+        /// OnSelect event of the listbox
+        /// </summary>
+        public override int OnListBoxSelect(cControlEvent oEvent)
+        {
+            BackStyle = oDCFillStyleListBox.CurrentItemValue;
+            RepaintExample();
+
+            return base.OnListBoxSelect(oEvent);
+        }
+
+        /// <summary>
+        /// OnSliderChange event for the three sliders
+        /// </summary>
+        public override int OnSliderChange(cSliderChangeEvent oEvent)
+        {
+            if (lActive)
+            {
+                lActive = false;
+
+                var oControl = (cControl)oEvent.Control;
+                if (oControl == oDCRedSlider)
+                {
+                    oDCRedEdit.Value = oDCRedSlider.Position;
+                    GetBackGroundColor();
+                }
+                else if (oControl == oDCGreenSlider)
+                {
+                    oDCGreenEdit.Value = oDCGreenSlider.Position;
+                    GetBackGroundColor();
+                }
+                else if (oControl == oDCBlueSlider)
+                {
+                    oDCBlueEdit.Value = oDCBlueSlider.Position;
+                    GetBackGroundColor();
+                }
+                RepaintExample();
+                lActive = true;
+            }
+            return base.OnSliderChange(oEvent);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,379 @@
+#pragma warning disable 1591
+
+namespace CalvaVex.ReportPro3
+{
+	using global::System;
+	using global::Vulcan;
+	using global::CalvaVex.Classmate;
+
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+	public class rpDOBorderDlg : rpDialog
+	{
+		protected rpDOExampleControl oDCDOExample;
+		protected cSpeedButton oCCTopBtn;
+		protected cSpeedButton oCCBottomBtn;
+		protected cSpeedButton oCCLeftBtn;
+		protected cSpeedButton oCCRightBtn;
+		protected cSpeedButton oCCAllBtn;
+		protected cSpeedButton oCCNoneBtn;
+		protected rpDOLineListBox oDCLinesListBox;
+		protected cGroupBox oDCColorGroupBox;
+		protected cTextControl oDCRedText;
+		protected cHorizontalSlider oDCRedSlider;
+		protected cMaskedEdit oDCRedEdit;
+		protected cTextControl oDCGreenText;
+		protected cHorizontalSlider oDCGreenSlider;
+		protected cMaskedEdit oDCGreenEdit;
+		protected cTextControl oDCBlueText;
+		protected cHorizontalSlider oDCBlueSlider;
+		protected cMaskedEdit oDCBlueEdit;
+		protected cCheckBox oDCRoundedBtn;
+		protected cGroupBox oDCEllipseGroup;
+		protected cTextControl oDCEllipseWidthText;
+		protected cHorizontalSlider oDCEllipseWidthSlider;
+		protected cMaskedEdit oDCEllipseWidthEdit;
+		protected cTextControl oDCEllipseHeightText;
+		protected cHorizontalSlider oDCEllipseHeightSlider;
+		protected cMaskedEdit oDCEllipseHeightEdit;
+		protected cCheckBox oDCHideShadowBtn;
+		protected cPushButton oCCApplyAllBtn;
+		protected cPushButton oCCOkBtn;
+		protected cPushButton oCCCancelBtn;
+
+		public __Usual LeftThickness;
+		public __Usual LeftStyle;
+		public __Usual LeftColor;
+		public __Usual TopThickness;
+		public __Usual TopStyle;
+		public __Usual TopColor;
+		public __Usual RightThickness;
+		public __Usual RightStyle;
+		public __Usual RightColor;
+		public __Usual BottomThickness;
+		public __Usual BottomStyle;
+		public __Usual BottomColor;
+		public __Usual Rounded;
+		public __Usual EllipseWidth;
+		public __Usual EllipseHeight;
+		protected rpRectangle oObject;
+		protected bool lActive;
+		protected int nSaveBackStyle;
+
+		private static bool IsNil(__Usual uValue)
+		{
+			return __Usual.__InexactEquals(uValue, __Usual._NIL);
+		}
+
+		public override void BottomBtn()
+		{
+			BottomThickness = oDCLinesListBox.LineWidth;
+			BottomStyle = oDCLinesListBox.LineStyle;
+			BottomColor = CurrentColor;
+			RepaintExample();
+		}
+
+		public override void AllBtn()
+		{
+			oDCDOExample.SuspendRedraw(true);
+			TopBtn();
+			LeftBtn();
+			BottomBtn();
+			RightBtn();
+			oDCDOExample.SuspendRedraw(false);
+			RepaintExample();
+		}
+
+		public override void ApplyAllBtn()
+		{
+			if (IsNil(LeftThickness))
+				LeftThickness = oObject.LeftThickness;
+			if (IsNil(LeftStyle))
+				LeftStyle = oObject.LeftStyle;
+			if (IsNil(LeftColor))
+				LeftColor = oObject.LeftColor;
+			if (IsNil(TopThickness))
+				TopThickness = oObject.TopThickness;
+			if (IsNil(TopStyle))
+				TopStyle = oObject.TopStyle;
+			if (IsNil(TopColor))
+				TopColor = oObject.TopColor;
+			if (IsNil(RightThickness))
+				RightThickness = oObject.RightThickness;
+			if (IsNil(RightStyle))
+				RightStyle = oObject.RightStyle;
+			if (IsNil(RightColor))
+				RightColor = oObject.RightColor;
+			if (IsNil(BottomThickness))
+				BottomThickness = oObject.BottomThickness;
+			if (IsNil(BottomStyle))
+				BottomStyle = oObject.BottomStyle;
+			if (IsNil(BottomColor))
+				BottomColor = oObject.BottomColor;
+			if (IsNil(Rounded))
+				Rounded = oObject.Rounded;
+			if (IsNil(EllipseWidth))
+				EllipseWidth = oObject.EllipseWidth;
+			if (IsNil(EllipseHeight))
+				EllipseHeight = oObject.EllipseHeight;
+			EndDialog(1);
+		}
+
+		public override void HideShadowBtn()
+		{
+			RepaintExample();
+		}
+
+		public override uint CurrentColor
+		{
+			get
+			{
+				return CalvaVex_Classmate_Gui.Functions.RGB((byte)oDCRedSlider.Position, (byte)oDCGreenSlider.Position, (byte)oDCBlueSlider.Position);
+			}
+		}
+
+		public override int OnSliderChange(cSliderChangeEvent oEvent)
+		{
+			if (lActive)
+			{
+				lActive = false;
+				cControl oControl = (cControl)oEvent.Control;
+				if (oControl == oDCRedSlider)
+				{
+					oDCRedEdit.Value = oDCRedSlider.Position;
+					oDCLinesListBox.Color = CurrentColor;
+				}
+				else if (oControl == oDCGreenSlider)
+				{
+					oDCGreenEdit.Value = oDCGreenSlider.Position;
+					oDCLinesListBox.Color = CurrentColor;
+				}
+				else if (oControl == oDCBlueSlider)
+				{
+					oDCBlueEdit.Value = oDCBlueSlider.Position;
+					oDCLinesListBox.Color = CurrentColor;
+				}
+				else if (oControl == oDCEllipseWidthSlider)
+				{
+					oDCEllipseWidthEdit.Value = oDCEllipseWidthSlider.Position;
+					EllipseWidth = WelnoRix.Functions.DeviceX2TWIPS(oDCEllipseWidthSlider.Position);
+					RepaintExample();
+				}
+				else if (oControl == oDCEllipseHeightSlider)
+				{
+					oDCEllipseHeightEdit.Value = oDCEllipseHeightSlider.Position;
+					EllipseHeight = WelnoRix.Functions.DeviceY2TWIPS(oDCEllipseHeightSlider.Position);
+					RepaintExample();
+				}
+				lActive = true;
+			}
+			return base.OnSliderChange(oEvent);
+		}
+
+		public override bool InitParams(rpRectangle oObject, bool lPoly)
+		{
+			cHelpTopic = "Object Border";
+			this.Caption = PririZa.Functions.rpLangString(4578u);
+			oDCColorGroupBox.Caption = PririZa.Functions.rpLangString(4583u);
+			oDCRedText.Caption = PririZa.Functions.rpLangString(4611u);
+			oDCGreenText.Caption = PririZa.Functions.rpLangString(4600u);
+			oDCBlueText.Caption = PririZa.Functions.rpLangString(4577u);
+			oDCRoundedBtn.Caption = PririZa.Functions.rpLangString(4613u);
+			oDCEllipseGroup.Caption = PririZa.Functions.rpLangString(4614u);
+			oDCEllipseWidthText.Caption = PririZa.Functions.rpLangString(4927u);
+			oDCEllipseHeightText.Caption = PririZa.Functions.rpLangString(4674u);
+			oDCHideShadowBtn.Caption = PririZa.Functions.rpLangString(4601u);
+			oCCApplyAllBtn.Caption = PririZa.Functions.rpLangString(4533u);
+			oCCOkBtn.Caption = PririZa.Functions.rpLangString(4005u);
+			oCCCancelBtn.Caption = PririZa.Functions.rpLangString(4002u);
+			this.oObject = (rpRectangle)oObject.Clone();
+			nSaveBackStyle = this.oObject.ShadowBackStyle;
+			oDCDOExample.DrawObject = this.oObject;
+			if (!lPoly)
+			{
+				oCCApplyAllBtn.Hide();
+			}
+			bool lRounded = this.oObject.Rounded;
+			oCCTopBtn.Enabled = !lRounded;
+			oCCBottomBtn.Enabled = !lRounded;
+			oCCLeftBtn.Enabled = !lRounded;
+			oCCRightBtn.Enabled = !lRounded;
+			oDCRoundedBtn.Checked = lRounded;
+			oDCEllipseWidthSlider.Enabled = lRounded;
+			oDCEllipseWidthEdit.Enabled = lRounded;
+			oDCEllipseHeightSlider.Enabled = lRounded;
+			oDCEllipseHeightEdit.Enabled = lRounded;
+			oDCRedSlider.Position = (int)CalvaVex_Classmate_Gui.Functions.RGBRed(this.oObject.LeftColor);
+			oDCRedEdit.Value = oDCRedSlider.Position;
+			oDCGreenSlider.Position = (int)CalvaVex_Classmate_Gui.Functions.RGBGreen(this.oObject.LeftColor);
+			oDCGreenEdit.Value = oDCGreenSlider.Position;
+			oDCBlueSlider.Position = (int)CalvaVex_Classmate_Gui.Functions.RGBBlue(this.oObject.LeftColor);
+			oDCBlueEdit.Value = oDCBlueSlider.Position;
+			int nDimension;
+			nDimension = WelnoRix.Functions.TWIPS2DeviceX(this.oObject.AbsWidth);
+			oDCEllipseWidthSlider.Range = new cRange(0, nDimension);
+			oDCEllipseWidthSlider.PageSize = (int)VulcanRTFuncs.Functions.Max(1, nDimension / 5);
+			oDCEllipseWidthSlider.TickFrequency = (int)VulcanRTFuncs.Functions.Max(1, nDimension / 5);
+			nDimension = WelnoRix.Functions.TWIPS2DeviceY(this.oObject.AbsHeight);
+			oDCEllipseHeightSlider.Range = new cRange(0, nDimension);
+			oDCEllipseHeightSlider.PageSize = (int)VulcanRTFuncs.Functions.Max(1, nDimension / 5);
+			oDCEllipseHeightSlider.TickFrequency = (int)VulcanRTFuncs.Functions.Max(1, nDimension / 5);
+			oDCEllipseWidthSlider.Position = WelnoRix.Functions.TWIPS2DeviceX(this.oObject.EllipseWidth);
+			oDCEllipseWidthEdit.Value = oDCEllipseWidthSlider.Position;
+			oDCEllipseHeightSlider.Position = WelnoRix.Functions.TWIPS2DeviceY(this.oObject.EllipseHeight);
+			oDCEllipseHeightEdit.Value = oDCEllipseHeightSlider.Position;
+			if (this.oObject.ObjType == 1)
+			{
+				oCCTopBtn.Enabled = false;
+				oCCBottomBtn.Enabled = false;
+				oCCRightBtn.Enabled = false;
+				oCCLeftBtn.Enabled = false;
+				oDCRoundedBtn.Enabled = false;
+				oDCEllipseWidthSlider.Enabled = false;
+				oDCEllipseWidthEdit.Enabled = false;
+				oDCEllipseHeightSlider.Enabled = false;
+				oDCEllipseHeightEdit.Enabled = false;
+			}
+			oDCLinesListBox.AddLine(PririZa.Functions.rpLangString(4999u), 0, -1);
+			oDCLinesListBox.AddLine(PririZa.Functions.rpLangString(5000u), 0, 0);
+			oDCLinesListBox.AddLine("1 " + PririZa.Functions.rpLangString(4997u), 20, 0);
+			oDCLinesListBox.AddLine("2 " + PririZa.Functions.rpLangString(4998u), 40, 0);
+			oDCLinesListBox.AddLine("3 " + PririZa.Functions.rpLangString(4998u), 60, 0);
+			oDCLinesListBox.AddLine("4 " + PririZa.Functions.rpLangString(4998u), 80, 0);
+			oDCLinesListBox.AddLine("5 " + PririZa.Functions.rpLangString(4998u), 100, 0);
+			oDCLinesListBox.AddLine("6 " + PririZa.Functions.rpLangString(4998u), 120, 0);
+			oDCLinesListBox.AddLine("7 " + PririZa.Functions.rpLangString(4998u), 140, 0);
+			oDCLinesListBox.AddLine("8 " + PririZa.Functions.rpLangString(4998u), 160, 0);
+			oDCLinesListBox.AddLine("9 " + PririZa.Functions.rpLangString(4998u), 180, 0);
+			oDCLinesListBox.AddLine("10 " + PririZa.Functions.rpLangString(4998u), 200, 0);
+			oDCLinesListBox.AddLine("", 0, 2);
+			oDCLinesListBox.AddLine("", 0, 1);
+			oDCLinesListBox.AddLine("", 0, 3);
+			oDCLinesListBox.AddLine("", 0, 4);
+			oDCLinesListBox.CurrentItemNo = 0;
+			lActive = true;
+			Show(1);
+			return this.Result == 1;
+		}
+
+		public override void NoneBtn()
+		{
+			LeftThickness = 0;
+			LeftStyle = -1;
+			TopThickness = 0;
+			TopStyle = -1;
+			RightThickness = 0;
+			RightStyle = -1;
+			BottomThickness = 0;
+			BottomStyle = -1;
+			RepaintExample();
+		}
+
+		public override void LeftBtn()
+		{
+			LeftThickness = oDCLinesListBox.LineWidth;
+			LeftStyle = oDCLinesListBox.LineStyle;
+			LeftColor = CurrentColor;
+			RepaintExample();
+		}
+
+		public override int OnEditChange(cControlEvent oEvent)
+		{
+			cControl oControl = (cControl)oEvent.Control;
+			if (lActive)
+			{
+				lActive = false;
+				if (oControl == oDCRedEdit)
+				{
+					if (oDCRedEdit.Value > (__Usual)255)
+						oDCRedEdit.Value = 255;
+					else if (oDCRedEdit.Value < (__Usual)0)
+						oDCRedEdit.Value = 0;
+					oDCRedSlider.Position = (int)oDCRedEdit.Value;
+					oDCLinesListBox.Color = CurrentColor;
+				}
+				else if (oControl == oDCGreenEdit)
+				{
+					if (oDCGreenEdit.Value > (__Usual)255)
+						oDCGreenEdit.Value = 255;
+					else if (oDCGreenEdit.Value < (__Usual)0)
+						oDCGreenEdit.Value = 0;
+					oDCGreenSlider.Position = (int)oDCGreenEdit.Value;
+					oDCLinesListBox.Color = CurrentColor;
+				}
+				else if (oControl == oDCBlueEdit)
+				{
+					if (oDCBlueEdit.Value > (__Usual)255)
+						oDCBlueEdit.Value = 255;
+					else if (oDCBlueEdit.Value < (__Usual)0)
+						oDCBlueEdit.Value = 0;
+					oDCBlueSlider.Position = (int)oDCBlueEdit.Value;
+					oDCLinesListBox.Color = CurrentColor;
+				}
+				else if (oControl == oDCEllipseWidthEdit)
+				{
+					if (oDCEllipseWidthEdit.Value < (__Usual)2)
+						oDCEllipseWidthEdit.Value = 2;
+					else if (oDCEllipseWidthEdit.Value > (__Usual)(oObject.AbsWidth / 2))
+						oDCEllipseWidthEdit.Value = oObject.AbsWidth / 2;
+					oDCEllipseWidthSlider.Position = (int)oDCEllipseWidthEdit.Value;
+					EllipseWidth = WelnoRix.Functions.DeviceX2TWIPS(oDCEllipseWidthSlider.Position);
+					RepaintExample();
+				}
+				else if (oControl == oDCEllipseHeightEdit)
+				{
+					if (oDCEllipseHeightEdit.Value < (__Usual)2)
+						oDCEllipseHeightEdit.Value = 2;
+					else if (oDCEllipseHeightEdit.Value > (__Usual)(oObject.AbsHeight / 2))
+						oDCEllipseHeightEdit.Value = oObject.AbsHeight / 2;
+					oDCEllipseHeightSlider.Position = (int)oDCEllipseHeightEdit.Value;
+					EllipseHeight = WelnoRix.Functions.DeviceY2TWIPS(oDCEllipseHeightSlider.Position);
+					RepaintExample();
+				}
+				lActive = true;
+			}
+			return base.OnEditChange(oEvent);
+		}
+
+		public override void RepaintExample()
+		{
+			oObject.SetBorder(LeftThickness, LeftStyle, LeftColor, TopThickness, TopStyle, TopColor, RightThickness, RightStyle, RightColor, BottomThickness, BottomStyle, BottomColor, Rounded, EllipseWidth, EllipseHeight);
+			if (oDCHideShadowBtn.Checked)
+				oObject.ShadowBackStyle = -2;
+			else
+				oObject.ShadowBackStyle = nSaveBackStyle;
+			oDCDOExample.DrawExample();
+		}
+
+		public override void RightBtn()
+		{
+			RightThickness = oDCLinesListBox.LineWidth;
+			RightStyle = oDCLinesListBox.LineStyle;
+			RightColor = CurrentColor;
+			RepaintExample();
+		}
+
+		public override void RoundedBtn()
+		{
+			bool lChecked = oDCRoundedBtn.Checked;
+			Rounded = lChecked;
+			oCCTopBtn.Enabled = !lChecked;
+			oCCBottomBtn.Enabled = !lChecked;
+			oCCLeftBtn.Enabled = !lChecked;
+			oCCRightBtn.Enabled = !lChecked;
+			oDCEllipseWidthSlider.Enabled = lChecked;
+			oDCEllipseWidthEdit.Enabled = lChecked;
+			oDCEllipseHeightSlider.Enabled = lChecked;
+			oDCEllipseHeightEdit.Enabled = lChecked;
+			RepaintExample();
+		}
+
+		public override void TopBtn()
+		{
+			TopThickness = oDCLinesListBox.LineWidth;
+			TopStyle = oDCLinesListBox.LineStyle;
+			TopColor = CurrentColor;
+			RepaintExample();
+		}
+	}
+}
+#pragma warning restore 1591

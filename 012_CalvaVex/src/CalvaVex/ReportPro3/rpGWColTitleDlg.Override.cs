@@ -1,0 +1,7 @@
+using Vulcan;
+using CalvaVex.Classmate;
+namespace CalvaVex.ReportPro3
+{
+	public partial class rpGWColTitleDlg : rpDialog {
+	}
+}

@@ -1,0 +1,193 @@
+using CalvaVex.Classmate;
+using CalvaVex.ReportPro3;
+using WelnoRix;
+using PririZa;
+using System;
+using System.Xml.Serialization;
+using Vulcan;
+using Win32APILibrary;
+
+namespace CalvaVex.ReportPro3
+{
+    public class rpLabelListDlg : rpDialog
+    {
+        protected cListBox oDCLabelListBox;
+        protected cPushButton oCCOkBtn;
+        protected cPushButton oCCCancelBtn;
+        protected __Array aConfig;
+        protected uint ElementIndex;
+
+        public override int BottomMargin
+        {
+            get
+            {
+                return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 2 }));
+            }
+        }
+
+        public override int OnControlClick(cControlClickEvent oEvent)
+        {
+            int RetVal__;
+            // str_local: oCtl : cControl
+            cControl oCtl;
+            oCtl = ((cControlNotifyEvent)oEvent).Control;
+            if ((object)oCtl == (object)oDCLabelListBox && oEvent.IsLeftButton && oEvent.IsDoubleClick)
+            {
+                this.EndDialog(1);
+            }
+            RetVal__ = base.OnControlClick(oEvent);
+            return RetVal__;
+        }
+
+        public override int ColHeight
+        {
+            get
+            {
+                return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 5 }));
+            }
+        }
+
+        public override int Columns
+        {
+            get
+            {
+                return (int)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 8 });
+            }
+        }
+
+        public override int ColWidth
+        {
+            get
+            {
+                return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 4 }));
+            }
+        }
+
+        public override int HColGap
+        {
+            get
+            {
+                return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 6 }));
+            }
+        }
+
+        public override string LabelName
+        {
+            get
+            {
+                return oDCLabelListBox.CurrentItem;
+            }
+        }
+
+        public override int LeftMargin
+        {
+            get
+            {
+                return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 1 }));
+            }
+        }
+
+        public override bool LandScape
+        {
+            get
+            {
+                return (bool)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 12 });
+            }
+        }
+
+        public override bool InitParams()
+        {
+            // str_local: aLabels : Array
+            __Array aLabels = __Array.__ArrayNew(0);
+            cHelpTopic = "";
+            this.Caption = PririZa.Functions.rpLangString(4062U);
+            oCCOkBtn.Caption = PririZa.Functions.rpLangString(4005U);
+            oCCCancelBtn.Caption = PririZa.Functions.rpLangString(4002U);
+            WelnoRix.Functions.LoadLabelList(aLabels, aConfig, false, false, true);
+            oDCLabelListBox.FillUsing(aLabels);
+            oDCLabelListBox.CurrentItemNo = 0;
+            this.Show(1);
+            return this.Result == 1;
+        }
+
+        public override int OnClose(cEvent oEvent)
+        {
+            int RetVal__;
+            ElementIndex = (UInt32)(oDCLabelListBox.CurrentItemNo + 1);
+            RetVal__ = base.OnClose(oEvent);
+            return RetVal__;
+        }
+
+        public override int PaperLength
+        {
+            get
+            {
+                // str_local: ps : Int32
+                int ps;
+                ps = PaperSize;
+                if (ps == 256)
+                {
+                    if (LandScape)
+                    {
+                        return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 9 }));
+                    }
+                    else
+                        return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 10 }));
+                }
+                return WelnoRix.Functions.User2TWIPS(WelnoRix.Functions.TenthsMM2User(CalvaVex_Classmate_Gui.Functions.GetPaperSize(ps, LandScape)));
+            }
+        }
+
+        public override int PaperSize
+        {
+            get
+            {
+                return (int)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 11 });
+            }
+        }
+
+        public override int PaperWidth
+        {
+            get
+            {
+                // str_local: ps : Int32
+                int ps;
+                ps = PaperSize;
+                if (ps == 256)
+                {
+                    if (LandScape)
+                    {
+                        return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 10 }));
+                    }
+                    else
+                        return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 9 }));
+                }
+                return WelnoRix.Functions.User2TWIPS(WelnoRix.Functions.TenthsMM2User(CalvaVex_Classmate_Gui.Functions.GetPaperSize(ps, !LandScape)));
+            }
+        }
+
+        public override int RightMargin
+        {
+            get
+            {
+                return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 3 }));
+            }
+        }
+
+        public override int TopMargin
+        {
+            get
+            {
+                return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 0 }));
+            }
+        }
+
+        public override int VColGap
+        {
+            get
+            {
+                return WelnoRix.Functions.Inches2TWIPS((__VOFloat)aConfig.__GetElement(new int[] { (int)ElementIndex - 1, 7 }));
+            }
+        }
+    }
+}

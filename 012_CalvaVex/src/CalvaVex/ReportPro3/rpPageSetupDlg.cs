@@ -1,0 +1,258 @@
+using CalvaVex.Classmate;
+using CalvaVex.ReportPro3;
+using WelnoRix;
+using PririZa;
+using System;
+using System.Xml.Serialization;
+using Vulcan;
+using Win32APILibrary;
+
+namespace CalvaVex.ReportPro3
+{
+    public class rpPageSetupDlg : rpDialog
+    {
+        protected cGroupBox oDCMarginsGroup;
+        protected cTextControl oDCLeftMarginText;
+        protected cMaskedEdit oDCLeftMarginEdit;
+        protected cTextControl oDCTopMarginText;
+        protected cMaskedEdit oDCTopMarginEdit;
+        protected cTextControl oDCRightMarginText;
+        protected cMaskedEdit oDCRightMarginEdit;
+        protected cTextControl oDCBottomMarginText;
+        protected cMaskedEdit oDCBottomMarginEdit;
+        protected cGroupBox oDCPageSizeGroup;
+        protected cComboBox oDCPaperSizes;
+        protected cComboBox oDCPaperSource;
+        protected cRadioButton oCCPortraitBtn;
+        protected cRadioButton oCCLandscapeBtn;
+        protected cCheckBox oDCCustomSizeBtn;
+        protected cTextControl oDCPageWidthText;
+        protected cMaskedEdit oDCPaperWidthEdit;
+        protected cTextControl oDCPageLengthText;
+        protected cMaskedEdit oDCPaperLengthEdit;
+        protected cPushButton oCCOkBtn;
+        protected cPushButton oCCCancelBtn;
+        protected cPrinter oPrinter;
+        protected __Array aPapers;
+        protected bool lActive;
+
+        public override void EnableControls()
+        {
+            if (oDCCustomSizeBtn.Checked)
+            {
+                oDCPaperSizes.Enabled = false;
+                oDCPaperWidthEdit.Enabled = true;
+                oDCPaperLengthEdit.Enabled = true;
+            }
+            else
+            {
+                oDCPaperSizes.Enabled = true;
+                oDCPaperWidthEdit.Enabled = false;
+                oDCPaperLengthEdit.Enabled = false;
+            }
+        }
+
+        public override int BottomMargin
+        {
+            get
+            {
+                return WelnoRix.Functions.User2TWIPS((__VOFloat)oDCBottomMarginEdit.Value);
+            }
+        }
+
+        public override int OnControlClick(cControlClickEvent oEvent)
+        {
+            int RetVal__;
+            // str_local: clicked : cControl
+            cControl clicked;
+            if (lActive)
+            {
+                lActive = false;
+                clicked = ((cControlNotifyEvent)oEvent).Control;
+                if ((object)clicked == (object)oCCLandscapeBtn || (object)clicked == (object)oCCPortraitBtn)
+                {
+                    this.GetPaperSize();
+                }
+                else
+                {
+                    if ((object)clicked == (object)oDCCustomSizeBtn)
+                    {
+                        if (oDCCustomSizeBtn.Checked)
+                        {
+                            oDCPaperSizes.CurrentItemValue = 256;
+                            this.EnableControls();
+                        }
+                        else
+                        {
+                            this.EnableControls();
+                            oDCPaperSizes.CurrentItemValue = 1;
+                            this.GetPaperSize();
+                        }
+                    }
+                }
+                lActive = true;
+            }
+            RetVal__ = base.OnControlClick(oEvent);
+            return RetVal__;
+        }
+
+        public override bool Landscape
+        {
+            get
+            {
+                return oCCLandscapeBtn.Pressed;
+            }
+        }
+
+        public override int LeftMargin
+        {
+            get
+            {
+                return WelnoRix.Functions.User2TWIPS((__VOFloat)oDCLeftMarginEdit.Value);
+            }
+        }
+
+        public override void GetPaperSize()
+        {
+            // str_local: lLand : Logic
+            int lLand;
+            // str_local: nPapInd : Int32
+            int nPapInd;
+            if (oDCCustomSizeBtn.Checked == false && oDCPaperSizes.CurrentItemNo >= 0)
+            {
+                lLand = oCCLandscapeBtn.Pressed ? 1 : 0;
+                nPapInd = oDCPaperSizes.CurrentItemNo + 1;
+                oDCPaperWidthEdit.Value = WelnoRix.Functions.TenthsMM2User((int)(lLand == 0 ? aPapers.__GetElement(new int[] { nPapInd - 1, 2 }) : aPapers.__GetElement(new int[] { nPapInd - 1, 3 })));
+                oDCPaperLengthEdit.Value = WelnoRix.Functions.TenthsMM2User((int)(lLand == 0 ? aPapers.__GetElement(new int[] { nPapInd - 1, 3 }) : aPapers.__GetElement(new int[] { nPapInd - 1, 2 })));
+            }
+        }
+
+        public override bool InitParams(rpSection oSection)
+        {
+            // str_local: lOk : Logic
+            Boolean lOk;
+            cHelpTopic = "Page Properties";
+            this.Caption = PririZa.Functions.rpLangString(4857U);
+            oDCMarginsGroup.Caption = PririZa.Functions.rpLangString(4698U) + " (" + WelnoRix.Functions.UnitOfMeasureCaption() + ")";
+            oDCLeftMarginText.Caption = PririZa.Functions.rpLangString(4690U);
+            oDCTopMarginText.Caption = PririZa.Functions.rpLangString(4903U);
+            oDCRightMarginText.Caption = PririZa.Functions.rpLangString(4783U);
+            oDCBottomMarginText.Caption = PririZa.Functions.rpLangString(4508U);
+            oDCPageSizeGroup.Caption = PririZa.Functions.rpLangString(4717U) + " (" + WelnoRix.Functions.UnitOfMeasureCaption() + ")";
+            oCCPortraitBtn.Caption = PririZa.Functions.rpLangString(4866U);
+            oCCLandscapeBtn.Caption = PririZa.Functions.rpLangString(4865U);
+            oDCCustomSizeBtn.Caption = PririZa.Functions.rpLangString(4559U);
+            oDCPageWidthText.Caption = PririZa.Functions.rpLangString(4927U);
+            oDCPageLengthText.Caption = PririZa.Functions.rpLangString(4694U);
+            oCCOkBtn.Caption = PririZa.Functions.rpLangString(4005U);
+            oCCCancelBtn.Caption = PririZa.Functions.rpLangString(4002U);
+            oDCLeftMarginEdit.Value = WelnoRix.Functions.TWIPS2User(oSection.aMargins[1]);
+            oDCRightMarginEdit.Value = WelnoRix.Functions.TWIPS2User(oSection.aMargins[3]);
+            oDCTopMarginEdit.Value = WelnoRix.Functions.TWIPS2User(oSection.aMargins[0]);
+            oDCBottomMarginEdit.Value = WelnoRix.Functions.TWIPS2User(oSection.aMargins[2]);
+            oPrinter = oSection.oRpReport.oPrinter;
+            aPapers = oPrinter.GetPaperSizes();
+            oDCPaperSizes.FillUsing(aPapers);
+            oDCPaperSizes.CurrentItemValue = oSection.nPaperSize;
+            if (oDCPaperSizes.CurrentItemNo < 0 && oSection.nPaperSize != 256)
+            {
+                PririZa.Functions.InfoMsg(oParent, PririZa.Functions.rpLangString(4143U), PririZa.Functions.rpLangString(5064U));
+                oDCPaperSizes.CurrentItemNo = 0;
+            }
+            __Array aBins = oPrinter.GetPaperBins();
+            oDCPaperSource.FillUsing(aBins);
+            oDCPaperSource.CurrentItemValue = oSection.nPaperBin;
+            if (oDCPaperSource.CurrentItemNo < 0)
+            {
+                oDCPaperSource.CurrentItemNo = 0;
+            }
+            oCCPortraitBtn.Pressed = oSection.lLandscape ? false : true;
+            oCCLandscapeBtn.Pressed = oSection.lLandscape;
+            oDCCustomSizeBtn.Checked = oSection.nPaperSize == 256;
+            oDCPaperWidthEdit.Value = WelnoRix.Functions.TWIPS2User(oSection.nPaperWidth);
+            oDCPaperLengthEdit.Value = WelnoRix.Functions.TWIPS2User(oSection.nPaperLength);
+            this.EnableControls();
+            this.lActive = true;
+            this.Show(1);
+            lOk = this.Result == 1;
+            return lOk;
+        }
+
+        public override int OnListBoxSelect(cControlEvent oEvent)
+        {
+            int RetVal__;
+            // str_local: oCtl : cControl
+            cControl oCtl;
+            oCtl = (cControl)oEvent.Control;
+            if ((object)oCtl == (object)oDCPaperSizes)
+            {
+                this.GetPaperSize();
+                this.EnableControls();
+            }
+            RetVal__ = base.OnListBoxSelect(oEvent);
+            return RetVal__;
+        }
+
+        public override int PaperBin
+        {
+            get
+            {
+                if (oDCPaperSource.CurrentItemNo < 0)
+                {
+                    return 7;
+                }
+                else
+                {
+                    return (int)oDCPaperSource.CurrentItemValue;
+                }
+            }
+        }
+
+        public override int PaperLength
+        {
+            get
+            {
+                return WelnoRix.Functions.User2TWIPS((__VOFloat)oDCPaperLengthEdit.Value);
+            }
+        }
+
+        public override int PaperSize
+        {
+            get
+            {
+                if (oDCCustomSizeBtn.Checked)
+                {
+                    return 256;
+                }
+                else
+                {
+                    return (int)oDCPaperSizes.CurrentItemValue;
+                }
+            }
+        }
+
+        public override int PaperWidth
+        {
+            get
+            {
+                return WelnoRix.Functions.User2TWIPS((__VOFloat)oDCPaperWidthEdit.Value);
+            }
+        }
+
+        public override int RightMargin
+        {
+            get
+            {
+                return WelnoRix.Functions.User2TWIPS((__VOFloat)oDCRightMarginEdit.Value);
+            }
+        }
+
+        public override int TopMargin
+        {
+            get
+            {
+                return WelnoRix.Functions.User2TWIPS((__VOFloat)oDCTopMarginEdit.Value);
+            }
+        }
+    }
+}

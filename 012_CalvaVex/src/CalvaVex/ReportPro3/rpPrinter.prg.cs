@@ -1,0 +1,184 @@
+using Vulcan;
+using CalvaVex.Classmate;
+using Functions = WelnoRix.Functions;
+
+namespace CalvaVex.ReportPro3
+{
+	public class rpPrinter : cPrinter
+	{
+		private const int SW_SHOWNORMAL = 1;
+
+		public string ReportTitle;
+
+		public __Symbol ExportFilterClass;
+
+		public rpExportBase ExportFilter;
+
+		public __Symbol ExportWindowClass;
+
+		public string ExportCaption;
+
+		public string ExportMessage;
+
+		public string ExportFileName;
+
+		public bool Printed;
+
+		public override unsafe void _InitPageExportDataStructure(RPPageExportData* sPED)
+		{
+			int nUnitofMeasureBACKUP = this.nUnitofMeasure;
+			sPED->nVersion = 1U;
+			sPED->hPrinterDC = this.hPrinterDC;
+			sPED->nPaperSize = this.PaperSize;
+			sPED->nPaperBin = this.DefaultPaperSource;
+			sPED->lLandscape = this.LandScape;
+			this.nUnitofMeasure = 5;
+			sPED->nPaperLength = (int)(long)this.PaperLength;
+			sPED->nPaperWidth = (int)(long)this.PaperWidth;
+			sPED->nLeftMargin = (int)(long)this.LeftMargin;
+			sPED->nTopMargin = (int)(long)this.TopMargin;
+			sPED->nRightMargin = (int)(long)this.RightMargin;
+			sPED->nBottomMargin = (int)(long)this.BottomMargin;
+			this.nUnitofMeasure = nUnitofMeasureBACKUP;
+			return ;
+		}
+
+		public override bool _Terminate(bool lCallPrintEnd)
+		{
+			if (true == base._Terminate(lCallPrintEnd))
+			{
+				{
+					if (true == ((object)this.ExportFilter != null))
+						this.ExportFilter.Destroy();
+				}
+				
+				this.ExportFilter = null;
+				return true;
+			}
+			
+			return false;
+		}
+
+		public override bool _PrintStart()
+		{
+			this.Printed = base._PrintStart();
+			return this.Printed;
+		}
+
+		public override bool _ExportStart()
+		{
+			if (true == ((this.nMode != 0) && (this.nMode != -1)))
+			{
+				this.nError = 536870920U;
+				Functions.WriteLog(false, "  rpPrinter:_ExportStart   failed: selF:nMode == " + this.nMode.ToString() + "   PM_IDLE: " + (this.nMode == 0).ToString() + "   PM_PRINTFROMPREVIEW: " + (this.nMode == -1).ToString());
+				return false;
+			}
+			
+			if (true == (this.nBusy > 0))
+			{
+				this.nError = 536870915U;
+				Functions.WriteLog(false, "  rpPrinter:_ExportDoc   failed: IsBusy");
+				return false;
+			}
+			
+			bool lAskForFile;
+			if (false == VulcanRTFuncs.Functions.Empty(this.ExportFileName))
+			{
+				if (false == (this.PromptForFile))
+					lAskForFile = !Functions.FileIsWritable(this.ExportFileName);
+				else
+					lAskForFile = true;
+			}
+			else
+				lAskForFile = true;
+			
+			if (lAskForFile)
+			{
+				__Array afilter = this.ExportFilter.FileExtensionFilter;
+				cSaveFileDialog oSD = new cSaveFileDialog(this.oPrintWin);
+				oSD.File = this.ExportFileName;
+				oSD.Filters = afilter;
+				if (VulcanRTFuncs.Functions.ALen(afilter) != 0U)
+					oSD.DefaultExtension = (string)afilter.__GetElement(new int[2] { 0, 0 });
+				if (false == (oSD.Show(SW_SHOWNORMAL)) || VulcanRTFuncs.Functions.Empty(oSD.File))
+				{
+					this._Terminate(true);
+					Functions.WriteLog(false, "  rpPrinter:_ExportDoc   failed: File: " + (!VulcanRTFuncs.Functions.Empty(oSD.File)).ToString());
+					return false;
+				}
+				
+				this.ExportFileName = oSD.File;
+			}
+			
+			if (false == (this._PrintInit(1000, this.nMode == 0)))
+			{
+				Functions.WriteLog(false, "  rpPrinter:_ExportDoc   _PrintInit failed");
+				return false;
+			}
+			
+			this._ExportDoc();
+			this._Terminate(true);
+			this.Printed = true;
+			return true;
+		}
+
+		public override bool PrintExport()
+		{
+			if (false == (this.lIsValid))
+			{
+				this.nError = 536870919U;
+				return false;
+			}
+			
+			if (true == (this.nMode != 0))
+			{
+				this.nError = 536870920U;
+				return false;
+			}
+			
+			if (this.ExportFilterClass == new __Symbol((string)null))
+			{
+				if (false == (this.ShowExportDlg()))
+					return false;
+			}
+			else
+				this.ExportFilter = (rpExportBase)(object)VulcanRTFuncs.Functions.CreateInstance(new Vulcan.__Usual[1]
+					{
+						(Vulcan.__Usual)this.ExportFilterClass
+					});
+			if (this.ExportWindowClass == new __Symbol((string)null))
+				this.oPrintWin = new rpExportDlg(this.WindowOwner, this);
+			else
+				this.oPrintWin = (cWindow)(object)VulcanRTFuncs.Functions.CreateInstance(new Vulcan.__Usual[3]
+					{
+						(Vulcan.__Usual)this.ExportWindowClass,
+						this.WindowOwner,
+						this
+					});
+			this.oPrintWin.Show(SW_SHOWNORMAL);
+			return true;
+		}
+
+		public override bool ShowExportDlg()
+		{
+			rpExportTypeDlg exportTypeDlg = new rpExportTypeDlg(this.WindowOwner, __Usual._NIL);
+			if (exportTypeDlg.InitParams())
+			{
+				this.ExportFilter = exportTypeDlg.ExportObject;
+				return true;
+			}
+			
+			return false;
+		}
+
+		public override bool SetPrinterConfig(string cB64Mode, string cB64Names)
+		{
+			this.B64DevMode = cB64Mode;
+			this.B64DevNames = cB64Names;
+			this._GetPrinterResolution();
+			this.nPaperLength = 0;
+			this.nPaperWidth = 0;
+			return true;
+		}
+	}
+}

@@ -1,0 +1,107 @@
+using System;
+using Vulcan;
+using Vulcan.ClipperRTL;
+using CalvaVex.Classmate;
+
+namespace CalvaVex.ReportPro3
+{
+    /*****************************************************************
+    *   rpSectionTypeDLG class
+    *****************************************************************/
+    public class rpSectionTypeDlg : rpDialog
+    {
+
+        protected cListBox oDCSectionListBox = null;
+
+        protected cCheckBox oDCTriggeredCheckBox = null;
+
+
+
+        protected cPushButton oCCOkBtn = null;
+        protected cPushButton oCCCancelBtn = null;
+
+        /*
+         * FUNCTION InitParams(aSections) CLASS rpSectionTypeDLG
+         * PUBLIC
+         */
+        public override Boolean InitParams(__Array aSections, Boolean lAllowTrigger)
+        {
+            cHelpTopic = "Section Types";
+            this.Caption = PririZa.Functions.rpLangString(4845);//Section Types
+            oCCOkBtn.Caption = PririZa.Functions.rpLangString(4005);
+            oCCCancelBtn.Caption = PririZa.Functions.rpLangString(4002);
+            oDCTriggeredCheckBox.Caption = PririZa.Functions.rpLangString(4846);
+
+            oDCSectionListBox.FillUsing(aSections);
+            oDCSectionListBox.CurrentItemNo = 0;
+
+            if (lAllowTrigger)
+            {
+                //Don't allow page header and page footer
+                oDCTriggeredCheckBox.Enabled = !(aSections[0, 1] == 4861 || aSections[0, 1] == 4860);
+            }
+            else
+            {
+                oDCTriggeredCheckBox.Hide();
+            }
+
+            Show(1);
+            return this.Result == 1;
+        }
+
+
+        /*
+         * FUNCTION SectionType() CLASS rpSectionTypeDLG
+         * PUBLIC
+         */
+        public override Int32 SectionType
+        {
+            get
+            {
+                return (Int32)oDCSectionListBox.CurrentItemValue;
+            }
+        }
+
+        /*
+         * FUNCTION OnControlClick() CLASS rpSectionTypeDLG
+         * PUBLIC
+         */
+        public override Int32 OnControlClick(cControlClickEvent oEvent)
+        {
+            if (oEvent.IsLeftButton && oEvent.IsDoubleClick)
+            {
+                if (oEvent.Control == oDCSectionListBox)
+                {
+                    EndDialog(1);
+                }
+            }
+            return base.OnControlClick(oEvent);
+        }
+
+        /*
+         * FUNCTION OnListBoxSelect() CLASS rpSectionTypeDLG
+         * PUBLIC
+         */
+        public override Int32 OnListBoxSelect(cControlEvent oEvent)
+        {
+            if (oEvent.Control == oDCSectionListBox && oDCTriggeredCheckBox.IsVisible())
+            {
+                oDCTriggeredCheckBox.Enabled = !(oDCSectionListBox.CurrentItemValue == 4861 || oDCSectionListBox.CurrentItemValue == 4860);
+            }
+            return base.OnListBoxSelect(oEvent);
+        }
+
+        /*
+         * FUNCTION Triggered() CLASS rpSectionTypeDLG
+         * PUBLIC
+         */
+        public override Boolean Triggered
+        {
+            get
+            {
+                return oDCTriggeredCheckBox.Checked;
+            }
+        }
+
+    }
+}

@@ -1,0 +1,282 @@
+#pragma warning disable 1591
+
+namespace CalvaVex.ReportPro3
+{
+    using System;
+    using System.Runtime.InteropServices;
+
+    using Vulcan;
+
+    using CalvaVex.Classmate;
+
+    using static VulcanRTFuncs.Functions;
+
+
+    [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]                                 
+    public class rpTabBar : cTextControl                                                     
+    {
+        private const uint WM_NCHITTEST = 0x0084;
+        private const uint MF_SEPARATOR = 0x0800;
+        private const uint MFS_CHECKED  = 0x0008;
+
+        protected rpDesigner oDesigner;
+        protected cSpeedButton oBkGndBtn;
+        protected cSpeedButton oLeftBtn;
+        protected cSpeedButton oRightBtn;
+
+        protected __Array      aPoints;
+           protected int     nLeftTab;
+
+        protected rpSection   oSection;
+        protected __Array      aMenuOptions;
+
+        protected cPoint      oDragPoint;
+
+    public override void BkGndBtn() 
+    {
+        if (((cRadioButton)(this.oBkGndBtn)).Pressed) 
+        {
+            ((cPushButton)(this.oBkGndBtn)).Icon = new RPTABBACKDOWNICON();
+            this.oDesigner.BackGroundMode = true;
+        }
+        else
+        {
+            ((cPushButton)(this.oBkGndBtn)).Icon = new RPTABBACKUPICON();
+            this.oDesigner.BackGroundMode = false;
+        }
+
+            return;
+        
+    }
+
+    public override int Dispatch(cEvent oEvent) 
+    {
+        if (oEvent.uMsg == WM_NCHITTEST)
+        {
+            return VeltaTro.Functions.DefWindowProc(oEvent.hWnd, oEvent.uMsg, oEvent.wParam, oEvent.lParam);
+        }
+
+            return base.Dispatch(oEvent);
+        
+    }
+
+    public override int OnSize(cSizeEvent oEvent) 
+    {
+        cBoundingBox oCaBox;
+        
+        oCaBox = this.CanvasArea;
+        this.oRightBtn.Origin = new cPoint(new __Usual[] { (__Usual)(oCaBox.Right - 17), (__Usual)1 });
+
+            return base.OnSize(oEvent);
+        
+    }
+    
+    public override void DisplayMenu(rpSection oSection) 
+    {
+        cPopupMenu oMenu;
+        cMenuItem oMenuItem;
+        uint nItems;
+        uint nItem;
+        this.oSection = oSection;
+        this.aMenuOptions = oSection.MenuOptions;
+        
+        nItems = ALen(aMenuOptions);
+        if (nItems != 0u) 
+        {
+            AAdd(aMenuOptions, __Usual._NIL);
+            AAdd(aMenuOptions, new __Array(new __Usual[] {PririZa.Functions.rpLangString(4844u), oDesigner, new __Symbol("MENU_SECTIONCFG"), false}));
+            
+            oMenu = new cPopupMenu(new __Usual[] { this });
+
+            oMenuItem = new cMenuItem();
+            oMenuItem.InvokeOn = this;
+            oMenuItem.symCommand = new __Symbol("MENU_SELECT");
+
+            for (nItem = 1u; nItem <= nItems; nItem++)
+            {
+                oMenuItem.MenuID = nItem;
+                oMenuItem.State  = 0u;
+
+                if (aMenuOptions.__GetElement((int)nItem - 1) == __Usual._NIL) 
+                {
+                    oMenuItem.Type = MF_SEPARATOR;
+                }
+                else
+                {
+                    oMenuItem.Type    = 0u;
+                    oMenuItem.Caption = (string)aMenuOptions.__GetElement(new int[] { (int)nItem - 1, 0 });
+				
+                    if (ALen((__Array)aMenuOptions.__GetElement((int)nItem - 1)) > 3u && (bool)aMenuOptions.__GetElement(new int[] { (int)nItem - 1, 3 }))
+                    {
+                        oMenuItem.State = MFS_CHECKED;
+                    }
+                }  
+
+                oMenu.AddItem(oMenuItem);
+
+            }
+
+            oMenu.ShowAsPopup(this, null);
+            oMenu.Destroy();
+
+        }
+
+        this.oSection   = null;
+        this.aMenuOptions = null;
+
+            return;
+        
+    }
+    
+    public override bool BkGndBtnEnabled
+    {
+    
+        set
+        {
+        
+            ((cWindow)(this.oBkGndBtn)).Enabled = value;
+        }
+
+    }
+
+    public override int OnMouseMove(cMouseEvent oEvent) 
+    {
+        cPoint oPoint;
+
+        if (oEvent.IsLeftButton && oDragPoint != null)
+        {
+            oPoint = oEvent.Position;
+
+            if (Abs((__Usual)(oPoint.X - oDragPoint.X)) > (__Usual)3 || Abs((__Usual)(oPoint.Y - oDragPoint.Y)) > (__Usual)3)
+            {
+                oDragPoint = null;
+            }
+        }
+
+            return base.OnMouseMove(oEvent);
+        
+    }
+
+    public override bool Destroy() 
+    {  
+            this.oDesigner = null;
+
+            this.oBkGndBtn = null;
+            this.oLeftBtn  = null;
+            this.oRightBtn = null;
+
+            this.oSection = null;
+            this.aPoints  = null;
+            this.aMenuOptions  = null;
+
+        return base.Destroy();
+    }
+
+    [Vulcan.Internal.ClipperCallingConvention(new string[] {"oMenuEvent"})]
+    public override void Menu_Select(params __Usual[] args) 
+    {
+
+        cEvent oMenuEvent;
+        __Usual uMenuEvent = default(__Usual);
+        int menuId;
+        
+        if (args != null && args.Length > 0)
+        {
+            uMenuEvent = args[0];
+        }
+
+        oMenuEvent = (cEvent)__Usual.ToObject(uMenuEvent);
+        menuId = LoWord(oMenuEvent.wParam);
+
+        Send(this.aMenuOptions.__GetElement(new int[] { menuId - 1, 1 }), this.aMenuOptions.__GetElement(new int[] { menuId - 1, 2 }), this.oDesigner, (__Usual)this.oDesigner.Names);
+
+            return;
+        
+    }
+
+    public override void LeftBtn() 
+    {
+
+        this.nLeftTab = (int)Max((__Usual)1, (__Usual)(this.nLeftTab - 1));
+    
+		this.Repaint();
+        this.UpdateWindow();
+            return;
+        
+    }    
+
+    public override int OnMouseButtonDown(cMouseEvent oEvent) 
+    {
+        cPoint oPoint;
+        cBoundingBox oBBox;
+        int nMaxPoint;
+        int nPos;
+        int idx;
+        int nLeft;
+
+        rpPrinter oPrinter;
+
+        oPoint       = oEvent.Position;
+        oBBox        = this.oLeftBtn.WindowArea;
+
+        nMaxPoint    = (int)ALen(aPoints);
+
+        nPos  = oPoint.X - oBBox.Right;
+        nLeft  = 0;
+
+        if (nLeftTab > 1)
+        {
+            nPos   += (int)aPoints.__GetElement(nLeftTab - 2);
+            nLeft   = (int)aPoints.__GetElement(nLeftTab - 2) + 1;
+        }
+
+        for (idx = nLeftTab; idx <= nMaxPoint; idx++)
+        {
+            if (nPos >= nLeft && nPos <= (int)aPoints.__GetElement(idx - 1))
+            {
+                if (idx != oDesigner.SectionNo)
+                {
+                    oDesigner.SectionNo = idx;
+                }
+
+                if (oEvent.IsLeftButton)
+                {
+                    oDragPoint = oPoint;
+                }
+                else if (oEvent.IsRightButton)
+                {
+                    oPrinter   = oDesigner.Printer;
+                    if (oPrinter.Mode == 0)
+                    {
+                        DisplayMenu(oDesigner.Section);
+                    }
+                }
+
+                break;
+            }
+            else
+            {
+                nLeft = (int)aPoints.__GetElement(idx - 1) + 1;
+            }
+        }
+        
+            return base.OnMouseButtonDown(oEvent);
+        
+    }
+
+    public override void RightBtn() 
+    {
+
+        this.nLeftTab = (int)((long)this.nLeftTab + 1);
+
+            this.Repaint();
+            
+            this.UpdateWindow();
+
+            return;
+        
+    }   
+
+}
+
+}

@@ -1,0 +1,29 @@
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using Vulcan;
+using Vulcan.Windows;
+using CalvaVex.Classmate;
+using CalvaVex.ReportPro3;
+using CalvaVex.ReportPro3.Designer;
+using CalvaVex.ReportPro3.Rdd;
+
+namespace Codeblocks
+{
+	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
+	sealed class SectionMatchBlock : Codeblock
+	{
+		private SectionHolder holder;
+		
+		public override __Usual Eval( params __Usual[] args )
+		{
+			return this.Evaluate(Codeblock._BlockArg(args, 0));
+		}
+		
+		private __Usual Evaluate( __Usual x )
+		{
+			return (__Usual)(x == (__Usual)holder.oSection);
+		}
+		[DebuggerNonUserCode()]
+		internal SectionMatchBlock(SectionHolder p0) : base(1) { this.holder = p0; }
+	}
+}

@@ -1,0 +1,7 @@
+internal class Module1
+{
+    public static void RunInitProcs()
+    {
+        BrariRo.Functions.InitializeProcs();
+    }
+}

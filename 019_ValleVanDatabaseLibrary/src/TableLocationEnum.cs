@@ -1,0 +1,13 @@
+namespace ValleVan.DatabaseLibrary
+{
+    public enum TableLocationEnum
+    {
+        Base,
+        Common,
+        Mandant,
+        Local,
+        MandantLocal,
+        Log,
+        Debug
+    }
+}
