@@ -9,12 +9,12 @@ namespace Vulcan.Internal
     /// ParameterNames is an array of strings.  Each string is a comma delimited list of parameters.
     /// 
     /// </summary>
-    [AttributeUsage(AttributeTargets.Method)]
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Constructor)]
     public sealed class ClipperCallingConventionAttribute : System.Attribute
     {
         private string[] _parameterNames;
 
-        public ClipperCallingConventionAttribute(string[] parameterNames)
+        public ClipperCallingConventionAttribute(params string[] parameterNames)
         {
             _parameterNames = parameterNames;
         }

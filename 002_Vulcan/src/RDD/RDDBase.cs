@@ -2059,7 +2059,7 @@ protected void PostError(GenCodes gencode, SubCodes subcode)
     ErrorInfo lpErrInfo = State.ErrInfo;
     lpErrInfo.Clear();
     this.SysName(ref lpErrInfo.SubSystem);
-    lpErrInfo.Severity = (uint)EventSeverity.ES_ERROR;
+    lpErrInfo.Severity = (uint)Severity.ES_ERROR;
     lpErrInfo.GenCode = (uint)gencode;
     lpErrInfo.SubCode = (uint)subcode;
     lpErrInfo.FileName = m_dbfName;
@@ -2069,7 +2069,7 @@ protected void PostError(GenCodes gencode, SubCodes subcode, string methodname)
     ErrorInfo lpErrInfo = State.ErrInfo;
     lpErrInfo.Clear();
     this.SysName(ref lpErrInfo.SubSystem);
-    lpErrInfo.Severity = (uint)EventSeverity.ES_ERROR;
+    lpErrInfo.Severity = (uint)Severity.ES_ERROR;
     lpErrInfo.GenCode = (uint)gencode;
     lpErrInfo.SubCode = (uint)subcode;
     // The method name is recorded as the error's function symbol.
@@ -2081,7 +2081,7 @@ protected void PostError(GenCodes gencode, SubCodes subcode, Exception ex)
     ErrorInfo lpErrInfo = State.ErrInfo;
     lpErrInfo.Clear();
     this.SysName(ref lpErrInfo.SubSystem);
-    lpErrInfo.Severity = (uint)EventSeverity.ES_ERROR;
+    lpErrInfo.Severity = (uint)Severity.ES_ERROR;
     // Only the exception-carrying variants mark the error as defaultable.
     lpErrInfo.CanDefault = true;
     lpErrInfo.GenCode = (uint)gencode;
@@ -2102,7 +2102,7 @@ protected void PostArgumentError(SubCodes subcode)
     ErrorInfo lpErrInfo = State.ErrInfo;
     lpErrInfo.Clear();
     this.SysName(ref lpErrInfo.SubSystem);
-    lpErrInfo.Severity = (uint)EventSeverity.ES_ERROR;
+    lpErrInfo.Severity = (uint)Severity.ES_ERROR;
     // Argument errors always use the general code EG_ARG, with the specific reason carried in the
     // subcode.
     lpErrInfo.GenCode = (uint)GenCodes.EG_ARG;
@@ -2116,7 +2116,7 @@ protected void PostArgumentError(
     ErrorInfo lpErrInfo = State.ErrInfo;
     lpErrInfo.Clear();
     this.SysName(ref lpErrInfo.SubSystem);
-    lpErrInfo.Severity = (uint)EventSeverity.ES_ERROR;
+    lpErrInfo.Severity = (uint)Severity.ES_ERROR;
     lpErrInfo.GenCode = (uint)GenCodes.EG_ARG;
     lpErrInfo.SubCode = (uint)subcode;
     lpErrInfo.FileName = m_dbfName;
@@ -2130,7 +2130,7 @@ protected void PostArgumentError(
     ErrorInfo lpErrInfo = State.ErrInfo;
     lpErrInfo.Clear();
     this.SysName(ref lpErrInfo.SubSystem);
-    lpErrInfo.Severity = (uint)EventSeverity.ES_ERROR;
+    lpErrInfo.Severity = (uint)Severity.ES_ERROR;
     lpErrInfo.GenCode = (uint)GenCodes.EG_ARG;
     lpErrInfo.SubCode = (uint)subcode;
     lpErrInfo.FileName = m_dbfName;
@@ -2150,11 +2150,11 @@ protected void PostDatatypeError(
     ErrorInfo lpErrInfo = State.ErrInfo;
     lpErrInfo.Clear();
     this.SysName(ref lpErrInfo.SubSystem);
-    lpErrInfo.Severity = (uint)EventSeverity.ES_ERROR;
-    lpErrInfo.GenCode = (uint)GenCodes.EG_DATATYPE_MISMATCH;
+    lpErrInfo.Severity = (uint)Severity.ES_ERROR;
+    lpErrInfo.GenCode = (uint)GenCodes.EG_DATATYPE;
     lpErrInfo.SubCode = (uint)subcode;
     lpErrInfo.FileName = m_dbfName;
-    // Records both the received type and the expected type, under EG_DATATYPE_MISMATCH.
+    // Records both the received type and the expected type, under EG_DATATYPE.
     lpErrInfo.ArgTypeType = argType;
     lpErrInfo.ArgTypeReqType = requiredType;
 }

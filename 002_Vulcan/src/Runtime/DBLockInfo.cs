@@ -1,12 +1,4 @@
 using System;
-namespace Vulcan.Runtime
-{
-    /// <summary>
-    /// Delegate for written Codeblocks 
-    /// </summary>
-    public delegate object RuntimeCodeblockDelegate(params object[] args);
-}
-
 namespace Vulcan.RDD
 {
 	/// <summary>
