@@ -256,9 +256,14 @@ namespace ValleVan.Tools
 					string line = sr.ReadLine();
 					if (line.StartsWith("[") && line.Contains("]"))
 					{
+						//a new entry goes to the end of its section, before the next one
+						if (sectionFound && !entryFound)
+						{
+							sb.AppendLine(entry + "=" + entryValue);
+							entryFound = true;
+						}
 						IniSection tmp = new IniSection(line);
-						if (tmp.SectionName.ToUpper() == section.ToUpper())
-							sectionFound = true;
+						sectionFound = tmp.SectionName.ToUpper() == section.ToUpper();
 
 						sb.AppendLine(line);
 					}

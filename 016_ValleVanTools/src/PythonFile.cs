@@ -94,8 +94,8 @@ namespace ValleVan.Tools
 							if (l.ToUpper().EndsWith("S")) int.TryParse(l.Substring(0, l.Length - 1), out ss);
 							if (!(hh <= 0 && mm <= 0) || ss > 0) ExecuteInterval = new TimeSpan(hh, mm, ss);
 						}
-						if (!isExclusive) LastExecution = DateTime.Now;
 					}
+					if (!isExclusive) LastExecution = DateTime.Now;
 				}
 				catch (Exception)
 				{

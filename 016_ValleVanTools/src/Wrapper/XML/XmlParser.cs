@@ -115,6 +115,7 @@ namespace ValleVan.Tools.Wrapper.XML
 
             document.RemoveNodes();
             document.Add(root.InternalElement);
+            result = true;
 
             return result;
         }
