@@ -1,0 +1,985 @@
+/* Stand-in for user32.dll (and the handle table the other GUI parts share): a plain table of windows
+   with their classes, window procedures (called back), properties, text, rectangles and parents; a
+   thread-safe message queue per thread (GetMessage/PeekMessage/PostMessage/SendMessage/
+   DispatchMessage/PostQuitMessage, timers); dialogs built from code, whose modal loop ends on
+   EndDialog or when the dialog is destroyed. Nothing is shown on a screen. */
+#define _GNU_SOURCE
+#include "win32gui.h"
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <stdio.h>
+#include <time.h>
+#include <unistd.h>
+#include <sys/mman.h>
+#include <sys/syscall.h>
+
+/* ---- shared handle table ---- */
+#define HBASE 0x10000
+typedef struct { int type; void *obj; } HSLOT;
+static HSLOT *tab;
+static size_t ntab, captab;
+static pthread_mutex_t g_lock = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
+
+void w32_lock(void) { pthread_mutex_lock(&g_lock); }
+void w32_unlock(void) { pthread_mutex_unlock(&g_lock); }
+
+HANDLE w32_handle_new(int type, void *obj)
+{
+    w32_lock();
+    if (ntab == captab) {
+        captab = captab ? captab * 2 : 256;
+        tab = realloc(tab, captab * sizeof(HSLOT));
+    }
+    tab[ntab].type = type;
+    tab[ntab].obj = obj;
+    HANDLE h = (HANDLE)(intptr_t)(HBASE + ntab * 4);
+    ntab++;
+    w32_unlock();
+    return h;
+}
+
+static HSLOT *slot(HANDLE h)
+{
+    uintptr_t v = (uintptr_t)h & 0xFFFFFFFFu;
+    if (v < HBASE || (v - HBASE) % 4 || (v - HBASE) / 4 >= ntab) return NULL;
+    return &tab[(v - HBASE) / 4];
+}
+
+void *w32_handle_get(HANDLE h, int type)
+{
+    w32_lock();
+    HSLOT *s = slot(h);
+    void *o = (s && s->type && (type == 0 || s->type == type)) ? s->obj : NULL;
+    w32_unlock();
+    return o;
+}
+
+int w32_handle_type(HANDLE h)
+{
+    w32_lock();
+    HSLOT *s = slot(h);
+    int t = s ? s->type : 0;
+    w32_unlock();
+    return t;
+}
+
+void w32_handle_free(HANDLE h)
+{
+    w32_lock();
+    HSLOT *s = slot(h);
+    if (s) { s->type = 0; s->obj = NULL; }
+    w32_unlock();
+}
+
+void *w32_lowalloc(size_t n)
+{
+    void *p = mmap(NULL, n, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, 0);
+    if (p == MAP_FAILED) return NULL;
+    return p;
+}
+
+void w32_lowfree(void *p, size_t n) { if (p) munmap(p, n); }
+
+#define LP2PTR(l) ((void *)(uintptr_t)(uint32_t)(l))
+#define PTR2LP(p) ((LPARAM)(uint32_t)(uintptr_t)(p))
+
+static int tid_now(void) { return (int)syscall(SYS_gettid); }
+
+/* ---- classes and windows ---- */
+typedef struct WCLASS { char name[64]; UINT style; WNDPROC proc; int cbWndExtra; HANDLE hbr, hcursor; struct WCLASS *next; } WCLASS;
+typedef struct PROP { char *name; uintptr_t atom; HANDLE value; struct PROP *next; } PROP;
+typedef struct WND {
+    HWND self; WCLASS *cls; WNDPROC proc; HWND parent, owner; DWORD style, exstyle; RECT rc; char *text;
+    LONG id, userdata; PROP *props; char *extra; int nextra; int tid;
+    WNDPROC dlgproc; int isdialog, ended; LONG endresult, msgresult, dlguser;
+} WND;
+
+static WCLASS *classes;
+static HWND hfocus, hactive, hcapture, hdesktop;
+static POINT cursorpos;
+static int cursorcount;
+static HANDLE curcursor;
+
+static LRESULT dlg_wndproc(HWND, UINT, WPARAM, LPARAM);
+LRESULT DefWindowProcA(HWND, UINT, WPARAM, LPARAM);
+BOOL DestroyWindow(HWND);
+
+static WND *wnd(HWND h) { return w32_handle_get(h, H_WND); }
+
+static WCLASS *find_class(const char *name)
+{
+    char buf[16];
+    if ((uintptr_t)name < 0x10000) { snprintf(buf, sizeof buf, "#%u", (unsigned)(uintptr_t)name); name = buf; }
+    for (WCLASS *c = classes; c; c = c->next)
+        if (!strcasecmp(c->name, name)) return c;
+    return NULL;
+}
+
+static WORD add_class(const char *name, UINT style, WNDPROC proc, int extra, HANDLE hbr, HANDLE hcur)
+{
+    if (!name || find_class(name)) return 0;
+    WCLASS *c = calloc(1, sizeof *c);
+    snprintf(c->name, sizeof c->name, "%s", name);
+    c->style = style; c->proc = proc; c->cbWndExtra = extra; c->hbr = hbr; c->hcursor = hcur;
+    w32_lock();
+    c->next = classes; classes = c;
+    WORD atom = 0xC000;
+    for (WCLASS *k = classes; k; k = k->next) atom++;
+    w32_unlock();
+    return atom;
+}
+
+/* the system's own classes: controls behave as plain windows keeping their text */
+static void init_classes(void)
+{
+    static int done;
+    if (done) return;
+    done = 1;
+    static const char *sys[] = { "BUTTON", "EDIT", "STATIC", "LISTBOX", "COMBOBOX", "SCROLLBAR", "MDICLIENT",
+        "SysListView32", "SysTreeView32", "SysTabControl32", "SysHeader32", "ToolbarWindow32", "ReBarWindow32",
+        "msctls_statusbar32", "msctls_progress32", "msctls_trackbar32", "msctls_updown32", "tooltips_class32",
+        "SysDateTimePick32", "SysMonthCal32", "ComboBoxEx32", "RichEdit20A", "RICHEDIT", "#32769", NULL };
+    for (int i = 0; sys[i]; i++) add_class(sys[i], 0, DefWindowProcA, 0, NULL, NULL);
+    add_class("#32770", 0, dlg_wndproc, 12, NULL, NULL);
+    WND *d = calloc(1, sizeof *d);
+    d->cls = find_class("#32769"); d->proc = DefWindowProcA; d->style = 0x10000000;
+    d->rc.right = 1024; d->rc.bottom = 768;
+    hdesktop = d->self = w32_handle_new(H_WND, d);
+}
+
+WORD RegisterClassA(const WNDCLASSA *wc)
+{
+    init_classes();
+    return add_class(wc->lpszClassName, wc->style, wc->lpfnWndProc, wc->cbWndExtra, wc->hbrBackground, wc->hCursor);
+}
+
+WORD RegisterClassExA(const WNDCLASSEXA *wc)
+{
+    init_classes();
+    return add_class(wc->lpszClassName, wc->style, wc->lpfnWndProc, wc->cbWndExtra, wc->hbrBackground, wc->hCursor);
+}
+
+BOOL UnregisterClassA(const char *name, HINSTANCE inst)
+{
+    w32_lock();
+    for (WCLASS **p = &classes; *p; p = &(*p)->next)
+        if (!strcasecmp((*p)->name, name)) { WCLASS *c = *p; *p = c->next; w32_unlock(); return 1; }
+    w32_unlock();
+    return 0;
+}
+
+int GetClassNameA(HWND h, char *buf, int n)
+{
+    WND *w = wnd(h);
+    if (!w || n <= 0) return 0;
+    snprintf(buf, n, "%s", w->cls->name);
+    return (int)strlen(buf);
+}
+
+/* procedures handed out through GetWindowLong(GWL_WNDPROC) are small handles, since a LONG
+   cannot hold a 64-bit address; CallWindowProc and SetWindowLong take them back */
+#define H_PROC 104
+static HANDLE proc_handle(WNDPROC p)
+{
+    w32_lock();
+    for (size_t i = 0; i < ntab; i++)
+        if (tab[i].type == H_PROC && tab[i].obj == (void *)p) { w32_unlock(); return (HANDLE)(intptr_t)(HBASE + i * 4); }
+    w32_unlock();
+    return w32_handle_new(H_PROC, (void *)p);
+}
+
+static WNDPROC proc_from(uintptr_t v)
+{
+    void *p = w32_handle_get((HANDLE)v, H_PROC);
+    return p ? (WNDPROC)p : (WNDPROC)v;
+}
+
+static LRESULT call_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
+{
+    WND *w = wnd(h);
+    WNDPROC p = w ? w->proc : NULL;
+    return p ? p(h, msg, wp, lp) : 0;
+}
+
+LRESULT SendMessageA(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return call_proc(h, msg, wp, lp); }
+LRESULT SendMessage(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return call_proc(h, msg, wp, lp); }
+
+LRESULT CallWindowProcA(void *proc, HWND h, UINT msg, WPARAM wp, LPARAM lp)
+{
+    WNDPROC p = proc_from((uintptr_t)proc);
+    return p ? p(h, msg, wp, lp) : 0;
+}
+
+static void set_text(WND *w, const char *s)
+{
+    w32_lock();
+    free(w->text);
+    w->text = strdup(s ? s : "");
+    w32_unlock();
+}
+
+LRESULT DefWindowProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp)
+{
+    WND *w = wnd(h);
+    if (!w) return 0;
+    switch (msg) {
+    case WM_NCCREATE:
+        if (lp) set_text(w, ((CREATESTRUCTA *)LP2PTR(lp))->lpszName);
+        return 1;
+    case WM_SETTEXT:
+        set_text(w, LP2PTR(lp));
+        return 1;
+    case WM_GETTEXT: {
+        if (!wp || !lp) return 0;
+        w32_lock();
+        const char *t = w->text ? w->text : "";
+        size_t n = strlen(t);
+        if (n > wp - 1) n = wp - 1;
+        memcpy(LP2PTR(lp), t, n);
+        ((char *)LP2PTR(lp))[n] = 0;
+        w32_unlock();
+        return (LRESULT)n;
+    }
+    case WM_GETTEXTLENGTH:
+        return w->text ? (LRESULT)strlen(w->text) : 0;
+    case WM_CLOSE:
+        DestroyWindow(h);
+        return 0;
+    }
+    return 0;
+}
+
+LRESULT DefFrameProcA(HWND h, HWND client, UINT msg, WPARAM wp, LPARAM lp) { return DefWindowProcA(h, msg, wp, lp); }
+LRESULT DefMDIChildProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return DefWindowProcA(h, msg, wp, lp); }
+
+HWND GetParent(HWND h)
+{
+    WND *w = wnd(h);
+    if (!w) return NULL;
+    return (w->style & 0x40000000) ? w->parent : w->owner;
+}
+
+HWND CreateWindowExA(DWORD ex, const char *cls, const char *name, DWORD style, int x, int y, int cx, int cy,
+                     HWND parent, HMENU menu, HINSTANCE inst, void *param)
+{
+    init_classes();
+    WCLASS *c = find_class(cls);
+    if (!c) return NULL;
+    WND *w = calloc(1, sizeof *w);
+    w->cls = c; w->proc = c->proc; w->style = style; w->exstyle = ex; w->tid = tid_now();
+    if ((int)x == (int)0x80000000) { x = 0; y = 0; }
+    if ((int)cx == (int)0x80000000) { cx = 640; cy = 480; }
+    w->rc.left = x; w->rc.top = y; w->rc.right = x + cx; w->rc.bottom = y + cy;
+    if (style & 0x40000000) { w->parent = parent ? parent : hdesktop; w->id = (LONG)(intptr_t)menu; }
+    else { w->parent = hdesktop; w->owner = parent; }
+    w->nextra = c->cbWndExtra;
+    w->extra = calloc(1, w->nextra + 4);
+    w->text = strdup("");
+    HWND h = w->self = w32_handle_new(H_WND, w);
+    /* CREATESTRUCT and its strings in low memory: its address travels in the 32-bit LPARAM */
+    size_t ln = name && (uintptr_t)name >= 0x10000 ? strlen(name) + 1 : 1, lc = strlen(c->name) + 1;
+    size_t sz = sizeof(CREATESTRUCTA) + ln + lc;
+    CREATESTRUCTA *cs = w32_lowalloc(sz);
+    char *sn = (char *)(cs + 1), *sc = sn + ln;
+    if (ln > 1) memcpy(sn, name, ln); else *sn = 0;
+    memcpy(sc, c->name, lc);
+    cs->lpCreateParams = param; cs->hInstance = inst; cs->hMenu = menu; cs->hwndParent = parent;
+    cs->x = x; cs->y = y; cs->cx = cx; cs->cy = cy; cs->style = style; cs->lpszName = sn; cs->lpszClass = sc; cs->dwExStyle = ex;
+    int ok = call_proc(h, WM_NCCREATE, 0, PTR2LP(cs)) && call_proc(h, WM_CREATE, 0, PTR2LP(cs)) != -1;
+    w32_lowfree(cs, sz);
+    if (!ok) { DestroyWindow(h); return NULL; }
+    call_proc(h, WM_SIZE, 0, (LPARAM)((cx & 0xFFFF) | (cy << 16)));
+    call_proc(h, WM_MOVE, 0, (LPARAM)((x & 0xFFFF) | (y << 16)));
+    if (style & 0x10000000) call_proc(h, WM_SHOWWINDOW, 1, 0);
+    return h;
+}
+
+HWND CreateWindowA(const char *cls, const char *name, DWORD style, int x, int y, int cx, int cy,
+                   HWND parent, HMENU menu, HINSTANCE inst, void *param)
+{
+    return CreateWindowExA(0, cls, name, style, x, y, cx, cy, parent, menu, inst, param);
+}
+
+BOOL IsWindow(HWND h) { return wnd(h) != NULL; }
+
+/* children of p in creation order */
+static int children(HWND p, HWND *out, int max)
+{
+    int n = 0;
+    w32_lock();
+    for (size_t i = 0; i < ntab; i++)
+        if (tab[i].type == H_WND && ((WND *)tab[i].obj)->parent == p && ((WND *)tab[i].obj)->self != p) {
+            if (n < max) out[n] = ((WND *)tab[i].obj)->self;
+            n++;
+        }
+    w32_unlock();
+    return n;
+}
+
+BOOL DestroyWindow(HWND h)
+{
+    WND *w = wnd(h);
+    if (!w || h == hdesktop) return 0;
+    call_proc(h, WM_DESTROY, 0, 0);
+    HWND kids[256];
+    int n = children(h, kids, 256);
+    for (int i = 0; i < n && i < 256; i++) DestroyWindow(kids[i]);
+    w32_lock();                                    /* owned windows go too */
+    for (size_t i = 0; i < ntab; i++)
+        if (tab[i].type == H_WND && ((WND *)tab[i].obj)->owner == h) ((WND *)tab[i].obj)->owner = NULL;
+    w32_unlock();
+    call_proc(h, WM_NCDESTROY, 0, 0);
+    w32_lock();
+    if (hfocus == h) hfocus = NULL;
+    if (hactive == h) hactive = NULL;
+    if (hcapture == h) hcapture = NULL;
+    w32_handle_free(h);
+    w32_unlock();
+    return 1;
+}
+
+BOOL IsChild(HWND p, HWND h)
+{
+    for (WND *w = wnd(h); w && (w->style & 0x40000000); w = wnd(w->parent))
+        if (w->parent == p) return 1;
+    return 0;
+}
+
+HWND SetParent(HWND h, HWND p)
+{
+    WND *w = wnd(h);
+    if (!w) return NULL;
+    HWND old = w->parent;
+    w->parent = p ? p : hdesktop;
+    return old;
+}
+
+HWND GetWindow(HWND h, UINT cmd)
+{
+    WND *w = wnd(h);
+    if (!w) return NULL;
+    HWND sib[1024];
+    if (cmd == 4) return w->owner;                 /* GW_OWNER */
+    if (cmd == 5) { int n = children(h, sib, 1); return n ? sib[0] : NULL; }   /* GW_CHILD */
+    int n = children(w->parent, sib, 1024), i;
+    if (n > 1024) n = 1024;
+    for (i = 0; i < n && sib[i] != h; i++) ;
+    switch (cmd) {
+    case 0: return n ? sib[0] : NULL;              /* GW_HWNDFIRST */
+    case 1: return n ? sib[n - 1] : NULL;          /* GW_HWNDLAST */
+    case 2: return i + 1 < n ? sib[i + 1] : NULL;  /* GW_HWNDNEXT */
+    case 3: return i > 0 && i < n ? sib[i - 1] : NULL; /* GW_HWNDPREV */
+    }
+    return NULL;
+}
+
+HWND GetDlgItem(HWND h, int id)
+{
+    HWND kids[1024];
+    int n = children(h, kids, 1024);
+    for (int i = 0; i < n && i < 1024; i++) { WND *k = wnd(kids[i]); if (k && k->id == id) return kids[i]; }
+    return NULL;
+}
+
+int GetDlgCtrlID(HWND h) { WND *w = wnd(h); return w ? w->id : 0; }
+
+typedef BOOL (*WNDENUMPROC)(HWND, LPARAM);
+BOOL EnumChildWindows(HWND p, WNDENUMPROC f, LPARAM lp)
+{
+    HWND kids[1024];
+    int n = children(p, kids, 1024);
+    for (int i = 0; i < n && i < 1024; i++) if (!f(kids[i], lp) || !EnumChildWindows(kids[i], f, lp)) return 0;
+    return 1;
+}
+
+BOOL EnumThreadWindows(DWORD tid, WNDENUMPROC f, LPARAM lp)
+{
+    HWND tops[1024];
+    int n = children(hdesktop, tops, 1024);
+    for (int i = 0; i < n && i < 1024; i++) { WND *w = wnd(tops[i]); if (w && (DWORD)w->tid == tid && !f(tops[i], lp)) return 0; }
+    return 1;
+}
+
+DWORD GetWindowThreadProcessId(HWND h, DWORD *pid)
+{
+    WND *w = wnd(h);
+    if (pid) *pid = (DWORD)getpid();
+    return w ? (DWORD)w->tid : 0;
+}
+
+/* ---- window words, text, properties ---- */
+LONG GetWindowLongA(HWND h, int i)
+{
+    WND *w = wnd(h);
+    if (!w) return 0;
+    switch (i) {
+    case -4: return PTR2LP(proc_handle(w->proc));  /* GWL_WNDPROC */
+    case -8: return PTR2LP(w->owner);              /* GWL_HWNDPARENT */
+    case -12: return w->id;                        /* GWL_ID */
+    case -16: return (LONG)w->style;
+    case -20: return (LONG)w->exstyle;
+    case -21: return w->userdata;                  /* GWL_USERDATA */
+    }
+    if (w->isdialog && i == 0) return w->msgresult;    /* DWL_MSGRESULT */
+    if (w->isdialog && i == 8) return w->dlguser;      /* DWL_USER */
+    if (i < 0 || i + 4 > w->nextra) return 0;
+    LONG v;
+    memcpy(&v, w->extra + i, 4);
+    return v;
+}
+
+LONG SetWindowLongA(HWND h, int i, LONG v)
+{
+    WND *w = wnd(h);
+    if (!w) return 0;
+    LONG old = GetWindowLongA(h, i);
+    switch (i) {
+    case -4: w->proc = proc_from((uint32_t)v); return old;
+    case -8: w->owner = LP2PTR(v); return old;
+    case -12: w->id = v; return old;
+    case -16: w->style = (DWORD)v; return old;
+    case -20: w->exstyle = (DWORD)v; return old;
+    case -21: w->userdata = v; return old;
+    }
+    if (w->isdialog && i == 0) { w->msgresult = v; return old; }
+    if (w->isdialog && i == 8) { w->dlguser = v; return old; }
+    if (i >= 0 && i + 4 <= w->nextra) memcpy(w->extra + i, &v, 4);
+    return old;
+}
+
+LONG GetWindowLong(HWND h, int i) { return GetWindowLongA(h, i); }
+LONG SetWindowLong(HWND h, int i, LONG v) { return SetWindowLongA(h, i, v); }
+
+BOOL SetWindowTextA(HWND h, const char *s)
+{
+    if (!wnd(h)) return 0;
+    size_t n = strlen(s ? s : "") + 1;
+    char *low = w32_lowalloc(n);
+    memcpy(low, s ? s : "", n);
+    LRESULT r = call_proc(h, WM_SETTEXT, 0, PTR2LP(low));
+    w32_lowfree(low, n);
+    return r != 0;
+}
+
+BOOL SetWindowTextW(HWND h, const uint16_t *s)
+{
+    char buf[4096];
+    size_t o = 0;
+    for (; s && *s && o + 4 < sizeof buf; s++) {        /* UTF-16 (BMP) to UTF-8 */
+        unsigned c = *s;
+        if (c < 0x80) buf[o++] = (char)c;
+        else if (c < 0x800) { buf[o++] = (char)(0xC0 | c >> 6); buf[o++] = (char)(0x80 | (c & 0x3F)); }
+        else { buf[o++] = (char)(0xE0 | c >> 12); buf[o++] = (char)(0x80 | ((c >> 6) & 0x3F)); buf[o++] = (char)(0x80 | (c & 0x3F)); }
+    }
+    buf[o] = 0;
+    return SetWindowTextA(h, buf);
+}
+
+int GetWindowTextA(HWND h, char *buf, int n)
+{
+    if (!wnd(h) || n <= 0) return 0;
+    char *low = w32_lowalloc(n);
+    LRESULT r = call_proc(h, WM_GETTEXT, (WPARAM)n, PTR2LP(low));
+    memcpy(buf, low, n);
+    buf[n - 1] = 0;
+    w32_lowfree(low, n);
+    return (int)r;
+}
+
+int GetWindowTextLengthA(HWND h) { return wnd(h) ? call_proc(h, WM_GETTEXTLENGTH, 0, 0) : 0; }
+BOOL SetDlgItemTextA(HWND h, int id, const char *s) { return SetWindowTextA(GetDlgItem(h, id), s); }
+UINT GetDlgItemTextA(HWND h, int id, char *s, int n) { return (UINT)GetWindowTextA(GetDlgItem(h, id), s, n); }
+LRESULT SendDlgItemMessageA(HWND h, int id, UINT m, WPARAM wp, LPARAM lp) { return call_proc(GetDlgItem(h, id), m, wp, lp); }
+
+static PROP **find_prop(WND *w, const char *name)
+{
+    for (PROP **p = &w->props; *p; p = &(*p)->next) {
+        if ((uintptr_t)name < 0x10000 ? (*p)->atom == (uintptr_t)name : ((*p)->name && !strcmp((*p)->name, name)))
+            return p;
+    }
+    return NULL;
+}
+
+BOOL SetPropA(HWND h, const char *name, HANDLE v)
+{
+    WND *w = wnd(h);
+    if (!w) return 0;
+    w32_lock();
+    PROP **p = find_prop(w, name);
+    if (p) (*p)->value = v;
+    else {
+        PROP *n = calloc(1, sizeof *n);
+        if ((uintptr_t)name < 0x10000) n->atom = (uintptr_t)name; else n->name = strdup(name);
+        n->value = v; n->next = w->props; w->props = n;
+    }
+    w32_unlock();
+    return 1;
+}
+
+HANDLE GetPropA(HWND h, const char *name)
+{
+    WND *w = wnd(h);
+    if (!w) return NULL;
+    w32_lock();
+    PROP **p = find_prop(w, name);
+    HANDLE v = p ? (*p)->value : NULL;
+    w32_unlock();
+    return v;
+}
+
+HANDLE RemovePropA(HWND h, const char *name)
+{
+    WND *w = wnd(h);
+    if (!w) return NULL;
+    w32_lock();
+    PROP **p = find_prop(w, name), *d;
+    HANDLE v = NULL;
+    if (p) { d = *p; v = d->value; *p = d->next; free(d->name); free(d); }
+    w32_unlock();
+    return v;
+}
+
+/* ---- rectangles, visibility, focus ---- */
+static POINT origin(HWND h)                        /* screen position of a window's client area */
+{
+    POINT o = { 0, 0 };
+    for (WND *w = wnd(h); w && w->self != hdesktop; w = wnd(w->parent)) { o.x += w->rc.left; o.y += w->rc.top; }
+    return o;
+}
+
+BOOL GetClientRect(HWND h, RECT *r)
+{
+    WND *w = wnd(h);
+    if (!w || !r) return 0;
+    r->left = r->top = 0; r->right = w->rc.right - w->rc.left; r->bottom = w->rc.bottom - w->rc.top;
+    return 1;
+}
+
+BOOL GetWindowRect(HWND h, RECT *r)
+{
+    WND *w = wnd(h);
+    if (!w || !r) return 0;
+    POINT o = origin(h);
+    r->left = o.x; r->top = o.y; r->right = o.x + w->rc.right - w->rc.left; r->bottom = o.y + w->rc.bottom - w->rc.top;
+    return 1;
+}
+
+BOOL ClientToScreen(HWND h, POINT *p) { POINT o = origin(h); p->x += o.x; p->y += o.y; return wnd(h) != NULL; }
+BOOL ScreenToClient(HWND h, POINT *p) { POINT o = origin(h); p->x -= o.x; p->y -= o.y; return wnd(h) != NULL; }
+
+int MapWindowPoints(HWND from, HWND to, POINT *p, UINT n)
+{
+    POINT a = origin(from), b = origin(to);
+    for (UINT i = 0; i < n; i++) { p[i].x += a.x - b.x; p[i].y += a.y - b.y; }
+    return (int)(((a.y - b.y) & 0xFFFF) << 16 | ((a.x - b.x) & 0xFFFF));
+}
+
+BOOL SetWindowPos(HWND h, HWND after, int x, int y, int cx, int cy, UINT f)
+{
+    WND *w = wnd(h);
+    if (!w) return 0;
+    if (f & 2) { x = w->rc.left; y = w->rc.top; }          /* SWP_NOMOVE */
+    if (f & 1) { cx = w->rc.right - w->rc.left; cy = w->rc.bottom - w->rc.top; } /* SWP_NOSIZE */
+    int moved = x != w->rc.left || y != w->rc.top, sized = cx != w->rc.right - w->rc.left || cy != w->rc.bottom - w->rc.top;
+    w->rc.left = x; w->rc.top = y; w->rc.right = x + cx; w->rc.bottom = y + cy;
+    if (f & 0x40) w->style |= 0x10000000;                   /* SWP_SHOWWINDOW */
+    if (f & 0x80) w->style &= ~0x10000000u;                 /* SWP_HIDEWINDOW */
+    if (sized) call_proc(h, WM_SIZE, 0, (LPARAM)((cx & 0xFFFF) | (cy << 16)));
+    if (moved) call_proc(h, WM_MOVE, 0, (LPARAM)((x & 0xFFFF) | (y << 16)));
+    return 1;
+}
+
+BOOL MoveWindow(HWND h, int x, int y, int cx, int cy, BOOL repaint) { return SetWindowPos(h, NULL, x, y, cx, cy, 4); }
+
+BOOL ShowWindow(HWND h, int cmd)
+{
+    WND *w = wnd(h);
+    if (!w) return 0;
+    BOOL was = (w->style & 0x10000000) != 0;
+    w->style &= ~(0x20000000u | 0x01000000u);
+    if (cmd == 0) w->style &= ~0x10000000u;
+    else {
+        w->style |= 0x10000000;
+        if (cmd == 2 || cmd == 6 || cmd == 7) w->style |= 0x20000000;   /* minimized */
+        if (cmd == 3) w->style |= 0x01000000;                           /* maximized */
+    }
+    if (was != (cmd != 0)) call_proc(h, WM_SHOWWINDOW, cmd != 0, 0);
+    return was;
+}
+
+BOOL IsWindowVisible(HWND h)
+{
+    for (WND *w = wnd(h); w; w = (w->style & 0x40000000) ? wnd(w->parent) : NULL)
+        if (!(w->style & 0x10000000)) return 0;
+    return wnd(h) != NULL;
+}
+
+BOOL IsIconic(HWND h) { WND *w = wnd(h); return w && (w->style & 0x20000000); }
+BOOL IsZoomed(HWND h) { WND *w = wnd(h); return w && (w->style & 0x01000000); }
+BOOL IsWindowEnabled(HWND h) { WND *w = wnd(h); return w && !(w->style & 0x08000000); }
+
+BOOL EnableWindow(HWND h, BOOL on)
+{
+    WND *w = wnd(h);
+    if (!w) return 0;
+    BOOL wasdisabled = (w->style & 0x08000000) != 0;
+    if (on) w->style &= ~0x08000000u; else w->style |= 0x08000000;
+    if (wasdisabled == !!on) call_proc(h, WM_ENABLE, on != 0, 0);
+    return wasdisabled;
+}
+
+BOOL UpdateWindow(HWND h) { return wnd(h) != NULL; }
+BOOL InvalidateRect(HWND h, const RECT *r, BOOL erase) { return 1; }
+BOOL ValidateRect(HWND h, const RECT *r) { return 1; }
+BOOL RedrawWindow(HWND h, const RECT *r, HANDLE rgn, UINT f) { return 1; }
+BOOL AdjustWindowRect(RECT *r, DWORD style, BOOL menu) { return 1; }
+BOOL AdjustWindowRectEx(RECT *r, DWORD style, BOOL menu, DWORD ex) { return 1; }
+HWND GetDesktopWindow(void) { init_classes(); return hdesktop; }
+
+HWND GetFocus(void) { return hfocus; }
+HWND SetFocus(HWND h)
+{
+    HWND old = hfocus;
+    if (h && !wnd(h)) return NULL;
+    if (old == h) return old;
+    hfocus = h;
+    if (old) call_proc(old, WM_KILLFOCUS, (WPARAM)PTR2LP(h), 0);
+    if (h) call_proc(h, WM_SETFOCUS, (WPARAM)PTR2LP(old), 0);
+    return old;
+}
+HWND GetActiveWindow(void) { return hactive; }
+HWND SetActiveWindow(HWND h) { HWND o = hactive; hactive = h; return o; }
+HWND GetForegroundWindow(void) { return hactive; }
+BOOL SetForegroundWindow(HWND h) { if (!wnd(h)) return 0; hactive = h; return 1; }
+BOOL BringWindowToTop(HWND h) { return wnd(h) != NULL; }
+HWND GetCapture(void) { return hcapture; }
+HWND SetCapture(HWND h) { HWND o = hcapture; hcapture = h; return o; }
+BOOL ReleaseCapture(void) { hcapture = NULL; return 1; }
+
+/* ---- message queues ---- */
+typedef struct QMSG { MSG m; struct QMSG *next; } QMSG;
+typedef struct TIMER { HWND hwnd; uintptr_t id; UINT ms; long long due; void *proc; struct TIMER *next; } TIMER;
+typedef struct QUEUE { int tid; QMSG *head, *tail; int quit, quitcode; pthread_cond_t cv; TIMER *timers; struct QUEUE *next; } QUEUE;
+static QUEUE *queues;
+
+static long long now_ms(void)
+{
+    struct timespec t;
+    clock_gettime(CLOCK_MONOTONIC, &t);
+    return (long long)t.tv_sec * 1000 + t.tv_nsec / 1000000;
+}
+
+static QUEUE *queue_of(int tid)                    /* called locked */
+{
+    for (QUEUE *q = queues; q; q = q->next) if (q->tid == tid) return q;
+    QUEUE *q = calloc(1, sizeof *q);
+    q->tid = tid;
+    pthread_condattr_t a;
+    pthread_condattr_init(&a);
+    pthread_condattr_setclock(&a, CLOCK_MONOTONIC);
+    pthread_cond_init(&q->cv, &a);
+    q->next = queues; queues = q;
+    return q;
+}
+
+static BOOL post(int tid, HWND h, UINT msg, WPARAM wp, LPARAM lp)
+{
+    QMSG *e = calloc(1, sizeof *e);
+    e->m.hwnd = h; e->m.message = msg; e->m.wParam = wp; e->m.lParam = lp;
+    e->m.time = (DWORD)now_ms(); e->m.pt = cursorpos;
+    w32_lock();
+    QUEUE *q = queue_of(tid);
+    if (q->tail) q->tail->next = e; else q->head = e;
+    q->tail = e;
+    pthread_cond_broadcast(&q->cv);
+    w32_unlock();
+    return 1;
+}
+
+BOOL PostMessageA(HWND h, UINT msg, WPARAM wp, LPARAM lp)
+{
+    if (!h) return post(tid_now(), NULL, msg, wp, lp);
+    WND *w = wnd(h);
+    return w ? post(w->tid, h, msg, wp, lp) : 0;
+}
+BOOL PostMessage(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return PostMessageA(h, msg, wp, lp); }
+BOOL PostThreadMessageA(DWORD tid, UINT msg, WPARAM wp, LPARAM lp) { return post((int)tid, NULL, msg, wp, lp); }
+
+void PostQuitMessage(int code)
+{
+    w32_lock();
+    QUEUE *q = queue_of(tid_now());
+    q->quit = 1; q->quitcode = code;
+    pthread_cond_broadcast(&q->cv);
+    w32_unlock();
+}
+
+static int matches(const MSG *m, HWND h, UINT lo, UINT hi)
+{
+    if (h == (HWND)(intptr_t)-1) { if (m->hwnd) return 0; }
+    else if (h && m->hwnd != h && !IsChild(h, m->hwnd)) return 0;
+    return (lo == 0 && hi == 0) || (m->message >= lo && m->message <= hi);
+}
+
+/* takes the next message of this thread's queue; wait: block until one comes. Called locked. */
+static int take(QUEUE *q, MSG *out, HWND h, UINT lo, UINT hi, int remove, int wait)
+{
+    for (;;) {
+        for (QMSG **p = &q->head, *prev = NULL; *p; prev = *p, p = &(*p)->next) {
+            if (!matches(&(*p)->m, h, lo, hi)) continue;
+            QMSG *e = *p;
+            *out = e->m;
+            if (remove) {
+                *p = e->next;
+                if (q->tail == e) q->tail = prev;
+                free(e);
+            }
+            return 1;
+        }
+        if (q->quit) {
+            memset(out, 0, sizeof *out);
+            out->message = WM_QUIT; out->wParam = (WPARAM)q->quitcode;
+            if (remove) q->quit = 0;
+            return 1;
+        }
+        long long t = now_ms(), next = -1;
+        for (TIMER *k = q->timers; k; k = k->next) {
+            if (k->due <= t && (!h || k->hwnd == h)) {
+                memset(out, 0, sizeof *out);
+                out->hwnd = k->hwnd; out->message = WM_TIMER; out->wParam = (WPARAM)k->id; out->time = (DWORD)t;
+                if (remove) k->due = t + k->ms;
+                return 1;
+            }
+            if (next < 0 || k->due < next) next = k->due;
+        }
+        if (!wait) return 0;
+        if (next < 0) pthread_cond_wait(&q->cv, &g_lock);
+        else {
+            struct timespec ts = { next / 1000, (next % 1000) * 1000000 };
+            pthread_cond_timedwait(&q->cv, &g_lock, &ts);
+        }
+    }
+}
+
+BOOL GetMessageA(MSG *m, HWND h, UINT lo, UINT hi)
+{
+    w32_lock();
+    take(queue_of(tid_now()), m, h, lo, hi, 1, 1);
+    w32_unlock();
+    return m->message != WM_QUIT;
+}
+
+BOOL PeekMessageA(MSG *m, HWND h, UINT lo, UINT hi, UINT flags)
+{
+    w32_lock();
+    int r = take(queue_of(tid_now()), m, h, lo, hi, flags & 1, 0);
+    w32_unlock();
+    return r;
+}
+
+BOOL WaitMessage(void)
+{
+    MSG m;
+    w32_lock();
+    take(queue_of(tid_now()), &m, NULL, 0, 0, 0, 1);
+    w32_unlock();
+    return 1;
+}
+
+BOOL TranslateMessage(const MSG *m) { return 0; }
+
+LRESULT DispatchMessageA(const MSG *m)
+{
+    if (m->message == WM_TIMER) {
+        void *proc = NULL;
+        w32_lock();
+        for (TIMER *k = queue_of(tid_now())->timers; k; k = k->next)
+            if (k->hwnd == m->hwnd && k->id == m->wParam) proc = k->proc;
+        w32_unlock();
+        if (proc) { ((void (*)(HWND, UINT, uintptr_t, DWORD))proc)(m->hwnd, WM_TIMER, m->wParam, m->time); return 0; }
+    }
+    return m->hwnd ? call_proc(m->hwnd, m->message, m->wParam, m->lParam) : 0;
+}
+
+uintptr_t SetTimer(HWND h, uintptr_t id, UINT ms, void *proc)
+{
+    WND *w = wnd(h);
+    if (h && !w) return 0;
+    w32_lock();
+    QUEUE *q = queue_of(w ? w->tid : tid_now());
+    TIMER *k;
+    for (k = q->timers; k && !(k->hwnd == h && k->id == id); k = k->next) ;
+    if (!k) { k = calloc(1, sizeof *k); k->next = q->timers; q->timers = k; }
+    if (!h && !id) id = (uintptr_t)k & 0x7FFFFFFF;
+    k->hwnd = h; k->id = id; k->ms = ms; k->proc = proc; k->due = now_ms() + ms;
+    pthread_cond_broadcast(&q->cv);
+    w32_unlock();
+    return id;
+}
+
+BOOL KillTimer(HWND h, uintptr_t id)
+{
+    WND *w = wnd(h);
+    w32_lock();
+    QUEUE *q = queue_of(w ? w->tid : tid_now());
+    for (TIMER **p = &q->timers; *p; p = &(*p)->next)
+        if ((*p)->hwnd == h && (*p)->id == id) { TIMER *k = *p; *p = k->next; free(k); w32_unlock(); return 1; }
+    w32_unlock();
+    return 0;
+}
+
+UINT RegisterWindowMessageA(const char *name)
+{
+    static char *names[256];
+    static int n;
+    w32_lock();
+    for (int i = 0; i < n; i++) if (!strcmp(names[i], name)) { w32_unlock(); return 0xC000 + i; }
+    if (n < 256) names[n] = strdup(name);
+    UINT r = 0xC000 + n++;
+    w32_unlock();
+    return r;
+}
+
+/* ---- dialogs built from code (there are no dialog templates here) ---- */
+typedef LRESULT (*DLGPROC)(HWND, UINT, WPARAM, LPARAM);
+
+static LRESULT dlg_wndproc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
+{
+    WND *w = wnd(h);
+    DLGPROC p = w ? (DLGPROC)w->dlgproc : NULL;
+    LRESULT r = p ? p(h, msg, wp, lp) : 0;
+    if (!r) {
+        if (msg == WM_CLOSE) { if (w && w->isdialog) { w->ended = 1; w->endresult = IDCANCEL; post(w->tid, h, 0, 0, 0); } return 0; }
+        return DefWindowProcA(h, msg, wp, lp);
+    }
+    if (msg == WM_INITDIALOG || (msg >= 0x132 && msg <= 0x138) || msg == 0x2B || msg == 0x2E || msg == 0x2F || msg == 0x37 || msg == 0x39)
+        return r;
+    return (w = wnd(h)) ? w->msgresult : r;
+}
+
+HWND CreateDialogIndirectParamA(HINSTANCE inst, const void *tmpl, HWND parent, void *proc, LPARAM init)
+{
+    init_classes();
+    HWND h = CreateWindowExA(0, "#32770", "", 0x80C80000, 0, 0, 320, 240, parent, NULL, inst, NULL);
+    WND *w = wnd(h);
+    if (!w) return NULL;
+    w->isdialog = 1; w->dlgproc = (WNDPROC)proc;
+    if (call_proc(h, WM_INITDIALOG, 0, init)) SetFocus(h);
+    return h;
+}
+
+HWND CreateDialogParamA(HINSTANCE inst, const char *name, HWND parent, void *proc, LPARAM init)
+{
+    return CreateDialogIndirectParamA(inst, name, parent, proc, init);
+}
+
+BOOL EndDialog(HWND h, intptr_t result)
+{
+    WND *w = wnd(h);
+    if (!w) return 0;
+    w->ended = 1; w->endresult = (LONG)result;
+    w->style &= ~0x10000000u;
+    post(w->tid, h, 0, 0, 0);                      /* wakes the modal loop */
+    return 1;
+}
+
+BOOL IsDialogMessageA(HWND h, MSG *m)
+{
+    if (!wnd(h) || !m->hwnd || (m->hwnd != h && !IsChild(h, m->hwnd))) return 0;
+    DispatchMessageA(m);
+    return 1;
+}
+
+intptr_t DialogBoxIndirectParamA(HINSTANCE inst, const void *tmpl, HWND parent, void *proc, LPARAM init)
+{
+    HWND h = CreateDialogIndirectParamA(inst, tmpl, parent, proc, init);
+    if (!h) return -1;
+    WND *w = wnd(h);
+    if (!w->ended) ShowWindow(h, 5);
+    int reenable = parent && IsWindowEnabled(parent);
+    if (reenable) EnableWindow(parent, 0);
+    MSG m;
+    while ((w = wnd(h)) && !w->ended) {
+        if (!GetMessageA(&m, NULL, 0, 0)) { PostQuitMessage((int)m.wParam); break; }
+        if (!IsDialogMessageA(h, &m)) DispatchMessageA(&m);
+    }
+    intptr_t r = (w = wnd(h)) && w->ended ? w->endresult : -1;
+    if (reenable) EnableWindow(parent, 1);
+    DestroyWindow(h);
+    return r;
+}
+
+intptr_t DialogBoxParamA(HINSTANCE inst, const char *name, HWND parent, void *proc, LPARAM init)
+{
+    return DialogBoxIndirectParamA(inst, name, parent, proc, init);
+}
+
+LRESULT DefDlgProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return DefWindowProcA(h, msg, wp, lp); }
+
+/* ---- the rest of the desktop: message boxes, metrics, cursors, keyboard ---- */
+int MessageBoxA(HWND h, const char *text, const char *caption, UINT type)
+{
+    static const int first[] = { 1, 1, 3, 6, 6, 4, 2 }, second[] = { 1, 2, 4, 7, 7, 2, 10 };
+    unsigned kind = type & 0xF;
+    if (kind > 6) kind = 0;
+    fprintf(stderr, "[MessageBox] %s: %s\n", caption ? caption : "", text ? text : "");
+    return (type & 0x100) ? second[kind] : first[kind];   /* the default button is pressed */
+}
+
+BOOL MessageBeep(UINT t) { return 1; }
+BOOL WinHelpA(HWND h, const char *file, UINT cmd, uintptr_t data) { return 0; }
+BOOL ExitWindowsEx(UINT f, DWORD reason) { return 0; }
+LRESULT CallNextHookEx(HANDLE hk, int code, WPARAM wp, LPARAM lp) { return 0; }
+BOOL DrawMenuBar(HWND h) { return wnd(h) != NULL; }
+int TranslateAcceleratorA(HWND h, HANDLE acc, MSG *m) { return 0; }
+BOOL TranslateMDISysAccel(HWND h, MSG *m) { return 0; }
+
+int GetSystemMetrics(int i)
+{
+    switch (i) {
+    case 0: return 1024;  case 1: return 768;      /* SM_CXSCREEN, SM_CYSCREEN */
+    case 2: case 3: case 20: case 21: return 17;   /* scroll bar sizes */
+    case 4: return 19;                             /* SM_CYCAPTION */
+    case 5: case 6: return 1;                      /* borders */
+    case 7: case 8: return 3;                      /* dialog frames */
+    case 11: case 12: return 32;                   /* icons */
+    case 13: case 14: return 32;                   /* cursors */
+    case 15: return 19;                            /* SM_CYMENU */
+    case 16: return 1024; case 17: return 768 - 19; /* full screen client area */
+    case 32: case 33: return 4;                    /* sizing frames */
+    case 49: case 50: return 16;                   /* small icons */
+    }
+    return 0;
+}
+
+DWORD GetSysColor(int i)
+{
+    static const DWORD c[31] = { 0xC8C8C8, 0x000000, 0xD1B499, 0xDBCDBF, 0xF0F0F0, 0xFFFFFF, 0x646464, 0x000000,
+        0x000000, 0x000000, 0xB4B4B4, 0xFCF7F4, 0xABABAB, 0xFF9933, 0xFFFFFF, 0xF0F0F0, 0xA0A0A0, 0x6D6D6D,
+        0x000000, 0x000000, 0xFFFFFF, 0x696969, 0xE3E3E3, 0x000000, 0xE1FFFF, 0x000000, 0xCC6600, 0xEAD1B9,
+        0xF2E4D7, 0xFF9933, 0xF0F0F0 };
+    return i >= 0 && i < 31 ? c[i] : 0;
+}
+
+short GetAsyncKeyState(int k) { return 0; }
+short GetKeyState(int k) { return 0; }
+BOOL GetCursorPos(POINT *p) { if (p) *p = cursorpos; return 1; }
+BOOL SetCursorPos(int x, int y) { cursorpos.x = x; cursorpos.y = y; return 1; }
+
+HCURSOR LoadCursorA(HINSTANCE inst, const char *name) { return w32_handle_new(H_CURSOR, NULL); }
+HCURSOR LoadIconA(HINSTANCE inst, const char *name) { return w32_handle_new(H_CURSOR, NULL); }
+HANDLE LoadImageA(HINSTANCE inst, const char *name, UINT type, int cx, int cy, UINT f)
+{
+    return w32_handle_new(type == 0 ? H_BITMAP : H_CURSOR, NULL);
+}
+HCURSOR CopyIcon(HCURSOR h) { return w32_handle_type(h) == H_CURSOR ? w32_handle_new(H_CURSOR, NULL) : NULL; }
+BOOL DestroyIcon(HCURSOR h) { if (w32_handle_type(h) != H_CURSOR) return 0; w32_handle_free(h); return 1; }
+BOOL DestroyCursor(HCURSOR h) { return DestroyIcon(h); }
+HCURSOR SetCursor(HCURSOR h) { HCURSOR o = curcursor; curcursor = h; return o; }
+int ShowCursor(BOOL show) { return show ? ++cursorcount : --cursorcount; }
+
+int LoadStringA(HINSTANCE inst, UINT id, char *buf, int n) { if (buf && n > 0) *buf = 0; return 0; }
+int LoadStringW(HINSTANCE inst, UINT id, uint16_t *buf, int n) { if (buf && n > 0) *buf = 0; return 0; }
+BOOL CharToOemBuffA(const char *s, char *d, DWORD n) { memmove(d, s, n); return 1; }
+BOOL OemToCharBuffA(const char *s, char *d, DWORD n) { memmove(d, s, n); return 1; }
