@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Globalization;
 using ValleVan.Tools;
 
 
@@ -48,6 +49,58 @@ namespace ValleVan.DRTLib
             get { return _extFilter; }
         }
 
+
+        private bool _numArtikel;
+        /// <summary>
+        /// Artikel is a number column in the tables, so it goes into SQL without quotes.
+        /// </summary>
+        public bool Num_Artikel
+        {
+            get { return _numArtikel; }
+            set { _numArtikel = value; }
+        }
+
+        private bool _leerePos;
+        /// <summary>
+        /// A stock position whose sums are all zero is written too, instead of deleted.
+        /// </summary>
+        public bool LeerePositionenEintragen
+        {
+            get { return _leerePos; }
+            set { _leerePos = value; }
+        }
+
+        /// <summary>
+        /// Reads the [DRT] settings of setup.ini.
+        /// </summary>
+        public void Load(IniFile ini)
+        {
+            Num_Artikel = ini.GetInt("DRT", "Num_Artikel", 0) == 1;
+            LeerePositionenEintragen = ini.GetInt("DRT", "LeerePositionenEintragen", 0) == 1;
+        }
+
+        /// <summary>
+        /// The time stamp as the drt tables store it: yyyyMMddHHmmss.
+        /// </summary>
+        public static string GetTS(DateTime date)
+        {
+            return date.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+        }
+
+        public static string GetSqlDecimal(decimal value)
+        {
+            return value.ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The article as an SQL literal: a number or a quoted string, as Num_Artikel says.
+        /// </summary>
+        public string GetArtikelSqlPart(string artikel)
+        {
+            if (Num_Artikel)
+                return Decimal.Parse((artikel ?? "").Trim(), NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+            return "'" + (artikel ?? "").Replace("'", "''") + "'";
+        }
 
         private Config()
         {

@@ -8,7 +8,7 @@ using System.Data.Common;
 
 namespace ValleVan.DRTLib.Database
 {
-    public class DRT_AusEin
+    public partial class DRT_AusEin
     {
         public static bool EintragenMitCheck(DbConnection connection, int lagNummer, string artikel, DateTime startdatum, int lNummer, string lfsguid, string laguid, int belegart, decimal netto, DateTime szeit)
         {

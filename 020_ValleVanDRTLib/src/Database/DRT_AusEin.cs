@@ -5,7 +5,7 @@ using ValleVan.DatabaseLibrary;
 
 namespace ValleVan.DRTLib.Database
 {
-    class DRT_AusEin
+    partial class DRT_AusEin
     {
         protected static void Eintragen(AdsConnection connection, int lnum_aus, string aLfs_Guid, string aLa_Guid, System.DateTime date, int lager, string artikel, int lnum_ein, string eLfs_Guid, string eLa_Guid)
         {

@@ -7,7 +7,7 @@ using System.Data.Common;
 
 namespace ValleVan.DRTLib.Database
 {
-    public class DRT_Lager
+    public partial class DRT_Lager
     {
         public static bool EintragenMitCheck(DbConnection connection, int lagNummer, string artikel, DateTime startdatum, int lNummer, string lfsguid, string laguid, int belegart, decimal netto)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace ValleVan.DRTLib.Database
 {
-    class DRT_Lager
+    partial class DRT_Lager
     {
         protected static void Eintragen(AdsConnection connection, int lager, string artikel, 
             System.DateTime date, int lnummer, string lfs_guid, string la_guid, 
