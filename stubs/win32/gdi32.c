@@ -16,7 +16,17 @@ typedef struct { LONG x, y; } POINTL;
 typedef struct { int16_t x, y; } POINTS;
 typedef struct { LONG bmType, bmWidth, bmHeight, bmWidthBytes; WORD bmPlanes, bmBitsPixel; void *bmBits; } BITMAP;
 typedef struct GOBJ { int stock, stockidx; LOGPEN pen; LOGBRUSH brush; LOGFONTA font; RECT rgn; int bw, bh; } GOBJ;
+/* a closed metafile lies below 2 GB: callers pass the address of its records in 32-bit integers */
 typedef struct EMF { unsigned char *data; size_t size; } EMF;
+
+static EMF *new_emf(const void *data, size_t n)
+{
+    EMF *m = calloc(1, sizeof *m);
+    m->data = w32_lowalloc(n);
+    memcpy(m->data, data, n);
+    m->size = n;
+    return m;
+}
 typedef struct DCSTATE { HGDIOBJ pen, brush, font, bitmap, pal; COLORREF text, bk; int bkmode, rop2, align, mapmode, stretch;
                          POINT cur, worg, vorg; SIZE wext, vext; } DCSTATE;
 typedef struct DC {
@@ -636,9 +646,7 @@ HENHMETAFILE CloseEnhMetaFile(HDC h)
     WORD nh = (WORD)(d->nobjs + 1); memcpy(hd + 56, &nh, 2);
     hw[18] = (DWORD)pxx; hw[19] = (DWORD)pxy; hw[20] = (DWORD)mmx; hw[21] = (DWORD)mmy;
     hw[25] = (DWORD)mmx * 1000; hw[26] = (DWORD)mmy * 1000;
-    EMF *m = calloc(1, sizeof *m);
-    m->data = d->buf; m->size = d->len;
-    d->buf = NULL;
+    EMF *m = new_emf(d->buf, d->len);
     if (d->file) { FILE *f = fopen(d->file, "wb"); if (f) { fwrite(m->data, 1, m->size, f); fclose(f); } }
     DeleteDC(h);
     return w32_handle_new(H_ENHMETAFILE, m);
@@ -650,16 +658,14 @@ BOOL DeleteEnhMetaFile(HENHMETAFILE h)
 {
     EMF *m = emf(h);
     if (!m) return 0;
-    w32_handle_free(h); free(m->data); free(m);
+    w32_handle_free(h); w32_lowfree(m->data, m->size); free(m);
     return 1;
 }
 
 HENHMETAFILE SetEnhMetaFileBits(UINT n, const BYTE *data)
 {
     if (n < 108 || ((const DWORD *)data)[0] != 1) return NULL;
-    EMF *m = calloc(1, sizeof *m);
-    m->data = malloc(n); memcpy(m->data, data, n); m->size = n;
-    return w32_handle_new(H_ENHMETAFILE, m);
+    return w32_handle_new(H_ENHMETAFILE, new_emf(data, n));
 }
 
 UINT GetEnhMetaFileBits(HENHMETAFILE h, UINT n, BYTE *buf)

@@ -874,11 +874,11 @@ HWND CreateDialogParamA(HINSTANCE inst, const char *name, HWND parent, void *pro
     return CreateDialogIndirectParamA(inst, name, parent, proc, init);
 }
 
-BOOL EndDialog(HWND h, intptr_t result)
+BOOL EndDialog(HWND h, int result)
 {
     WND *w = wnd(h);
     if (!w) return 0;
-    w->ended = 1; w->endresult = (LONG)result;
+    w->ended = 1; w->endresult = result;
     w->style &= ~0x10000000u;
     post(w->tid, h, 0, 0, 0);                      /* wakes the modal loop */
     return 1;

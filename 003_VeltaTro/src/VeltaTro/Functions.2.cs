@@ -81,7 +81,7 @@ namespace VeltaTro
 
         public static unsafe void* TreeView_InsertItem(void* hwnd, VO._winTV_INSERTSTRUCT* lpis)
         {
-            void* result = SendMessage(hwnd, 4352u, 0u, unchecked((int)lpis));
+            void* result = (void*)SendMessage(hwnd, 4352u, 0u, unchecked((int)lpis));
             return result;
         }
 
@@ -117,19 +117,19 @@ namespace VeltaTro
 
         public static unsafe void* TreeView_GetImageList(void* hwnd, uint iImage)
         {
-            void* result = SendMessage(hwnd, 4360u, iImage, checked((int)(IntPtr)0L));
+            void* result = (void*)SendMessage(hwnd, 4360u, iImage, checked((int)(IntPtr)0L));
             return result;
         }
 
         public static unsafe void* TreeView_SetImageList(void* hwnd, void* himl, uint iImage)
         {
-            void* result = SendMessage(hwnd, 4361u, iImage, unchecked((int)himl));
+            void* result = (void*)SendMessage(hwnd, 4361u, iImage, unchecked((int)himl));
             return result;
         }
 
         public static unsafe void* TreeView_GetNextItem(void* hwnd, void* hitem, uint _code)
         {
-            void* result = SendMessage(hwnd, 4362u, _code, unchecked((int)hitem));
+            void* result = (void*)SendMessage(hwnd, 4362u, _code, unchecked((int)hitem));
             return result;
         }
 
@@ -171,7 +171,7 @@ namespace VeltaTro
 
         public static unsafe void* TreeView_GetEditControl(void* hwnd)
         {
-            void* result = SendMessage(hwnd, 4367u, 0u, checked((int)(IntPtr)0L));
+            void* result = (void*)SendMessage(hwnd, 4367u, 0u, checked((int)(IntPtr)0L));
             return result;
         }
 
@@ -183,7 +183,7 @@ namespace VeltaTro
 
         public static unsafe void* TabCtrl_GetImageList(void* hwnd)
         {
-            void* result = SendMessage(hwnd, 4866u, 0u, 0);
+            void* result = (void*)SendMessage(hwnd, 4866u, 0u, 0);
             return result;
         }
 
@@ -288,7 +288,7 @@ namespace VeltaTro
 
         public static unsafe void* ListView_SetImageList(void* hwnd, void* himl, uint iImageList)
         {
-            void* result = SendMessage(hwnd, 4099u, iImageList, unchecked((int)himl));
+            void* result = (void*)SendMessage(hwnd, 4099u, iImageList, unchecked((int)himl));
             return result;
         }
 
@@ -356,7 +356,7 @@ namespace VeltaTro
 
         public static unsafe void* ListView_CreateDragImage(void* hwnd, int i, VO._winPOINT* lpptUpLeft)
         {
-            void* result = SendMessage(hwnd, 4129u, (uint)i, unchecked((int)lpptUpLeft));
+            void* result = (void*)SendMessage(hwnd, 4129u, (uint)i, unchecked((int)lpptUpLeft));
             return result;
         }
 
@@ -392,19 +392,19 @@ namespace VeltaTro
 
         public static unsafe void* TreeView_EditLabel(void* hwnd, void* hitem)
         {
-            void* result = SendMessage(hwnd, 4366u, 0u, unchecked((int)hitem));
+            void* result = (void*)SendMessage(hwnd, 4366u, 0u, unchecked((int)hitem));
             return result;
         }
 
         public static unsafe void* TreeView_HitTest(void* hwnd, VO._winTV_HITTESTINFO* lpht)
         {
-            void* result = SendMessage(hwnd, 4369u, 0u, unchecked((int)lpht));
+            void* result = (void*)SendMessage(hwnd, 4369u, 0u, unchecked((int)lpht));
             return result;
         }
 
         public static unsafe void* TreeView_CreateDragImage(void* hwnd, void* hitem)
         {
-            void* result = SendMessage(hwnd, 4370u, 0u, unchecked((int)hitem));
+            void* result = (void*)SendMessage(hwnd, 4370u, 0u, unchecked((int)hitem));
             return result;
         }
 
@@ -428,7 +428,7 @@ namespace VeltaTro
 
         public static unsafe void* TabCtrl_SetImageList(void* hwnd, void* himl)
         {
-            void* result = SendMessage(hwnd, 4867u, 0u, unchecked((int)himl));
+            void* result = (void*)SendMessage(hwnd, 4867u, 0u, unchecked((int)himl));
             return result;
         }
 

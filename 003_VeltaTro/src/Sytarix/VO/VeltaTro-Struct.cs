@@ -1,7 +1,8 @@
 using System.Runtime.InteropServices;
-using Sytarix.Internal;
+using Vulcan;
+using Vulcan.Internal;
 
-namespace Sytarix.VO
+namespace Vulcan.VO
 {
     // <summary>SDK struct PICTDESC.icon</summary>
     [VOStruct(4, 4)]
