@@ -2,6 +2,9 @@ using Vulcan.Internal;
 
 #pragma warning disable CS8618, CS0649
 
+namespace Vulcan.Internal
+{
+
 [VOStruct(8, 4)]
 struct MemBlockEnd
 {
@@ -16,4 +19,5 @@ struct MemBlockStart
     public uint dwCargo;
     public uint dwGroup;
     public uint dwSize;
+}
 }

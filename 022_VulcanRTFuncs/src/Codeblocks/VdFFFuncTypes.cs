@@ -6,7 +6,7 @@
  */
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
-using Error=Vulcan.__VulcanError;
+using Error=Vulcan.Error;
 using Vulcan;
 using VulcanRTFuncs;
 using CodeBlock=Vulcan.Codeblock;

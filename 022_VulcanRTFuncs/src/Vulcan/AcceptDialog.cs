@@ -11,9 +11,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 
-using Vulcan.Codeblocks;
 using Vulcan.Runtime;
-using Vulcan.Win32;
 using PSZ=System.String;
 
 namespace Vulcan {

@@ -161,7 +161,7 @@ namespace Vulcan
 				});
 				for (int i = 1; i <= pErrInfo.Args.Length; i++)
 				{
-					this.Args.__SetElement(pErrInfo.Args[i - 1], i - 1);
+					this.Args.__SetElement(__Usual.op_Implicit(pErrInfo.Args[i - 1]), i - 1);
 				}
 			}
 		}
@@ -401,7 +401,7 @@ namespace Vulcan
 
 		public static __Usual UsualOverflowError(OverflowException ex, string crequestedType, Type requestedType, __Usual arg)
 		{
-			return new Error(ex)
+			return __Usual.op_Implicit(new Error(ex)
 			{
 				Severity = 2u,
 				GenCode = 4u,
@@ -416,7 +416,7 @@ namespace Vulcan
 				{
 					arg
 				})
-			};
+			});
 		}
 
 		public static Error LateBoundConversionError(string cFuncName, InvalidCastException ex, Type argType, Type requestedType)

@@ -15,7 +15,7 @@ namespace Vulcan
     public virtual __Usual Destroy(params __Usual[] a) 
     {
         object self = this;
-        __Usual result = self;
+        __Usual result = __Usual.op_Implicit(self);
         return result;
     }
 

@@ -3,9 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
-using VulcanRT.LibraryHelpers;
 using System.Security;
-using VulcanRT;
 using Vulcan.Internal;
 namespace Vulcan
 {
@@ -198,6 +196,14 @@ namespace Vulcan
 			bool res = lhs.Equals( rhs );
 
 			return res;
+		}
+
+		private bool LessThan( __Psz rhs ) {
+			return VulcanRTFuncs.Functions.__StringCompare( this.ToString(), rhs.ToString() ) < 0;
+		}
+
+		private bool GreaterThan( __Psz rhs ) {
+			return VulcanRTFuncs.Functions.__StringCompare( this.ToString(), rhs.ToString() ) > 0;
 		}
 
 		public static bool operator <( __Psz lhs, __Psz rhs ) {

@@ -15,7 +15,7 @@ using System.Runtime.InteropServices;
 using System.Windows;
 using VulcanRTFuncs;
 using PSZ = System.String;
-using Error = Vulcan.__VulcanError;
+using Error = Vulcan.Error;
 
 using Vulcan.Runtime;
 

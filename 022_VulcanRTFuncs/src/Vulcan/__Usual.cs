@@ -61,7 +61,7 @@ namespace Vulcan
             }
             else if (v.GetType() == typeof (__Usual))
             {
-                __Usual u = v;
+                __Usual u = (__Usual)v;
                 _value = u._value;
                 _valueNoGC = u._valueNoGC;
                 _usualType = u._usualType;
@@ -214,7 +214,7 @@ namespace Vulcan
 
             if (t == typeof(__Usual))
             {
-                __Usual u = v;
+                __Usual u = (__Usual)v;
                 _value = u._value;
                 _valueNoGC = u._valueNoGC;
                 _usualType = u._usualType;
@@ -990,9 +990,116 @@ namespace Vulcan
                 return IsNil;
             else
             {
-                __Usual u = o;
+                __Usual u = op_Implicit(o);
                 return this.UsualEquals(u, "Usual.Equals()");
             }
+        }
+
+        // Exact equality (==): numbers by value, strings ordinally, dates, logics and symbols by
+        // value, arrays, objects and codeblocks by reference. NIL equals only NIL; other pairs
+        // of different types raise an argument error.
+        internal bool UsualEquals(__Usual rhs, string op)
+        {
+            if (this.IsNil || rhs.IsNil)
+                return this.IsNil && rhs.IsNil;
+            if (this.IsNumeric && rhs.IsNumeric)
+            {
+                if (this.IsInteger && rhs.IsInteger)
+                    return (long)this == (long)rhs;
+                return Math.Abs((double)this - (double)rhs) < State.FloatDelta;
+            }
+            if (this._usualType != rhs._usualType)
+            {
+                if (this.IsObject || rhs.IsObject || this.IsPtr || rhs.IsPtr)
+                    return false;
+                throw Error.UsualBinaryOpError(op, true, SR.GetString(SR.ArgsIncompatible), this, rhs);
+            }
+            switch (_usualType)
+            {
+                case UsualType.STRING:
+                    return string.Equals((string)_value, (string)rhs._value, StringComparison.Ordinal);
+                case UsualType.DATE:
+                    return _valueNoGC.DateValue == rhs._valueNoGC.DateValue;
+                case UsualType.LOGIC:
+                    return _valueNoGC.BoolValue == rhs._valueNoGC.BoolValue;
+                case UsualType.SYMBOL:
+                    return _valueNoGC.SymbolValue == rhs._valueNoGC.SymbolValue;
+                case UsualType.PTR:
+                    return _valueNoGC.PointerValue == rhs._valueNoGC.PointerValue;
+                default:
+                    return ReferenceEquals(_value, rhs._value);
+            }
+        }
+
+        // Empty(): NIL, blank strings, zero, empty dates, FALSE, empty arrays and symbols, null
+        // pointers and objects.
+        internal bool IsEmpty
+        {
+            get
+            {
+                switch (_usualType)
+                {
+                    case UsualType.NIL:
+                        return true;
+                    case UsualType.STRING:
+                        return ((string)_value).Trim(' ', '\t', '\r', '\n').Length == 0;
+                    case UsualType.INT:
+                        return _valueNoGC.IntValue == 0;
+                    case UsualType.INT64:
+                        return _valueNoGC.Int64Value == 0;
+                    case UsualType.FLOAT:
+                        return (double)_valueNoGC.FloatValue == 0;
+                    case UsualType.DATE:
+                        return _valueNoGC.DateValue.IsEmpty || _valueNoGC.DateValue == new __VODate(0L);
+                    case UsualType.LOGIC:
+                        return !_valueNoGC.BoolValue;
+                    case UsualType.ARRAY:
+                        return ((__Array)_value).IsEmpty;
+                    case UsualType.SYMBOL:
+                        return _valueNoGC.SymbolValue.IsEmpty;
+                    case UsualType.PTR:
+                        return _valueNoGC.PointerValue == IntPtr.Zero;
+                    default:
+                        return _value == null;
+                }
+            }
+        }
+
+        public override string ToString()
+        {
+            switch (_usualType)
+            {
+                case UsualType.NIL:
+                    return "NIL";
+                case UsualType.STRING:
+                    return (string)_value;
+                case UsualType.INT:
+                    return _valueNoGC.IntValue.ToString();
+                case UsualType.INT64:
+                    return _valueNoGC.Int64Value.ToString();
+                case UsualType.FLOAT:
+                    return _valueNoGC.FloatValue.ToString();
+                case UsualType.DATE:
+                    return Functions.DToC(_valueNoGC.DateValue);
+                case UsualType.LOGIC:
+                    return _valueNoGC.BoolValue ? ".T." : ".F.";
+                case UsualType.SYMBOL:
+                    return _valueNoGC.SymbolValue.ToString();
+                case UsualType.PTR:
+                    return "0x" + _valueNoGC.PointerValue.ToString("X8");
+                default:
+                    return _value == null ? "NULL_OBJECT" : _value.ToString();
+            }
+        }
+
+        public int CompareTo(object o)
+        {
+            __Usual u = op_Implicit(o);
+            if (this > u)
+                return 1;
+            if (this < u)
+                return -1;
+            return 0;
         }
         // override object.GetHashCode
         public override int GetHashCode()
@@ -2088,7 +2195,7 @@ namespace Vulcan
 
 
 
-        public static implicit operator __Usual(object v)
+        public static __Usual op_Implicit(object v)
         {
             if (v != null && v.GetType() == typeof(__Usual))
             {

@@ -58,7 +58,7 @@ namespace Vulcan {
 		/// <summary>
 		/// Constructor.
 		/// </summary>
-		public __Array(__Usual[] elements)
+		public __Array(params __Usual[] elements)
 		{
 			_array = new ArrayList(elements);
 		}
@@ -267,7 +267,7 @@ namespace Vulcan {
 		public __Usual __SetElement(__Usual u, int index)
 		{
 			if (CheckLock())
-				if (u == null)
+				if (u == __Usual.op_Implicit(null))
 					_array[index] = new __Usual((object)null);
 				else
 					_array[index] = u;
@@ -293,6 +293,14 @@ namespace Vulcan {
 			if (parent.CheckLock())
 				parent.__SetElement(u,index[i-1]);
 			return u;
+		}
+
+		/// <summary>
+		/// Gets or sets an element by its zero-based subscripts (one per dimension).
+		/// </summary>
+		public __Usual this[params int[] index] {
+			get { return __GetElement(index); }
+			set { __SetElement(value, index); }
 		}
 
 		/// <summary>

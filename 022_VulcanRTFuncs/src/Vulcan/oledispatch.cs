@@ -16,6 +16,11 @@ namespace Vulcan
 
 		protected string _cFileName;
 
+		public OleAutoObjectFromFile(string cFileName) : base(Marshal.BindToMoniker(cFileName))
+		{
+			_cFileName = cFileName;
+		}
+
 		public string cFileName
 		{
 			get { return _cFileName; }
@@ -120,7 +125,7 @@ namespace Vulcan
 			}
 
 			oComObject = OleUnWrapObject(oComObject, oType);
-			uValue = OleUnWrapObject(__Usual.ToObject(uValue));
+			uValue = __Usual.op_Implicit(OleUnWrapObject(__Usual.ToObject(uValue)));
 			t = oType;
 			lDims = dims != null;
 			info = t.GetField(cName, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public);
@@ -381,9 +386,9 @@ namespace Vulcan
 							// first process pointers
 							object cur = OleUnWrapObject(__Usual.ToObject(args[i - 1]));
 							Type curType = cur != null ? cur.GetType() : null;
-							if (VulcanRTFuncs.Functions.IsPtr(cur))
+							if (VulcanRTFuncs.Functions.IsPtr(__Usual.op_Implicit(cur)))
 							{
-								__Usual curValue = cur;
+								__Usual curValue = __Usual.op_Implicit(cur);
 								__Usual* p;
 								p = (__Usual*)(IntPtr)curValue;
 								argsCopy[i - 1] = __Usual.ToObject(*p);
@@ -410,7 +415,7 @@ namespace Vulcan
 								}
 								if (!found)
 								{
-									throw Error.VOError(1u, cError, name, (uint)i, new __Array(new __Usual[] { (object)nArg }));
+									throw Error.VOError(1u, cError, name, (uint)i, new __Array(new __Usual[] { __Usual.op_Implicit(nArg) }));
 								}
 							}
 							else
@@ -445,7 +450,7 @@ namespace Vulcan
 									{
 										__Usual* p;
 										p = (__Usual*)(IntPtr)args[i - 1];
-										*p = argsCopy[i - 1];
+										*p = __Usual.op_Implicit(argsCopy[i - 1]);
 									}
 								}
 							}
@@ -581,18 +586,18 @@ namespace Vulcan
 						{
 							OleDateTime date = new OleDateTime();
 							date.DateTime = (System.DateTime)oObject;
-							ret = (object)date;
+							ret = __Usual.op_Implicit(date);
 						}
 						break;
 
 					default:
 						if (type.IsCOMObject)
 						{
-							ret = (object)new OleAutoObject(oObject, type);
+							ret = __Usual.op_Implicit(new OleAutoObject(oObject, type));
 						}
 						else
 						{
-							ret = oObject;
+							ret = __Usual.op_Implicit(oObject);
 						}
 						break;
 				}
@@ -760,7 +765,7 @@ namespace Vulcan
 			argNew = new __Usual[cntArgs];
 			for (i = 1; i <= cntArgs; i++)
 			{
-				argNew[i - 1] = args[i - 1];
+				argNew[i - 1] = __Usual.op_Implicit(args[i - 1]);
 			}
 			return __Usual.ToObject(this.Eval(argNew));
 		}
@@ -789,6 +794,12 @@ namespace Vulcan
 
 		protected string cMacro;
 
+		public _Codeblock(ICodeblock iBlock, string cMacro) : base(iBlock.PCount())
+		{
+			this.iInnerBlock = iBlock;
+			this.cMacro = cMacro;
+		}
+
 
 		public override string ToString()
 		{
@@ -808,7 +819,7 @@ namespace Vulcan
 			{
 				obj[i - 1] = __Usual.ToObject(args[i - 1]);
 			}
-			return iInnerBlock.EvalBlock(obj);
+			return __Usual.op_Implicit(iInnerBlock.EvalBlock(obj));
 		}
 
 

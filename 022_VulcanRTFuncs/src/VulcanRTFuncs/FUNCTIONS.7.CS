@@ -344,7 +344,7 @@ namespace VulcanRTFuncs
 					nCurPos = Math.Min(nStart + (nCount - 1), nLen);
 					for (i = nStart; i <= nCurPos; i++)
 					{
-						Eval(cbBlock, new __Usual[] { (object)cString[i - 1], i });
+						Eval(cbBlock, new __Usual[] { new __Usual((object)cString[i - 1]), i });
 						cResult += cString[i - 1].ToString();
 					}
 				}
@@ -355,7 +355,7 @@ namespace VulcanRTFuncs
 
 					for (i = nStart; i >= nCurPos; i--)
 					{
-						Eval(cbBlock, new __Usual[] { (object)cString[i - 1], i });
+						Eval(cbBlock, new __Usual[] { new __Usual((object)cString[i - 1]), i });
 						cResult += cString[i - 1].ToString();
 					}
 				}
@@ -437,7 +437,7 @@ namespace VulcanRTFuncs
 		}
 
 		[DebuggerStepThrough]
-		[Obsolete("__GetFParam__ is for internal use only, use _GetFParam()", true)]
+		[Obsolete("__GetFParam__ is for internal use only, use _GetFParam()", false)]
 		public static __Usual __GetFParam__(uint argnum, __Usual[] args)
 		{
 			if (argnum == 0)

@@ -1161,7 +1161,7 @@ public static Vulcan.__Usual BLOBGet(params Vulcan.__Usual[] a)
 			}
 		}
 	}
-	result = DBInfo(216, new object[]{__Usual.ToObject(nFieldNo), __Usual.ToObject(nStart), __Usual.ToObject(nLen)});
+	result = DBInfo(216, __Usual.op_Implicit(new object[]{__Usual.ToObject(nFieldNo), __Usual.ToObject(nStart), __Usual.ToObject(nLen)}));
 	return result;
 }
 /// <summary>Convert a binary string containing a Ptr value to a Ptr</summary>

@@ -67,7 +67,7 @@ namespace VulcanRTFuncs
 					{
 						DBLOCKINFO info = new DBLOCKINFO();
 						info.fResult = false;
-						info.uiMethod = DBLOCKINFO.LockMethod.File;
+						info.uiMethod = DBLOCKINFO.LockMethod.DBLM_FILE;
 						area.Lock(ref info);
 						result = info.fResult;
 					}
@@ -605,7 +605,7 @@ namespace VulcanRTFuncs
 					try
 					{
 						object oNew = false;
-						result = area.RecInfo(0, DBRecordInfo.DBRI_UPDATED, ref oNew);
+						result = area.RecInfo(0, Vulcan.RDD.DBRecordInfo.DBRI_UPDATED, ref oNew);
 					}
 					finally
 					{
@@ -778,7 +778,7 @@ namespace VulcanRTFuncs
 			__Usual errors;
 			bool lAnsi = SetAnsi();
 
-			errors = (__Usual)__ErrorBlockNoWarning( (Codeblock)(new Codeblocks.ac()) );
+			errors = (__Usual)__ErrorBlockNoWarning( (Codeblock)(new Codeblocks.BreakBlock1()) );
 			try
 			{
 				CompilerServices.EnterBeginSequence();
@@ -864,7 +864,7 @@ namespace VulcanRTFuncs
 			__Usual errors;
 			bool lAnsi = SetAnsi();
 
-			errors = (__Usual)__ErrorBlockNoWarning( (Codeblock)(new Codeblocks.ad()) );
+			errors = (__Usual)__ErrorBlockNoWarning( (Codeblock)(new Codeblocks.BreakBlock2()) );
 			try
 			{
 				CompilerServices.EnterBeginSequence();

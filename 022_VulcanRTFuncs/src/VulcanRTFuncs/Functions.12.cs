@@ -965,7 +965,7 @@ namespace VulcanRTFuncs
         {
             uint result = 0u;
             object info = null;
-            if (Vulcan.RDD.RDDBase.CurrentWorkarea != null && Vulcan.RDD.RDDBase.CurrentWorkarea.Info(Vulcan.RDD.DBInfo.FCount, ref info))
+            if (Vulcan.RDD.RDDBase.CurrentWorkarea != null && Vulcan.RDD.RDDBase.CurrentWorkarea.Info(Vulcan.RDD.DBInfo.DBI_FCOUNT, ref info))
             {
                 result = System.Convert.ToUInt32(info);
             }

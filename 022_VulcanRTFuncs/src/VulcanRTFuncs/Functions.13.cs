@@ -388,7 +388,7 @@ namespace VulcanRTFuncs
 					if (!string.IsNullOrEmpty(cDelim))
 					{
 						object oDelim = cDelim;
-						oDBF.Info(DBInfo.DBI_SETDELIMITER, ref oDelim);
+						oDBF.Info(Vulcan.RDD.DBInfo.DBI_SETDELIMITER, ref oDelim);
 					}
 
 					// Open the database

@@ -285,9 +285,9 @@ namespace VulcanRTFuncs
 				info.fResult = false;
 				info.recID = __Usual.ToObject(uRecId);
 				if (IsNil(uRecId))
-					info.uiMethod = DBLOCKINFO.LockMethod.Exclusive;
+					info.uiMethod = DBLOCKINFO.LockMethod.DBLM_EXCLUSIVE;
 				else
-					info.uiMethod = DBLOCKINFO.LockMethod.Multiple;
+					info.uiMethod = DBLOCKINFO.LockMethod.DBLM_MULTIPLE;
 				
 				// make sure only one thread access at a time
 				Monitor.Enter(rdd);
@@ -581,9 +581,9 @@ namespace VulcanRTFuncs
 				{
 					dbTransInfo.uiFlags = dbTransInfo.uiFlags | 1;
 					
-					if (rddSource.Info(DBInfo.DBI_CANPUTREC, ref objVal) && (bool)objVal)					
+					if (rddSource.Info(Vulcan.RDD.DBInfo.DBI_CANPUTREC, ref objVal) && (bool)objVal)					
 					{
-						if (RDDBase.GetArea(nDest).Info(DBInfo.DBI_CANPUTREC, ref objVal) && (bool)objVal)						
+						if (RDDBase.GetArea(nDest).Info(Vulcan.RDD.DBInfo.DBI_CANPUTREC, ref objVal) && (bool)objVal)						
 						{
 							dbTransInfo.uiFlags = dbTransInfo.uiFlags | 2;
 						}
@@ -623,9 +623,9 @@ namespace VulcanRTFuncs
 				if (BuildTransferMap(dbTransInfo, fldNames, sourceRDD, dbTransInfo.lpaDest))
 				{
 					dbTransInfo.uiFlags = dbTransInfo.uiFlags | 1;
-					if (sourceRDD.Info(DBInfo.DBI_CANPUTREC, ref objVal) && (bool)objVal)					
+					if (sourceRDD.Info(Vulcan.RDD.DBInfo.DBI_CANPUTREC, ref objVal) && (bool)objVal)					
 					{
-						if (RDDBase.GetArea(nDest).Info(DBInfo.DBI_CANPUTREC, ref objVal) && (bool)objVal)						
+						if (RDDBase.GetArea(nDest).Info(Vulcan.RDD.DBInfo.DBI_CANPUTREC, ref objVal) && (bool)objVal)						
 							dbTransInfo.uiFlags = dbTransInfo.uiFlags | 2;
 					}
 				}

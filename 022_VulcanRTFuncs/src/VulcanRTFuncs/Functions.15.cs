@@ -97,9 +97,9 @@ namespace VulcanRTFuncs
 					dwItems++;
 					if (lSame)
 					{
-						src.FieldInfo(dwIdxOne - 1, RDD.DBFieldInfo.DBS_FIELD, ref o);
+						src.FieldInfo(dwIdxOne - 1, RDD.DBFieldInfo.DBS_STRUCT, ref o);
 						RDD.DBFFIELD dbffieldOne = (RDD.DBFFIELD) o;
-						dst.FieldInfo(dwIdxTwo - 1, RDD.DBFieldInfo.DBS_FIELD, ref o);
+						dst.FieldInfo(dwIdxTwo - 1, RDD.DBFieldInfo.DBS_STRUCT, ref o);
 						RDD.DBFFIELD dbffieldTwo = (RDD.DBFFIELD) o;
 
 						lSame = ((dwIdxOne == dwIdxTwo) && dbffieldOne.SameTypeAs(dbffieldTwo));
@@ -155,7 +155,7 @@ namespace VulcanRTFuncs
 
 			info.SubSystem	= "DBCMD";
 			info.Severity	=  2; 
-		    info.GenCode    =  (UInt32) Error.EG_ARG;
+		    info.GenCode    =  (UInt32)Runtime.GenCodes.EG_ARG;
 		    info.SubCode    =  subcode;
 		    info.Arg        =  argName;
 		    info.ArgNum     =  argNum;
@@ -179,7 +179,7 @@ namespace VulcanRTFuncs
 
 	    	info.SubSystem	= "DBCMD";
 		    info.Severity	=  2; 
-		    info.GenCode	= (UInt32)Error.EG_NOTABLE;
+		    info.GenCode	= (UInt32)Runtime.GenCodes.EG_NOTABLE;
 		    info.SubCode	=  1050;
 		    info.FuncSym	=  funcName;
 		}
@@ -192,7 +192,7 @@ namespace VulcanRTFuncs
 
 			info.SubSystem	= "BASE";
 			info.Severity	=  2; 
-		    info.GenCode	=  (UInt32) Error.EG_SYNTAX;
+		    info.GenCode	=  (UInt32)Runtime.GenCodes.EG_SYNTAX;
 		    info.SubCode	=  subcode;
 		    info.FuncSym	=  funcName;
 		}

@@ -6,7 +6,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Globalization;
 using Collections=System.Collections;
-using Src = Vulcan.Internal.SourceCode;
 using System.IO;
 using Vulcan.Internal;
 
@@ -144,7 +143,7 @@ namespace VulcanRTFuncs
                     u = false;
                     break;
                 case 6:
-                    u = new __Usual(null,true);
+                    u = __Usual.op_Implicit(null);
                     break;
                 case 17:
                     u = __Usual.Psz2Usual(new __Psz((string)null));
@@ -318,7 +317,7 @@ namespace VulcanRTFuncs
 		}
 
 		[System.Security.SuppressUnmanagedCodeSecurity]
-		public static string Ansi2Oem(string s)
+		public static unsafe string Ansi2Oem(string s)
 		{
             string transVar;
 			uint cc = (uint)s.Length;
@@ -343,7 +342,7 @@ namespace VulcanRTFuncs
          }
 
 		[System.Security.SuppressUnmanagedCodeSecurity]
-		public static __Psz Ansi2OemBuff(__Psz pszDest, __Psz pszSource, uint dwCount)
+		public static unsafe __Psz Ansi2OemBuff(__Psz pszDest, __Psz pszSource, uint dwCount)
 		{
 			CharToOemBuffA(pszDest, pszSource, dwCount);
 			return pszDest;

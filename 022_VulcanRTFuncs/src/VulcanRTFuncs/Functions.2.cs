@@ -685,7 +685,7 @@ namespace VulcanRTFuncs
 			if ((object)oRDD != null)
 			{
 				DBORDERINFO orderInfo = new DBORDERINFO();
-				oRDD.OrderInfo(DBOrderInfo.DBOI_BAGEXT, orderInfo);
+				oRDD.OrderInfo(Vulcan.RDD.DBOrderInfo.DBOI_BAGEXT, orderInfo);
 				cExt = (string)(object)orderInfo.itmResult;
 			}
 			else

@@ -220,7 +220,7 @@ namespace VulcanRTFuncs
 		{
 			__Usual result;
 			if (macro.PCount() == -1)
-				result = macro.EvalBlock(new object[0]);
+				result = __Usual.op_Implicit(macro.EvalBlock(new object[0]));
 			else
 				result = macro;
 			return result;
@@ -630,7 +630,7 @@ namespace VulcanRTFuncs
 		public static unsafe bool 
 		ShowBitmap( void * hWnd, string cFileName, string cTitle ) 
 		{
- 			bool result = cm(hWnd, cFileName, cTitle, false);
+ 			bool result = DisplayBitmap(hWnd, cFileName, cTitle, false);
 			return result;
 		}
 	    /// <summary>Get high-order byte of 16-bit value.</summary>

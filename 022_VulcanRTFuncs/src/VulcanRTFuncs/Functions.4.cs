@@ -12,7 +12,6 @@ using Vulcan.Runtime;
 
 
 
-using Vulcan.Data;
 
 namespace VulcanRTFuncs
 {

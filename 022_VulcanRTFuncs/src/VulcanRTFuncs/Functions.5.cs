@@ -306,7 +306,7 @@ namespace VulcanRTFuncs
 			{
 				while ((((type) != null)))
 				{
-					pi = type.GetProperty(cName, BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Instance | ((isSelf) ? BindingFlags.NonPublic : BindingFlags.Default), null, null, Type.EmptyTypes, null);
+					pi = type.GetProperty(cName, BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Instance | ((isSelf) ? BindingFlags.NonPublic : BindingFlags.Default), null, null, System.Type.EmptyTypes, null);
 					if (((pi == null) || (!pi.CanRead)))
 					{
 						type = type.BaseType;
@@ -474,7 +474,7 @@ namespace VulcanRTFuncs
 			{
 				while ((((type) != null)))
 				{
-					pi = type.GetProperty(cName, BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Instance | ((isSelf) ? BindingFlags.NonPublic : BindingFlags.Default), null, null, Type.EmptyTypes, null);
+					pi = type.GetProperty(cName, BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Instance | ((isSelf) ? BindingFlags.NonPublic : BindingFlags.Default), null, null, System.Type.EmptyTypes, null);
 					if (((pi == null) || (!pi.CanWrite)))
 					{
 						type = type.BaseType;

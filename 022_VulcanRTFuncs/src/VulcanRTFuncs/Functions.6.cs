@@ -182,7 +182,7 @@ public sealed partial class Functions {
 							if ( oParameter.ParameterType == typeof( __Usual ) ) {            // we dont convert.  
 								oArgs[ i-1 ] = args[ j - 1 ];
 								j++;
-							} else if ( oParameter.ParameterType.IsAssignableFrom( args[j-1].SystemType ) || args[j-1] == (__Usual) null ) {    // no conversion necessary. (also for NIL) 
+							} else if ( oParameter.ParameterType.IsAssignableFrom( args[j-1].SystemType ) || args[j-1] == __Usual.op_Implicit(null) ) {    // no conversion necessary. (also for NIL) 
 								oArgs[ i-1 ] = __Usual.ToObject( args[ j - 1 ] );
 								j++;
 							} else {   // other conversions are possible. Call Convert.ChangeType
@@ -325,7 +325,7 @@ public sealed partial class Functions {
             Object[] oDArgs = new Object[nParams];
             for (Int32 i = 1; i <= nParams; i++)
                 oDArgs[i - 1] = __Usual.ToObject(args[i - 1]);
-            return cbCodeBlock.EvalBlock(oDArgs);
+            return __Usual.op_Implicit(cbCodeBlock.EvalBlock(oDArgs));
         }
     }
     /// <summary>
@@ -336,7 +336,7 @@ public sealed partial class Functions {
     /// <returns>The result of the code block.</returns>
     public static __Usual Eval(__Usual uCodeBlock, params __Usual[] args) {
 
-        if (uCodeBlock == (__Usual) null) {
+        if (uCodeBlock == __Usual.op_Implicit(null)) {
             throw Error.NullArgumentError("VULCANRTFUNCS.FUNCTIONS:EVAL", nameof(uCodeBlock), 1U);
         }
         if (! uCodeBlock.IsCodeBlock)                           
@@ -367,7 +367,7 @@ public sealed partial class Functions {
         if (methInf != null) {
             return (__Usual) methInf.Invoke(methInf.IsStatic ? (Object)null : obj, new Object[]{args});
         }  else {
-            throw Error.ArgumentError("VULCANRTFUNCS.FUNCTIONS:EVAL",nameof(obj), 1U, SR.GetString("ArgNotCodeBlock"), new __Array(new __Usual[]{ obj }));
+            throw Error.ArgumentError("VULCANRTFUNCS.FUNCTIONS:EVAL",nameof(obj), 1U, SR.GetString("ArgNotCodeBlock"), new __Array(new __Usual[]{ __Usual.op_Implicit(obj) }));
         }
     }
 

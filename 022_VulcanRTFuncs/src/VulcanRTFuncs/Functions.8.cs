@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 using Vulcan;
+using Vulcan.Internal;
 using RuntimeState = Vulcan.Runtime.State;
 
 
@@ -947,7 +948,7 @@ namespace VulcanRTFuncs
 			OldSelect = VODBGetSelect();
 			lRet = false;
 
-			uErrHandler = (__Usual)__ErrorBlockNoWarning((Codeblock)new CopyErrorBlock());
+			uErrHandler = (__Usual)__ErrorBlockNoWarning((Codeblock)new Codeblocks.CopyErrorBlock());
 			try
 			{
 				Vulcan.Internal.CompilerServices.EnterBeginSequence();

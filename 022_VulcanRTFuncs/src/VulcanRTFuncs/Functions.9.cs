@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Security;
 using System;
 using Vulcan;
-using Vulcan.Data;
 using Vulcan.Internal;
 using static Vulcan.Internal.CompilerServices;
 using Microsoft.Win32;
@@ -252,7 +251,7 @@ namespace VulcanRTFuncs
         {
             string rvknop; char chr;
             string result = "";
-            result = Directory.GetCurrentDirectory();
+            result = System.IO.Directory.GetCurrentDirectory();
             chr = Path.VolumeSeparatorChar;
             int pos = result.IndexOf(chr);
             if (pos >= 0)
@@ -281,7 +280,7 @@ namespace VulcanRTFuncs
                 EnterBeginSequence();
                 try
                 {
-                    Directory.SetCurrentDirectory(c);
+                    System.IO.Directory.SetCurrentDirectory(c);
                 }
                 finally
                 {
@@ -350,7 +349,7 @@ namespace VulcanRTFuncs
                 EnterBeginSequence();
                 try
                 {
-                    Directory.CreateDirectory(c);
+                    System.IO.Directory.CreateDirectory(c);
                 }
                 finally
                 {
@@ -531,7 +530,7 @@ namespace VulcanRTFuncs
 
             try
             {
-                File.Copy(cSource, cTarget, lOverWrite);
+                System.IO.File.Copy(cSource, cTarget, lOverWrite);
                 lResult = true;
             }
             catch
@@ -687,7 +686,7 @@ namespace VulcanRTFuncs
             bool rvknop;
             try
             {
-                File.Delete(cFile);
+                System.IO.File.Delete(cFile);
                 rvknop = true;
             }
             catch
