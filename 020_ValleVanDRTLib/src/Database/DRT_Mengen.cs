@@ -127,7 +127,7 @@ namespace ValleVan.DRTLib.Database
             adsC.CommandText = cmd;
             object o = adsC.ExecuteScalar();
             ErrorLogger.DebugOut("  MAXCBM  " + cmd+";  "+ (o==null?"not set":o.GetType().ToString()+" Val: "+o.ToString()));
-            if (o != null) retVal = (Decimal)o;
+            if (o != null && o != DBNull.Value) retVal = (Decimal)o;
             return retVal;
         }
 

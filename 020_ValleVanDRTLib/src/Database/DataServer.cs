@@ -477,7 +477,7 @@ namespace ValleVan.DRTLib.Database
             _internalDataTable = new DataTable();
             internalDataAdapter = new AdsDataAdapter(cmd, this.externalConnection);
             internalDataAdapter.Fill(_internalDataTable);
-            internalDataView = _internalDataTable.AsDataView();
+            internalDataView = new DataView(_internalDataTable);
             GoTop();
             return true;
         }

@@ -42,7 +42,7 @@ namespace ValleVan.Tools
                 {
                     string ret = this.AssemblyLocation;
 
-                    int pos = ret.LastIndexOf(@"\");
+                    int pos = ret.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     if (pos > 0)
                     {
                         ret = ret.Substring(0, pos);
