@@ -983,3 +983,92 @@ int LoadStringA(HINSTANCE inst, UINT id, char *buf, int n) { if (buf && n > 0) *
 int LoadStringW(HINSTANCE inst, UINT id, uint16_t *buf, int n) { if (buf && n > 0) *buf = 0; return 0; }
 BOOL CharToOemBuffA(const char *s, char *d, DWORD n) { memmove(d, s, n); return 1; }
 BOOL OemToCharBuffA(const char *s, char *d, DWORD n) { memmove(d, s, n); return 1; }
+
+/* ---- menus: items with their command, state and submenu ---- */
+typedef struct MITEM { UINT id, flags; HMENU sub; char *text; } MITEM;
+typedef struct MENU { MITEM *items; int n; } MENU;
+
+static MENU *menu(HMENU h) { return w32_handle_get(h, H_MENU); }
+HMENU CreateMenu(void) { return w32_handle_new(H_MENU, calloc(1, sizeof(MENU))); }
+HMENU CreatePopupMenu(void) { return CreateMenu(); }
+
+BOOL DestroyMenu(HMENU h)
+{
+    MENU *m = menu(h);
+    if (!m) return 0;
+    for (int i = 0; i < m->n; i++) { if (m->items[i].sub) DestroyMenu(m->items[i].sub); free(m->items[i].text); }
+    free(m->items); free(m);
+    w32_handle_free(h);
+    return 1;
+}
+
+BOOL AppendMenuA(HMENU h, UINT flags, uintptr_t id, const char *text)
+{
+    MENU *m = menu(h);
+    if (!m) return 0;
+    m->items = realloc(m->items, (m->n + 1) * sizeof(MITEM));
+    MITEM *it = &m->items[m->n++];
+    memset(it, 0, sizeof *it);
+    it->flags = flags & ~0x10u;
+    if (flags & 0x10) it->sub = (HMENU)id; else it->id = (UINT)id;     /* MF_POPUP */
+    if (!(flags & 0x800) && text && (uintptr_t)text >= 0x10000) it->text = strdup(text);
+    return 1;
+}
+
+/* the item by position (MF_BYPOSITION) or by command, also in submenus */
+static MITEM *find_item(HMENU h, UINT which, UINT flags)
+{
+    MENU *m = menu(h);
+    if (!m) return NULL;
+    if (flags & 0x400) return which < (UINT)m->n ? &m->items[which] : NULL;
+    for (int i = 0; i < m->n; i++) {
+        if (!m->items[i].sub && m->items[i].id == which) return &m->items[i];
+        MITEM *s = m->items[i].sub ? find_item(m->items[i].sub, which, flags) : NULL;
+        if (s) return s;
+    }
+    return NULL;
+}
+
+int GetMenuItemCount(HMENU h) { MENU *m = menu(h); return m ? m->n : -1; }
+UINT GetMenuItemID(HMENU h, int pos) { MENU *m = menu(h); return m && pos >= 0 && pos < m->n && !m->items[pos].sub ? m->items[pos].id : 0xFFFFFFFF; }
+HMENU GetSubMenu(HMENU h, int pos) { MENU *m = menu(h); return m && pos >= 0 && pos < m->n ? m->items[pos].sub : NULL; }
+
+UINT GetMenuState(HMENU h, UINT which, UINT flags)
+{
+    MITEM *it = find_item(h, which, flags);
+    if (!it) return 0xFFFFFFFF;
+    if (it->sub) { MENU *s = menu(it->sub); return (it->flags & 0xFF) | 0x10 | ((s ? s->n : 0) << 8); }
+    return it->flags & 0xFFFF;
+}
+
+int EnableMenuItem(HMENU h, UINT which, UINT flags)
+{
+    MITEM *it = find_item(h, which, flags);
+    if (!it) return -1;
+    int old = (int)(it->flags & 3);
+    it->flags = (it->flags & ~3u) | (flags & 3);                         /* MF_GRAYED, MF_DISABLED */
+    return old;
+}
+
+DWORD CheckMenuItem(HMENU h, UINT which, UINT flags)
+{
+    MITEM *it = find_item(h, which, flags);
+    if (!it) return 0xFFFFFFFF;
+    DWORD old = it->flags & 8;
+    it->flags = (it->flags & ~8u) | (flags & 8);                         /* MF_CHECKED */
+    return old;
+}
+
+BOOL CheckMenuRadioItem(HMENU h, UINT first, UINT last, UINT check, UINT flags)
+{
+    int found = 0;
+    for (UINT i = first; i <= last; i++) {
+        MITEM *it = find_item(h, i, flags);
+        if (!it) continue;
+        if (i == check) { it->flags |= 8 | 0x200; found = 1; } else it->flags &= ~8u;   /* MFT_RADIOCHECK */
+    }
+    return found;
+}
+
+BOOL SetMenu(HWND h, HMENU m) { WND *w = wnd(h); if (!w || (w->style & 0x40000000)) return 0; w->id = PTR2LP(m); return 1; }
+HMENU GetMenu(HWND h) { WND *w = wnd(h); return w && !(w->style & 0x40000000) ? LP2PTR(w->id) : NULL; }

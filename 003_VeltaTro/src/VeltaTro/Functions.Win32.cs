@@ -166,6 +166,22 @@ namespace VeltaTro
         [DllImport("user32.dll")]
         public static extern bool DrawMenuBar(void* hWnd);
 
+        // ---- user32: menus ----
+        [DllImport("user32.dll")]
+        public static extern int GetMenuItemCount(void* hMenu);
+
+        [DllImport("user32.dll")]
+        public static extern uint GetMenuState(void* hMenu, uint uId, uint uFlags);
+
+        [DllImport("user32.dll")]
+        public static extern int EnableMenuItem(void* hMenu, uint uIDEnableItem, uint uEnable);
+
+        [DllImport("user32.dll")]
+        public static extern uint CheckMenuItem(void* hMenu, uint uIDCheckItem, uint uCheck);
+
+        [DllImport("user32.dll")]
+        public static extern bool CheckMenuRadioItem(void* hmenu, uint first, uint last, uint check, uint flags);
+
         // ---- user32: desktop, cursor, keyboard, help ----
         [DllImport("user32.dll", EntryPoint = "MessageBoxA")]
         public static extern int MessageBox(void* hWnd, __Psz lpText, __Psz lpCaption, uint uType);
