@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Vulcan;
+using Vulcan.Internal;
 using Vulcan.VO;
 
 namespace VeltaTro
@@ -15,10 +16,10 @@ namespace VeltaTro
         public static extern ushort RegisterClass(_winWNDCLASS* lpWndClass);
 
         [DllImport("user32.dll", EntryPoint = "UnregisterClassA")]
-        public static extern bool UnregisterClass(__Psz lpClassName, void* hInstance);
+        public static extern bool UnregisterClass([ActualType(typeof(__Psz))] IntPtr lpClassName, void* hInstance);
 
         [DllImport("user32.dll", EntryPoint = "CreateWindowExA")]
-        public static extern void* CreateWindowEx(uint dwExStyle, __Psz lpClassName, __Psz lpWindowName, uint dwStyle, int X, int Y, int nWidth, int nHeight, void* hWndParent, void* hMenu, void* hInstance, void* lpParam);
+        public static extern void* CreateWindowEx(uint dwExStyle, [ActualType(typeof(__Psz))] IntPtr lpClassName, [ActualType(typeof(__Psz))] IntPtr lpWindowName, uint dwStyle, int X, int Y, int nWidth, int nHeight, void* hWndParent, void* hMenu, void* hInstance, void* lpParam);
 
         [DllImport("user32.dll")]
         public static extern bool DestroyWindow(void* hWnd);
@@ -88,13 +89,13 @@ namespace VeltaTro
 
         // ---- user32: dialogs ----
         [DllImport("user32.dll", EntryPoint = "CreateDialogParamA")]
-        public static extern void* CreateDialogParam(void* hInstance, __Psz lpTemplateName, void* hWndParent, void* lpDialogFunc, int dwInitParam);
+        public static extern void* CreateDialogParam(void* hInstance, [ActualType(typeof(__Psz))] IntPtr lpTemplateName, void* hWndParent, void* lpDialogFunc, int dwInitParam);
 
         [DllImport("user32.dll", EntryPoint = "CreateDialogIndirectParamA")]
         public static extern void* CreateDialogIndirectParam(void* hInstance, _winDLGTEMPLATE* lpTemplate, void* hWndParent, void* lpDialogFunc, int dwInitParam);
 
         [DllImport("user32.dll", EntryPoint = "DialogBoxParamA")]
-        public static extern int DialogBoxParam(void* hInstance, __Psz lpTemplateName, void* hWndParent, void* lpDialogFunc, int dwInitParam);
+        public static extern int DialogBoxParam(void* hInstance, [ActualType(typeof(__Psz))] IntPtr lpTemplateName, void* hWndParent, void* lpDialogFunc, int dwInitParam);
 
         [DllImport("user32.dll", EntryPoint = "DialogBoxIndirectParamA")]
         public static extern int DialogBoxIndirectParam(void* hInstance, _winDLGTEMPLATE* hDialogTemplate, void* hWndParent, void* lpDialogFunc, int dwInitParam);
@@ -122,19 +123,19 @@ namespace VeltaTro
         public static extern int SetWindowLong(void* hWnd, int nIndex, int dwNewLong);
 
         [DllImport("user32.dll", EntryPoint = "SetWindowTextA")]
-        public static extern bool SetWindowText(void* hWnd, __Psz lpString);
+        public static extern bool SetWindowText(void* hWnd, [ActualType(typeof(__Psz))] IntPtr lpString);
 
         [DllImport("user32.dll", EntryPoint = "GetWindowTextA")]
-        public static extern int GetWindowText(void* hWnd, __Psz lpString, int nMaxCount);
+        public static extern int GetWindowText(void* hWnd, [ActualType(typeof(__Psz))] IntPtr lpString, int nMaxCount);
 
         [DllImport("user32.dll", EntryPoint = "SetPropA")]
-        public static extern bool SetProp(void* hWnd, __Psz lpString, void* hData);
+        public static extern bool SetProp(void* hWnd, [ActualType(typeof(__Psz))] IntPtr lpString, void* hData);
 
         [DllImport("user32.dll", EntryPoint = "GetPropA")]
-        public static extern void* GetProp(void* hWnd, __Psz lpString);
+        public static extern void* GetProp(void* hWnd, [ActualType(typeof(__Psz))] IntPtr lpString);
 
         [DllImport("user32.dll", EntryPoint = "RemovePropA")]
-        public static extern void* RemoveProp(void* hWnd, __Psz lpString);
+        public static extern void* RemoveProp(void* hWnd, [ActualType(typeof(__Psz))] IntPtr lpString);
 
         [DllImport("user32.dll")]
         public static extern bool GetClientRect(void* hWnd, _winRECT* lpRect);
@@ -184,13 +185,13 @@ namespace VeltaTro
 
         // ---- user32: desktop, cursor, keyboard, help ----
         [DllImport("user32.dll", EntryPoint = "MessageBoxA")]
-        public static extern int MessageBox(void* hWnd, __Psz lpText, __Psz lpCaption, uint uType);
+        public static extern int MessageBox(void* hWnd, [ActualType(typeof(__Psz))] IntPtr lpText, [ActualType(typeof(__Psz))] IntPtr lpCaption, uint uType);
 
         [DllImport("user32.dll")]
         public static extern bool MessageBeep(uint uType);
 
         [DllImport("user32.dll", EntryPoint = "WinHelpA")]
-        public static extern bool WinHelp(void* hWndMain, __Psz lpszHelp, uint uCommand, uint dwData);
+        public static extern bool WinHelp(void* hWndMain, [ActualType(typeof(__Psz))] IntPtr lpszHelp, uint uCommand, uint dwData);
 
         [DllImport("user32.dll")]
         public static extern int GetSystemMetrics(int nIndex);
@@ -205,7 +206,7 @@ namespace VeltaTro
         public static extern bool SetCursorPos(int X, int Y);
 
         [DllImport("user32.dll", EntryPoint = "LoadCursorA")]
-        public static extern void* LoadCursor(void* hInstance, __Psz lpCursorName);
+        public static extern void* LoadCursor(void* hInstance, [ActualType(typeof(__Psz))] IntPtr lpCursorName);
 
         [DllImport("user32.dll")]
         public static extern void* SetCursor(void* hCursor);
@@ -279,7 +280,7 @@ namespace VeltaTro
         public static extern bool Ellipse(void* hdc, int left, int top, int right, int bottom);
 
         [DllImport("gdi32.dll", EntryPoint = "TextOutA")]
-        public static extern bool TextOut(void* hdc, int x, int y, __Psz lpString, int c);
+        public static extern bool TextOut(void* hdc, int x, int y, [ActualType(typeof(__Psz))] IntPtr lpString, int c);
 
         [DllImport("gdi32.dll")]
         public static extern bool PatBlt(void* hdc, int x, int y, int w, int h, uint rop);
@@ -296,7 +297,7 @@ namespace VeltaTro
 
         // ---- gdi32: enhanced metafiles ----
         [DllImport("gdi32.dll", EntryPoint = "CreateEnhMetaFileA")]
-        public static extern void* CreateEnhMetaFile(void* hdc, __Psz lpFilename, _winRECT* lprc, __Psz lpDesc);
+        public static extern void* CreateEnhMetaFile(void* hdc, [ActualType(typeof(__Psz))] IntPtr lpFilename, _winRECT* lprc, [ActualType(typeof(__Psz))] IntPtr lpDesc);
 
         [DllImport("gdi32.dll")]
         public static extern void* CloseEnhMetaFile(void* hdc);
@@ -321,7 +322,7 @@ namespace VeltaTro
         public static extern void* ImageList_GetIcon(void* himl, int i, uint flags);
 
         [DllImport("comctl32.dll", EntryPoint = "ImageList_LoadImageA")]
-        public static extern void* ImageList_LoadImage(void* hi, __Psz lpbmp, int cx, int cGrow, uint crMask, uint uType, uint uFlags);
+        public static extern void* ImageList_LoadImage(void* hi, [ActualType(typeof(__Psz))] IntPtr lpbmp, int cx, int cGrow, uint crMask, uint uType, uint uFlags);
 
         // ---- comdlg32 ----
         [DllImport("comdlg32.dll")]
@@ -362,7 +363,7 @@ namespace VeltaTro
         public static extern void* LocalReAlloc(void* hMem, uint uBytes, uint uFlags);
 
         [DllImport("kernel32.dll")]
-        public static extern int WideCharToMultiByte(uint CodePage, uint dwFlags, ushort* lpWideCharStr, int cchWideChar, __Psz lpMultiByteStr, int cbMultiByte, __Psz lpDefaultChar, int* lpUsedDefaultChar);
+        public static extern int WideCharToMultiByte(uint CodePage, uint dwFlags, ushort* lpWideCharStr, int cchWideChar, [ActualType(typeof(__Psz))] IntPtr lpMultiByteStr, int cbMultiByte, [ActualType(typeof(__Psz))] IntPtr lpDefaultChar, int* lpUsedDefaultChar);
 
         // ---- advapi32, oleaut32 ----
         [DllImport("advapi32.dll")]

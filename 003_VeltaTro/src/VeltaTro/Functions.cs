@@ -180,7 +180,7 @@ sealed unsafe public partial class Functions
 	/// </summary>
 	public static int MCIWndSaveDialog(void* hwnd)
 	{
-		int ret = MCIWndSave(new Vulcan.__Usual[] {(__Usual)(nint)hwnd, (__Usual)(__Psz)(-1)});
+		int ret = MCIWndSave(new Vulcan.__Usual[] {(__Usual)(System.IntPtr)hwnd, (__Usual)(__Psz)(-1)});
 		return ret;
 	}
 	/// <summary>
@@ -447,7 +447,7 @@ sealed unsafe public partial class Functions
 	/// </summary>
 	public static int MCIWndOpenDialog(void* hwnd)
 	{
-		int ret = MCIWndOpen((__Usual)(nint)hwnd, (__Psz)(-1), (uint)0);
+		int ret = MCIWndOpen((__Usual)(System.IntPtr)hwnd, (__Psz)(-1), (uint)0);
 		return ret;
 	}
 	/// <summary>

@@ -31,8 +31,8 @@ namespace Vulcan.VO
         public void* hIcon;
         public void* hCursor;
         public void* hbrBackground;
-        public __Psz lpszMenuName;
-        public __Psz lpszClassName;
+        public byte* lpszMenuName;
+        public byte* lpszClassName;
     }
 
     public unsafe struct _winCREATESTRUCT
@@ -46,8 +46,8 @@ namespace Vulcan.VO
         public int y;
         public int x;
         public int style;
-        public __Psz lpszName;
-        public __Psz lpszClass;
+        public byte* lpszName;
+        public byte* lpszClass;
         public uint dwExStyle;
     }
 
@@ -80,7 +80,7 @@ namespace Vulcan.VO
     public unsafe struct _winTOOLTIPTEXT
     {
         public _winNMHDR hdr;
-        public __Psz lpszText;
+        public byte* lpszText;
         public fixed byte szText[80];
         public void* hinst;
         public uint uFlags;
@@ -118,22 +118,22 @@ namespace Vulcan.VO
         public _winLV_ITEM item;
     }
 
-    public struct _winLV_COLUMN
+    public unsafe struct _winLV_COLUMN
     {
         public uint mask;
         public int fmt;
         public int cx;
-        public __Psz pszText;
+        public byte* pszText;
         public int cchTextMax;
         public int iSubItem;
         public int iImage;
         public int iOrder;
     }
 
-    public struct _winLV_FINDINFO
+    public unsafe struct _winLV_FINDINFO
     {
         public uint flags;
-        public __Psz psz;
+        public byte* psz;
         public int lParam;
         public _winPOINT pt;
         public uint vkDirection;
@@ -153,7 +153,7 @@ namespace Vulcan.VO
         public void* hItem;
         public uint state;
         public uint stateMask;
-        public __Psz pszText;
+        public byte* pszText;
         public int cchTextMax;
         public int iImage;
         public int iSelectedImage;
@@ -195,7 +195,7 @@ namespace Vulcan.VO
     {
         public uint mask;
         public int cxy;
-        public __Psz pszText;
+        public byte* pszText;
         public void* hbm;
         public int cchTextMax;
         public int fmt;
@@ -208,7 +208,7 @@ namespace Vulcan.VO
     {
         public uint mask;
         public int cxy;
-        public __Psz pszText;
+        public byte* pszText;
         public void* hbm;
         public int cchTextMax;
         public int fmt;
@@ -223,12 +223,12 @@ namespace Vulcan.VO
         public void* pwpos;
     }
 
-    public struct _winTC_ITEM
+    public unsafe struct _winTC_ITEM
     {
         public uint mask;
         public uint dwState;
         public uint dwStateMask;
-        public __Psz pszText;
+        public byte* pszText;
         public int cchTextMax;
         public int iImage;
         public int lParam;
@@ -258,7 +258,7 @@ namespace Vulcan.VO
         public uint fStyle;
         public uint clrFore;
         public uint clrBack;
-        public __Psz lpText;
+        public byte* lpText;
         public uint cch;
         public int iImage;
         public void* hwndChild;
@@ -344,30 +344,30 @@ namespace Vulcan.VO
         public uint lStructSize;
         public void* hwndOwner;
         public void* hInstance;
-        public __Psz lpstrFilter;
-        public __Psz lpstrCustomFilter;
+        public byte* lpstrFilter;
+        public byte* lpstrCustomFilter;
         public uint nMaxCustFilter;
         public uint nFilterIndex;
-        public __Psz lpstrFile;
+        public byte* lpstrFile;
         public uint nMaxFile;
-        public __Psz lpstrFileTitle;
+        public byte* lpstrFileTitle;
         public uint nMaxFileTitle;
-        public __Psz lpstrInitialDir;
-        public __Psz lpstrTitle;
+        public byte* lpstrInitialDir;
+        public byte* lpstrTitle;
         public uint Flags;
         public ushort nFileOffset;
         public ushort nFileExtension;
-        public __Psz lpstrDefExt;
+        public byte* lpstrDefExt;
         public int lCustData;
         public void* lpfnHook;
-        public __Psz lpTemplateName;
+        public byte* lpTemplateName;
     }
 
     public unsafe struct _winOFNOTIFY
     {
         public _winNMHDR hdr;
         public _WINOPENFILENAME* lpOFN;
-        public __Psz pszFile;
+        public byte* pszFile;
     }
 
     public unsafe struct _WINPRINTDLG
@@ -387,8 +387,8 @@ namespace Vulcan.VO
         public int lCustData;
         public void* lpfnPrintHook;
         public void* lpfnSetupHook;
-        public __Psz lpPrintTemplateName;
-        public __Psz lpSetupTemplateName;
+        public byte* lpPrintTemplateName;
+        public byte* lpSetupTemplateName;
         public void* hPrintTemplate;
         public void* hSetupTemplate;
     }
@@ -407,7 +407,7 @@ namespace Vulcan.VO
         public int lCustData;
         public void* lpfnPageSetupHook;
         public void* lpfnPagePaintHook;
-        public __Psz lpPageSetupTemplateName;
+        public byte* lpPageSetupTemplateName;
         public void* hPageSetupTemplate;
     }
 
@@ -421,7 +421,7 @@ namespace Vulcan.VO
         public uint Flags;
         public int lCustData;
         public void* lpfnHook;
-        public __Psz lpTemplateName;
+        public byte* lpTemplateName;
     }
 
     public unsafe struct _winCUSTOMCOLORS
@@ -440,9 +440,9 @@ namespace Vulcan.VO
         public uint rgbColors;
         public int lCustData;
         public void* lpfnHook;
-        public __Psz lpTemplateName;
+        public byte* lpTemplateName;
         public void* hInstance;
-        public __Psz lpszStyle;
+        public byte* lpszStyle;
         public ushort nFontType;
         public ushort ___MISSING_ALIGNMENT__;
         public int nSizeMin;
@@ -455,13 +455,13 @@ namespace Vulcan.VO
         public void* hwndOwner;
         public void* hInstance;
         public uint Flags;
-        public __Psz lpstrFindWhat;
-        public __Psz lpstrReplaceWith;
+        public byte* lpstrFindWhat;
+        public byte* lpstrReplaceWith;
         public ushort wFindWhatLen;
         public ushort wReplaceWithLen;
         public int lCustData;
         public void* lpfnHook;
-        public __Psz lpTemplateName;
+        public byte* lpTemplateName;
     }
 
     public unsafe struct _winCONTROLINFO
@@ -519,9 +519,9 @@ namespace Vulcan.VO
     {
         public ushort wCode;
         public ushort wReserved;
-        public __Psz bstrSource;
-        public __Psz bstrDescription;
-        public __Psz bstrHelpFile;
+        public byte* bstrSource;
+        public byte* bstrDescription;
+        public byte* bstrHelpFile;
         public uint dwHelpContext;
         public void* pvReserved;
         public void* pfnDeferredFillIn;
@@ -643,7 +643,7 @@ namespace Vulcan.VO
     public unsafe struct String_win
     {
         public uint Length;
-        public __Psz Buffer;
+        public byte* Buffer;
     }
 
     public unsafe struct Block_win
@@ -714,9 +714,9 @@ namespace Vulcan.VO
 
     public unsafe struct _WINUNLOAD_DLL_DEBUG_INFO { public void* lpBaseOfDll; }
 
-    public struct _WINOUTPUT_DEBUG_STRING_INFO
+    public unsafe struct _WINOUTPUT_DEBUG_STRING_INFO
     {
-        public __Psz lpDebugStringData;
+        public byte* lpDebugStringData;
         public ushort fUnicode;
         public ushort nDebugStringLength;
     }
