@@ -524,7 +524,7 @@ namespace ValleVan.DatabaseLibrary
             table.Indixes.Clear();
 
             sd.AppendLine(this.GetCreateTableCommand(table,true));
-            sd.AppendLine("INSERT INTO " + table.TableName + " SELECT * FROM " + oldTable.TableName);
+            sd.AppendLine("INSERT INTO " + table.TableName + " SELECT * FROM " + oldTable.TableName + ";");
             return sd.ToString();
         }
 

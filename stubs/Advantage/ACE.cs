@@ -28,7 +28,7 @@ namespace AdvantageClientEngine
             Table table = new Table();
             AdsCommand cmd = conn.CreateCommand();
             cmd.CommandText = "SELECT ic.relname, (SELECT string_agg(pg_get_indexdef(x.indexrelid, k, true), ';' ORDER BY k) FROM generate_series(1, x.indnkeyatts) k), " +
-                "x.indisprimary, x.indisunique, (x.indoption[0] & 1) = 1 FROM pg_index x JOIN pg_class ic ON ic.oid = x.indexrelid " +
+                "x.indisprimary, x.indisunique, pg_index_column_has_property(x.indexrelid, 1, 'desc') FROM pg_index x JOIN pg_class ic ON ic.oid = x.indexrelid " +
                 "JOIN pg_class tc ON tc.oid = x.indrelid WHERE tc.relnamespace = current_schema()::regnamespace AND tc.relname = lower(:name) ORDER BY ic.relname";
             cmd.Parameters.Add(new AdsParameter("name", pucName));
             using (AdsDataReader r = cmd.ExecuteReader())

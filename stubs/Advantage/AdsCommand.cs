@@ -52,7 +52,7 @@ namespace Advantage.Data.Provider
         public override int ExecuteNonQuery()
         {
             string sql = Conditional(CommandText);
-            if (sql == null) return 0;
+            if (sql == null || AdsSql.Split(sql).Count == 0) return 0;
             using (NpgsqlCommand c = Build(sql)) return c.ExecuteNonQuery();
         }
 
