@@ -52,6 +52,16 @@ namespace VulcanRTFuncs
             return x;
         }
 
+        public static uint AScan(__Array a, __Usual x)
+        {
+            return AScan(new __Usual[] { a, x });
+        }
+
+        public static uint AScan(__Array a, object x)
+        {
+            return AScan(new __Usual[] { a, __Usual.op_Implicit(x) });
+        }
+
         public static uint ALen(__Array a)
         {
             return a == null ? 0u : (uint)a.Length;
@@ -198,6 +208,17 @@ namespace VulcanRTFuncs
             int nDigits = (State.DigitFixed || f.Digits <= 0) ? State.Digits : f.Digits;
             uint nLength = (uint)(nDigits + (nDecimals > 0 ? nDecimals + 1 : 0));
             return Str3(f, nLength, (uint)nDecimals);
+        }
+
+        public static bool IsLong(__Usual u)
+        {
+            return u.IsLong;
+        }
+
+        // a date written in the ANSI form yyyy.mm.dd
+        public static __VODate CToDAnsi(string cDate)
+        {
+            return CToD(cDate, "YYYY.MM.DD");
         }
 
         // The number of nLen digits at nPos in c, or -1 when they are not all digits.
@@ -694,11 +715,104 @@ namespace VulcanRTFuncs
             return VODBRDDSetDefault(IsString(cNew) ? (string)cNew : null);
         }
 
-        public static __Usual RDDInfo(__Usual nOrdinal, __Usual uNewSetting)
+        [ClipperCallingConvention("nOrdinal", "uNewSetting")]
+        public static __Usual RDDInfo(params __Usual[] args)
         {
-            __Usual value = uNewSetting;
+            __Usual nOrdinal = (args != null && args.Length > 0 ? args[0] : default(__Usual));
+            __Usual value = (args != null && args.Length > 1 ? args[1] : default(__Usual));
             VODBRDDInfo((int)nOrdinal, ref value);
             return value;
+        }
+
+        // the value of an order's DBOI_ information (name, number, key expression)
+        private static __Usual OrderValue(uint nOrdinal, __Usual[] args, int nOrderArg)
+        {
+            __Usual uOrder = (args != null && args.Length > nOrderArg ? args[nOrderArg] : default(__Usual));
+            __Usual cBag = (args != null && args.Length > nOrderArg + 1 ? args[nOrderArg + 1] : default(__Usual));
+            __Usual value = default(__Usual);
+            VODBOrderInfo(nOrdinal, IsString(cBag) ? (string)cBag : "", uOrder, ref value);
+            return value;
+        }
+
+        [ClipperCallingConvention("uOrder", "cOrderBagName")]
+        public static string OrdName(params __Usual[] args)
+        {
+            __Usual value = OrderValue((uint)Vulcan.RDD.DBOrderInfo.DBOI_NAME, args, 0);
+            return IsString(value) ? (string)value : "";
+        }
+
+        [ClipperCallingConvention("uOrder", "cOrderBagName")]
+        public static uint OrdNumber(params __Usual[] args)
+        {
+            __Usual value = OrderValue((uint)Vulcan.RDD.DBOrderInfo.DBOI_NUMBER, args, 0);
+            return IsNumeric(value) ? (uint)value : 0u;
+        }
+
+        [ClipperCallingConvention("nOrder")]
+        public static string IndexKey(params __Usual[] args)
+        {
+            __Usual value = OrderValue((uint)Vulcan.RDD.DBOrderInfo.DBOI_EXPRESSION, args, 0);
+            return IsString(value) ? (string)value : "";
+        }
+
+        public static uint IndexOrd()
+        {
+            return OrdNumber();
+        }
+
+        // Selects an order and returns the name of the order that was in focus before.
+        [ClipperCallingConvention("uOrder", "cOrderBagName")]
+        public static string OrdSetFocus(params __Usual[] args)
+        {
+            __Usual uOrder = (args != null && args.Length > 0 ? args[0] : default(__Usual));
+            __Usual cBag = (args != null && args.Length > 1 ? args[1] : default(__Usual));
+            string previous = "";
+            if (!VODBOrdSetFocus(IsString(cBag) ? (string)cBag : "", uOrder, ref previous))
+                DoError("ORDSETFOCUS");
+            return previous ?? "";
+        }
+
+        [ClipperCallingConvention("nOrder", "cOrderBagName")]
+        public static bool DBSetOrder(params __Usual[] args)
+        {
+            __Usual uOrder = (args != null && args.Length > 0 ? args[0] : default(__Usual));
+            __Usual cBag = (args != null && args.Length > 1 ? args[1] : default(__Usual));
+            string previous = "";
+            bool result = VODBOrdSetFocus(IsString(cBag) ? (string)cBag : "", uOrder, ref previous);
+            if (!result)
+                DoError("DBSETORDER");
+            return result;
+        }
+
+        [ClipperCallingConvention("cIndexFile", "uOrder")]
+        public static bool DBSetIndex(params __Usual[] args)
+        {
+            __Usual cIndex = (args != null && args.Length > 0 ? args[0] : default(__Usual));
+            __Usual uOrder = (args != null && args.Length > 1 ? args[1] : default(__Usual));
+            bool result = VODBOrdListAdd((string)cIndex, uOrder);
+            if (!result)
+                DoError("DBSETINDEX");
+            return result;
+        }
+
+        [ClipperCallingConvention("uArea", "cbKey", "cKey")]
+        public static bool DBSetRelation(params __Usual[] args)
+        {
+            __Usual uArea = (args != null && args.Length > 0 ? args[0] : default(__Usual));
+            __Usual cbKey = (args != null && args.Length > 1 ? args[1] : default(__Usual));
+            __Usual cKey = (args != null && args.Length > 2 ? args[2] : default(__Usual));
+            string cAlias = IsNumeric(uArea) ? VODBAlias((uint)uArea) : uArea.IsSymbol ? Symbol2String((__Symbol)uArea) : (string)uArea;
+            bool result = VODBSetRelation(cAlias, cbKey, IsString(cKey) ? (string)cKey : "");
+            if (!result)
+                DoError("DBSETRELATION");
+            return result;
+        }
+
+        [ClipperCallingConvention("nRelation")]
+        public static uint DBRSelect(params __Usual[] args)
+        {
+            __Usual nRelation = (args != null && args.Length > 0 ? args[0] : default(__Usual));
+            return VODBRSelect(IsNumeric(nRelation) ? (uint)nRelation : 1u);
         }
 
         // The driver type registered under this name, its assembly loaded on first use.

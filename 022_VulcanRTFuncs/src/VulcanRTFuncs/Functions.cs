@@ -40,7 +40,7 @@ namespace VulcanRTFuncs
         protected internal static uint gDOSErrorCode;
         protected internal static bool HasPendingError;
         protected internal static char[] TrimChars = new char[] { '$', '.', ',', ' ', ')', '\t' };
-        protected internal static Regex _ValRegex = new Regex(@"^[ \t]*[-+]?[0-9]*(\.[0-9]*)?([eE][-+]?[0-9])?", RegexOptions.CultureInvariant);
+        protected internal static Regex _ValRegex;
 
         internal static bool _StaticLocal_VulcanRTFuncs_Functions_OleDateTimeAsDate_5_12_lAsDate;
         internal static StaticLocalInitFlag AsDateInitFlag;
