@@ -85,7 +85,7 @@ namespace VulcanRTFuncs
             int n = a.Length;
             if (nPosition >= 1 && nPosition <= n)
             {
-                a.RemoveAt((int)nPosition - 1);
+                a.RemoveAt((int)nPosition);
                 a.Add(__Usual._NIL);
             }
             return a;
@@ -96,8 +96,8 @@ namespace VulcanRTFuncs
             int n = a.Length;
             if (nPosition >= 1 && nPosition <= n)
             {
-                a.Insert((int)nPosition - 1, __Usual._NIL);
-                a.RemoveAt(n);
+                a.Insert((int)nPosition, __Usual._NIL);
+                a.RemoveAt(n + 1);
             }
             return a;
         }
