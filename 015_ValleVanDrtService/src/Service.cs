@@ -52,8 +52,8 @@ namespace ValleVan.DrtService
             DateTime start = DateTime.Now;
             EventLog.WriteEntry("Der Dienst wird gestoppt...");
 
-            //max 5 Minuten zum stoppen geben
-            RequestAdditionalTime(5 * 60 * 1000);
+            //max 5 Minuten zum stoppen geben (Mono's mono-service has no such request and throws)
+            try { RequestAdditionalTime(5 * 60 * 1000); } catch (NotImplementedException) { }
             drt.Stop();
 
             //warten, bis der Dienst gestoppt wurde
