@@ -82,6 +82,20 @@ namespace ValleVan.ToolsHelper
 
         private static void QRDecode(QRHelperData data)
         {
+            try
+            {
+                string content;
+                using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(data.SourceFilename))
+                    content = new ZXing.BarcodeReader().Decode(image).Text;
+                Debug.Write("Source content: " + content);
+
+                if (content.StartsWith("kdzv1")) content = new QRCodeEncoder().DecompressString(content.Substring(5));
+                File.WriteAllText(data.DestFilename, content);
+            }
+            catch (Exception e)
+            {
+                Debug.Write("Exception: " + e.ToString());
+            }
         }
 
         private static void QRStringDecode(QRHelperData data)

@@ -47,8 +47,8 @@ namespace ValleVan.ToolsHelper
         {
             try
             {
-                Type t          = Type.GetTypeFromProgID("WScript.Shell");
-                object o        = Activator.CreateInstance(t);
+                object o        = Microsoft.VisualBasic.Interaction.CreateObject("WScript.Shell");
+                Type t          = o.GetType();
                 IWshShortcut sc = (IWshShortcut) t.InvokeMember("CreateShortcut",System.Reflection.BindingFlags.InvokeMethod, null, o, new object[] {fileName});
                 sc.Description      = description;
                 sc.Hotkey           = hotkey;
