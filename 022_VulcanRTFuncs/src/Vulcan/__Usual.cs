@@ -979,6 +979,11 @@ namespace Vulcan
             return null;
         }
 
+        public object ToObject()
+        {
+            return ToObject(this);
+        }
+
         public String AsString()
         {
             return ToString();

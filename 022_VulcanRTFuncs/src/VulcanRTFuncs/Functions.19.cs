@@ -210,6 +210,23 @@ namespace VulcanRTFuncs
             return Str3(f, nLength, (uint)nDecimals);
         }
 
+        // numbers and pointers as eight hex digits, strings as two hex digits a character
+        public static string AsHexString(__Usual u)
+        {
+            if (u.IsNumeric)
+                return ((uint)(long)u).ToString("X8");
+            if (u.IsPtr)
+                return ((long)(IntPtr)u).ToString("X8");
+            if (u.IsString)
+            {
+                System.Text.StringBuilder sb = new System.Text.StringBuilder();
+                foreach (char c in (string)u)
+                    sb.Append(((int)c & 0xFF).ToString("X2"));
+                return sb.ToString();
+            }
+            return AsString(u);
+        }
+
         public static bool IsLong(__Usual u)
         {
             return u.IsLong;
@@ -279,6 +296,26 @@ namespace VulcanRTFuncs
         public static string ConTime(uint dwHour, uint dwMinute, uint dwSeconds)
         {
             return _TimeString((int)dwHour, (int)dwMinute, (int)dwSeconds, SetAMPM(), GetAMExt(), GetPMExt());
+        }
+
+        // 1 for Sunday to 7 for Saturday, 0 for the empty date
+        public static uint DoW(__VODate d)
+        {
+            if (d == new __VODate(0L))
+                return 0u;
+            return (uint)d.ToDateTime().DayOfWeek + 1u;
+        }
+
+        public static string Time()
+        {
+            DateTime now = DateTime.Now;
+            return _TimeString(now.Hour, now.Minute, now.Second, SetAMPM(), GetAMExt(), GetPMExt());
+        }
+
+        // seconds since midnight, to the hundredth
+        public static __VOFloat Seconds()
+        {
+            return new __VOFloat(Math.Round(DateTime.Now.TimeOfDay.TotalSeconds, 2), 2);
         }
 
         internal static string _TimeString(DateTime dt)
