@@ -18,6 +18,7 @@ namespace Vulcan.Macro
 		readonly string name;
 		readonly Module module;
 		MethodInfo[] methods;
+		ParameterInfo[][] parameters;
 
 		public FunctionCall(string name, Module module)
 		{
@@ -29,31 +30,32 @@ namespace Vulcan.Macro
 		{
 			if (methods == null)
 			{
-				methods = Find(name, module);
-				if (methods == null)
+				MethodInfo[] found = Find(name, module);
+				if (found == null)
 					throw Error.VOError((uint)GenCodes.EG_NOFUNC, name, name, 0u, new __Array(vals));
+				parameters = Array.ConvertAll(found, m => m.GetParameters());
+				methods = found;
 			}
-			MethodInfo best = null;
-			int bestScore = -1;
-			foreach (MethodInfo m in methods)
+			int best = -1, bestScore = -1;
+			for (int i = 0; i < methods.Length; i++)
 			{
-				int s = Score(m.GetParameters(), vals);
-				if (s > bestScore) { best = m; bestScore = s; }
+				int s = Score(parameters[i], vals);
+				if (s > bestScore) { best = i; bestScore = s; }
 			}
-			if (best == null)
+			if (best < 0)
 				throw Error.VOError((uint)GenCodes.EG_ARG, name, name, 0u, new __Array(vals));
-			object[] args = Arguments(best.GetParameters(), vals);
+			object[] args = Arguments(parameters[best], vals);
 			object ret;
 			try
 			{
-				ret = best.Invoke(null, args);
+				ret = methods[best].Invoke(null, args);
 			}
 			catch (TargetInvocationException ex) when (ex.InnerException != null)
 			{
 				ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
 				throw;
 			}
-			if (best.ReturnType == typeof(void)) return __Usual._NIL;
+			if (methods[best].ReturnType == typeof(void)) return __Usual._NIL;
 			return ret is __Usual u ? u : __Usual.op_Implicit(ret);
 		}
 
