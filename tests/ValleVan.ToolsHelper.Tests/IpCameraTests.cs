@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using ValleVan.Tools;
@@ -24,14 +25,26 @@ public class IpCameraTests
 
     static string B64(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s));
 
-    // Plays the host: starts -IPCAMERA, waits for a frame in the shared memory, then writes EXIT.
-    static void HostCamera(string videoType, string path)
+    // The host's window, through the Win32 stand-in.
+    [StructLayout(LayoutKind.Sequential)]
+    struct MSG { public IntPtr hwnd; public uint message; public IntPtr wParam, lParam; public uint time; public int x, y; }
+    [DllImport("libwin32.so")]
+    static extern IntPtr CreateWindowExA(uint ex, string cls, string name, uint style, int x, int y, int cx, int cy, IntPtr parent, IntPtr menu, IntPtr inst, IntPtr param);
+    [DllImport("libwin32.so")]
+    static extern bool DestroyWindow(IntPtr hwnd);
+    [DllImport("libwin32.so")]
+    static extern bool PeekMessageA(out MSG msg, IntPtr hwnd, uint min, uint max, uint remove);
+
+    // Plays the host: starts -IPCAMERA for its window, waits for a frame in the shared memory and the
+    // window's message, then writes EXIT or closes its window.
+    static void HostCamera(string videoType, string path, bool closeWindow)
     {
         var camera = Servers.Camera(jpeg);
+        IntPtr host = CreateWindowExA(0, "STATIC", "host", 0, 0, 0, 100, 100, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
         string name = "vvcam" + Guid.NewGuid().ToString("N");
         var helper = new Thread(() => typeof(ValleVan.ToolsHelper.QRHelper).Assembly.EntryPoint.Invoke(null, new object[] { new[] {
             "-IPCAMERA", "-VIDEOTYPE:" + videoType, "-URL:" + B64("http://127.0.0.1:" + camera.Port() + path), "-LOGIN:" + B64(""),
-            "-PASSWORD:" + B64(""), "-SMEMNAME:" + B64(name), "-HANDLE:0" } }));
+            "-PASSWORD:" + B64(""), "-SMEMNAME:" + B64(name), "-HANDLE:" + host.ToInt32() } }));
         helper.Start();
         var mem = new SharedMemory();
         mem.CreateOrAttach(name, 16 * 1024 * 1024);
@@ -50,7 +63,12 @@ public class IpCameraTests
             using (var frame = new Bitmap(new MemoryStream(mem.ReadAsBuffer(4, ref n, 1000))))
                 Assert.Equal(new Size(64, 48), frame.Size);
 
-            mem.WriteFromBuffer(0, Encoding.ASCII.GetBytes("EXIT"), 4, 1000);
+            MSG msg = default(MSG);
+            for (int i = 0; i < 50 && !PeekMessageA(out msg, host, 45383, 45383, 1); i++) Thread.Sleep(100);
+            Assert.Equal(45383u, msg.message);
+
+            if (closeWindow) DestroyWindow(host);
+            else mem.WriteFromBuffer(0, Encoding.ASCII.GetBytes("EXIT"), 4, 1000);
             Assert.True(helper.Join(10000));
             long four = 4;
             Assert.Equal(0, mem.ReadAsBuffer(0, ref four, 1000)[0]);
@@ -59,13 +77,14 @@ public class IpCameraTests
         {
             mem.Close();
             camera.Stop();
+            DestroyWindow(host);
             File.Delete("/dev/shm/" + name);
         }
     }
 
     [Fact]
-    public void MjpegFrameArrivesInSharedMemoryAndExitEndsIt() => HostCamera("MJPEG", "/mjpg");
+    public void MjpegFrameReachesSharedMemoryAndHostWindowUntilExit() => HostCamera("MJPEG", "/mjpg", false);
 
     [Fact]
-    public void JpegUrlFrameArrivesInSharedMemory() => HostCamera("jpeg", "/jpg");
+    public void JpegFramesStopWhenHostWindowIsGone() => HostCamera("jpeg", "/jpg", true);
 }

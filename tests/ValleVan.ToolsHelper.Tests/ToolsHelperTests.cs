@@ -137,6 +137,15 @@ public class ToolsHelperTests : IDisposable
     }
 
     [Fact]
+    public void PyxFileRunsScriptWithSpacesInPathWrittenAsPercent20()
+    {
+        Directory.CreateDirectory(P("mein skript"));
+        File.WriteAllText(P("mein skript/t.py"), "#NAME:Test\n#=====BEGIN SOURCE=====#\nwith open(r'" + P("py.txt") + "', 'w') as f: f.write('%d' % (6*7))\n#=====END SOURCE=====#\n");
+        Run("-PYXFILE", "-SOURCE:" + P("mein%20%skript/t.py"));
+        Assert.Equal("42", File.ReadAllText(P("py.txt")));
+    }
+
+    [Fact]
     public void PingTesterListsEndpointsOnlineAndOffline()
     {
         // 0.0.0.1 leaves no machine and never answers (every 127.x address answers on Linux).
