@@ -104,7 +104,7 @@ namespace ValleVan.Tools.Tests
         }
 
         [Fact]
-        public void OpensThePythonEditor()
+        public void PyxEditorSwitchOpensThePythonEditor()
         {
             Form shown = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -113,7 +113,8 @@ namespace ValleVan.Tools.Tests
                 foreach (Form f in Application.OpenForms) if (f is frmPythonEditor) { shown = f; f.Close(); }
             };
             timer.Start();
-            new Vo2Python().OpenPythonEditor(0);
+            // the helper program's dispatch, which hands -PYXEDITOR on to Vo2Python.OpenPythonEditor
+            typeof(ValleVan.ToolsHelper.PythonHelper).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "-PYXEDITOR" } });
             timer.Stop();
             Assert.IsType<frmPythonEditor>(shown);
         }
