@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using Advantage.Data.Provider;
 using ValleVan.DatabaseLibrary;
@@ -15,6 +16,14 @@ namespace ValleVan.DRT.Tests
     {
         public readonly string Dir;
         public readonly AdsConnection Conn;
+
+        /// <summary>Without the setting ADS_PG, the default server is started (a no-op when it runs).</summary>
+        static Db()
+        {
+            string script = Path.Combine(Path.GetDirectoryName(typeof(Db).Assembly.Location), "../../../stubs/Advantage/start-postgres.sh");
+            if (Environment.GetEnvironmentVariable("ADS_PG") == null && File.Exists(script))
+                Process.Start(new ProcessStartInfo("bash", "\"" + script + "\"") { UseShellExecute = false }).WaitForExit();
+        }
 
         public Db(string name, bool drtTables = true)
         {
