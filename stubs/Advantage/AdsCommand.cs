@@ -247,8 +247,6 @@ namespace Advantage.Data.Provider
 
     public class AdsDataAdapter : DbDataAdapter
     {
-        public AdsDataAdapter() { }
-
         public AdsDataAdapter(string selectCommandText, AdsConnection connection)
         {
             SelectCommand = new AdsCommand(selectCommandText) { Connection = connection };

@@ -82,6 +82,28 @@ namespace ValleVan.DRT.Tests
         }
 
         [Fact]
+        public void EmptyingMarksEarlierStockAndDropsTransfersAndWithdrawalsAfterIt()
+        {
+            using (Db db = new Db("emptying"))
+            {
+                Basics(db);
+                db.Exec("INSERT INTO drt_leer (leerung, lager, artikel, leer_ts) VALUES (8, 1, 'WEIZEN', '20240305120000')");
+                db.Exec("INSERT INTO drt_umlag (ulnummer, um_ts, lag_von, artikel, net_von, lag_nach1, art_neu1, net_nach1, lag_nach2, art_neu2, lag_nach3, art_neu3, gueltig, drt_done) " +
+                    "VALUES (502, '20240306100000', 1, 'WEIZEN', 100, 2, 'WEIZEN', 100, 0, '', 0, '', true, true)");
+                db.Exec("INSERT INTO drt_lager (guid, lager, ein_ts, artikel, lnummer, la_guid, ulnummer, netto, geleert, leerung) VALUES " +
+                    "('g1', 1, '20240301080000', 'WEIZEN', 1001, 'E1-1', 0, 1000, false, 0), ('g2', 2, '20240306100000', 'WEIZEN', 1001, 'E1-1', 502, 100, false, 0)");
+                db.Exec("INSERT INTO drt_ausein (lnum_aus, lnum_ein, aus_ts, lager, artikel, base) VALUES " +
+                    "(2000, 1001, '20240302090000', 1, 'WEIZEN', false), (2001, 1001, '20240307090000', 1, 'WEIZEN', false), (2001, 0, '20240307090000', 1, 'WEIZEN', true)");
+
+                db.RunController();
+
+                Assert.Equal(new[] { "1|1001|True|8" }, db.Rows("SELECT lager, lnummer, geleert, leerung FROM drt_lager"));
+                Assert.Equal(new[] { "2000|1001", "2001|0" }, db.Rows("SELECT lnum_aus, lnum_ein FROM drt_ausein ORDER BY lnum_aus"));
+                Assert.Equal(new[] { "True" }, db.Rows("SELECT drt_done FROM drt_leer"));
+            }
+        }
+
+        [Fact]
         public void ExternalFilterLeavesOtherDeliveryNotesUntouched()
         {
             using (Db db = new Db("filter"))
