@@ -185,6 +185,24 @@ namespace VulcanRDD.Tests
             Assert.Equal(1u, F.RecNo());
         }
 
+        [Fact]
+        public void ReopenNtxWithDBSetIndexAndKeepItCurrent()
+        {
+            People("DBFNTX", "cid", "Ann", "bob");
+            Assert.True(F.DBCreateOrder(new __Usual[] { "UNAME", Table("uname"), "UPPER(NAME)" }));   // compiled from text
+            F.DBCloseArea();
+
+            Use("people", "DBFNTX");
+            Assert.True(F.DBSetIndex(new __Usual[] { Table("uname.NTX") }));
+            Assert.Equal("UPPER(NAME)", F.IndexKey(new __Usual[] { 1 }));
+            Assert.Equal("Ann bob cid", Names());
+            F.DBAppend();
+            Put("NAME", "Abe");                                       // the reopened order keeps up
+            Assert.Equal("Abe Ann bob cid", Names());
+            F.VODBSeek(U("BOB"), false);
+            Assert.True(F.VODBFound());
+        }
+
         // ------------------------------------------------------------------ rules
 
         [Fact]
