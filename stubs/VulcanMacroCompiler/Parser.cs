@@ -67,7 +67,7 @@ namespace Vulcan.Macro
 			else
 			{
 				ps.scope = new Scope(null);
-				Node body = ps.ExprList("");
+				Node body = ps.ExprList();
 				block = new MacroCodeblock(-1, 0, body, null, source);
 			}
 			if (ps.Cur.Kind != Tok.End) throw ps.Unexpected();
@@ -100,13 +100,13 @@ namespace Vulcan.Macro
 			p++;
 			Scope outer = scope;
 			scope = inner;
-			Node body = Is("}") ? (e => __Usual._NIL) : ExprList("}");
+			Node body = Is("}") ? (e => __Usual._NIL) : ExprList();
 			scope = outer;
 			Expect("}");
 			return new MacroCodeblock(inner.Names.Count, inner.Names.Count, body, null, text);
 		}
 
-		Node ExprList(string close)
+		Node ExprList()
 		{
 			var list = new List<Node> { Expr() };
 			while (Is(",")) { p++; list.Add(Expr()); }
@@ -304,7 +304,7 @@ namespace Vulcan.Macro
 			if (Is("("))
 			{
 				p++;
-				Node inner = ExprList(")");
+				Node inner = ExprList();
 				Expect(")");
 				return inner;
 			}
