@@ -159,9 +159,18 @@ namespace Vulcan.RDD
             return EncodeKey(o, Evaluate(o.KeyBlock), false);
         }
 
+        /// <summary>Character keys compare in the runtime's collation (SetCollation), the others ordinally.</summary>
+        static int CompareKeys(Order o, string key1, string key2, int length)
+        {
+            if (o.KeyType != 'C')
+                return string.CompareOrdinal(key1, key2);
+            int c = State.StringCompare(Ansi.GetBytes(key1), Ansi.GetBytes(key2), (uint)length);
+            return c != 0 ? c : key1.Length.CompareTo(key2.Length);
+        }
+
         static int Compare(Order o, string key1, uint rec1, string key2, uint rec2)
         {
-            int c = string.CompareOrdinal(key1, key2);
+            int c = CompareKeys(o, key1, key2, Math.Min(key1.Length, key2.Length));
             if (o.Descending)
                 c = -c;
             return c != 0 ? c : rec1.CompareTo(rec2);
@@ -172,7 +181,7 @@ namespace Vulcan.RDD
         {
             if (o.KeyType == 'C' && sought.Length < key.Length)
                 key = key.Substring(0, sought.Length);
-            int c = string.CompareOrdinal(key, sought);
+            int c = CompareKeys(o, key, sought, Math.Min(key.Length, sought.Length));
             return o.Descending ? -c : c;
         }
 

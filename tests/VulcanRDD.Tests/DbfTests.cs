@@ -250,6 +250,27 @@ namespace VulcanRDD.Tests
         }
 
         [Fact]
+        public void CharacterKeysFollowTheCollation()
+        {
+            People("DBFNTX", "carl", "Bob", "anna");
+            string old = F.SetCollation("CLIPPER");
+            try
+            {
+                OrderOnName("clipper");
+                Assert.Equal("Bob anna carl", Names());              // by character code
+                F.SetCollation("WINDOWS");
+                OrderOnName("windows");
+                Assert.Equal("anna Bob carl", Names());              // alphabetically, whatever the case
+                F.VODBSeek(U("B"), false);
+                Assert.Equal(2u, F.RecNo());
+            }
+            finally
+            {
+                F.SetCollation(old);
+            }
+        }
+
+        [Fact]
         public void SetDeletedHidesDeletedRecords()
         {
             People("DBFNTX", "Ann", "Bob", "Cid", "Dan");
