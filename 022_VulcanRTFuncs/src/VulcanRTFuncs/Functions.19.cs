@@ -62,6 +62,11 @@ namespace VulcanRTFuncs
             return AScan(new __Usual[] { a, __Usual.op_Implicit(x) });
         }
 
+        public static __Usual AAdd(__Array a, object x)
+        {
+            return AAdd(a, __Usual.op_Implicit(x));
+        }
+
         public static uint ALen(__Array a)
         {
             return a == null ? 0u : (uint)a.Length;
