@@ -80,6 +80,8 @@ namespace Vulcan.RDD
             catch (Exception ex)
             {
                 m_dbfName = name;
+                // a table that another work area or program holds is a network error (NetErr())
+                RT_NetErr = ex is IOException && !(ex is FileNotFoundException) && !(ex is DirectoryNotFoundException);
                 PostError(GenCodes.EG_OPEN, SubCodes.ERDD_OPEN_FILE, ex);
                 return false;
             }
@@ -110,7 +112,8 @@ namespace Vulcan.RDD
             m_uiRecSize = 1;
             for (uint i = 0; i < m_uiFieldCount; i++)
             {
-                m_fields[i].fieldName = m_fields[i].fieldName.Trim().ToUpperInvariant();
+                string name = m_fields[i].fieldName.Trim().ToUpperInvariant();
+                m_fields[i].fieldName = m_fields[i].fieldAlias = name.Substring(0, Math.Min(name.Length, DBFFIELD_NAMELEN));
                 m_fields[i].fieldLength = FixedLength(m_fields[i]);
                 m_fieldOffsets[i] = m_uiRecSize;
                 m_uiRecSize += m_fields[i].fieldLength;
@@ -453,6 +456,22 @@ namespace Vulcan.RDD
         {
             bool ok = base.Skip(lCount);
             return SyncChildren() && ok;
+        }
+
+        /// <inheritdoc/>
+        public override bool SkipFilter(int lCount)
+        {
+            // The filter block names this table's fields, also when a parent's relation moves it.
+            uint current = State.CurrentWorkarea;
+            State.CurrentWorkarea = m_uiArea;
+            try
+            {
+                return base.SkipFilter(lCount);
+            }
+            finally
+            {
+                State.CurrentWorkarea = current;
+            }
         }
 
         /// <inheritdoc/>

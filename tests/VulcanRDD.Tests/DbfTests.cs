@@ -168,6 +168,12 @@ namespace VulcanRDD.Tests
             F.DBSkip(new __Usual[] { 1 });                            // the parent at its end takes the child there
             childItem();
             Assert.Equal("eof", item);
+            F.VODBSetSelect((int)orders);
+            F.VODBSetFilter((Codeblock)Block(() => ((string)Get("ITEM")).Trim() != "apple").ToObject(), "ITEM<>'apple'");
+            F.VODBSetSelect((int)people);
+            F.DBGoTop();                                              // the child's filter is its own
+            childItem();
+            Assert.Equal("eof", item);
         }
 
         [Fact]
