@@ -139,6 +139,10 @@ namespace VulcanRDD.Tests
             F.DBGoTo(U(1));
             Put("NAME", "Aaron");                     // a changed key moves in the order
             Assert.Equal("Aaron Ann Bob", Names());
+            F.DBAppend();
+            Put("NAME", "Bob");
+            F.VODBSeek(U("Bob"), false, true);        // seek last: the last of equal keys
+            Assert.Equal(4u, F.RecNo());
         }
 
         [Fact]
