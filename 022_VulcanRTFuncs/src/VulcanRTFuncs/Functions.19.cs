@@ -323,6 +323,39 @@ namespace VulcanRTFuncs
             return new __VOFloat(Math.Round(DateTime.Now.TimeOfDay.TotalSeconds, 2), 2);
         }
 
+        public static string NToCMonth(uint dwMonth)
+        {
+            return dwMonth >= 1 && dwMonth <= 12 ? System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName((int)dwMonth) : "";
+        }
+
+        // 1 for Sunday to 7 for Saturday
+        public static string NToCDoW(uint dwDay)
+        {
+            return dwDay >= 1 && dwDay <= 7 ? System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetDayName((DayOfWeek)(dwDay - 1)) : "";
+        }
+
+        // the time from cStartTime to cEndTime (both hh:mm:ss), across midnight when the end is earlier
+        public static string ElapTime(string cStartTime, string cEndTime)
+        {
+            int nStart = GetNumber(cStartTime, 0, 2) * 3600 + GetNumber(cStartTime, 3, 2) * 60 + GetNumber(cStartTime, 6, 2);
+            int nEnd = GetNumber(cEndTime, 0, 2) * 3600 + GetNumber(cEndTime, 3, 2) * 60 + GetNumber(cEndTime, 6, 2);
+            int nDiff = nEnd - nStart;
+            if (nDiff < 0)
+                nDiff += 24 * 3600;
+            return _TimeString(nDiff / 3600, nDiff / 60 % 60, nDiff % 60, false, "", "");
+        }
+
+        // whole days in a number of seconds
+        public static int Days(double nSeconds)
+        {
+            return (int)(nSeconds / 86400);
+        }
+
+        public static double Sin(double n)
+        {
+            return Math.Sin(n);
+        }
+
         internal static string _TimeString(DateTime dt)
         {
             return _TimeString(dt.Hour, dt.Minute, dt.Second, false, "", "");
@@ -427,6 +460,16 @@ namespace VulcanRTFuncs
                 if (p[i] == iValue)
                     return p + i;
             return null;
+        }
+
+        // the first dwCount characters of c into the memory block, one byte each
+        [CLSCompliant(false)]
+        public static unsafe void* MemCopyString(void* pDestination, string c, uint dwCount)
+        {
+            byte* p = (byte*)pDestination;
+            for (int i = 0; i < dwCount && i < c.Length; i++)
+                p[i] = (byte)(c[i] & 0xFF);
+            return pDestination;
         }
 
         // one character per byte, as ToScratchPsz() writes them
