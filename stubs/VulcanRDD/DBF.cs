@@ -30,6 +30,7 @@ namespace Vulcan.RDD
         FileStream m_stream;
         byte[] m_record;
         bool m_hot;
+        bool m_updated;   // records written since the header's date was set
         uint m_headerLen;
         DateTime m_lastUpdate;
         readonly List<uint> m_locks = new List<uint>();
@@ -224,6 +225,7 @@ namespace Vulcan.RDD
         void WriteHeader(bool withFields)
         {
             m_lastUpdate = DateTime.Today;
+            m_updated = false;
             byte[] head = new byte[withFields ? m_headerLen + 1 : HeaderSize];
             head[0] = HeaderVersion();
             head[1] = (byte)(m_lastUpdate.Year - 1900);
@@ -276,6 +278,8 @@ namespace Vulcan.RDD
             if (m_stream != null)
             {
                 ok = GoCold();
+                if (m_updated)
+                    WriteHeader(false);
                 CloseBags();
                 ReleaseAllLocks();
                 CloseFiles();
@@ -587,6 +591,7 @@ namespace Vulcan.RDD
             if (m_fEof)
                 return true;
             WriteAt(RecordOffset(m_lRecno), m_record, m_record.Length);
+            m_updated = true;
             return UpdateOrders(m_lRecno);
         }
 

@@ -146,6 +146,21 @@ namespace VulcanRDD.Tests
         }
 
         [Fact]
+        public void SetFocusSwitchesOrders()
+        {
+            People("DBFCDX", "Cid", "Ann", "Bob");
+            Assert.True(F.DBCreateOrder(new __Usual[] { "NAME", __Usual._NIL, "NAME", Block(() => Get("NAME")) }));
+            Assert.True(F.DBCreateOrder(new __Usual[] { "OLDEST", __Usual._NIL, "-AGE", Block(() => -(int)Get("AGE")) }));
+            Assert.Equal("Bob Ann Cid", Names());                     // the order created last
+            Assert.Equal("OLDEST", F.OrdSetFocus(new __Usual[] { "name" }));
+            Assert.Equal("Ann Bob Cid", Names());
+            Assert.Equal("NAME", F.OrdSetFocus(new __Usual[] { 0 }));  // natural order
+            Assert.Equal("Cid Ann Bob", Names());
+            F.OrdSetFocus(new __Usual[] { 2 });
+            Assert.Equal("OLDEST", F.OrdName(new __Usual[] { }));
+        }
+
+        [Fact]
         public void SetRelationMovesTheChild()
         {
             Create("orders", "DBFNTX", Row("CUST", "C", 3, 0), Row("ITEM", "C", 8, 0));
