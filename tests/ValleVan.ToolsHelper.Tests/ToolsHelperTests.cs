@@ -153,7 +153,9 @@ public class ToolsHelperTests : IDisposable
         File.WriteAllText(config, "<configuration><appSettings><add key='PingInterval' value='1000'/>" +
             "<add key='PingEndpoint1' value='Name=Hier;IP=127.0.0.1'/><add key='PingEndpoint2' value='Name=Niemand;IP=0.0.0.1'/></appSettings></configuration>");
         string[] lines = null;
-        var ui = new Thread(() => Run("-PINGTESTERGUI"));
+        // Mono's WinForms posts async completions (the pings') to the thread that first used WinForms in
+        // this process, an earlier test's; without its context they come on the thread pool.
+        var ui = new Thread(() => { WindowsFormsSynchronizationContext.AutoInstall = false; Run("-PINGTESTERGUI"); });
         ui.SetApartmentState(ApartmentState.STA);
         ui.Start();
         try
@@ -172,7 +174,7 @@ public class ToolsHelperTests : IDisposable
             }
             Assert.True(ui.Join(5000), string.Join("|", lines ?? new string[0]));
         }
-        finally { File.WriteAllText(config, shipped); }
+        finally { File.WriteAllText(config, shipped); WindowsFormsSynchronizationContext.AutoInstall = true; }
         Assert.StartsWith("Hier", lines[0]);
         Assert.Contains("[      127.0.0.1]  Online", lines[0]);
         Assert.StartsWith("Niemand", lines[1]);
