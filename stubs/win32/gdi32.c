@@ -37,14 +37,15 @@ typedef struct DC {
 } DC;
 
 /* ---- objects ---- */
-static HGDIOBJ stock[20];
+HGDIOBJ *w32_stock(void);          /* stock objects live in user32.c's shared state */
+#define STOCK (w32_stock())
 static HGDIOBJ newobj(int type, GOBJ *o) { return w32_handle_new(type, o); }
 static GOBJ *obj(HGDIOBJ h) { int t = w32_handle_type(h); return t >= H_PEN && t <= H_REGION ? w32_handle_get(h, t) : NULL; }
 static DC *dc(HDC h) { DC *d = w32_handle_get(h, H_DC); return d ? d : w32_handle_get(h, H_ENHMETADC); }
 
 static void init_stock(void)
 {
-    if (stock[0]) return;
+    if (STOCK[0]) return;
     static const COLORREF bc[] = { 0xFFFFFF, 0xC0C0C0, 0x808080, 0x404040, 0x000000 };
     for (int i = 0; i < 20; i++) {
         GOBJ *o = calloc(1, sizeof *o);
@@ -56,11 +57,11 @@ static void init_stock(void)
             t = H_PEN; o->pen.lopnColor = i == 6 ? 0xFFFFFF : 0; o->pen.lopnStyle = i == 8 ? 5 : 0; o->pen.lopnWidth.x = 1;
         } else if (i == 15) t = H_PAL;
         else if (i != 18) { t = H_FONT; o->font.lfHeight = 16; strcpy(o->font.lfFaceName, "System"); }
-        stock[i] = newobj(t, o);
+        STOCK[i] = newobj(t, o);
     }
 }
 
-HGDIOBJ GetStockObject(int i) { init_stock(); return i >= 0 && i < 20 && i != 9 ? stock[i] : NULL; }
+HGDIOBJ GetStockObject(int i) { init_stock(); return i >= 0 && i < 20 && i != 9 ? STOCK[i] : NULL; }
 
 HGDIOBJ CreatePenIndirect(const LOGPEN *lp) { GOBJ *o = calloc(1, sizeof *o); o->pen = *lp; return newobj(H_PEN, o); }
 HGDIOBJ CreatePen(int style, int width, COLORREF c) { LOGPEN lp = { (UINT)style, { width, 0 }, c }; return CreatePenIndirect(&lp); }
@@ -168,7 +169,7 @@ static HDC new_dc(int kind, HWND hwnd)
     init_stock();
     DC *d = calloc(1, sizeof *d);
     d->kind = kind; d->hwnd = hwnd;
-    d->s.pen = stock[7]; d->s.brush = stock[0]; d->s.font = stock[13]; d->s.pal = stock[15];
+    d->s.pen = STOCK[7]; d->s.brush = STOCK[0]; d->s.font = STOCK[13]; d->s.pal = STOCK[15];
     d->s.text = 0; d->s.bk = 0xFFFFFF; d->s.bkmode = 2; d->s.rop2 = 13; d->s.mapmode = 1; d->s.stretch = 1;
     d->s.wext.cx = d->s.wext.cy = d->s.vext.cx = d->s.vext.cy = 1;
     if (kind == 1) d->s.bitmap = CreateCompatibleBitmap(NULL, 1, 1);

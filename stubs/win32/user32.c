@@ -14,12 +14,41 @@
 #include <sys/mman.h>
 #include <sys/syscall.h>
 
-/* ---- shared handle table ---- */
+/* ---- state shared by every copy of this library in the process ----
+   Mono loads the library once per directory it is copied to (beside each assembly that maps onto it),
+   so the first copy publishes its state in the environment (with the process id) and later copies
+   use that one: windows, queues and handles are then the same whichever copy a call goes to. */
 #define HBASE 0x10000
 typedef struct { int type; void *obj; } HSLOT;
-static HSLOT *tab;
-static size_t ntab, captab;
-static pthread_mutex_t g_lock = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
+typedef struct SHARED {
+    HSLOT *tab; size_t ntab, captab; pthread_mutex_t lock;
+    struct WCLASS *classes; int classes_done; HWND hfocus, hactive, hcapture, hdesktop;
+    POINT cursorpos; int cursorcount; HANDLE curcursor; struct QUEUE *queues;
+    char *msgnames[256]; int nmsgnames; HGDIOBJ stock[20];
+} SHARED;
+static SHARED *S;
+#define tab (S->tab)
+#define ntab (S->ntab)
+#define captab (S->captab)
+#define g_lock (S->lock)
+
+__attribute__((constructor)) static void w32_shared_init(void)
+{
+    const char *e = getenv("WIN32STUB_SHARED");
+    long pid = 0;
+    unsigned long long p = 0;
+    if (e && sscanf(e, "%ld:%llx", &pid, &p) == 2 && pid == (long)getpid() && p) { S = (SHARED *)(uintptr_t)p; return; }
+    S = calloc(1, sizeof *S);
+    pthread_mutexattr_t a;
+    pthread_mutexattr_init(&a);
+    pthread_mutexattr_settype(&a, PTHREAD_MUTEX_RECURSIVE);
+    pthread_mutex_init(&S->lock, &a);
+    char buf[64];
+    snprintf(buf, sizeof buf, "%ld:%llx", (long)getpid(), (unsigned long long)(uintptr_t)S);
+    setenv("WIN32STUB_SHARED", buf, 1);
+}
+
+HGDIOBJ *w32_stock(void) { return S->stock; }
 
 void w32_lock(void) { pthread_mutex_lock(&g_lock); }
 void w32_unlock(void) { pthread_mutex_unlock(&g_lock); }
@@ -95,15 +124,19 @@ typedef struct WND {
     WNDPROC dlgproc; int isdialog, ended; LONG endresult, msgresult, dlguser;
 } WND;
 
-static WCLASS *classes;
-static HWND hfocus, hactive, hcapture, hdesktop;
-static POINT cursorpos;
-static int cursorcount;
-static HANDLE curcursor;
+#define classes (S->classes)
+#define hfocus (S->hfocus)
+#define hactive (S->hactive)
+#define hcapture (S->hcapture)
+#define hdesktop (S->hdesktop)
+#define cursorpos (S->cursorpos)
+#define cursorcount (S->cursorcount)
+#define curcursor (S->curcursor)
 
 static LRESULT dlg_wndproc(HWND, UINT, WPARAM, LPARAM);
 LRESULT DefWindowProcA(HWND, UINT, WPARAM, LPARAM);
 BOOL DestroyWindow(HWND);
+static BOOL post(int tid, HWND h, UINT msg, WPARAM wp, LPARAM lp);
 
 static WND *wnd(HWND h) { return w32_handle_get(h, H_WND); }
 
@@ -133,9 +166,8 @@ static WORD add_class(const char *name, UINT style, WNDPROC proc, int extra, HAN
 /* the system's own classes: controls behave as plain windows keeping their text */
 static void init_classes(void)
 {
-    static int done;
-    if (done) return;
-    done = 1;
+    if (S->classes_done) return;
+    S->classes_done = 1;
     static const char *sys[] = { "BUTTON", "EDIT", "STATIC", "LISTBOX", "COMBOBOX", "SCROLLBAR", "MDICLIENT",
         "SysListView32", "SysTreeView32", "SysTabControl32", "SysHeader32", "ToolbarWindow32", "ReBarWindow32",
         "msctls_statusbar32", "msctls_progress32", "msctls_trackbar32", "msctls_updown32", "tooltips_class32",
@@ -202,6 +234,7 @@ static LRESULT call_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
     return p ? p(h, msg, wp, lp) : 0;
 }
 
+/* a message sent from another thread runs its window procedure on the sending thread */
 LRESULT SendMessageA(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return call_proc(h, msg, wp, lp); }
 LRESULT SendMessage(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return call_proc(h, msg, wp, lp); }
 
@@ -336,6 +369,7 @@ BOOL DestroyWindow(HWND h)
     if (hcapture == h) hcapture = NULL;
     w32_handle_free(h);
     w32_unlock();
+    if (w->tid != tid_now()) post(w->tid, NULL, 0, 0, 0);   /* wakes a loop of the window's thread waiting for its end */
     return 1;
 }
 
@@ -661,7 +695,7 @@ BOOL ReleaseCapture(void) { hcapture = NULL; return 1; }
 typedef struct QMSG { MSG m; struct QMSG *next; } QMSG;
 typedef struct TIMER { HWND hwnd; uintptr_t id; UINT ms; long long due; void *proc; struct TIMER *next; } TIMER;
 typedef struct QUEUE { int tid; QMSG *head, *tail; int quit, quitcode; pthread_cond_t cv; TIMER *timers; struct QUEUE *next; } QUEUE;
-static QUEUE *queues;
+#define queues (S->queues)
 
 static long long now_ms(void)
 {
@@ -831,12 +865,13 @@ BOOL KillTimer(HWND h, uintptr_t id)
 
 UINT RegisterWindowMessageA(const char *name)
 {
-    static char *names[256];
-    static int n;
+    char **names = S->msgnames;
+    int n = S->nmsgnames;
     w32_lock();
     for (int i = 0; i < n; i++) if (!strcmp(names[i], name)) { w32_unlock(); return 0xC000 + i; }
     if (n < 256) names[n] = strdup(name);
     UINT r = 0xC000 + n++;
+    S->nmsgnames = n;
     w32_unlock();
     return r;
 }
