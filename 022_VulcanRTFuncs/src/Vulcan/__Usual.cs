@@ -1001,12 +1001,12 @@ namespace Vulcan
         }
 
         // Exact equality (==): numbers by value, strings ordinally, dates, logics and symbols by
-        // value, arrays, objects and codeblocks by reference. NIL equals only NIL; other pairs
-        // of different types raise an argument error.
+        // value, arrays, objects and codeblocks by reference. NIL equals NIL and the null object;
+        // other pairs of different types raise an argument error.
         internal bool UsualEquals(__Usual rhs, string op)
         {
             if (this.IsNil || rhs.IsNil)
-                return this.IsNil && rhs.IsNil;
+                return (this.IsNil || (this.IsObject && this._value == null)) && (rhs.IsNil || (rhs.IsObject && rhs._value == null));
             if (this.IsNumeric && rhs.IsNumeric)
             {
                 if (this.IsInteger && rhs.IsInteger)
