@@ -394,7 +394,7 @@ namespace VulcanRDD.Tests
         }
 
         [Fact]
-        public void RecordLocksInSharedMode()
+        public void RecordLocksAndExclusiveUse()
         {
             People("DBFNTX", "Ann", "Bob");
             F.VODBCloseArea();
@@ -411,6 +411,10 @@ namespace VulcanRDD.Tests
             F.VODBSetSelect((int)first + 1);
             F.DBGoTo(U(2));
             Assert.Equal("Bea       ", Get("NAME"));
+            F.VODBCloseAll();
+            Use("people", "DBFNTX");                                  // exclusive
+            Assert.False(F.VODBUseArea(true, "DBFNTX", Table("people"), "AGAIN", true, false));
+            Assert.True(F.NetErr());
         }
     }
 }
