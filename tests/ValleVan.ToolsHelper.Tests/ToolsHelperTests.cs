@@ -148,10 +148,10 @@ public class ToolsHelperTests : IDisposable
     [Fact]
     public void PingTesterListsEndpointsOnlineAndOffline()
     {
-        // 0.0.0.1 leaves no machine and never answers (every 127.x address answers on Linux).
+        // 127.0.0.77 never answers: .ci/test drops its echo replies (every other 127.x address answers on Linux).
         string config = program.Location + ".config", shipped = File.ReadAllText(config);
         File.WriteAllText(config, "<configuration><appSettings><add key='PingInterval' value='1000'/>" +
-            "<add key='PingEndpoint1' value='Name=Hier;IP=127.0.0.1'/><add key='PingEndpoint2' value='Name=Niemand;IP=0.0.0.1'/></appSettings></configuration>");
+            "<add key='PingEndpoint1' value='Name=Hier;IP=127.0.0.1'/><add key='PingEndpoint2' value='Name=Niemand;IP=127.0.0.77'/></appSettings></configuration>");
         string[] lines = null;
         // Mono's WinForms posts async completions (the pings') to the thread that first used WinForms in
         // this process, an earlier test's; without its context they come on the thread pool.
@@ -178,7 +178,7 @@ public class ToolsHelperTests : IDisposable
         Assert.StartsWith("Hier", lines[0]);
         Assert.Contains("[      127.0.0.1]  Online", lines[0]);
         Assert.StartsWith("Niemand", lines[1]);
-        Assert.Contains("[        0.0.0.1]  Offline", lines[1]);
+        Assert.Contains("[     127.0.0.77]  Offline", lines[1]);
         Assert.EndsWith("TimedOut", lines[1]);
     }
 
