@@ -12,7 +12,7 @@ namespace ValleVan.DRT.Tests
             Config.GetInst().Num_Artikel = false;
             Config.GetInst().LeerePositionenEintragen = false;
             Config.GetInst().LogAktiv = true;
-            Config.GetInst().DebugPath = System.IO.Path.GetTempPath() + "drt-tests/";
+            Config.GetInst().DebugPath = Db.Root;
         }
 
         static void Basics(Db db)

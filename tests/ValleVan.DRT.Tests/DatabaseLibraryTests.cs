@@ -68,6 +68,8 @@ namespace ValleVan.DRT.Tests
                 // The unchanged third check found no difference, so only the second made a backup.
                 read.CommandText = "SELECT count(*) FROM system.tables WHERE name LIKE 'backup%kunden%'";
                 Assert.Equal(1, read.ExecuteScalar());
+                read.CommandText = "DROP SCHEMA \"" + conn.Database + "\" CASCADE";
+                read.ExecuteNonQuery();
                 conn.Close();
             }
         }

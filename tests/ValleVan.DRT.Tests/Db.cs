@@ -14,6 +14,9 @@ namespace ValleVan.DRT.Tests
     /// </summary>
     sealed class Db : IDisposable
     {
+        /// <summary>One folder per test process, so that runs side by side keep apart.</summary>
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "drt-tests-" + Process.GetCurrentProcess().Id) + "/";
+
         public readonly string Dir;
         public readonly AdsConnection Conn;
 
@@ -27,7 +30,7 @@ namespace ValleVan.DRT.Tests
 
         public Db(string name, bool drtTables = true)
         {
-            Dir = Path.Combine(Path.GetTempPath(), "drt-tests", name) + "/";
+            Dir = Root + name + "/";
             if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
             Directory.CreateDirectory(Dir);
             Conn = new AdsConnection(AdsConnector.BuildConnectionString(Dir, "", false, "adssys", ""));
@@ -73,6 +76,11 @@ namespace ValleVan.DRT.Tests
             AdsController.DeleteSingleton();
         }
 
-        public void Dispose() { Conn.Close(); }
+        public void Dispose()
+        {
+            Exec("DROP SCHEMA \"" + Conn.Database + "\" CASCADE");
+            Conn.Close();
+            Directory.Delete(Dir, true);
+        }
     }
 }

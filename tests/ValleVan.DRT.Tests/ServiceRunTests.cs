@@ -10,8 +10,7 @@ namespace ValleVan.DRT.Tests
         [Fact]
         public void ServiceUnderMonoServiceTracksTheMainPathAndStopsCleanly()
         {
-            string prog = Path.Combine(Path.GetTempPath(), "drt-tests", "service") + "/";
-            if (Directory.Exists(prog)) Directory.Delete(prog, true);
+            string prog = Db.Root + "service/";
             Directory.CreateDirectory(prog + Environment.MachineName);
             string bin = Path.GetDirectoryName(typeof(ServiceRunTests).Assembly.Location);
             foreach (string f in Directory.GetFiles(bin))
@@ -38,6 +37,7 @@ namespace ValleVan.DRT.Tests
                 Assert.False(File.Exists(prog + "DrtRunning"));
                 Assert.False(File.Exists(prog + "svc.lock"));
             }
+            Directory.Delete(prog, true);
         }
     }
 }
