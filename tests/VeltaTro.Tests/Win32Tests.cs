@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Vulcan;
@@ -50,8 +51,19 @@ public unsafe class Win32Tests
         Assert.False(W.IsWindow(hWnd));
     }
 
+    // runs a message loop on its own thread, so that a loop that never ends fails the test instead of hanging it
+    static void EndsWithin(Action loop)
+    {
+        Exception error = null;
+        var thread = new Thread(() => { try { loop(); } catch (Exception e) { error = e; } }) { IsBackground = true };
+        thread.Start();
+        Assert.True(thread.Join(10000), "the loop did not end");
+        if (error != null)
+            throw error;
+    }
+
     [Fact]
-    public void MessageLoopEndsOnPostQuitMessage()
+    public void MessageLoopEndsOnPostQuitMessage() => EndsWithin(() =>
     {
         void* hWnd = NewWindow("VeltaTroLoop");
         long h = (long)hWnd;
@@ -68,10 +80,10 @@ public unsafe class Win32Tests
         Assert.Equal(0x0012u, sMsg.message);                 // WM_QUIT
         Assert.Equal(7u, sMsg.wParam);
         W.DestroyWindow(hWnd);
-    }
+    });
 
     [Fact]
-    public void DialogBoxEndsOnEndDialog()
+    public void DialogBoxEndsOnEndDialog() => EndsWithin(() =>
     {
         dlgProc = (hDlg, uMsg, wParam, lParam) =>
         {
@@ -82,7 +94,7 @@ public unsafe class Win32Tests
             return 0;
         };
         Assert.Equal(42, W.DialogBoxParam(null, new __Psz("IDD_TEST"), null, (void*)Marshal.GetFunctionPointerForDelegate(dlgProc), 0));
-    }
+    });
 
     [Fact]
     public void MetafileRecordsReadBackAndPlay()
