@@ -12,6 +12,7 @@
 #include <stdlib.h>
 #include <string.h>
 #include <sys/stat.h>
+#include <time.h>
 #include <unistd.h>
 
 typedef int32_t BOOL;
@@ -244,3 +245,14 @@ void OutputDebugStringW(const char *s) { if (s) fputs(s, stderr); }
 
 /* The program's own module (no name) has a handle; no other module is loaded by name here. */
 HANDLE GetModuleHandleW(const char *name) { return name ? NULL : (HANDLE)(intptr_t)0x400000; }
+
+/* ---- what VeltaTro's own macros call: a pause, and the milliseconds since the system started ---- */
+
+void Sleep(DWORD ms) { usleep((useconds_t)ms * 1000); }
+
+DWORD GetTickCount(void)
+{
+    struct timespec ts;
+    clock_gettime(CLOCK_MONOTONIC, &ts);
+    return (DWORD)(ts.tv_sec * 1000u + ts.tv_nsec / 1000000);
+}
