@@ -176,21 +176,9 @@ namespace Vulcan.RDD
             return (bytes + m_memoBlockSize - 1) / m_memoBlockSize;
         }
 
-        int MemoRead(long offset, byte[] buffer)
-        {
-            m_memo.Seek(offset, SeekOrigin.Begin);
-            int total = 0, n;
-            while (total < buffer.Length && (n = m_memo.Read(buffer, total, buffer.Length - total)) > 0)
-                total += n;
-            return total;
-        }
+        int MemoRead(long offset, byte[] buffer) { return ReadAt(m_memo, offset, buffer); }
 
-        void MemoWrite(long offset, byte[] buffer, int count)
-        {
-            m_memo.Seek(offset, SeekOrigin.Begin);
-            m_memo.Write(buffer, 0, count);
-            m_memo.Flush();
-        }
+        void MemoWrite(long offset, byte[] buffer, int count) { WriteAt(m_memo, offset, buffer, count); }
 
         static uint GetBigEndian(byte[] b, int pos)
         {

@@ -321,20 +321,25 @@ namespace Vulcan.RDD
 
         #region File access
 
-        int ReadAt(long offset, byte[] buffer)
+        int ReadAt(long offset, byte[] buffer) { return ReadAt(m_stream, offset, buffer); }
+
+        void WriteAt(long offset, byte[] buffer, int count) { WriteAt(m_stream, offset, buffer, count); }
+
+        // table and memo file alike: read until the buffer is full or the file ends
+        static int ReadAt(Stream stream, long offset, byte[] buffer)
         {
-            m_stream.Seek(offset, SeekOrigin.Begin);
+            stream.Seek(offset, SeekOrigin.Begin);
             int total = 0, n;
-            while (total < buffer.Length && (n = m_stream.Read(buffer, total, buffer.Length - total)) > 0)
+            while (total < buffer.Length && (n = stream.Read(buffer, total, buffer.Length - total)) > 0)
                 total += n;
             return total;
         }
 
-        void WriteAt(long offset, byte[] buffer, int count)
+        static void WriteAt(Stream stream, long offset, byte[] buffer, int count)
         {
-            m_stream.Seek(offset, SeekOrigin.Begin);
-            m_stream.Write(buffer, 0, count);
-            m_stream.Flush();
+            stream.Seek(offset, SeekOrigin.Begin);
+            stream.Write(buffer, 0, count);
+            stream.Flush();
         }
 
         long RecordOffset(uint recno)
