@@ -32,6 +32,7 @@ namespace VulcanMacroCompiler.Tests
 			Assert.True((bool)Evaluate(".T. .OR. .F. .AND. .F."));
 			Assert.True((bool)Evaluate("!1 > 2 .AND. 1 + 1 = 2"));
 			Assert.Equal(3, (int)Evaluate("x := y := 1, x + y + 1"));
+			Assert.Equal(25.5, (double)Evaluate("2 ** 10 % 1000 + 7.5 % 2"));
 		}
 
 		[Fact]

@@ -150,6 +150,13 @@ public unsafe class RuntimeTests
     }
 
     [Fact]
+    public void FloatsDivideAndTakeTheRemainder()
+    {
+        Assert.Equal(1.5, (double)((__Usual)7.5 % 2));
+        Assert.Equal(2.5, (double)((__Usual)7.5 / 3));
+    }
+
+    [Fact]
     public void ArrayBoundsAreKept()
     {
         __Array a = Array(1, 2, 3);

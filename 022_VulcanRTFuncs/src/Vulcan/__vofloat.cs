@@ -506,7 +506,7 @@ namespace Vulcan
 		/// <param name="f1">A FLOAT.</param>
 		/// <param name="f2">A FLOAT.</param>
 		public static __VOFloat operator % (__VOFloat f1, __VOFloat f2) {
-			return new __VOFloat(f1._value%f2,(int)Runtime.State.Decimals);
+			return new __VOFloat(f1._value%f2._value,(int)Runtime.State.Decimals);
 		}
 		/// <summary>
 		/// Checks if an FLOAT is equal to another FLOAT.
