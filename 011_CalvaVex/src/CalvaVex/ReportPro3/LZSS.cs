@@ -12,7 +12,7 @@ public struct LZSSNode
 
 namespace CalvaVex.ReportPro3
 {
-   public class LZSS
+   public partial class LZSS
    {
       protected unsafe byte* pWindow;
       protected unsafe byte* pNodes;
@@ -148,7 +148,7 @@ namespace CalvaVex.ReportPro3
       }
    }
 
-   public class cIOOutputFile : cIOOutputBuffer
+   public partial class cIOOutputFile : cIOOutputBuffer
    {
       protected unsafe void* hFile;
 
