@@ -45,7 +45,7 @@ namespace CalvaVex.Classmate
             return false;
         }
 
-        public virtual bool RLock(__Usual dwRecord)
+        public virtual bool RLock(__Usual dwRecord = default)
         {
             return false;
         }
@@ -55,20 +55,20 @@ namespace CalvaVex.Classmate
             return false;
         }
 
-        public virtual bool Unlock(__Usual dwRecord)
+        public virtual bool Unlock(__Usual dwRecord = default)
         {
             return false;
         }
 
         public virtual __Usual FieldGet(uint dwField)
         {
-            __Usual uResult = (object)null;
+            __Usual uResult = __Usual._NIL;
             return uResult;
         }
 
         public virtual __Usual FieldGetSym(__Symbol syField)
         {
-            __Usual uResult = (object)null;
+            __Usual uResult = __Usual._NIL;
             return uResult;
         }
 

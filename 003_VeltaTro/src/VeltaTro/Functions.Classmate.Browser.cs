@@ -1,0 +1,22 @@
+using System;
+using System.Runtime.InteropServices;
+using Vulcan;
+using Vulcan.Internal;
+using Vulcan.VO;
+
+namespace VeltaTro
+{
+    // The GDI text functions that the GUI library's data browser draws its cells and measures its
+    // columns with (gdi32, served by the stand-in stubs/win32).
+    public sealed unsafe partial class Functions
+    {
+        [DllImport("gdi32.dll")]
+        public static extern uint SetBkColor(void* hdc, uint color);
+
+        [DllImport("gdi32.dll", EntryPoint = "ExtTextOutA")]
+        public static extern bool ExtTextOut(void* hdc, int x, int y, uint options, _winRECT* lprect, [ActualType(typeof(__Psz))] IntPtr lpString, uint c, int* lpDx);
+
+        [DllImport("gdi32.dll", EntryPoint = "GetTextExtentPoint32A")]
+        public static extern bool GetTextExtentPoint32(void* hdc, [ActualType(typeof(__Psz))] IntPtr lpString, int c, _winSIZE* psizl);
+    }
+}
