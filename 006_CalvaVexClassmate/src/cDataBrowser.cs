@@ -152,7 +152,7 @@ namespace CalvaVex.Classmate
 				return;
 			}
 			
-			oDataCol = (cDataBrowserColumn)aColumns[nCurrentColumn + 1];
+			oDataCol = (cDataBrowserColumn)aColumns[nCurrentColumn];
 			if (oDataCol.ExtEditMode > 0 &&
 				oEdit == null && oExtEditControl == null)
 			{
@@ -174,7 +174,7 @@ namespace CalvaVex.Classmate
 					return false;
 				}
 						
-				return (bool)aCache[nCurrentRow+1,nLastColumn+2+1];
+				return (bool)aCache[nCurrentRow,nLastColumn+2];
 			}
 		}
 		
@@ -215,7 +215,7 @@ namespace CalvaVex.Classmate
 				return;
 			}
 			
-			var oDataCol = (cDataBrowserColumn)aColumns[nCurrentColumn + 1];
+			var oDataCol = (cDataBrowserColumn)aColumns[nCurrentColumn];
 			nMode = oDataCol.ExtEditMode;
 			
 			if (nMode == EXTEDIT_LIST)
@@ -452,21 +452,21 @@ namespace CalvaVex.Classmate
 			
 			for (i = nLastColumn+1; i >= 1; --i)
 			{
-				oDataCol = (cDataBrowserColumn)aColumns[i];
+				oDataCol = (cDataBrowserColumn)aColumns[i - 1];
 				xValue = oServer.FieldGet(oDataCol.ServerCol);
 				cPicture = oDataCol.Picture;
 				if (cPicture == "")
 				{
-					aCache[nRow,i] = AsString(xValue);
+					aCache[nRow - 1,i - 1] = AsString(xValue);
 				}
 				else
 				{
-					aCache[nRow,i] = Transform(xValue, cPicture);
+					aCache[nRow - 1,i - 1] = Transform(xValue, cPicture);
 				}
 			}
 			
-			aCache[nRow,nLastColumn+2] = oServer.RecNo;
-			aCache[nRow,nLastColumn+3] = oServer.Deleted;
+			aCache[nRow - 1,nLastColumn+1] = oServer.RecNo;
+			aCache[nRow - 1,nLastColumn+2] = oServer.Deleted;
 		}
 		
 		
@@ -522,7 +522,7 @@ namespace CalvaVex.Classmate
 				return false;
 			}
 			
-			oDataCol = (cDataBrowserColumn)aColumns[(int)nBrowserColumn+1];
+			oDataCol = (cDataBrowserColumn)aColumns[(int)nBrowserColumn];
 			return oServer.FieldGet(oDataCol.ServerCol);
 		}
 		
@@ -754,7 +754,7 @@ namespace CalvaVex.Classmate
 				return null;
 			}
 			
-			return (cDataBrowserColumn)aColumns[(int)nColumn+1];
+			return (cDataBrowserColumn)aColumns[(int)nColumn];
 		}
 		
 		
@@ -1283,7 +1283,7 @@ namespace CalvaVex.Classmate
 			{
 				return "";
 			}
-			return (string)aCache[(int)nRow+1,(int)nCol+1];
+			return (string)aCache[(int)nRow,(int)nCol];
 		}
 		
 		
@@ -1418,7 +1418,7 @@ namespace CalvaVex.Classmate
 				return false;
 			}
 			
-			oDataCol = (cDataBrowserColumn)aColumns[nCurrentColumn + 1];
+			oDataCol = (cDataBrowserColumn)aColumns[nCurrentColumn];
 			
 			oBB = CurrentCellBoundingBox;			// Current cell box
 			oBB.Left -= 1;					// The expanded cell box for
@@ -1560,7 +1560,7 @@ namespace CalvaVex.Classmate
 				return false;
 			}
 			
-			oDataCol = (cDataBrowserColumn)aColumns[nCurrentColumn + 1];
+			oDataCol = (cDataBrowserColumn)aColumns[nCurrentColumn];
 			
 			int nMode = oDataCol.ExtEditMode;
 			var oEvent = new cDataBrowserCellEditEvent(this, true, false);
@@ -1877,7 +1877,7 @@ namespace CalvaVex.Classmate
 				if (oEvent.DividerDoubleClick &&
 					(nColumn = oEvent.ItemIndex) >= 0 && nColumn <= nLastColumn)
 				{
-					oDataCol = (cDataBrowserColumn)aColumns[nColumn+1];
+					oDataCol = (cDataBrowserColumn)aColumns[nColumn];
 				
 					nWidth = (int)CalcTextWidth((void*)hWnd, oDataCol.Caption+"AA",
 												oHdr.Font);
@@ -2376,7 +2376,7 @@ namespace CalvaVex.Classmate
 					return -1;
 				}
 					
-				return (int)aCache[nCurrentRow+1,nLastColumn+2];
+				return (int)aCache[nCurrentRow,nLastColumn+1];
 			}
 		}
 		
@@ -2465,7 +2465,7 @@ namespace CalvaVex.Classmate
 				return false;
 			}
 			
-			oDataCol = (cDataBrowserColumn)aColumns[(int)nBrowserColumn+1];
+			oDataCol = (cDataBrowserColumn)aColumns[(int)nBrowserColumn];
 			
 			if (oServer.RLock())
 			{
@@ -2490,7 +2490,7 @@ namespace CalvaVex.Classmate
 				return false;
 			}
 			
-			var oDataCol = (cDataBrowserColumn)aColumns[(int)nCol+1];
+			var oDataCol = (cDataBrowserColumn)aColumns[(int)nCol];
 			
 			oDataCol.ExtEditMode = nExtEditOption;
 			
@@ -2561,10 +2561,10 @@ namespace CalvaVex.Classmate
 						nCurrentRow = nLastRow;
 						lBOFDisplayed = false;
 					
-						aRow = (__Array)aCache[1];
+						aRow = (__Array)aCache[0];
 					
 						ADel(aCache, 1);
-						aCache[nEnd] = aRow;
+						aCache[nEnd - 1] = aRow;
 						_LoadCacheRow(nLastRow);
 
 						nLastDataRow = nCurrentRow;
@@ -2621,10 +2621,10 @@ namespace CalvaVex.Classmate
 						lEOFDisplayed = false;
 						nCurrentRow = 0;
 					
-						aRow = (__Array)aCache[nEnd];
+						aRow = (__Array)aCache[nEnd - 1];
 					
 						AIns(aCache, 1);
-						aCache[1] = aRow;
+						aCache[0] = aRow;
 						_LoadCacheRow(0);
 					}
 				

@@ -14,5 +14,10 @@ namespace CalvaVex.Classmate
         {
             return (cDataBrowserColumn)this.MemberwiseClone();
         }
+
+        // A column travels in the browser's column array (a USUAL array).
+        public static implicit operator __Usual(cDataBrowserColumn oColumn) { return __Usual.op_Implicit(oColumn); }
+
+        public static explicit operator cDataBrowserColumn(__Usual uColumn) { return (cDataBrowserColumn)__Usual.ToObject(uColumn); }
     }
 }

@@ -12,8 +12,13 @@ namespace CalvaVex.Classmate
 		private const uint VK_SHIFT = 0x10;
 		private const uint VK_CONTROL = 0x11;
 
-		protected __Array aSelected;
+		protected __Array aSelected = new __Array();
 		protected bool lSuspendSelect;
+
+		public cMultiSelectDataBrowser(cWindow oOwner, uint nId, cPoint oPoint, cDimension oDimension)
+			: base(oOwner, nId, oPoint, oDimension)
+		{
+		}
 
 		public virtual bool IsSelected(int nTarget)
 		{
@@ -462,7 +467,7 @@ namespace CalvaVex.Classmate
 				this.nRecNo = nRecNo;
 			}
 
-			public override __Usual EvalBlock(params __Usual[] args)
+			public override __Usual Eval(params __Usual[] args)
 			{
 				return (int)args[0] >= nRecNo;
 			}

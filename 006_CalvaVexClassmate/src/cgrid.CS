@@ -62,6 +62,10 @@ namespace CalvaVex.Classmate
 
 		private static bool lInHere;
 
+		private const uint LVIS_FOCUSED = 0x0001;
+		private const uint LVIS_SELECTED = 0x0002;
+		private const uint LVS_EX_FULLROWSELECT = 0x0020;
+
 		public virtual __Usual _ExtEditBegin()
 		{ 			this.ExtEditBegin();
 			return this;
@@ -155,6 +159,14 @@ namespace CalvaVex.Classmate
 		public virtual int ColumnNo  {		get {
 			
 			return this.nCurrentColumn;
+		}
+		set {
+			if ( this.EditEnd( false ))
+			{ 				this.nCurrentColumn = value;
+				this._ExtEditSetColOptControlIcon();
+				this._ExtEditSetColOptControlPos();
+				this._ExtEditShowColOptControl();
+			}
 		}
 		}
 
