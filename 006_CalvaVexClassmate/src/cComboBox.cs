@@ -23,12 +23,39 @@ public partial class cComboBox : cTextControl {
     private const uint CB_FINDSTRINGEXACT = 0x0158;
     private const int CB_ERR = -1;
 
-    protected __Array aValues;
+    protected __Array aValues = new __Array();
     protected string cSaveCurrentItem;
     protected int nSaveCurrentItemNo;
     protected __Usual xSaveCurrentItemValue;
     public bool Modified;
     public cMaskedEdit Edit;
+
+    private const uint CB_GETLBTEXT = 0x0148;
+
+    /// <summary>oOwner, nID, oPoint, oDimension, cText, kStyle, kExStyle</summary>
+    public cComboBox(params __Usual[] args) : base(args) {
+    }
+
+    protected override string _ClassName {
+        get { return "COMBOBOX"; }
+    }
+
+    protected override uint _DefaultStyle {
+        get { return 0x50210003u; }   // WS_CHILD | WS_VISIBLE | WS_TABSTOP | WS_VSCROLL | CBS_DROPDOWNLIST
+    }
+
+    public virtual unsafe string GetItemText(int nItem) {
+        if ((IntPtr)hWnd == IntPtr.Zero) return "";
+        int nLen = SendMessage(CB_GETLBTEXTLEN, nItem, 0);
+        if (nLen == CB_ERR) {
+            return "";
+        }
+        byte* pBuf = (byte*)RT.MemAlloc((uint)nLen + 1);
+        SendMessage(CB_GETLBTEXT, nItem, (int)(IntPtr)pBuf);
+        string cText = RT.Psz2String((__Psz)(IntPtr)pBuf);
+        RT.MemFree(pBuf);
+        return cText;
+    }
 
     public override int _ProcessCommandMsg(cEvent oEvent) {
         int i;

@@ -11,6 +11,11 @@ namespace CalvaVex.Classmate
 
 		protected cPoint oDragPoint;
 
+		/// <summary>oOwner, nID, oPoint, oDimension, cText, kStyle, kExStyle</summary>
+		public cDragDropListBox(params __Usual[] args) : base(args)
+		{
+		}
+
 		public override int _ProcessNotifyMsg(cControlNotifyEvent oEvent)
 		{
 			int iRet;

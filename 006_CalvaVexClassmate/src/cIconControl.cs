@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using Vulcan;
 
 namespace CalvaVex.Classmate
 {
@@ -11,6 +12,16 @@ namespace CalvaVex.Classmate
 		private const uint STM_SETIMAGE = 0x0172;
 
 		protected cIcon oIcon;
+
+		/// <summary>oOwner, nID, oPoint, oDimension, cText, kStyle, kExStyle</summary>
+		public cIconControl(params __Usual[] args) : base(args)
+		{
+		}
+
+		protected override uint _DefaultStyle
+		{
+			get { return 0x50000003u; }   // WS_CHILD | WS_VISIBLE | SS_ICON
+		}
 
 		public virtual unsafe cIcon Icon
 		{

@@ -7,7 +7,7 @@ namespace CalvaVex.Classmate
 	using GuiFunctions = CalvaVex_Classmate_Gui.Functions;
 
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-	public class cMaskedEdit : cSingleLineEdit
+	public unsafe class cMaskedEdit : cSingleLineEdit
 	{
 		private const int UsualTypeLong = 1;
 		private const int UsualTypeDate = 2;
@@ -45,6 +45,13 @@ namespace CalvaVex.Classmate
 		protected int nDataType;
 
 		public bool BeepOnInvalidKey;
+
+		/// <summary>oOwner, nID, oPoint, oDimension, cText, kStyle, kExStyle</summary>
+		public cMaskedEdit(params __Usual[] args) : base(args)
+		{
+			cPicture = "";
+			cMask = "";
+		}
 
 		public override int OnFocusChange(cFocusChangeEvent oEvent)
 		{
@@ -149,6 +156,118 @@ namespace CalvaVex.Classmate
 				return nChar == (int)nDecSep;
 			}
 			return cMask == cKey;
+		}
+
+		/// <summary>The text as characters, one per mask position: pszText (a buffer of the caller's) or the
+		/// control's text.</summary>
+		protected virtual unsafe char[] _GetBuffer(byte* pszText)
+		{
+			string cText = pszText != null ? RT.Psz2String((__Psz)(System.IntPtr)pszText) : TextValue;
+			return cText.PadRight((int)nMaskLen).Substring(0, (int)nMaskLen).ToCharArray();
+		}
+
+		/// <summary>Writes the characters back: into pszText, or as the control's text.</summary>
+		protected virtual unsafe void _PutBuffer(char[] aChars, byte* pszText)
+		{
+			if (pszText != null)
+			{
+				for (int i = 0; i < aChars.Length; i++)
+				{
+					pszText[i] = (byte)aChars[i];
+				}
+			}
+			else
+			{
+				_TextValue = new string(aChars);
+			}
+		}
+
+		/// <summary>Shifts the characters of the template positions from nStart on by nCount template positions:
+		/// nCount > 0 to the right (blanks open at nStart; false when a non-blank would fall off the end),
+		/// nCount &lt; 0 to the left over the nCount template positions before nStart (blanks fill the end).</summary>
+		public virtual unsafe bool _ScrollBuffer(int nStart, int nCount, byte* pszText)
+		{
+			char[] aChars = _GetBuffer(pszText);
+			System.Collections.Generic.List<int> aBefore = new System.Collections.Generic.List<int>();
+			System.Collections.Generic.List<int> aFrom = new System.Collections.Generic.List<int>();
+
+			for (int i = 0; i < (int)nMaskLen; i++)
+			{
+				if (_IsTemplateChar(i))
+				{
+					(i < nStart ? aBefore : aFrom).Add(i);
+				}
+			}
+			if (nCount > 0)
+			{
+				if (nCount > aFrom.Count)
+				{
+					nCount = aFrom.Count;
+				}
+				for (int i = aFrom.Count - nCount; i < aFrom.Count; i++)
+				{
+					if (aChars[aFrom[i]] != ' ')
+					{
+						return false;
+					}
+				}
+				for (int i = aFrom.Count - 1; i >= nCount; i--)
+				{
+					aChars[aFrom[i]] = aChars[aFrom[i - nCount]];
+				}
+				for (int i = 0; i < nCount; i++)
+				{
+					aChars[aFrom[i]] = ' ';
+				}
+			}
+			else if (nCount < 0)
+			{
+				int nLeft = -nCount;
+				if (nLeft > aBefore.Count)
+				{
+					return false;
+				}
+				aFrom.InsertRange(0, aBefore.GetRange(aBefore.Count - nLeft, nLeft));
+				for (int i = 0; i < aFrom.Count; i++)
+				{
+					aChars[aFrom[i]] = i + nLeft < aFrom.Count ? aChars[aFrom[i + nLeft]] : ' ';
+				}
+			}
+			_PutBuffer(aChars, pszText);
+			return true;
+		}
+
+		/// <summary>Moves nLen characters from position nFrom to position nTo (blanks fill what they leave);
+		/// the mask's literal characters stay in place.</summary>
+		public virtual unsafe bool _MoveBuffer(int nFrom, int nTo, int nLen, byte* pszText)
+		{
+			char[] aChars = _GetBuffer(pszText);
+			int nMax = (int)nMaskLen;
+
+			if (nFrom < 0 || nTo < 0 || nFrom >= nMax)
+			{
+				return false;
+			}
+			nLen = System.Math.Min(nLen, nMax - nFrom);
+			char[] aMoved = new char[nLen];
+			System.Array.Copy(aChars, nFrom, aMoved, 0, nLen);
+			for (int i = nFrom; i < nFrom + nLen; i++)
+			{
+				aChars[i] = ' ';
+			}
+			for (int i = 0; i < nLen && nTo + i < nMax; i++)
+			{
+				aChars[nTo + i] = aMoved[i];
+			}
+			for (int i = 0; i < nMax; i++)
+			{
+				if (!_IsTemplateChar(i))
+				{
+					aChars[i] = cMask[i];
+				}
+			}
+			_PutBuffer(aChars, pszText);
+			return true;
 		}
 
 		public virtual bool _IsTemplateChar(int nPos)

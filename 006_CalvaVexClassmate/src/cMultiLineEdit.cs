@@ -22,6 +22,16 @@ namespace CalvaVex.Classmate
 		private const int SB_PAGEUP = 2;
 		private const int SB_PAGEDOWN = 3;
 
+		/// <summary>oOwner, nID, oPoint, oDimension, cText, kStyle, kExStyle</summary>
+		public cMultiLineEdit(params __Usual[] args) : base(args)
+		{
+		}
+
+		protected override uint _DefaultStyle
+		{
+			get { return 0x50A11044u; }   // WS_CHILD | WS_VISIBLE | WS_TABSTOP | WS_BORDER | WS_VSCROLL | ES_MULTILINE | ES_AUTOVSCROLL | ES_WANTRETURN
+		}
+
 		public virtual int FirstVisibleLine
 		{
 			get { return SendMessage(EM_GETFIRSTVISIBLELINE, 0, 0); }

@@ -6,7 +6,7 @@ using GuiFunctions = CalvaVex_Classmate_Gui.Functions;
 
 namespace CalvaVex.Classmate
 {
-	public class cSingleLineEdit : cTextControl
+	public unsafe class cSingleLineEdit : cTextControl
 	{
 		private const uint EN_SETFOCUS = 0x0100;
 		private const uint EN_KILLFOCUS = 0x0200;
@@ -41,6 +41,21 @@ namespace CalvaVex.Classmate
 		private const int InsertModeOff = 2;
 
 		public int InsertModeOverride;
+
+		/// <summary>oOwner, nID, oPoint, oDimension, cText, kStyle, kExStyle</summary>
+		public cSingleLineEdit(params __Usual[] args) : base(args)
+		{
+		}
+
+		protected override string _ClassName
+		{
+			get { return "EDIT"; }
+		}
+
+		protected override uint _DefaultStyle
+		{
+			get { return 0x50810080u; }   // WS_CHILD | WS_VISIBLE | WS_TABSTOP | WS_BORDER | ES_AUTOHSCROLL
+		}
 
 		public override int _ProcessCommandMsg(cEvent oEvent)
 		{
@@ -269,7 +284,7 @@ namespace CalvaVex.Classmate
 			}
 		}
 
-		public virtual cSelection Selection
+		public override cSelection Selection
 		{
 			set
 			{

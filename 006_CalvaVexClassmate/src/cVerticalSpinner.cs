@@ -18,6 +18,21 @@ namespace CalvaVex.Classmate
 		private const uint UDM_GETBASE = 0x046E;
 		private const uint UDM_SETRANGE32 = 0x046F;
 
+		/// <summary>oOwner, nID, oPoint, oDimension, cText, kStyle, kExStyle</summary>
+		public cVerticalSpinner(params __Usual[] args) : base(args)
+		{
+		}
+
+		protected override string _ClassName
+		{
+			get { return "msctls_updown32"; }
+		}
+
+		protected override uint _DefaultStyle
+		{
+			get { return 0x50000000u; }   // WS_CHILD | WS_VISIBLE
+		}
+
 		public override int _ProcessScrollMsg(cEvent oEvent)
 		{
 			int iRet = oParent.OnSpinnerChange(new cSpinnerChangeEvent(new __Usual[] { oEvent }));
