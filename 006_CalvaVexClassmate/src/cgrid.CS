@@ -293,7 +293,7 @@ namespace CalvaVex.Classmate
 				oBox.Right = oBox.Right + 1;
 				oBox.Bottom = oBox.Bottom + 1;
 				cGridEdit oCtrl;
-				this.oEdit = ( cMaskedEdit) (object) (oCtrl = new cGridEdit((object)this , 4096u, oBox.Origin, oBox.Size));
+				this.oEdit = ( cMaskedEdit) (object) (oCtrl = new cGridEdit(this , 4096u, oBox.Origin, oBox.Size));
 				oCtrl.Font = this.oFont;
 				oCtrl.TextValue = this.GetCellText( nRow , nCol );
 				this.nEditRow = nRow;
@@ -794,6 +794,78 @@ if ( nExtEditMode  == 4)
 		{ 			void* hText = (void*)StringAlloc( cText );
 			ListView_SetItemText( (void*)this.hWnd, nRow, (int)nCol, (__Psz) hText);
 			MemFree( hText);
+		}
+
+		private const uint LVM_GETITEMTEXT = 0x102Du;
+		private const uint LVM_GETSUBITEMRECT = 0x1038u;
+		private const uint WM_NOTIFY = 0x004Eu;
+
+		[ClipperCallingConvention(new string[] { "oOwner", "xID", "oPoint", "oDimension", "kStyle" })]
+		public cGrid(params __Usual[] args) : base(args)
+		{
+			this.aColInfo = new __Array();
+			this.nCurrentColumn = -1;
+			this.nEditRow = -1;
+			this.nEditCol = -1;
+			this.oExtEditOptBtn = new cSpeedButton(this, 4099u, new cPoint(0, 0), new cDimension(16, 16));
+			this.oExtEditOptBtn.Hide();
+		}
+
+		/// <summary>The box of a cell (row nRow, column nCol) in the grid's canvas, or NULL_OBJECT.</summary>
+		public virtual unsafe cBoundingBox GetCellBoundingBox(int nRow, int nCol)
+		{
+			VO._winRECT sRect;
+			if ( nRow < 0 || nCol < 0)
+			{ 				return null;
+			}
+			sRect.top = nCol;
+			sRect.left = 0;			// LVIR_BOUNDS
+			sRect.right = 0;
+			sRect.bottom = 0;
+			if ( this.SendMessage( LVM_GETSUBITEMRECT, nRow, (int)(IntPtr)(&sRect)) == 0)
+			{ 				return null;
+			}
+			if ( nCol == 0)
+			{ 				// the first column's box is the whole row: cut it to the column
+				sRect.right = sRect.left + this.GetColumnWidth( 0u);
+			}
+			return new cBoundingBox( new cPoint( sRect.left, sRect.top), new cDimension( sRect.right - sRect.left, sRect.bottom - sRect.top));
+		}
+
+		/// <summary>The text of a cell.</summary>
+		public virtual unsafe string GetCellText(int nRow , int nCol )
+		{
+			VO._winLV_ITEM sItem = default(VO._winLV_ITEM);
+			byte* pBuffer = (byte*)MemAlloc( 1024u);
+			sItem.iSubItem = nCol;
+			sItem.pszText = pBuffer;
+			sItem.cchTextMax = 1024;
+			int nLen = this.SendMessage( LVM_GETITEMTEXT, nRow, (int)(IntPtr)(&sItem));
+			string cText = Mem2String( pBuffer, (uint)Math.Max( nLen, 0));
+			MemFree( pBuffer);
+			return cText;
+		}
+
+		/// <summary>Tells the owner that a cell edit begins or ends (LVN_BEGINLABELEDIT/LVN_ENDLABELEDIT, as a
+		/// list view's label edit): its answer is 0 to go on, 1 to store the edited text, 2 to keep editing.</summary>
+		public virtual unsafe int _SendLVItemChangeEvent(uint nCode, int nRow, int nCol, string cText, bool lCancel)
+		{
+			// the notification lives in low memory: the event reads it through a 32-bit lParam
+			VO._winLV_DISPINFO* pInfo = (VO._winLV_DISPINFO*)__WCLowAlloc( (UIntPtr)(uint)sizeof(VO._winLV_DISPINFO));
+			void* pText = lCancel ? null : (void*)StringAlloc( cText);
+			pInfo->hdr.hwndFrom = (void*)this.hWnd;
+			pInfo->hdr.idFrom = (uint)this.ControlID;
+			pInfo->hdr._code = nCode;
+			pInfo->item.mask = 1u;		// LVIF_TEXT
+			pInfo->item.iItem = nRow;
+			pInfo->item.iSubItem = nCol;
+			pInfo->item.pszText = (byte*)pText;
+			int nRet = this.oParent.OnListViewItemChange( new cListViewItemChangeEvent( new cEvent( (void*)this.ParenthWnd, WM_NOTIFY, (uint)this.ControlID, (int)(IntPtr)pInfo, this.oParent)));
+			if ( pText != null)
+			{ 				MemFree( pText);
+			}
+			__WCLowFree( pInfo, (UIntPtr)(uint)sizeof(VO._winLV_DISPINFO));
+			return nRet;
 		}
 	}
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]

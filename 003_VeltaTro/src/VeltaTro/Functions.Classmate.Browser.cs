@@ -7,7 +7,7 @@ using Vulcan.VO;
 namespace VeltaTro
 {
     // The GDI text functions that the GUI library's data browser draws its cells and measures its
-    // columns with (gdi32, served by the stand-in stubs/win32).
+    // columns with (gdi32, served by the stand-in stubs/win32), and the grid's cell text macro.
     public sealed unsafe partial class Functions
     {
         [DllImport("gdi32.dll")]
@@ -15,6 +15,15 @@ namespace VeltaTro
 
         [DllImport("gdi32.dll", EntryPoint = "ExtTextOutA")]
         public static extern bool ExtTextOut(void* hdc, int x, int y, uint options, _winRECT* lprect, [ActualType(typeof(__Psz))] IntPtr lpString, uint c, int* lpDx);
+
+        /// <summary>ListView_SetItemText macro (LVM_SETITEMTEXT): the grid's cell texts.</summary>
+        public static void ListView_SetItemText(void* hwndLV, uint i, int iSubItem, __Psz pszText)
+        {
+            _winLV_ITEM sItem = default(_winLV_ITEM);
+            sItem.iSubItem = iSubItem;
+            sItem.pszText = pszText;
+            SendMessage(hwndLV, 0x102Eu, i, unchecked((int)&sItem));
+        }
 
         [DllImport("gdi32.dll", EntryPoint = "GetTextExtentPoint32A")]
         public static extern bool GetTextExtentPoint32(void* hdc, [ActualType(typeof(__Psz))] IntPtr lpString, int c, _winSIZE* psizl);
