@@ -71,7 +71,7 @@ public partial class cToolbar : cControl
 			else
 			{
 				
-_winTBBTNEXTRA* psExtra = (_winTBBTNEXTRA*)VulcanRTFuncs.Functions.MemAlloc((uint)sizeof(_winTBBTNEXTRA)); /*// Use voMemAlloc, and voMemFree, so VO is aware*/
+_winTBBTNEXTRA* psExtra = (_winTBBTNEXTRA*)VeltaTro.Functions.__WCLowAlloc((UIntPtr)(uint)sizeof(_winTBBTNEXTRA)); /*// in low memory: its address travels in the button's 32-bit dwData*/
 				VulcanRTFuncs.Functions.MemClear((void*)psExtra, (uint)sizeof(_winTBBTNEXTRA));
 				
 				if ("" == oItem.Caption)
@@ -359,7 +359,7 @@ public partial class cToolTip : cControl
 			if ((uint)0xfffffdf8/*TTN_NEEDTEXT*/ == oEvent.NotifyCode)
 			{
 				
-_winTOOLTIPTEXT* psTT = oEvent.lParam;
+_winTOOLTIPTEXT* psTT = (_winTOOLTIPTEXT*)oEvent.lParam;
 cControl oNClient;
 				if (((*psTT).uFlags & 1u/*TTF_IDISHWND*/) == 1u/*TTF_IDISHWND*/)
 				{
@@ -491,7 +491,7 @@ public partial class cTextControl : cControl
 		set
 		{
 			oTextColor = value;
-			if (null == oBkGndColor)
+			if (null == oBackgroundColor)
 			{
 				BackgroundColor = new cColor(VeltaTro.Functions.GetSysColor(15));
 			}
@@ -909,7 +909,7 @@ public partial class cTreeViewEdit : cMaskedEdit
 		{
 			if (0 != oEvent.lParam)
 			{
-				_winMSG* psMsg = oEvent.lParam;
+				_winMSG* psMsg = (_winMSG*)oEvent.lParam;
 				if (0x100 /*WM_KEYDOWN*/ == (*psMsg).message)
 				{
 					
@@ -1114,7 +1114,7 @@ public partial class cControlNotifyEvent : cControlEvent
 		{
 		if (uMsg == 0x4e /*WM_NOTIFY*/)
 		{
-			_winNMHDR* psHeader = lParam;
+			_winNMHDR* psHeader = (_winNMHDR*)lParam;
 			return (cControl)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((nint)(*psHeader).hwndFrom);
 		}
 		else
@@ -1131,7 +1131,7 @@ public partial class cControlNotifyEvent : cControlEvent
 		{
 			if (uMsg == 0x4e /*WM_NOTIFY*/)
 			{
-				_winNMHDR* psHeader = lParam;
+				_winNMHDR* psHeader = (_winNMHDR*)lParam;
 				return (uint)(*psHeader)._code;
 			}
 			else if (uMsg == 0x111 /*WM_COMMAND*/)
@@ -1287,12 +1287,12 @@ public partial class cControlItemDragEvent : cControlNotifyEvent
 		uint nNotifyCode = NotifyCode;
 		if ((nNotifyCode == (uint)0xfffffe69 /*TVN_BEGINDRAG*/ || nNotifyCode == (uint)0xfffffe68 /*TVN_BEGINRDRAG*/))
 		{
-			_winNM_TREEVIEW* psTreeView = lParam;
+			_winNM_TREEVIEW* psTreeView = (_winNM_TREEVIEW*)lParam;
 			return new cPoint((*psTreeView).ptDrag.x, (*psTreeView).ptDrag.y);
 		}
 		else
 		{
-			_winNM_LISTVIEW* psListView = lParam;
+			_winNM_LISTVIEW* psListView = (_winNM_LISTVIEW*)lParam;
 			return new cPoint((*psListView).ptAction.x, (*psListView).ptAction.y);
 		}
 	}

@@ -40,7 +40,7 @@ namespace CalvaVex.Classmate{
 			
 			cToolbar oToolbar = null;
 			
-			if (((Functions.EnableMenuItem(hMenu, nMenuID, dwFlags) == -1) ? false : true))
+			if (((VeltaTro.Functions.EnableMenuItem(hMenu, nMenuID, dwFlags) == -1) ? false : true))
 			{
 				var _temp = !(lByPosition) && AutoUpdateToolbar;
 				if (_temp)
@@ -70,7 +70,7 @@ namespace CalvaVex.Classmate{
 			
 			cToolbar oToolbar = null;
 			
-			if ((Functions.CheckMenuItem(hMenu, nMenuID, dwFlags) < UInt32.MaxValue))
+			if ((VeltaTro.Functions.CheckMenuItem(hMenu, nMenuID, dwFlags) < UInt32.MaxValue))
 			{
 				var _temp = !(lByPosition) && AutoUpdateToolbar;
 				if (_temp)
@@ -91,7 +91,7 @@ namespace CalvaVex.Classmate{
 		}
 		public virtual unsafe Boolean IsChecked(UInt32 nMenuID, [Vulcan.Internal.DefaultParameterValue(false, 0)]Boolean lByPosition)
 		{
-			UInt32 dwState = Functions.GetMenuState(hMenu, nMenuID, (UInt32)(lByPosition ? (UInt32)1024 : 0));
+			UInt32 dwState = VeltaTro.Functions.GetMenuState(hMenu, nMenuID, (UInt32)(lByPosition ? (UInt32)1024 : 0));
 			return ((dwState & (UInt32)8) == 8);
 		}
 		public virtual unsafe Int32 FileMenuPos
@@ -116,7 +116,7 @@ namespace CalvaVex.Classmate{
 		}
 		public virtual unsafe Boolean IsDisabled(UInt32 nMenuID, [Vulcan.Internal.DefaultParameterValue(false, 0)]Boolean lByPosition)
 		{
-			UInt32 dwState = Functions.GetMenuState(hMenu, nMenuID, (UInt32)(lByPosition ? (UInt32)1024 : 0));
+			UInt32 dwState = VeltaTro.Functions.GetMenuState(hMenu, nMenuID, (UInt32)(lByPosition ? (UInt32)1024 : 0));
 			return ((dwState & (UInt32)1) == 1);
 		}
 		public virtual cWindow Parent
@@ -132,12 +132,12 @@ namespace CalvaVex.Classmate{
 			
 			get
 			{
-				return (Int32)(Functions.GetMenuItemCount(this.hMenu));
+				return (Int32)(VeltaTro.Functions.GetMenuItemCount(this.hMenu));
 			}
 		}
 		public virtual unsafe bool SetRadioButtonItems(UInt32 nFirstItem, UInt32 nLastItem, UInt32 nSetItem, Boolean lByPosition)
 		{
-			return Functions.CheckMenuRadioItem(this.hMenu, nFirstItem, nLastItem, nSetItem, (UInt32)(lByPosition ? (UInt32)1024 : 0));
+			return VeltaTro.Functions.CheckMenuRadioItem(this.hMenu, nFirstItem, nLastItem, nSetItem, (UInt32)(lByPosition ? (UInt32)1024 : 0));
 		}
 		public virtual cToolbar ToolBar
 		{
@@ -190,8 +190,8 @@ namespace CalvaVex.Classmate{
 		public cIOleInPlaceActiveObject(params __Usual[] b)
 		{
 			__Usual _temp3;
-			if (((((((b) != null))) && ((b.Length > 0))))) { _temp3 = b[0]; } else { _temp3 = null; }
-			if ((_temp3 != null))
+			if (((((((b) != null))) && ((b.Length > 0))))) { _temp3 = b[0]; } else { _temp3 = __Usual._NIL; }
+			if (!VulcanRTFuncs.Functions.IsNil(_temp3))
 			{
 				this.oWindow = (cWindow)__Usual.ToObject(_temp3);
 			}
@@ -240,7 +240,7 @@ namespace CalvaVex.Classmate{
 		public cIOleInPlaceFrame(params __Usual[] b)
 		{
 			__Usual _temp3;
-			if (((((((b) != null))) && ((b.Length > 0))))) { _temp3 = b[0]; } else { _temp3 = null; }
+			if (((((((b) != null))) && ((b.Length > 0))))) { _temp3 = b[0]; } else { _temp3 = __Usual._NIL; }
 			this.oWindow = (cWindow)__Usual.ToObject(_temp3);
 		}
 		public virtual unsafe int GetWindow(void ** pHWnd)
@@ -304,7 +304,7 @@ namespace CalvaVex.Classmate{
 		public cIOleInPlaceUIWindow(params __Usual[] b)
 		{
 			__Usual _temp3;
-			if (((((((b) != null))) && ((b.Length > 0))))) { _temp3 = b[0]; } else { _temp3 = null; }
+			if (((((((b) != null))) && ((b.Length > 0))))) { _temp3 = b[0]; } else { _temp3 = __Usual._NIL; }
 			this.oWindow = (cWindow)__Usual.ToObject(_temp3);
 		}
 		public virtual unsafe int GetWindow(void ** pHWnd)
