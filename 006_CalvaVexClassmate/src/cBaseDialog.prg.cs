@@ -25,6 +25,16 @@ namespace CalvaVex.Classmate
 
 		public bool ScrollOnControlFocus;
 
+		/// <summary>cBaseDialog(oOwner, xResourceID, ...): the owner and the dialog's resource (a cResourceID,
+		/// a name or a number).</summary>
+		public cBaseDialog(params __Usual[] args) : base(args)
+		{
+			if (args != null && args.Length > 1 && !IsNil(args[1]))
+			{
+				this.oResourceID = (IsObject(args[1]) ? __Usual.ToObject(args[1]) as cResourceID : null) ?? new cResourceID(args[1]);
+			}
+		}
+
 		public override int _Default(cEvent oEvent)
 		{
 			return 0;

@@ -6,6 +6,11 @@ using Vulcan;
 public partial class cCustomControl : cControl {
     protected bool lHaveFocus;
 
+    /// <summary>A custom control is a window of the library's own class, which paints itself (OnPaint, OnDraw).</summary>
+    protected override string _ClassName {
+        get { return CalvaVex_Classmate_Gui.Functions.__WindowClassName; }
+    }
+
     public override int OnFocusChange(cFocusChangeEvent oEvent) {
         lHaveFocus = oEvent.GotFocus;
         return base.OnFocusChange(oEvent);

@@ -24,6 +24,15 @@ namespace CalvaVex.Classmate
 
 		public bool ScrollOnControlFocus;
 
+		/// <summary>cDesignedMDIChild(oOwner, xResourceID): a designed MDI child; its subclass makes its controls.</summary>
+		public cDesignedMDIChild(params __Usual[] args) : base(args)
+		{
+			if (args != null && args.Length > 1 && !IsNil(args[1]))
+			{
+				this.oResourceID = (IsObject(args[1]) ? __Usual.ToObject(args[1]) as cResourceID : null) ?? new cResourceID(args[1]);
+			}
+		}
+
 		public override int OnScrollBarChange(cScrollBarChangeEvent oEvent)
 		{
 			if (this.AutoScrollBars && oEvent.IsWindowScroll)
@@ -179,7 +188,7 @@ namespace CalvaVex.Classmate
 			this.nScrolledX = nPos;
 			this.nScrolledY = nPosY;
 			int nPlace = (int)Round(this.nScrolledX / fHStep, 0);
-			aRange = new cRange(0, Round(Max(0, this.nMaxX - aBox.Width) / fHStep, 0));
+			aRange = new cRange(0, Round((__VOFloat)Max(0, this.nMaxX - aBox.Width) / fHStep, 0));
 			if ((nPlace == 0) && (this.nScrolledX > 0))
 			{
 				nPlace = 1;
@@ -206,7 +215,7 @@ namespace CalvaVex.Classmate
 					nPlace = aRange.Max - 1;
 				}
 			}
-			aRange = new cRange(0, Round(Max(0, this.nMaxY - aBox.Height) / fVStep, 0));
+			aRange = new cRange(0, Round((__VOFloat)Max(0, this.nMaxY - aBox.Height) / fVStep, 0));
 			this.oWinVerScrollBar.Range = aRange;
 			this.oWinVerScrollBar.Position = nPlace;
 		}

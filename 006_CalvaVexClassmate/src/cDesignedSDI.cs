@@ -15,6 +15,15 @@ namespace CalvaVex.Classmate
         protected int nScrolledY;
         public bool AutoScrollBars;
         public bool ScrollOnControlFocus;
+
+        /// <summary>cDesignedSDI(oOwner, xResourceID): a designed SDI window; its subclass makes its controls.</summary>
+        public cDesignedSDI(params Vulcan.__Usual[] args) : base(args)
+        {
+            if (args != null && args.Length > 1 && !VulcanRTFuncs.Functions.IsNil(args[1]))
+            {
+                this.oResourceID = (VulcanRTFuncs.Functions.IsObject(args[1]) ? Vulcan.__Usual.ToObject(args[1]) as cResourceID : null) ?? new cResourceID(args[1]);
+            }
+        }
         public override int OnScrollBarChange(cScrollBarChangeEvent oEvent)
         {
             int nY;
@@ -149,7 +158,7 @@ namespace CalvaVex.Classmate
             this.nScrolledX = (int)x;
             this.nScrolledY = (int)y;
             x = (int)VulcanRTFuncs.Functions.Round((Vulcan.__Usual)((Vulcan.__VOFloat)this.nScrolledX / nPixelsPerHor), 0);
-            oRange = new cRange(0, (Vulcan.__Usual)(VulcanRTFuncs.Functions.Round((Vulcan.__Usual)(VulcanRTFuncs.Functions.Max((Vulcan.__Usual)0, (Vulcan.__Usual)(this.nMaxX - sCanvasArea.Width))) / nPixelsPerHor, 0)));
+            oRange = new cRange(0, (Vulcan.__Usual)(VulcanRTFuncs.Functions.Round((Vulcan.__VOFloat)(VulcanRTFuncs.Functions.Max((Vulcan.__Usual)0, (Vulcan.__Usual)(this.nMaxX - sCanvasArea.Width))) / nPixelsPerHor, 0)));
             if (x == 0 && this.nScrolledX > 0)
             {
                 x = 1;
@@ -161,7 +170,7 @@ namespace CalvaVex.Classmate
             this.oWinHorScrollBar.Range = oRange;
             this.oWinHorScrollBar.Position = x;
             y = (int)VulcanRTFuncs.Functions.Round((Vulcan.__Usual)((Vulcan.__VOFloat)this.nScrolledY / nPixelsPerVer), 0);
-            oRange = new cRange(0, (Vulcan.__Usual)(VulcanRTFuncs.Functions.Round((Vulcan.__Usual)(VulcanRTFuncs.Functions.Max((Vulcan.__Usual)0, (Vulcan.__Usual)(this.nMaxY - sCanvasArea.Height))) / nPixelsPerVer, 0)));
+            oRange = new cRange(0, (Vulcan.__Usual)(VulcanRTFuncs.Functions.Round((Vulcan.__VOFloat)(VulcanRTFuncs.Functions.Max((Vulcan.__Usual)0, (Vulcan.__Usual)(this.nMaxY - sCanvasArea.Height))) / nPixelsPerVer, 0)));
             if (y == 0 && this.nScrolledY > 0)
             {
                 y = 1;

@@ -11,6 +11,20 @@ namespace CalvaVex.Classmate
         protected cToolbar oLocalToolbar;
         protected unsafe void* hLastFocusedControl;
         protected cIOleInPlaceUIWindow oIOleInPlaceUIWindow;
+        /// <summary>An MDI child window in the client of its owner, the shell (first argument); it becomes
+        /// the active child.</summary>
+        public unsafe cMDIChild(params __Usual[] args) : base(args)
+        {
+            cMDIShell oShell = this.oParent as cMDIShell;
+            void* hClient = oShell == null ? null : oShell.Handle(4);
+            _CreateWindow(0x00000040u /*WS_EX_MDICHILD*/, CalvaVex_Classmate_Gui.Functions.__WindowClassName, "",
+                0x40000000u | 0x10000000u | 0x04000000u | 0x02000000u | 0x00CF0000u,   // WS_CHILD WS_VISIBLE WS_CLIPSIBLINGS WS_CLIPCHILDREN WS_OVERLAPPEDWINDOW
+                0, 0, 400, 300, hClient, null);
+            if (hClient != null)
+            {
+                VeltaTro.Functions.SendMessage(hClient, __WindowMessages.WM_MDIACTIVATE, (uint)(IntPtr)this.hWnd, 0);
+            }
+        }
         public override unsafe int _Default(cEvent oEvent)
         {
             return VeltaTro.Functions.DefMDIChildProc(oEvent.hWnd, oEvent.uMsg, oEvent.wParam, oEvent.lParam);

@@ -21,7 +21,7 @@ namespace CalvaVex.Classmate
         {
             void* hWnd;
             cMDIChild _assignTmp;
-            hWnd = VeltaTro.Functions.SendMessage(this.hWndClient, __WindowMessages.WM_MDIGETACTIVE, 0u, 0);
+            hWnd = (void*)(IntPtr)VeltaTro.Functions.SendMessage(this.hWndClient, __WindowMessages.WM_MDIGETACTIVE, 0u, 0);
             _assignTmp = (cMDIChild)(object)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hWnd);
             return _assignTmp;
         }
@@ -174,14 +174,14 @@ namespace CalvaVex.Classmate
             {
                 return oControl._ProcessCommandMsg(oEvent);
             }
-            if ((this.ActiveContextMenu != null) && (this.ActiveContextMenu._ProcessCommandMsg(oEvent) != 0))
+            if ((this.ActiveContextMenu != null) && (this.ActiveContextMenu._ProcessCommandMsg(oEvent)))
             {
                 return 0;
             }
             oActiveMDIChild = this.GetActiveMDIChild();
             if ((oActiveMDIChild == null) || (oActiveMDIChild.Menu == null))
             {
-                if ((this.oMenu != null) && (this.oMenu._ProcessCommandMsg(oEvent) != 0))
+                if ((this.oMenu != null) && (this.oMenu._ProcessCommandMsg(oEvent)))
                 {
                     return 0;
                 }

@@ -10,6 +10,15 @@ namespace CalvaVex.Classmate
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
 	public class cModalDialog : cBaseDialog
 	{
+		/// <summary>cModalDialog(oOwner, xResourceID): the dialog is made and runs its modal loop in Show.</summary>
+		public cModalDialog(params __Usual[] args) : base(args)
+		{
+			if (this.oResourceID == null)
+			{
+				this.oResourceID = new cResourceID(new __Usual[] { (__Usual)GetType().Name });
+			}
+		}
+
 		public override unsafe bool EndWindow()
 		{
 			return VeltaTro.Functions.EndDialog((void*)this.hWnd, this.nResult);

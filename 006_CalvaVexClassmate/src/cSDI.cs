@@ -13,6 +13,13 @@ namespace CalvaVex.Classmate
     {
         protected void* hLastFocusedControl;
 
+        /// <summary>A top-level window (hidden until Show); its owner is the first argument, if any.</summary>
+        public cSDI(params Vulcan.__Usual[] args) : base(args)
+        {
+            _CreateWindow(0u, CalvaVex_Classmate_Gui.Functions.__WindowClassName, "", 0x00CF0000u | 0x02000000u,   // WS_OVERLAPPEDWINDOW | WS_CLIPCHILDREN
+                unchecked((int)0x80000000), 0, unchecked((int)0x80000000), 0, (void*)this.ParenthWnd, null);
+        }
+
         ///<summary>
         /// Invoked by the system when the SDI Window is destroyed.
         ///</summary>

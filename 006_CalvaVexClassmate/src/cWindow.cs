@@ -333,6 +333,49 @@ namespace CalvaVex.Classmate
 		public virtual int OnHeaderControlItemClick(cHeaderControlItemClickEvent oEvent) { return 0; }
 		public virtual int OnSplitBarChange(cSplitBarChangeEvent oEvent) { return 0; }
 
+		public virtual int OnDateTimePickerChange(cControlNotifyEvent oEvent) { return 0; }
+		public virtual int OnMonthCalendarDateSelect(cControlNotifyEvent oEvent) { return 0; }
+		public virtual int OnControlItemDrag(cControlItemDragEvent oEvent) { return 0; }
+
+		// ---- drag and drop (OLE drop target): EnableDragDrop makes the window a target; the handlers
+		// answer with the effect (DROPEFFECT_*) ----
+		protected bool lDragDropEnabled;
+
+		public virtual bool EnableDragDrop(bool lEnable)
+		{
+			lDragDropEnabled = lEnable;
+			return true;
+		}
+
+		public virtual bool IsDragDropEnabled
+		{
+			get { return lDragDropEnabled; }
+		}
+
+		public virtual int OnIDropTarget_DragEnter(cDropTargetEvent oEvent) { return 0; }
+		public virtual int OnIDropTarget_DragOver(cDropTargetEvent oEvent) { return 0; }
+		public virtual int OnIDropTarget_DragLeave() { return 0; }
+		public virtual int OnIDropTarget_Drop(cDropTargetEvent oEvent) { return 0; }
+
+		// ---- the window as container of OLE sites (the frame's in-place interfaces: cWindow.Menus.cs) ----
+		/// <summary>The OLE site whose object is UI-active in this window.</summary>
+		public cOleSiteEx _UIActiveOLESite;
+
+		public virtual void OnOleSiteSave(cOleSiteEx oSite)
+		{
+		}
+
+		// ---- the window's own scroll bars (WS_HSCROLL, WS_VSCROLL) ----
+		public virtual cScrollBar WindowHorizontalScrollBar
+		{
+			get { return oWinHorScrollBar; }
+		}
+
+		public virtual cScrollBar WindowVerticalScrollBar
+		{
+			get { return oWinVerScrollBar; }
+		}
+
 		/// <summary>The name of the field of this window that holds the control, without its oCC/oDC prefix.</summary>
 		protected virtual string _ControlName(cControl oControl)
 		{
@@ -664,6 +707,10 @@ namespace CalvaVex.Classmate
 				cBoundingBox oBox = new cBoundingBox();
 				oBox.Left = p.X; oBox.Top = p.Y; oBox.Right = p.X + d.Width; oBox.Bottom = p.Y + d.Height;
 				return oBox;
+			}
+			set
+			{
+				VeltaTro.Functions.SetWindowPos((void*)hWnd, null, value.Left, value.Top, value.Right - value.Left, value.Bottom - value.Top, 0x0004u | 0x0010u);
 			}
 		}
 

@@ -105,6 +105,30 @@ namespace CalvaVex_Classmate_Gui
 			return GCHandle.FromIntPtr(p).Target as cWindow;
 		}
 
+		public static cWindow WindowObjectFromHandle(int hWnd)
+		{
+			return WindowObjectFromHandle((IntPtr)hWnd);
+		}
+
+		/// <summary>Pixels per logical inch of the screen, across and down.</summary>
+		public static int CalcHPixelsPerInch()
+		{
+			return __ScreenCaps(88);       // LOGPIXELSX
+		}
+
+		public static int CalcVPixelsPerInch()
+		{
+			return __ScreenCaps(90);       // LOGPIXELSY
+		}
+
+		private static int __ScreenCaps(int nIndex)
+		{
+			void* hDC = VeltaTro.Functions.GetDC(null);
+			int n = VeltaTro.Functions.GetDeviceCaps(hDC, nIndex);
+			VeltaTro.Functions.ReleaseDC(null, hDC);
+			return n;
+		}
+
 		private static cWindow __FromSelf(int lParam)
 		{
 			__WCSelfPtr* pSelf = (__WCSelfPtr*)(IntPtr)(long)(uint)lParam;
@@ -250,6 +274,12 @@ namespace CalvaVex_Classmate_Gui
 		public static void cmGUIDLLInit()
 		{
 			__RegisterClasses();
+		}
+
+		/// <summary>The library's start-up call, made by the programs for each library they use.</summary>
+		public static void __n9f7b49565799606c48825301()
+		{
+			CalvaVex_Classmate_Base.Functions.__InitAll();
 		}
 
 		/// <summary>The module's init procedure (Module1.RunInitProcs).</summary>
