@@ -18,24 +18,15 @@ public partial class cComboBoxEx : cComboBox {
     private const uint CBEM_GETITEMA = 0x0404;
     private const uint CBEIF_TEXT = 0x01, CBEIF_IMAGE = 0x02, CBEIF_SELECTEDIMAGE = 0x04, CBEIF_OVERLAY = 0x08, CBEIF_INDENT = 0x10, CBEIF_LPARAM = 0x20;
 
-    // COMBOBOXEXITEMA: mask, iItem, pszText, cchTextMax, iImage, iSelectedImage, iOverlay, iIndent, lParam
-    [StructLayout(LayoutKind.Sequential)]
-    protected unsafe struct _ComboBoxExItem {
-        public uint mask;
-        public int iItem;
-        public byte* pszText;
-        public int cchTextMax, iImage, iSelectedImage, iOverlay, iIndent, lParam;
-    }
-
     /// <summary>Inserts an item with its images and value before nPos (-1: at the end); returns its index.</summary>
     public virtual unsafe int InsertItemEx(string cItem, int nPos, int nImage, int nSelectedImage, int nOverlay, int nIndent, __Usual uRetValue) {
         if ((IntPtr)hWnd == IntPtr.Zero) return -1;
-        _ComboBoxExItem* pItem = (_ComboBoxExItem*)RT.MemAlloc((uint)sizeof(_ComboBoxExItem));
+        _winCOMBOBOXEXITEM* pItem = (_winCOMBOBOXEXITEM*)RT.MemAlloc((uint)sizeof(_winCOMBOBOXEXITEM));
         void* ptr = (void*)RT.StringAlloc(cItem + "\0");
         RT.AAdd(aValues, uRetValue);
         pItem->mask = CBEIF_TEXT | CBEIF_INDENT | CBEIF_LPARAM | (nImage >= 0 ? CBEIF_IMAGE : 0) | (nSelectedImage >= 0 ? CBEIF_SELECTEDIMAGE : 0) | (nOverlay >= 0 ? CBEIF_OVERLAY : 0);
         pItem->iItem = nPos;
-        pItem->pszText = (byte*)ptr;
+        pItem->pszText = new __Psz((IntPtr)ptr);
         pItem->iImage = nImage;
         pItem->iSelectedImage = nSelectedImage;
         pItem->iOverlay = nOverlay;
@@ -49,7 +40,7 @@ public partial class cComboBoxEx : cComboBox {
 
     /// <summary>The item's data: the (1-based) position of its value in aValues; 0: none.</summary>
     protected virtual unsafe int _GetlParam(uint nItem) {
-        _ComboBoxExItem* pItem = (_ComboBoxExItem*)RT.MemAlloc((uint)sizeof(_ComboBoxExItem));
+        _winCOMBOBOXEXITEM* pItem = (_winCOMBOBOXEXITEM*)RT.MemAlloc((uint)sizeof(_winCOMBOBOXEXITEM));
         pItem->mask = CBEIF_LPARAM;
         pItem->iItem = (int)nItem;
         int nRet = SendMessage(CBEM_GETITEMA, 0, (int)(IntPtr)pItem) != 0 ? pItem->lParam : 0;
