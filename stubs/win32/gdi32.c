@@ -2,7 +2,9 @@
    handles with their state; what is drawn on a window, memory or printer DC is dropped, since
    nothing is shown; what is drawn on an enhanced-metafile DC is recorded as EMF records, which
    EnumEnhMetaFile hands back record by record and PlayEnhMetaFileRecord plays onto a DC.
-   The printer is one stand-in: A4 paper at 300 dots per inch. */
+   The printer is one stand-in at 300 dots per inch, A4 unless the DEVMODE it is created with names
+   another paper or landscape; between StartPage and EndPage a printer DC records like a metafile DC,
+   and EndPage hands the page, an enhanced metafile, to printer.c, which keeps it as an .emf file. */
 #define _GNU_SOURCE
 #include "win32gui.h"
 #include <stdlib.h>
@@ -33,7 +35,7 @@ typedef struct DC {
     int kind;                                      /* 0 window/screen, 1 memory, 2 printer, 3 information, 4 metafile */
     HWND hwnd; DCSTATE s; DCSTATE saved[16]; int nsaved;
     unsigned char *buf; size_t len, cap; DWORD nrec; HGDIOBJ objs[256]; int nobjs;
-    char *file; RECT frame, bounds; int hasbounds, refprinter, page, indoc;
+    char *file; RECT frame, bounds; int hasbounds, refprinter, page, indoc, inpage, job, pw10, ph10;   /* paper in 1/10 mm */
 } DC;
 
 /* ---- objects ---- */
@@ -173,6 +175,7 @@ static HDC new_dc(int kind, HWND hwnd)
     d->s.text = 0; d->s.bk = 0xFFFFFF; d->s.bkmode = 2; d->s.rop2 = 13; d->s.mapmode = 1; d->s.stretch = 1;
     d->s.wext.cx = d->s.wext.cy = d->s.vext.cx = d->s.vext.cy = 1;
     if (kind == 1) d->s.bitmap = CreateCompatibleBitmap(NULL, 1, 1);
+    w32_paper_size(9, &d->pw10, &d->ph10);
     return w32_handle_new(kind == 4 ? H_ENHMETADC : H_DC, d);
 }
 
@@ -181,14 +184,39 @@ HDC GetDC(HWND h) { return new_dc(0, h); }
 HDC GetWindowDC(HWND h) { return new_dc(0, h); }
 HDC CreateCompatibleDC(HDC h) { return new_dc(1, NULL); }
 
+static int printerish(DC *d) { return d->kind == 2 || d->kind == 3 || (d->kind == 4 && d->refprinter); }
+
 static int is_printer(const char *driver, const char *device)
 {
     return (device && !strcasecmp(device, w32_printer_name)) || (driver && !strcasecmp(driver, "WINSPOOL"));
 }
+/* the paper of a DEVMODEA: dmOrientation at 44, dmPaperSize 46, dmPaperLength 48, dmPaperWidth 50 (1/10 mm) */
+static void dc_paper(DC *d, const void *dm)
+{
+    if (!d || !dm) return;
+    const unsigned char *b = dm;
+    DWORD fields; int16_t v[4];
+    memcpy(&fields, b + 40, 4); memcpy(v, b + 44, 8);
+    if (fields & 0x2) w32_paper_size(v[1], &d->pw10, &d->ph10);
+    if ((fields & 0x4) && v[2] > 0) d->ph10 = v[2];
+    if ((fields & 0x8) && v[3] > 0) d->pw10 = v[3];
+    if ((fields & 0x1) && v[0] == 2) { int t = d->pw10; d->pw10 = d->ph10; d->ph10 = t; }   /* DMORIENT_LANDSCAPE */
+}
 HDC CreateDCA(const char *driver, const char *device, const char *port, const void *dm)
 {
     if (driver && !strcasecmp(driver, "DISPLAY")) return new_dc(0, NULL);
-    return is_printer(driver, device) ? new_dc(2, NULL) : NULL;
+    if (!is_printer(driver, device)) return NULL;
+    HDC h = new_dc(2, NULL);
+    dc_paper(dc(h), dm);
+    return h;
+}
+HDC ResetDCA(HDC h, const void *dm)
+{
+    DC *d = dc(h);
+    if (!d || !printerish(d) || d->inpage) return NULL;
+    w32_paper_size(9, &d->pw10, &d->ph10);
+    dc_paper(d, dm);
+    return h;
 }
 HDC CreateICA(const char *driver, const char *device, const char *port, const void *dm)
 {
@@ -220,7 +248,8 @@ HDC BeginPaint(HWND w, PAINTSTRUCT *ps)
 }
 BOOL EndPaint(HWND w, const PAINTSTRUCT *ps) { DeleteDC(ps->hdc); return 1; }
 
-static int printerish(DC *d) { return d->kind == 2 || d->kind == 3 || (d->kind == 4 && d->refprinter); }
+
+static int dots(int mm10) { return (mm10 * 300 + 127) / 254; }   /* 1/10 mm at 300 dpi */
 
 int GetDeviceCaps(HDC h, int i)
 {
@@ -229,17 +258,17 @@ int GetDeviceCaps(HDC h, int i)
     int p = printerish(d);
     switch (i) {
     case 2: return d->kind == 4 ? 5 : p ? 2 : 1;   /* TECHNOLOGY */
-    case 4: return p ? 201 : 320;                  /* HORZSIZE (mm) */
-    case 6: return p ? 288 : 240;                  /* VERTSIZE */
-    case 8: return p ? 2380 : 1024;                /* HORZRES */
-    case 10: return p ? 3408 : 768;                /* VERTRES */
+    case 4: return p ? (dots(d->pw10) - 100) * 254 / 3000 : 320;   /* HORZSIZE (mm) */
+    case 6: return p ? (dots(d->ph10) - 100) * 254 / 3000 : 240;   /* VERTSIZE */
+    case 8: return p ? dots(d->pw10) - 100 : 1024;                 /* HORZRES: the page less 50 dots each side */
+    case 10: return p ? dots(d->ph10) - 100 : 768;                 /* VERTRES */
     case 12: return 24;                            /* BITSPIXEL */
     case 14: return 1;                             /* PLANES */
     case 24: return -1;                            /* NUMCOLORS */
     case 38: return 0x7E99;                        /* RASTERCAPS */
     case 88: case 90: return p ? 300 : 96;         /* LOGPIXELSX/Y */
-    case 110: return p ? 2480 : 0;                 /* PHYSICALWIDTH */
-    case 111: return p ? 3508 : 0;                 /* PHYSICALHEIGHT */
+    case 110: return p ? dots(d->pw10) : 0;        /* PHYSICALWIDTH */
+    case 111: return p ? dots(d->ph10) : 0;        /* PHYSICALHEIGHT */
     case 112: case 113: return p ? 50 : 0;         /* PHYSICALOFFSETX/Y */
     }
     return 0;
@@ -257,11 +286,12 @@ static void *rec(DC *d, DWORD type, size_t size)
     return e;
 }
 
-static DC *mf(HDC h) { DC *d = dc(h); return d && d->kind == 4 ? d : NULL; }
+#define RECORDING(d) ((d)->kind == 4 || (d)->inpage)    /* a metafile DC, or a printer DC inside a page */
+static DC *mf(HDC h) { DC *d = dc(h); return d && RECORDING(d) ? d : NULL; }
 
 static void bound(DC *d, LONG l, LONG t, LONG r, LONG b)
 {
-    if (!d || d->kind != 4) return;
+    if (!d || !RECORDING(d)) return;
     if (!d->hasbounds) { d->bounds.left = l; d->bounds.top = t; d->bounds.right = r; d->bounds.bottom = b; d->hasbounds = 1; return; }
     if (l < d->bounds.left) d->bounds.left = l;
     if (t < d->bounds.top) d->bounds.top = t;
@@ -312,7 +342,7 @@ HGDIOBJ SelectObject(HDC h, HGDIOBJ o)
     }
     HGDIOBJ old = *slotp;
     *slotp = o;
-    if (d->kind == 4 && w32_handle_type(o) != H_BITMAP) { DWORD ih = mf_index(d, o); rec_dword(h, 37, ih); }
+    if (RECORDING(d) && w32_handle_type(o) != H_BITMAP) { DWORD ih = mf_index(d, o); rec_dword(h, 37, ih); }
     return old;
 }
 
@@ -357,7 +387,7 @@ int SaveDC(HDC h)
     DC *d = dc(h);
     if (!d || d->nsaved >= 16) return 0;
     d->saved[d->nsaved++] = d->s;
-    if (d->kind == 4) rec(d, 33, 8);
+    if (RECORDING(d)) rec(d, 33, 8);
     return d->nsaved;
 }
 
@@ -369,7 +399,7 @@ BOOL RestoreDC(HDC h, int n)
     if (to < 0 || to >= d->nsaved) return 0;
     d->s = d->saved[to];
     d->nsaved = to;
-    if (d->kind == 4) { LONG *p = rec(d, 34, 12); p[2] = n < 0 ? n : -1; }
+    if (RECORDING(d)) { LONG *p = rec(d, 34, 12); p[2] = n < 0 ? n : -1; }
     return 1;
 }
 
@@ -407,7 +437,7 @@ static BOOL box(HDC h, DWORD type, int l, int t, int r, int b, int cw, int ch)
     DC *d = dc(h);
     if (!d) return 0;
     bound(d, l, t, r - 1, b - 1);
-    if (d->kind == 4) {
+    if (RECORDING(d)) {
         LONG *p = rec(d, type, type == 44 ? 32 : 24);
         p[2] = l; p[3] = t; p[4] = r; p[5] = b;
         if (type == 44) { p[6] = cw; p[7] = ch; }
@@ -430,7 +460,7 @@ static BOOL poly(HDC h, DWORD type, const POINT *pt, int n)
         if (pt[i].y > b) b = pt[i].y;
     }
     bound(d, l, t, r, b);
-    if (d->kind == 4) {
+    if (RECORDING(d)) {
         LONG *p = rec(d, type, 28 + 8 * (size_t)n);
         p[2] = l; p[3] = t; p[4] = r; p[5] = b; p[6] = n;
         memcpy(p + 7, pt, 8 * (size_t)n);
@@ -445,7 +475,7 @@ static BOOL blt(HDC h, int x, int y, int cx, int cy, DWORD rop)
     DC *d = dc(h);
     if (!d) return 0;
     bound(d, x, y, x + cx - 1, y + cy - 1);
-    if (d->kind == 4) {                            /* EMR_BITBLT without a source bitmap */
+    if (RECORDING(d)) {                            /* EMR_BITBLT without a source bitmap */
         LONG *p = rec(d, 76, 100);
         p[2] = x; p[3] = y; p[4] = x + cx - 1; p[5] = y + cy - 1;
         p[6] = x; p[7] = y; p[8] = cx; p[9] = cy; p[10] = (LONG)rop;
@@ -481,7 +511,7 @@ int StretchDIBits(HDC h, int x, int y, int cx, int cy, int sx, int sy, int scx, 
     DC *d = dc(h);
     if (!d) return 0;
     bound(d, x, y, x + cx - 1, y + cy - 1);
-    if (d->kind == 4) {
+    if (RECORDING(d)) {
         LONG hgt = bmi ? ((const LONG *)bmi)[2] : 0;
         DWORD cbBmi = bmi_size(bmi, usage), cbBits = bits && bmi ? bits_size(bmi, (DWORD)(hgt < 0 ? -hgt : hgt)) : 0;
         cbBmi = (cbBmi + 3) & ~3u;
@@ -550,7 +580,7 @@ BOOL ExtTextOutA(HDC h, int x, int y, UINT opts, const RECT *rc, const char *s, 
     SIZE sz;
     GetTextExtentPoint32A(h, s, (int)n, &sz);
     bound(d, x, y, x + sz.cx, y + sz.cy);
-    if (d->kind == 4) {                            /* EMR_EXTTEXTOUTW: the text in UTF-16, then the widths */
+    if (RECORDING(d)) {                            /* EMR_EXTTEXTOUTW: the text in UTF-16, then the widths */
         size_t offs = 76, offdx = offs + ((n * 2 + 3) & ~3u);
         LONG *p = rec(d, 84, offdx + 4 * (size_t)n);
         p[2] = x; p[3] = y; p[4] = x + sz.cx; p[5] = y + sz.cy;
@@ -572,7 +602,7 @@ BOOL GdiComment(HDC h, UINT n, const BYTE *data)
 {
     DC *d = dc(h);
     if (!d) return 0;
-    if (d->kind == 4) { DWORD *p = rec(d, 70, 12 + n); p[2] = n; memcpy(p + 3, data, n); }
+    if (RECORDING(d)) { DWORD *p = rec(d, 70, 12 + n); p[2] = n; memcpy(p + 3, data, n); }
     return 1;
 }
 
@@ -581,7 +611,7 @@ static BOOL fill(HDC h, const RECT *r, HGDIOBJ br)
     DC *d = dc(h);
     if (!d) return 0;
     bound(d, r->left, r->top, r->right - 1, r->bottom - 1);
-    if (d->kind == 4) {                            /* EMR_FILLRGN with one rectangle */
+    if (RECORDING(d)) {                            /* EMR_FILLRGN with one rectangle */
         DWORD ih = mf_index(d, br);
         LONG *p = rec(d, 71, 32 + 48);
         p[2] = r->left; p[3] = r->top; p[4] = r->right - 1; p[5] = r->bottom - 1; p[6] = 48; p[7] = (LONG)ih;
@@ -622,22 +652,24 @@ HDC CreateEnhMetaFileA(HDC ref, const char *file, const RECT *frame, const char 
     HDC h = new_dc(4, NULL);
     DC *d = dc(h), *r = dc(ref);
     d->refprinter = r && printerish(r);
+    if (d->refprinter) { d->pw10 = r->pw10; d->ph10 = r->ph10; }
     if (file) d->file = strdup(file);
     if (frame) d->frame = *frame;
     rec(d, 1, 108);                                /* EMR_HEADER, completed when the file is closed */
     return h;
 }
 
-HENHMETAFILE CloseEnhMetaFile(HDC h)
+/* ends the records of a metafile or printer page: EMR_EOF, the header completed; the records stay in d */
+static void finish_records(DC *d)
 {
-    DC *d = mf(h);
-    if (!d) return NULL;
     DWORD *e = rec(d, 14, 20);                     /* EMR_EOF */
     e[4] = 20; e[3] = 16;
     unsigned char *hd = d->buf;
     LONG *bounds = (LONG *)(hd + 8), *fr = (LONG *)(hd + 24);
     if (d->hasbounds) memcpy(bounds, &d->bounds, 16);
-    int pxx = d->refprinter ? 2380 : 1024, pxy = d->refprinter ? 3408 : 768, mmx = d->refprinter ? 201 : 320, mmy = d->refprinter ? 288 : 240;
+    int p = printerish(d);
+    int pxx = p ? dots(d->pw10) - 100 : 1024, pxy = p ? dots(d->ph10) - 100 : 768;
+    int mmx = p ? pxx * 254 / 3000 : 320, mmy = p ? pxy * 254 / 3000 : 240;
     if (d->frame.right || d->frame.bottom) memcpy(fr, &d->frame, 16);
     else { fr[0] = bounds[0] * mmx * 100 / pxx; fr[1] = bounds[1] * mmy * 100 / pxy; fr[2] = bounds[2] * mmx * 100 / pxx; fr[3] = bounds[3] * mmy * 100 / pxy; }
     DWORD *hw = (DWORD *)hd;
@@ -647,6 +679,13 @@ HENHMETAFILE CloseEnhMetaFile(HDC h)
     WORD nh = (WORD)(d->nobjs + 1); memcpy(hd + 56, &nh, 2);
     hw[18] = (DWORD)pxx; hw[19] = (DWORD)pxy; hw[20] = (DWORD)mmx; hw[21] = (DWORD)mmy;
     hw[25] = (DWORD)mmx * 1000; hw[26] = (DWORD)mmy * 1000;
+}
+
+HENHMETAFILE CloseEnhMetaFile(HDC h)
+{
+    DC *d = mf(h);
+    if (!d || d->kind != 4) return NULL;
+    finish_records(d);
     EMF *m = new_emf(d->buf, d->len);
     if (d->file) { FILE *f = fopen(d->file, "wb"); if (f) { fwrite(m->data, 1, m->size, f); fclose(f); } }
     DeleteDC(h);
@@ -807,10 +846,57 @@ BOOL EnumEnhMetaFile(HDC h, HENHMETAFILE hemf, ENHMFENUMPROC proc, void *data, c
 static int play_one(HDC h, HANDLETABLE *ht, const ENHMETARECORD *r, int n, void *data) { return PlayEnhMetaFileRecord(h, ht, r, (UINT)n); }
 BOOL PlayEnhMetaFile(HDC h, HENHMETAFILE hemf, const RECT *rc) { return EnumEnhMetaFile(h, hemf, play_one, NULL, rc); }
 
-/* ---- printing onto the stand-in printer: pages are counted, the drawing is dropped ---- */
-int StartDocA(HDC h, const void *docinfo) { DC *d = dc(h); if (!d || d->kind != 2 || d->indoc) return 0; d->indoc = 1; d->page = 0; return 1; }
-int StartPage(HDC h) { DC *d = dc(h); if (!d || !d->indoc) return 0; d->page++; return 1; }
-int EndPage(HDC h) { DC *d = dc(h); return d && d->indoc ? 1 : 0; }
-int EndDoc(HDC h) { DC *d = dc(h); if (!d || !d->indoc) return 0; d->indoc = 0; return 1; }
-int AbortDoc(HDC h) { return EndDoc(h); }
+/* ---- printing onto the stand-in printer: each page is recorded as an enhanced metafile, which
+   printer.c keeps as a file of the printer's folder ---- */
+int StartDocA(HDC h, const void *docinfo)
+{
+    DC *d = dc(h);
+    if (!d || d->kind != 2 || d->indoc) return 0;
+    const char *name = docinfo ? *(const char *const *)((const char *)docinfo + sizeof(void *)) : NULL;   /* DOCINFOA.lpszDocName */
+    d->indoc = 1; d->page = 0;
+    d->job = w32_printer_startdoc(name);
+    return d->job;
+}
+
+int StartPage(HDC h)
+{
+    DC *d = dc(h);
+    if (!d || !d->indoc || d->inpage) return 0;
+    d->page++;
+    d->len = 0; d->nrec = 0; d->nobjs = 0; d->hasbounds = 0;
+    memset(&d->frame, 0, sizeof d->frame);
+    rec(d, 1, 108);                                /* EMR_HEADER, completed by EndPage */
+    d->inpage = 1;
+    HGDIOBJ sel[3] = { d->s.pen, d->s.brush, d->s.font };   /* the page starts with the objects selected */
+    for (int i = 0; i < 3; i++) if (sel[i]) { DWORD ih = mf_index(d, sel[i]); rec_dword(h, 37, ih); }
+    return 1;
+}
+
+int EndPage(HDC h)
+{
+    DC *d = dc(h);
+    if (!d || !d->indoc || !d->inpage) return 0;
+    finish_records(d);
+    d->inpage = 0;
+    w32_printer_savepage(d->job, d->page, d->buf, d->len);
+    d->len = 0; d->nrec = 0;
+    return 1;
+}
+
+int EndDoc(HDC h)
+{
+    DC *d = dc(h);
+    if (!d || !d->indoc) return 0;
+    if (d->inpage) EndPage(h);
+    d->indoc = 0;
+    return 1;
+}
+
+int AbortDoc(HDC h)
+{
+    DC *d = dc(h);
+    if (!d || !d->indoc) return 0;
+    d->inpage = 0; d->indoc = 0; d->len = 0; d->nrec = 0;     /* the page begun is dropped */
+    return 1;
+}
 int SetAbortProc(HDC h, void *proc) { return dc(h) ? 1 : 0; }

@@ -76,4 +76,8 @@ void w32_lowfree(void *p, size_t n);
 HDC w32_new_dc(HWND hwnd, int printer);
 /* comdlg32.c/gdi32.c: the stand-in printer */
 extern const char w32_printer_name[];
+/* printer.c: the stand-in printer's papers (1/10 mm, portrait) and the pages it keeps */
+int w32_paper_size(int paper, int *w10, int *h10);      /* 0 when the printer has no such paper (A4 is given) */
+int w32_printer_startdoc(const char *docname);           /* the number of the new print job */
+void w32_printer_savepage(int job, int page, const void *emf, size_t n);
 #endif
