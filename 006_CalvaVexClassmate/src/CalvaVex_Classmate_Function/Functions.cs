@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 
 namespace CalvaVex_Classmate_Function
 {
@@ -8,6 +11,97 @@ namespace CalvaVex_Classmate_Function
 		public static void __n9f7b49565799606c48825301()
 		{
 			CalvaVex_Classmate_Base.Functions.__InitAll();
+		}
+
+		/// <summary>The string upper-cased without leading and trailing blanks.</summary>
+		public static string UpperTrim(string cString)
+		{
+			return (cString ?? "").Trim().ToUpperInvariant();
+		}
+
+		/// <summary>A whole number as a string without blanks.</summary>
+		public static string Int2Str(int nValue)
+		{
+			return nValue.ToString(CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>A number with nDec decimals as a string without blanks (nLen: the width before trimming).</summary>
+		public static string Float2Str(double nValue, uint nLen, uint nDec)
+		{
+			return nValue.ToString("F" + nDec, CultureInfo.InvariantCulture);
+		}
+
+		private static readonly Dictionary<string, uint> aClipboardFormats = new Dictionary<string, uint>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>The number of a clipboard format by name: the same name gives the same number (0xC000 on).</summary>
+		public static uint cmRegisterClipboardFormat(string cFormat)
+		{
+			lock (aClipboardFormats)
+			{
+				uint n;
+				if (!aClipboardFormats.TryGetValue(cFormat, out n))
+				{
+					n = 0xC000u + (uint)aClipboardFormats.Count;
+					aClipboardFormats[cFormat] = n;
+				}
+				return n;
+			}
+		}
+
+		/// <summary>Deletes a file; true when it is gone.</summary>
+		public static bool cmDeleteFile(string cFile)
+		{
+			try
+			{
+				if (File.Exists(cFile))
+				{
+					File.Delete(cFile);
+				}
+				return !File.Exists(cFile);
+			}
+			catch (IOException)
+			{
+				return false;
+			}
+			catch (UnauthorizedAccessException)
+			{
+				return false;
+			}
+		}
+
+		private static int __LastSeparator(string cPath)
+		{
+			return Math.Max(Math.Max(cPath.LastIndexOf('\\'), cPath.LastIndexOf('/')), cPath.LastIndexOf(':'));
+		}
+
+		/// <summary>The drive and folder of a path, with its trailing separator ("" when it has none).</summary>
+		public static string cmParseFilePath(string cPath)
+		{
+			cPath = cPath ?? "";
+			return cPath.Substring(0, __LastSeparator(cPath) + 1);
+		}
+
+		/// <summary>The extension of a path's file name, without the dot.</summary>
+		public static string cmParseExt(string cPath)
+		{
+			cPath = cPath ?? "";
+			int nDot = cPath.LastIndexOf('.');
+			return nDot > __LastSeparator(cPath) ? cPath.Substring(nDot + 1) : "";
+		}
+
+		/// <summary>The path without the extension of its file name.</summary>
+		public static string cmParseAllWoExt(string cPath)
+		{
+			cPath = cPath ?? "";
+			int nDot = cPath.LastIndexOf('.');
+			return nDot > __LastSeparator(cPath) ? cPath.Substring(0, nDot) : cPath;
+		}
+
+		/// <summary>The file name of a path without its folder and extension.</summary>
+		public static string cmParseWoExt(string cPath)
+		{
+			string c = cmParseAllWoExt(cPath);
+			return c.Substring(__LastSeparator(c) + 1);
 		}
 	}
 }
