@@ -103,12 +103,44 @@ namespace CalvaVex.Classmate
       }
     }
 
-    public virtual int AbsLeft { get { return Math.Min(Left, Right); } }
-    public virtual int AbsRight { get { return Math.Max(Left, Right); } }
-    public virtual int AbsTop { get { return Math.Min(Top, Bottom); } }
-    public virtual int AbsBottom { get { return Math.Max(Top, Bottom); } }
-    public virtual int AbsWidth { get { return Math.Abs(Right - Left); } }
-    public virtual int AbsHeight { get { return Math.Abs(Bottom - Top); } }
+    /// <summary>The left edge whichever way the box runs; setting it moves that edge.</summary>
+    public virtual int AbsLeft
+    {
+      get { return Math.Min(Left, Right); }
+      set { if (Left <= Right) Left = value; else Right = value; }
+    }
+
+    public virtual int AbsRight
+    {
+      get { return Math.Max(Left, Right); }
+      set { if (Left <= Right) Right = value; else Left = value; }
+    }
+
+    public virtual int AbsTop
+    {
+      get { return Math.Min(Top, Bottom); }
+      set { if (Top <= Bottom) Top = value; else Bottom = value; }
+    }
+
+    public virtual int AbsBottom
+    {
+      get { return Math.Max(Top, Bottom); }
+      set { if (Top <= Bottom) Bottom = value; else Top = value; }
+    }
+
+    /// <summary>The width whichever way the box runs; setting it moves the right edge.</summary>
+    public virtual int AbsWidth
+    {
+      get { return Math.Abs(Right - Left); }
+      set { AbsRight = AbsLeft + value; }
+    }
+
+    /// <summary>The height whichever way the box runs; setting it moves the bottom edge.</summary>
+    public virtual int AbsHeight
+    {
+      get { return Math.Abs(Bottom - Top); }
+      set { AbsBottom = AbsTop + value; }
+    }
 
     /// <summary>Orders the edges: Left &lt;= Right and Top &lt;= Bottom.</summary>
     public virtual cBoundingBox Normalize()

@@ -8,7 +8,7 @@ using static CalvaVex_Classmate_Gui.Functions;
 namespace CalvaVex.Classmate
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
-	public class cColorDialog : cCommonDialog
+	public partial class cColorDialog : cCommonDialog
 	{
 
 		protected unsafe _winCHOOSECOLOR* sCC;

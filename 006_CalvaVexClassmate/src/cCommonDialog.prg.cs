@@ -7,7 +7,7 @@ using static CalvaVex_Classmate_Gui.Functions;
 namespace CalvaVex.Classmate
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
-	public class cCommonDialog : cBaseDialog
+	public partial class cCommonDialog : cBaseDialog
 	{
 		protected uint nError;
 

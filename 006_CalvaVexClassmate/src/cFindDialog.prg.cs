@@ -8,7 +8,7 @@ using static CalvaVex_Classmate_Gui.Functions;
 namespace CalvaVex.Classmate
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
-	public class cFindDialog : cCommonDialog
+	public partial class cFindDialog : cCommonDialog
 	{
 		protected unsafe _winFINDREPLACE* sFR;
 

@@ -8,7 +8,7 @@ using static CalvaVex_Classmate_Gui.Functions;
 namespace CalvaVex.Classmate
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
-	public class cFontDialog : cCommonDialog
+	public partial class cFontDialog : cCommonDialog
 	{
 		protected unsafe _winCHOOSEFONT* sCF;
 

@@ -9,7 +9,7 @@ using static CalvaVex_Classmate_Gui.Functions;
 namespace CalvaVex.Classmate
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
-	public class cOpenFileDialog : cCommonDialog
+	public partial class cOpenFileDialog : cCommonDialog
 	{
 		protected unsafe _WINOPENFILENAME* sOFN;
 

@@ -8,7 +8,7 @@ using static CalvaVex_Classmate_Gui.Functions;
 namespace CalvaVex.Classmate
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]	
-	public class cReplaceDialog : cFindDialog
+	public partial class cReplaceDialog : cFindDialog
 	{
 		public virtual unsafe string ReplaceText
 		{
