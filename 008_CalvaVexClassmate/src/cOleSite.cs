@@ -11,7 +11,7 @@ namespace CalvaVex.Classmate
 {
 	///<summary>OLE-Objekt-Dokument</summary>
 	///<seealso cref="cOleSite">cOleSite</seealso> 
-	public unsafe class cOleSite : cOleSiteEx
+	public unsafe partial class cOleSite : cOleSiteEx
 	{
 		//Properties
 		///<summary>m_oParent: Referenz auf das übergeordnete windows-Fenster</summary>
@@ -563,7 +563,7 @@ namespace CalvaVex.Classmate
 
 			CalvaVex_Classmate_Ole.Functions.VariantInit(sVarResult);
 			//Default: VT_BOOL 
-			sVarResult->vt = (short)VTYPE.BOOL;
+			sVarResult->vt = (ushort)VTYPE.BOOL;
 			//Default: Keiner Unterstützt
 			
 			if (nDISPID == (int)DISPID_AMBIENT.BACKCOLOR)
@@ -572,7 +572,7 @@ namespace CalvaVex.Classmate
 					return -2147352573; 
 
 				sVarResult->uVariant.lVal = (int)oOwner.BackgroundColor.ColorRef;
-				sVarResult->vt = (short)VTYPE.LONG;
+				sVarResult->vt = (ushort)VTYPE.LONG;
 				return CalvaVex_Classmate_Ole.Functions.S_OK;
 			}
 			//Font nicht notwendig
@@ -588,7 +588,7 @@ namespace CalvaVex.Classmate
 			else if(nDISPID == (int)DISPID_AMBIENT.LOCALEID)
 			{
 				sVarResult->uVariant.lVal = this.nLCID;
-				sVarResult->vt = (short)VTYPE.LONG;
+				sVarResult->vt = (ushort)VTYPE.LONG;
 				return CalvaVex_Classmate_Ole.Functions.S_OK;
 			}
 

@@ -403,7 +403,7 @@ namespace CalvaVex.Classmate
             }
             symName = cName;
             oComObject = OleUnWrapObject(oComObject, oType);
-            uValue = OleUnWrapObject(__Usual.ToObject(uValue));
+            uValue = (__Usual)OleUnWrapObject(__Usual.ToObject(uValue));
             // Retrieve type object
             otyp = oType;
             lIsProperty = (dims != null);
@@ -606,16 +606,16 @@ namespace CalvaVex.Classmate
                     {
                         OleDateTime vOleDateTime = new OleDateTime();
                         vOleDateTime.DateTime = (System.DateTime)oObject;
-                        uObject = (object)vOleDateTime;
+                        uObject = (__Usual)(object)vOleDateTime;
                     }
                 }
                 else if (oType.IsCOMObject)
                 {
-                    uObject = (object)new Vulcan.OleAutoObject(oObject, oType);
+                    uObject = (__Usual)(object)new Vulcan.OleAutoObject(oObject, oType);
                 }
                 else
                 {
-                    uObject = oObject;
+                    uObject = (__Usual)oObject;
                 }
             }
             return uObject;
@@ -895,7 +895,7 @@ namespace CalvaVex.Classmate
                         {
                             object nArgItem = OleUnWrapObject(__Usual.ToObject(args[nArg - 1]));
                             System.Type nArgType = (nArgItem != null ? nArgItem.GetType() : null);
-                            __Usual uArgItem = nArgItem;
+                            __Usual uArgItem = (__Usual)nArgItem;
                             bool lWasPtr = VulcanRTFuncs.Functions.IsPtr(uArgItem);
                             if (lWasPtr)
                             {
@@ -920,7 +920,7 @@ namespace CalvaVex.Classmate
                                 }
                                 if (!lFound)
                                 {
-                                    throw Error.VOError(2, sErrInfo, cArgName, (uint)nArg, new __Array(new __Usual[] { (object)oArg }));
+                                    throw Error.VOError(2, sErrInfo, cArgName, (uint)nArg, new __Array(new __Usual[] { (__Usual)(object)oArg }));
                                 }
                             }
                             else
@@ -949,7 +949,7 @@ namespace CalvaVex.Classmate
                                     if (VulcanRTFuncs.Functions.IsPtr(args[nArg - 1]))
                                     {
                                         __Usual* pArg = (__Usual*)(IntPtr)args[nArg - 1];
-                                        *pArg = oCallArgs[nArg - 1];
+                                        *pArg = (__Usual)oCallArgs[nArg - 1];
                                     }
                                 }
                             }
