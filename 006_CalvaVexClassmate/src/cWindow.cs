@@ -39,6 +39,9 @@ namespace CalvaVex.Classmate
 		protected void* pPrevWndProc;
 		protected string cCaption = "";
 		protected cColor oBackgroundColor;
+		/// <summary>The brush the window's background is painted with (its BackgroundColor, else the
+		/// system's button face colour).</summary>
+		protected cBrush oBkGndBrush = new cBrush(VeltaTro.Functions.GetSysColor(15));
 		protected List<cControl> aControls = new List<cControl>();
 		protected uint nRedrawSuspend;
 
@@ -540,6 +543,7 @@ namespace CalvaVex.Classmate
 			set
 			{
 				oBackgroundColor = value;
+				oBkGndBrush = new cBrush(value == null ? VeltaTro.Functions.GetSysColor(15) : value.ColorRef);
 				Repaint();
 			}
 		}

@@ -49,7 +49,7 @@ namespace VulcanRTFuncs
         internal static Hashtable TypeCache;
         internal static StaticLocalInitFlag SecondaryCacheInitFlag;
         internal static Hashtable MethodCache;
-        internal static StaticLocalInitFlag ConversionInitFlag;
+        internal static StaticLocalInitFlag ConversionInitFlag = new StaticLocalInitFlag();   // Send's method cache is made under its lock
         internal static __Array _StaticLocal_VulcanRTFuncs_Functions_SetLiteral_1109_9_aLiteral;
         internal static StaticLocalInitFlag LiteralArrayInitFlag;
         internal static bool _StaticLocal_VulcanRTFuncs_Functions_SetLiteral_1111_9_lInit;
