@@ -166,10 +166,12 @@ namespace CalvaVex.Classmate
         uint nFiles = VeltaTro.Functions.DragQueryFile(hDrop, 0xFFFFFFFF, null, 0);
         for (uint i = 0; i < nFiles; i++)
         {
-          uint n = VeltaTro.Functions.DragQueryFile(hDrop, i, null, 0);
-          byte* p = stackalloc byte[(int)n + 1];
-          VeltaTro.Functions.DragQueryFile(hDrop, i, p, n + 1);
-          AAdd(aFiles, Marshal.PtrToStringAnsi((IntPtr)p));
+          byte[] a = new byte[VeltaTro.Functions.DragQueryFile(hDrop, i, null, 0) + 1];
+          fixed (byte* p = a)
+          {
+            VeltaTro.Functions.DragQueryFile(hDrop, i, p, (uint)a.Length);
+            AAdd(aFiles, Marshal.PtrToStringAnsi((IntPtr)p));
+          }
         }
         return aFiles;
       }

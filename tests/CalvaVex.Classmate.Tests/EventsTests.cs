@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using CalvaVex.Classmate;
 using Vulcan;
 using Xunit;
@@ -11,12 +12,17 @@ public unsafe class EventsTests
 {
 	const uint WM_KEYDOWN = 0x0100, WM_CHAR = 0x0102, WM_HSCROLL = 0x0114, WM_MOUSEMOVE = 0x0200, WM_LBUTTONUP = 0x0202;
 	const uint MK_RBUTTON = 0x0002, MK_SHIFT = 0x0004, VK_F2 = 0x71;
-	const uint SB_LINEUP = 0, SB_PAGEDOWN = 3, SB_THUMBTRACK = 5;
+	const uint SB_LINEUP = 0, SB_PAGEDOWN = 3, SB_THUMBTRACK = 5, WM_DROPFILES = 0x0233;
+
+	// the shell's part of a drop (stubs/win32/shell32.c): an HDROP naming the files
+	[DllImport("libwin32.so")]
+	static extern IntPtr W32StubDropFiles(IntPtr hWnd, string cFiles, int x, int y);
 
 	class Shell : cSDI
 	{
 		public cMouseEvent oMouse;
 		public cKeyEvent oKey;
+		public __Array aDropped;
 		public int nToPosition = -1;
 		public int nType = -1;
 
@@ -24,6 +30,7 @@ public unsafe class EventsTests
 		public override int OnMouseMove(cMouseEvent oEvent) { oMouse = oEvent; return 0; }
 		public override int OnKeyDown(cKeyEvent oEvent) { oKey = oEvent; return 0; }
 		public override int OnKeyChar(cKeyEvent oEvent) { oKey = oEvent; return 0; }
+		public override int OnDropFiles(cFileDropEvent oEvent) { aDropped = oEvent.Files; return 0; }
 
 		public override int OnScrollBarChange(cScrollBarChangeEvent oEvent)
 		{
@@ -129,7 +136,7 @@ public unsafe class EventsTests
 	}
 
 	[Fact]
-	public void MouseAndKeyMessagesDecodeIntoTheirEvents()
+	public void MouseKeyAndDropMessagesDecodeIntoTheirEvents()
 	{
 		var oShell = new Shell();
 		void* h = oShell.Handle();
@@ -151,6 +158,11 @@ public unsafe class EventsTests
 		Assert.Equal(3, oShell.oKey.RepeatCount);
 		W.SendMessage(h, WM_CHAR, 'a', 1);
 		Assert.Equal((uint)'a', oShell.oKey.ASCIIChar);
+
+		IntPtr hDrop = W32StubDropFiles(IntPtr.Zero, "/tmp/a.rpt\n/tmp/Report 2.rpt", 10, 10);
+		W.SendMessage(h, WM_DROPFILES, (uint)(long)hDrop, 0);
+		Assert.Equal(2u, VulcanRTFuncs.Functions.ALen(oShell.aDropped));
+		Assert.Equal("/tmp/Report 2.rpt", (string)oShell.aDropped.__GetElement(1));
 	}
 
 	[Fact]
