@@ -115,10 +115,16 @@ namespace CalvaVex.Classmate
 			return true;
 		}
 
-		///<summary>Appends the object menu (its verbs and Convert...) to oMenu</summary>
+		///<summary>Appends the object menu to oMenu: the object's primary verb (command OLEVERB + 1) and Convert...
+		///(after a separator if lSeparator); a site without an object has none</summary>
 		public virtual bool _AddObjectMenu(cPopupMenu oMenu, bool lSeparator)
 		{
-			return pIOleObject != null && oMenu != null;
+			if (pIOleObject == null || oMenu == null)
+				return false;
+			if (lSeparator)
+				oMenu.AddItem(new cMenuItem { Type = 0x800u });          // MFT_SEPARATOR
+			return oMenu.AddItem(new cMenuItem { MenuID = (uint)(OLEVERB + 1), Caption = "&Edit" })
+				&& oMenu.AddItem(new cMenuItem { MenuID = (uint)IDMENU.CONVERTMENU, Caption = "Con&vert..." });
 		}
 
 		///<summary>The object moved (IOleInPlaceSite::OnPosRectChange): the site takes the new rectangle</summary>

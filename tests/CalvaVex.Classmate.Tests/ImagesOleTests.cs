@@ -8,6 +8,7 @@ using Vulcan;
 using Vulcan.VO;
 using Xunit;
 using W = VeltaTro.Functions;
+using OleDateTime = CalvaVex.Classmate.OleDateTime;
 
 // Images (bitmaps, icons, image lists, report pictures) drawn into metafiles, and OLE: a site whose
 // class is not registered, OLE dates.
@@ -98,8 +99,8 @@ public unsafe class ImagesOleTests
 		void* hMetaDC = W.CreateEnhMetaFile(null, new __Psz((string)null), null, new __Psz((string)null));
 		Assert.True(oImage.Clone().Draw(hMetaDC, 5, 7, 60, 60, 0, 0, true, true));
 		byte[] aRec = Records(W.CloseEnhMetaFile(hMetaDC)).Find(r => r.Key == EMR_STRETCHDIBITS).Value;
-		var sRec = new _winEMRSTRETCHDIBITS();
-		Marshal.PtrToStructure(Marshal.UnsafeAddrOfPinnedArrayElement(aRec, 0), sRec);
+		_winEMRSTRETCHDIBITS sRec;
+		fixed (byte* pRec = aRec) sRec = *(_winEMRSTRETCHDIBITS*)pRec;
 		Assert.Equal(new[] { 5, 7, 60, 40 }, new[] { sRec.xDest, sRec.yDest, sRec.cxDest, sRec.cyDest });
 		Assert.Equal(new[] { 0, 0, 3, 2 }, new[] { sRec.xSrc, sRec.ySrc, sRec.cxSrc, sRec.cySrc });
 		byte[] aPixels = new byte[sRec.cbBitsSrc];
