@@ -60,6 +60,8 @@ namespace CalvaVex.Classmate
 			oExtEditOptBtn = new cSpeedButton(this, ID_EXTEDITOPTBTN, new cPoint(0, 0), new cDimension(16, 16));
 			oExtEditOptBtn.Hide();
 
+			EnableVerticalScrollBar(true);
+			EnableHorizontalScrollBar(true);
 			Font = oFont;		// Row height, visible rows and the cache
 			_InitHorzScrollBar();
 		}
@@ -124,12 +126,6 @@ namespace CalvaVex.Classmate
 			}
 			SetWindowPos(oExtEditOptBtn.Handle(), null, oBB.Right - oBB.Height, oBB.Top,
 						 oBB.Height, oBB.Height, SWP_NOZORDER | SWP_NOACTIVATE);
-		}
-
-		/// <summary>Moves the drawn contents of a box by nDX, nDY pixels: the box is drawn again from the cache.</summary>
-		public virtual void ScrollDC(int nDX, int nDY, cBoundingBox oBB)
-		{
-			RepaintBoundingBox(oBB);
 		}
 
 		public override unsafe int OnPaint(cEvent oEvent)

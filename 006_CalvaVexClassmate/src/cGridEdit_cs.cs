@@ -22,9 +22,9 @@ namespace CalvaVex.Classmate
 
 		public override int OnFocusChange(cFocusChangeEvent oEvent)
 		{
-			if (!lEnding && oEvent.GotFocus && oEvent.wParam == 0)
+			if (!lEnding && oEvent.GotFocus)
 			{
-				// Ignore. This can happen when you alt-tab
+				// Ignore: the editor gets the focus when it is shown (and after alt-tab)
 			}
 			else
 			{

@@ -90,7 +90,7 @@ namespace CalvaVex.Classmate
 		{
 			VulcanRTFuncs.Functions.ASize(aSelected, 0);
 			Repaint();
-			base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+			base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 		}
 
 		public virtual bool _SelectUntil(int nStopRec, int nDirection)
@@ -131,7 +131,7 @@ namespace CalvaVex.Classmate
 				if (!lSuspendSelect)
 				{
 					_SelectRecord(oServer.RecNo);
-					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				}
 			}
 			return lOk;
@@ -146,7 +146,7 @@ namespace CalvaVex.Classmate
 				if (!lSuspendSelect)
 				{
 					_SelectRecord(oServer.RecNo);
-					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				}
 			}
 			return lOk;
@@ -159,7 +159,7 @@ namespace CalvaVex.Classmate
 			if (lOk)
 			{
 				_SelectRecord(oServer.RecNo);
-				base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+				base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 			}
 			return lOk;
 		}
@@ -176,7 +176,7 @@ namespace CalvaVex.Classmate
 				{
 					aSelected = VulcanRTFuncs.Functions.ASort((__Usual)VulcanRTFuncs.Functions.AClone(value));
 					Repaint();
-					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				}
 			}
 		}
@@ -190,7 +190,7 @@ namespace CalvaVex.Classmate
 				if (!lSuspendSelect)
 				{
 					_SelectRecord(oServer.RecNo);
-					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				}
 			}
 			return lOk;
@@ -252,7 +252,7 @@ namespace CalvaVex.Classmate
 				}
 				UpdateWindow();
 				lSuspendSelect = false;
-				base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+				base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				nRes = 0;
 			}
 			return nRes;
@@ -312,7 +312,7 @@ namespace CalvaVex.Classmate
 				}
 				UpdateWindow();
 				lSuspendSelect = false;
-				base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+				base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 			}
 			return nRetCode;
 		}
@@ -343,7 +343,7 @@ namespace CalvaVex.Classmate
 					}
 					UpdateWindow();
 					lSuspendSelect = false;
-					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				}
 				lSuspendSelect = false;
 			}
@@ -359,7 +359,7 @@ namespace CalvaVex.Classmate
 				if (!lSuspendSelect)
 				{
 					_SelectRecord(oServer.RecNo);
-					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				}
 			}
 			return lOk;
@@ -375,7 +375,7 @@ namespace CalvaVex.Classmate
 				if (oServer != null && _SelectRecord(oServer.RecNo))
 				{
 					RepaintBoundingBox(CurrentCellBoundingBox);
-					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				}
 			}
 			return lOk;
@@ -411,7 +411,7 @@ namespace CalvaVex.Classmate
 				oServer.Skip(-nRecNo);
 			}
 			Repaint();
-			base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+			base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 		}
 
 		public virtual uint SelectedItems
@@ -439,7 +439,7 @@ namespace CalvaVex.Classmate
 			{
 				_SelectRecord(nRecNo);
 			}
-			base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+			base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 			return true;
 		}
 
@@ -452,7 +452,7 @@ namespace CalvaVex.Classmate
 				if (!lSuspendSelect)
 				{
 					_SelectRecord(oServer.RecNo);
-					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { (__Usual)(object)this }));
+					base._FireEvent(0, new cDataBrowserCellSelectionChangeEvent(new __Usual[] { this }));
 				}
 			}
 			return lSkip;

@@ -63,8 +63,10 @@ public unsafe class BrowserTests
 		Assert.Equal(5, oBrowser.RecNo);
 		Assert.Equal(4, oBrowser.CurrentRowNo);
 
-		// a cell edited and ended with Enter is written to the server
+		// a cell of the focused browser edited and ended with Enter is written to the server
+		oBrowser.SetFocus();
 		Assert.True(oBrowser.EditBegin());
+		Assert.NotNull(oBrowser.Edit);
 		oBrowser.Edit.TextValue = "Eva";
 		W.SendMessage(oBrowser.Edit.Handle(), WM_KEYDOWN, VK_RETURN, 0);
 		Assert.Null(oBrowser.Edit);
