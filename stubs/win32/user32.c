@@ -122,6 +122,7 @@ typedef struct WND {
     HWND self; WCLASS *cls; WNDPROC proc; HWND parent, owner; DWORD style, exstyle; RECT rc; char *text;
     LONG id, userdata; PROP *props; char *extra; int nextra; int tid;
     WNDPROC dlgproc; int isdialog, ended; LONG endresult, msgresult, dlguser;
+    void *ctl, *bars;                              /* a control's own state (controls*.c), a window's scroll bars */
 } WND;
 
 #define classes (S->classes)
@@ -163,15 +164,23 @@ static WORD add_class(const char *name, UINT style, WNDPROC proc, int extra, HAN
     return atom;
 }
 
-/* the system's own classes: controls behave as plain windows keeping their text */
+/* the system's own classes: the controls keep their state in window procedures of controls*.c;
+   the others behave as plain windows keeping their text */
 static void init_classes(void)
 {
     if (S->classes_done) return;
     S->classes_done = 1;
-    static const char *sys[] = { "BUTTON", "EDIT", "STATIC", "LISTBOX", "COMBOBOX", "SCROLLBAR", "MDICLIENT",
-        "SysListView32", "SysTreeView32", "SysTabControl32", "SysHeader32", "ToolbarWindow32", "ReBarWindow32",
-        "msctls_statusbar32", "msctls_progress32", "msctls_trackbar32", "msctls_updown32", "tooltips_class32",
-        "SysDateTimePick32", "SysMonthCal32", "ComboBoxEx32", "RichEdit20A", "RICHEDIT", "#32769", NULL };
+    static const struct { const char *name; WNDPROC proc; } ctl[] = {
+        { "BUTTON", w32_button_proc }, { "EDIT", w32_edit_proc }, { "STATIC", w32_static_proc },
+        { "LISTBOX", w32_listbox_proc }, { "COMBOBOX", w32_combobox_proc }, { "SCROLLBAR", w32_scrollbar_proc },
+        { "SysListView32", w32_listview_proc }, { "SysTreeView32", w32_treeview_proc },
+        { "SysTabControl32", w32_tab_proc }, { "SysHeader32", w32_header_proc }, { "ToolbarWindow32", w32_toolbar_proc },
+        { "ReBarWindow32", w32_rebar_proc }, { "msctls_statusbar32", w32_statusbar_proc },
+        { "msctls_progress32", w32_progress_proc }, { "msctls_trackbar32", w32_trackbar_proc },
+        { "msctls_updown32", w32_updown_proc }, { "SysDateTimePick32", w32_datetime_proc },
+        { "SysMonthCal32", w32_monthcal_proc }, { "ComboBoxEx32", w32_comboboxex_proc }, { NULL, NULL } };
+    for (int i = 0; ctl[i].name; i++) add_class(ctl[i].name, 8, ctl[i].proc, 0, NULL, NULL);   /* CS_DBLCLKS */
+    static const char *sys[] = { "MDICLIENT", "tooltips_class32", "RichEdit20A", "RICHEDIT", "#32769", NULL };
     for (int i = 0; sys[i]; i++) add_class(sys[i], 0, DefWindowProcA, 0, NULL, NULL);
     add_class("#32770", 0, dlg_wndproc, 12, NULL, NULL);
     WND *d = calloc(1, sizeof *d);
@@ -251,6 +260,20 @@ static void set_text(WND *w, const char *s)
     w->text = strdup(s ? s : "");
     w32_unlock();
 }
+
+/* for controls*.c: a control's state, its text (a copy, freed by the caller) */
+void *w32_ctl(HWND h) { WND *w = wnd(h); return w ? w->ctl : NULL; }
+void w32_set_ctl(HWND h, void *c) { WND *w = wnd(h); if (w) w->ctl = c; }
+void *w32_bars(HWND h) { WND *w = wnd(h); if (w && !w->bars) w->bars = calloc(2, 8 * sizeof(int)); return w ? w->bars : NULL; }
+char *w32_get_text(HWND h)
+{
+    WND *w = wnd(h);
+    w32_lock();
+    char *t = strdup(w && w->text ? w->text : "");
+    w32_unlock();
+    return t;
+}
+void w32_put_text(HWND h, const char *s) { WND *w = wnd(h); if (w) set_text(w, s); }
 
 LRESULT DefWindowProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp)
 {
@@ -821,7 +844,17 @@ BOOL WaitMessage(void)
     return 1;
 }
 
-BOOL TranslateMessage(const MSG *m) { return 0; }
+/* a key that types a character also posts its WM_CHAR (no shift state here: letters come lower case) */
+BOOL TranslateMessage(const MSG *m)
+{
+    if (!m || m->message != 0x100) return 0;           /* WM_KEYDOWN */
+    UINT k = m->wParam, c = 0;
+    if ((k >= '0' && k <= '9') || k == ' ' || k == 8 || k == 9 || k == 13 || k == 27) c = k;
+    else if (k >= 'A' && k <= 'Z') c = k + 32;
+    else if (k >= 0x60 && k <= 0x69) c = '0' + k - 0x60;   /* numeric keypad */
+    if (!c) return 0;
+    return PostMessageA(m->hwnd, 0x102, c, m->lParam);
+}
 
 LRESULT DispatchMessageA(const MSG *m)
 {

@@ -81,3 +81,42 @@ int w32_paper_size(int paper, int *w10, int *h10);      /* 0 when the printer ha
 int w32_printer_startdoc(const char *docname);           /* the number of the new print job */
 void w32_printer_savepage(int job, int page, const void *emf, size_t n);
 #endif
+
+/* ---- the predefined and common control classes (controls*.c), registered by user32.c ---- */
+#ifndef WIN32GUI_CONTROLS_H
+#define WIN32GUI_CONTROLS_H
+#define H_TVITEM 120                           /* a tree view item (HTREEITEM) */
+/* the memory that a 32-bit message parameter points to: the parameter holds only the low half of the
+   caller's address (a structure on its stack, in the C heap or the managed heap); NULL if none fits */
+void *w32_ptr(LPARAM lp);
+void *w32_ctl(HWND h);                         /* a control's state, kept with its window */
+void w32_set_ctl(HWND h, void *state);
+void *w32_bars(HWND h);                        /* a window's own scroll bars: 2 x {min, max, page, pos, track, shown, disabled, init} */
+char *w32_get_text(HWND h);                    /* a copy of the window's text; free it */
+void w32_put_text(HWND h, const char *s);
+/* header of every WM_NOTIFY structure, as VeltaTro declares it (_winNMHDR) */
+typedef struct { HWND hwndFrom; UINT idFrom; UINT code; } NMHDR;
+LRESULT w32_command(HWND ctl, UINT code);      /* WM_COMMAND to the control's parent */
+LRESULT w32_notify(HWND ctl, int code, void *nm, size_t size);   /* WM_NOTIFY to the parent; nm starts with NMHDR */
+LRESULT w32_command_to(HWND to, HWND ctl, UINT code);            /* the same to a window the control names */
+LRESULT w32_notify_to(HWND to, HWND ctl, int code, void *nm, size_t size);
+LRESULT w32_button_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_edit_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_static_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_listbox_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_combobox_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_comboboxex_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_scrollbar_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_listview_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_treeview_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_tab_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_header_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_toolbar_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_rebar_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_statusbar_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_progress_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_trackbar_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_updown_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_datetime_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_monthcal_proc(HWND, UINT, WPARAM, LPARAM);
+#endif
