@@ -347,18 +347,25 @@ namespace CalvaVex.Classmate
 		public virtual bool EnableDragDrop(bool lEnable)
 		{
 			lDragDropEnabled = lEnable;
+			if (lEnable && oIDropTarget == null)
+			{
+				oIDropTarget = new cIDropTarget(this);
+			}
 			return true;
-		}
-
-		public virtual bool IsDragDropEnabled
-		{
-			get { return lDragDropEnabled; }
 		}
 
 		public virtual int OnIDropTarget_DragEnter(cDropTargetEvent oEvent) { return 0; }
 		public virtual int OnIDropTarget_DragOver(cDropTargetEvent oEvent) { return 0; }
 		public virtual int OnIDropTarget_DragLeave() { return 0; }
 		public virtual int OnIDropTarget_Drop(cDropTargetEvent oEvent) { return 0; }
+
+		/// <summary>The window's drop target object (made by EnableDragDrop).</summary>
+		protected cIDropTarget oIDropTarget;
+
+		public virtual cIDropTarget IDropTarget
+		{
+			get { return oIDropTarget; }
+		}
 
 		// ---- the window as container of OLE sites (the frame's in-place interfaces: cWindow.Menus.cs) ----
 		/// <summary>The OLE site whose object is UI-active in this window.</summary>
@@ -377,6 +384,59 @@ namespace CalvaVex.Classmate
 		public virtual cScrollBar WindowVerticalScrollBar
 		{
 			get { return oWinVerScrollBar; }
+		}
+
+		/// <summary>Shows (and makes, the first time) or hides the window's horizontal scroll bar.</summary>
+		public virtual cScrollBar EnableHorizontalScrollBar(bool lEnable)
+		{
+			WindowStyle = lEnable ? (WindowStyle | 0x00100000u) : (WindowStyle & ~0x00100000u);     // WS_HSCROLL
+			if (oWinHorScrollBar == null && lEnable)
+			{
+				oWinHorScrollBar = new cWindowScrollBar(this, 0);
+			}
+			VeltaTro.Functions.ShowScrollBar((void*)hWnd, 0, lEnable);
+			return oWinHorScrollBar;
+		}
+
+		/// <summary>Shows (and makes, the first time) or hides the window's vertical scroll bar.</summary>
+		public virtual cScrollBar EnableVerticalScrollBar(bool lEnable)
+		{
+			WindowStyle = lEnable ? (WindowStyle | 0x00200000u) : (WindowStyle & ~0x00200000u);     // WS_VSCROLL
+			if (oWinVerScrollBar == null && lEnable)
+			{
+				oWinVerScrollBar = new cWindowScrollBar(this, 1);
+			}
+			VeltaTro.Functions.ShowScrollBar((void*)hWnd, 1, lEnable);
+			return oWinVerScrollBar;
+		}
+
+		/// <summary>Moves the picture of an area of the window by nDX, nDY: nothing is drawn on a screen
+		/// here, so the area is painted again (all of the window when oBB is null).</summary>
+		public virtual void ScrollDC(int nDX, int nDY, cBoundingBox oBB)
+		{
+			if (oBB == null)
+			{
+				Repaint();
+			}
+			else
+			{
+				RepaintBoundingBox(oBB);
+			}
+		}
+
+		/// <summary>The window's parent (a control's owner, a window's owner).</summary>
+		public virtual cWindow Parent
+		{
+			get { return oParent; }
+		}
+
+		// notifications of a report the window shows (rpReport calls them on its window)
+		public virtual void OnReportStart(object oReport)
+		{
+		}
+
+		public virtual void OnReportEnd(object oReport)
+		{
 		}
 
 		/// <summary>The name of the field of this window that holds the control, without its oCC/oDC prefix.</summary>
