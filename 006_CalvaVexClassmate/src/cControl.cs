@@ -61,6 +61,15 @@ namespace CalvaVex.Classmate
 			get { return 0x50000000u; }   // WS_CHILD | WS_VISIBLE
 		}
 
+		protected string cControlToolTip = "";
+
+		/// <summary>The text the tooltip of the control's owner shows for it.</summary>
+		public virtual string ToolTipText
+		{
+			get { return cControlToolTip; }
+			set { cControlToolTip = value ?? ""; }
+		}
+
 		public virtual int ControlID
 		{
 			get { return nControlID; }
