@@ -28,6 +28,7 @@ namespace CalvaVex.Classmate
 		public virtual int Exec()
 		{
 			_winMSG sMsg;
+			CalvaVex_Classmate_Gui.Functions.__oPendingError = null;
 			while (VeltaTro.Functions.GetMessage(&sMsg, null, 0, 0))
 			{
 				_Process(&sMsg);

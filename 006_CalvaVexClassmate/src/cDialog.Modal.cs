@@ -40,6 +40,7 @@ namespace CalvaVex.Classmate
 			this.lModalEnded = false;
 			this._EnableParents(false);
 			base.Show(nShowState);
+			CalvaVex_Classmate_Gui.Functions.__oPendingError = null;
 			try
 			{
 				while (!this.lModalEnded && this.hWnd != IntPtr.Zero)

@@ -25,6 +25,17 @@ namespace CalvaVex.Classmate
                 VeltaTro.Functions.SendMessage(hClient, __WindowMessages.WM_MDIACTIVATE, (uint)(IntPtr)this.hWnd, 0);
             }
         }
+        /// <summary>The child's accelerators first, then the shell's (a child without a table of its own
+        /// still answers the shell's keys).</summary>
+        public override unsafe bool _PreProcessMessage(Vulcan.VO._winMSG* sMsg)
+        {
+            if (base._PreProcessMessage(sMsg))
+            {
+                return true;
+            }
+            cWindow oShell = this.oParent;
+            return oShell != null && oShell.Accelerator != null && VeltaTro.Functions.TranslateAccelerator(oShell.Handle(0), oShell.Accelerator.Handle(), sMsg) != 0;
+        }
         public override unsafe int _Default(cEvent oEvent)
         {
             return VeltaTro.Functions.DefMDIChildProc(oEvent.hWnd, oEvent.uMsg, oEvent.wParam, oEvent.lParam);

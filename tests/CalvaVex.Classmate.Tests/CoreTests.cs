@@ -6,7 +6,8 @@ using Vulcan;
 using Xunit;
 using W = VeltaTro.Functions;
 
-// Applications started through CmStart (an SDI and an MDI shell with two children), their message loop,
+// Applications started through CmStart (an SDI and an MDI shell with toolbar, status bar and two children),
+// their message loop,
 // menu commands and accelerators, closing; a modal dialog's loop. The loops run on a thread of their own
 // (a loop that never ends fails the test instead of hanging it); the input is posted as the messages a
 // user's mouse and keyboard send, before the loop starts.
@@ -146,7 +147,11 @@ public unsafe class CoreTests
 		public override __Usual Start()
 		{
 			var oShell = new CoreMDIShell();
+			oShell.ToolBar = new cToolbar(oShell);
+			oShell.StatusBar = new cStatusBar(oShell);
 			oShell.Show(1);
+			Assert.True(oShell.ToolBar.IsVisible());
+			Assert.True(oShell.CanvasArea.Top >= oShell.ToolBar.Size.Height);
 			var oFirst = new CoreMDIChild(oShell, "first");
 			var oSecond = new CoreMDIChild(oShell, "second");
 			Assert.Equal(2u, VulcanRTFuncs.Functions.ALen(oShell.MDIChildren));
