@@ -403,7 +403,7 @@ namespace CalvaVex.Classmate
             }
             symName = cName;
             oComObject = OleUnWrapObject(oComObject, oType);
-            uValue = (__Usual)OleUnWrapObject(__Usual.ToObject(uValue));
+            uValue = __Usual.op_Implicit(OleUnWrapObject(__Usual.ToObject(uValue)));
             // Retrieve type object
             otyp = oType;
             lIsProperty = (dims != null);
@@ -606,16 +606,16 @@ namespace CalvaVex.Classmate
                     {
                         OleDateTime vOleDateTime = new OleDateTime();
                         vOleDateTime.DateTime = (System.DateTime)oObject;
-                        uObject = (__Usual)(object)vOleDateTime;
+                        uObject = __Usual.op_Implicit(vOleDateTime);
                     }
                 }
                 else if (oType.IsCOMObject)
                 {
-                    uObject = (__Usual)(object)new Vulcan.OleAutoObject(oObject, oType);
+                    uObject = __Usual.op_Implicit(new Vulcan.OleAutoObject(oObject, oType));
                 }
                 else
                 {
-                    uObject = (__Usual)oObject;
+                    uObject = __Usual.op_Implicit(oObject);
                 }
             }
             return uObject;
@@ -895,7 +895,7 @@ namespace CalvaVex.Classmate
                         {
                             object nArgItem = OleUnWrapObject(__Usual.ToObject(args[nArg - 1]));
                             System.Type nArgType = (nArgItem != null ? nArgItem.GetType() : null);
-                            __Usual uArgItem = (__Usual)nArgItem;
+                            __Usual uArgItem = __Usual.op_Implicit(nArgItem);
                             bool lWasPtr = VulcanRTFuncs.Functions.IsPtr(uArgItem);
                             if (lWasPtr)
                             {
@@ -920,7 +920,7 @@ namespace CalvaVex.Classmate
                                 }
                                 if (!lFound)
                                 {
-                                    throw Error.VOError(2, sErrInfo, cArgName, (uint)nArg, new __Array(new __Usual[] { (__Usual)(object)oArg }));
+                                    throw Error.VOError(2, sErrInfo, cArgName, (uint)nArg, new __Array(new __Usual[] { __Usual.op_Implicit(oArg) }));
                                 }
                             }
                             else
@@ -949,7 +949,7 @@ namespace CalvaVex.Classmate
                                     if (VulcanRTFuncs.Functions.IsPtr(args[nArg - 1]))
                                     {
                                         __Usual* pArg = (__Usual*)(IntPtr)args[nArg - 1];
-                                        *pArg = (__Usual)oCallArgs[nArg - 1];
+                                        *pArg = __Usual.op_Implicit(oCallArgs[nArg - 1]);
                                     }
                                 }
                             }

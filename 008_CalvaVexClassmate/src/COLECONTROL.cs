@@ -20,7 +20,7 @@ namespace CalvaVex.Classmate
             __Usual sName = default(__Usual);
             if (args != null && args.Length > 0)
                 sName = args[0];
-            return VulcanRTFuncs.Functions.__InternalSend((__Usual)this.AutoObject, "NoIVarGet", new __Usual[] { sName });
+            return VulcanRTFuncs.Functions.__InternalSend(__Usual.op_Implicit(this.AutoObject), "NoIVarGet", new __Usual[] { sName });
         }
 
         public override object AutoObject
@@ -39,13 +39,13 @@ namespace CalvaVex.Classmate
                 if (args.Length > 1)
                     uValue = args[1];
             }
-            VulcanRTFuncs.Functions.__InternalSend((__Usual)this.AutoObject, "NoIVarPut", new __Usual[] { sName, uValue });
+            VulcanRTFuncs.Functions.__InternalSend(__Usual.op_Implicit(this.AutoObject), "NoIVarPut", new __Usual[] { sName, uValue });
         }
 
         [ClipperCallingConvention(new string[] { })]
         public override __Usual NoMethod(params __Usual[] args)
         {
-            return VulcanRTFuncs.Functions.__InternalSend((__Usual)this.AutoObject, "NoMethod", args ?? new __Usual[0]);
+            return VulcanRTFuncs.Functions.__InternalSend(__Usual.op_Implicit(this.AutoObject), "NoMethod", args ?? new __Usual[0]);
         }
 
         public object oControlEventDisp;

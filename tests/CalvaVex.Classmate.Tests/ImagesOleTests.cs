@@ -9,6 +9,7 @@ using Vulcan.VO;
 using Xunit;
 using W = VeltaTro.Functions;
 using OleDateTime = CalvaVex.Classmate.OleDateTime;
+using NamedArg = CalvaVex.Classmate.NamedArg;
 
 // Images (bitmaps, icons, image lists, report pictures) drawn into metafiles, and OLE: a site whose
 // class is not registered, OLE dates.
@@ -214,6 +215,21 @@ public unsafe class ImagesOleTests
 		{
 			CalvaVex_Classmate_Ole.Functions.OleUninit();
 		}
+	}
+
+	public class Calculator
+	{
+		public int Subtract(int nMinuend, int nSubtrahend) { return nMinuend - nSubtrahend; }
+	}
+
+	[Fact]
+	public void AutomationCallsBindNamedArgumentsByName()
+	{
+		var oAuto = new cOleAutoObject();
+		Assert.True(oAuto.CreateFromNativeObject(new Calculator()));
+		Assert.Equal(8, (int)oAuto.NoMethod("Subtract", __Usual.op_Implicit(new NamedArg("nSubtrahend", 2)), __Usual.op_Implicit(new NamedArg("NMINUEND", 10))));
+		Assert.Equal(-8, (int)oAuto.NoMethod("Subtract", 2, __Usual.op_Implicit(new NamedArg("nSubtrahend", 10))));
+		Assert.ThrowsAny<Exception>(() => oAuto.NoMethod("Subtract", 2, __Usual.op_Implicit(new NamedArg("nDivisor", 10))));
 	}
 
 	[Fact]
