@@ -15,6 +15,11 @@ namespace CalvaVex.Classmate
 
 		public cRange DragRange;
 
+		/// <summary>oOwner, nID, oPoint, oDimension: a bar the user drags to move the border between two panes.</summary>
+		public cVerticalSplitBar(params __Usual[] args) : base(args)
+		{
+		}
+
 		public override int OnMouseButtonDown(cMouseEvent oEvent)
 		{
 			cPoint oPoint;
