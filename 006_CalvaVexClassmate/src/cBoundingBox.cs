@@ -83,16 +83,9 @@ namespace CalvaVex.Classmate
     public virtual cPoint Origin
     {
       get { return new cPoint(Left, Top); }
-      set
-      {
-        int nWidth = Width, nHeight = Height;
-        Left = value.X;
-        Top = value.Y;
-        Right = Left + nWidth;
-        Bottom = Top + nHeight;
-      }
     }
 
+    /// <summary>Width and height; setting it moves the right and bottom edges.</summary>
     public virtual cDimension Size
     {
       get { return new cDimension(Width, Height); }

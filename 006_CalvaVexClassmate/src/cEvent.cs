@@ -78,11 +78,5 @@ namespace CalvaVex.Classmate
     {
       return __Usual.op_Implicit(oEvent);
     }
-
-    /// <summary>The window the message was sent to.</summary>
-    public virtual cWindow Window
-    {
-      get { return oWindow; }
-    }
   }
 }

@@ -180,22 +180,18 @@ namespace CalvaVex.Classmate
 
   //****  CLASS cDropTargetEvent
   /// <summary>An OLE drag over a window (IDropTarget DragEnter/DragOver/Drop): the position in
-  /// the window's client coordinates, the key state, and the effect the handler answers.</summary>
+  /// the window's client coordinates and the effect (DROPEFFECT_*) the handler answers.</summary>
   [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
   public unsafe partial class cDropTargetEvent : cEvent
   {
     public uint Effect;
-    public uint KeyState;
-    public object DataObject;
     protected cPoint oPosition;
 
-    /// <summary>(oWindow, oDataObject, nKeyState, oPosition (client coordinates), nEffect)</summary>
-    public cDropTargetEvent(cWindow oWindow, object oDataObject, uint nKeyState, cPoint oPosition, uint nEffect)
+    /// <summary>(oWindow, oPosition (client coordinates), nEffect)</summary>
+    public cDropTargetEvent(cWindow oWindow, cPoint oPosition, uint nEffect)
     {
       this.oWindow = oWindow;
       this.hWnd = oWindow == null ? null : (void*)oWindow.Handle();
-      DataObject = oDataObject;
-      KeyState = nKeyState;
       this.oPosition = oPosition;
       Effect = nEffect;
     }

@@ -24,11 +24,6 @@ namespace CalvaVex.Classmate
       cFileName = args != null && args.Length > 0 && IsString(args[0]) ? (string)args[0] : "";
     }
 
-    public virtual string FileName
-    {
-      get { return cFileName; }
-    }
-
     /// <summary>The profile string: a value, or with a null key the section's keys, or with a null section
     /// the section names (each ending in a null, the list in one more).</summary>
     protected virtual string _Read(string cSection, string cEntry, string cDefault, int nSize)
