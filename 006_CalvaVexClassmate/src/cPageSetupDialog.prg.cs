@@ -12,6 +12,51 @@ namespace CalvaVex.Classmate
 	{
 		protected unsafe _winPAGESETUPDLG* sPS;
 
+		/// <summary>cPageSetupDialog([oOwner]): the page setup dialog (PageSetupDlg); Show answers whether the user chose OK.</summary>
+		public unsafe cPageSetupDialog(params __Usual[] args)
+		{
+			if (args != null && args.Length > 0)
+			{
+				this.oParent = __Usual.ToObject(args[0]) as cWindow;
+			}
+			this.sPS = (_winPAGESETUPDLG*)Marshal.AllocHGlobal(sizeof(_winPAGESETUPDLG));
+			*this.sPS = default(_winPAGESETUPDLG);
+			this.sPS->lStructSize = (uint)sizeof(_winPAGESETUPDLG);
+		}
+
+		public override unsafe bool Show(int nShowState)
+		{
+			this.sPS->hwndOwner = this.oParent == null ? null : this.oParent.Handle();
+			bool lOk = VeltaTro.Functions.PageSetupDlg(this.sPS);
+			this.nError = lOk ? 0u : VeltaTro.Functions.CommDlgExtendedError();
+			return lOk;
+		}
+
+		/// <summary>Frees the DEVMODE and DEVNAMES the dialog holds.</summary>
+		public virtual unsafe void _FreeHandles()
+		{
+			if (this.sPS->hDevMode != null)
+			{
+				VeltaTro.Functions.GlobalFree(this.sPS->hDevMode);
+				this.sPS->hDevMode = null;
+			}
+			if (this.sPS->hDevNames != null)
+			{
+				VeltaTro.Functions.GlobalFree(this.sPS->hDevNames);
+				this.sPS->hDevNames = null;
+			}
+		}
+
+		public override unsafe bool Destroy()
+		{
+			if (this.sPS != null)
+			{
+				Marshal.FreeHGlobal((IntPtr)this.sPS);
+				this.sPS = null;
+			}
+			return base.Destroy();
+		}
+
 		public virtual unsafe uint Flags
 		{
 			get

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
 using Vulcan;
 using CalvaVex.Classmate;
 
@@ -32,6 +31,94 @@ namespace CalvaVex.Classmate
 		protected cPointer oNormalPointer;
 		protected cPointer oZoomPointer;
 		protected unsafe PrintMetaPage* sMetaPage;
+		
+		// the runtime's numbers (__Usual) converted as Convert converts the system's
+		private static class Convert
+		{
+			public static int ToInt32(int n) { return n; }
+			public static int ToInt32(double n) { return System.Convert.ToInt32(n); }
+			public static int ToInt32(__Usual u) { return (int)u; }
+			public static double ToDouble(double n) { return n; }
+			public static double ToDouble(__Usual u) { return (double)u; }
+			public static bool ToBoolean(bool l) { return l; }
+			public static bool ToBoolean(__Usual u) { return (bool)u; }
+		}
+		
+		private const int LOGPIXELSX = 88;
+		private const int LOGPIXELSY = 90;
+		
+		/// <summary>cPreviewPage(oOwner, oPrinter): a view of one page that the printer recorded.</summary>
+		public cPreviewPage(params __Usual[] args) : base(new __Usual[] { args.Length > 0 ? args[0] : __Usual._NIL, (__Usual)1001 })
+		{
+			this.oPrinter = args.Length > 1 ? __Usual.ToObject(args[1]) as cPrinter : null;
+			this.oPgBdr = new cBoundingBox();
+			this.oVScrollBar = new cVerticalScrollBar(new __Usual[] { new __Usual((object)this), (__Usual)1, __Usual._NIL, (__Usual)new cDimension(new __Usual[] { (__Usual)16, (__Usual)100 }), __Usual._NIL, (__Usual)0x40000001u });
+			this.oHScrollBar = new cHorizontalScrollBar(new __Usual[] { new __Usual((object)this), (__Usual)2, __Usual._NIL, (__Usual)new cDimension(new __Usual[] { (__Usual)100, (__Usual)16 }), __Usual._NIL, (__Usual)0x40000000u });
+			this.oNormalPointer = new cPointer(new __Usual[] { (__Usual)(IntPtr)32512 });   // IDC_ARROW
+			this.oZoomPointer = new cPointer(new __Usual[] { (__Usual)(IntPtr)32515 });     // IDC_CROSS
+			unsafe
+			{
+				void* hScreen = VeltaTro.Functions.GetDC(null);
+				this.nHPixelsPerInch = VeltaTro.Functions.GetDeviceCaps(hScreen, LOGPIXELSX);
+				this.nVPixelsPerInch = VeltaTro.Functions.GetDeviceCaps(hScreen, LOGPIXELSY);
+				VeltaTro.Functions.ReleaseDC(null, hScreen);
+			}
+			this.nZoomMode = this.oPrinter == null ? 0u : (uint)Math.Max(0, Math.Min(2, this.oPrinter.PreviewZoomMode));
+		}
+		
+		/// <summary>Shows the page by number that the printer recorded; false (and nothing shown) past the last page.</summary>
+		public virtual unsafe bool GetMetaPage(int nPageNo)
+		{
+			this.sMetaPage = this.oPrinter == null ? null : this.oPrinter._GetMetaPage(nPageNo);
+			if (this.sMetaPage == null)
+			{
+				this.nPageWidth = 0;
+				this.nPageLength = 0;
+				return false;
+			}
+			// the page at full size on the screen
+			this.nPageWidth = this.sMetaPage->nWidth * this.nHPixelsPerInch / Math.Max(1, this.sMetaPage->nDevPixelsPerInchX);
+			this.nPageLength = this.sMetaPage->nLength * this.nVPixelsPerInch / Math.Max(1, this.sMetaPage->nDevPixelsPerInchY);
+			this.nPixels2Left = 0;
+			this.nPixels2Top = 0;
+			return true;
+		}
+		
+		public virtual unsafe bool HasPage
+		{
+			get
+			{
+				return this.sMetaPage != null;
+			}
+		}
+		
+		/// <summary>Lets go of the page (the printer frees it).</summary>
+		public virtual unsafe void ReleaseMetaPage()
+		{
+			this.sMetaPage = null;
+		}
+		
+		/// <summary>The page's metafile, played into the page's rectangle at the zoom and scroll position.</summary>
+		public override unsafe int OnPaint(cEvent oEvent)
+		{
+			cHDC oHDC = new cHDC(new __Usual[0]);
+			oHDC.BeginPaint(this);
+			if (this.sMetaPage != null && this.nPageWidth > 0 && this.oPgBdr.Width > 0)
+			{
+				double nScale = this.nZoomMode == 2 ? 1.0 : (double)this.oPgBdr.Width / this.nPageWidth;
+				int nLeft = this.oPgBdr.Left - (int)(this.nPixels2Left * (this.nZoomMode == 2 ? 1.0 : nScale));
+				int nTop = this.oPgBdr.Top - (int)(this.nPixels2Top * (this.nZoomMode == 1 ? nScale : this.nZoomMode == 2 ? 1.0 : 0.0));
+				double nDots = nScale * this.nHPixelsPerInch / Math.Max(1, this.sMetaPage->nDevPixelsPerInchX);
+				Vulcan.VO._winRECT sRect;
+				sRect.left = nLeft + (int)(this.sMetaPage->aMargins[0] * nDots);
+				sRect.top = nTop + (int)(this.sMetaPage->aMargins[1] * nDots);
+				sRect.right = nLeft + (int)((this.sMetaPage->nWidth - this.sMetaPage->aMargins[2]) * nDots);
+				sRect.bottom = nTop + (int)((this.sMetaPage->nLength - this.sMetaPage->aMargins[3]) * nDots);
+				VeltaTro.Functions.PlayEnhMetaFile(oHDC.hDC, this.sMetaPage->hMetaFile, &sRect);
+			}
+			oHDC.EndPaint(this);
+			return 0;
+		}
 		
 		// Methods
 		public virtual void CalcPageSize()
@@ -362,7 +449,7 @@ namespace CalvaVex.Classmate
 			void* pEraseRgn = null;
 			cBoundingBox oBoundingBox = default(cBoundingBox);
 			
-			pDC = oEvent.wParam;
+			pDC = (void*)oEvent.wParam;
 			
 			oBoundingBox = this.CanvasArea;
 			
@@ -512,7 +599,10 @@ namespace CalvaVex.Classmate
 		
 		public override int OnSize(cSizeEvent oEvent)
 		{
-			this.CalcPageSize();
+			if (this.oHScrollBar != null)   // not while the window is created, before the constructor has made the page's parts
+			{
+				this.CalcPageSize();
+			}
 			
 			return Convert.ToInt32(base.OnSize(oEvent));
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
 using Vulcan;
 using CalvaVex.Classmate;
 
@@ -16,6 +15,19 @@ namespace CalvaVex.Classmate
 		protected cPushButton oCCOkBtn;
 		protected cPushButton oCCCancelBtn;
 		public int PageNo;
+		
+		/// <summary>cPrintGoPageDialog(oOwner, [uExtra]): the modal dialog asking for the number of the page to show.</summary>
+		public cPrintGoPageDialog(params Vulcan.__Usual[] args) : base(new Vulcan.__Usual[] { args != null && args.Length > 0 ? args[0] : Vulcan.__Usual._NIL, (Vulcan.__Usual)"cPrintGoPageDialog", (Vulcan.__Usual)true })
+		{
+			Vulcan.__Usual uExtra = args != null && args.Length > 1 ? args[1] : Vulcan.__Usual._NIL;
+			this.oDCFixedText = new cTextControl(new Vulcan.__Usual[] { new __Usual((object)this), (Vulcan.__Usual)100, (Vulcan.__Usual)new cPoint(new Vulcan.__Usual[] { (Vulcan.__Usual)10, (Vulcan.__Usual)12 }), (Vulcan.__Usual)new cDimension(new Vulcan.__Usual[] { (Vulcan.__Usual)90, (Vulcan.__Usual)20 }) });
+			this.oDCPageNoEdit = new cMaskedEdit(new Vulcan.__Usual[] { new __Usual((object)this), (Vulcan.__Usual)101, (Vulcan.__Usual)new cPoint(new Vulcan.__Usual[] { (Vulcan.__Usual)105, (Vulcan.__Usual)10 }), (Vulcan.__Usual)new cDimension(new Vulcan.__Usual[] { (Vulcan.__Usual)60, (Vulcan.__Usual)22 }) });
+			this.oCCOkBtn = new cPushButton(new Vulcan.__Usual[] { new __Usual((object)this), (Vulcan.__Usual)1, (Vulcan.__Usual)new cPoint(new Vulcan.__Usual[] { (Vulcan.__Usual)10, (Vulcan.__Usual)45 }), (Vulcan.__Usual)new cDimension(new Vulcan.__Usual[] { (Vulcan.__Usual)75, (Vulcan.__Usual)24 }) });
+			this.oCCOkBtn.HyperLabel = new Vulcan.__Symbol("OkBtn");
+			this.oCCCancelBtn = new cPushButton(new Vulcan.__Usual[] { new __Usual((object)this), (Vulcan.__Usual)2, (Vulcan.__Usual)new cPoint(new Vulcan.__Usual[] { (Vulcan.__Usual)95, (Vulcan.__Usual)45 }), (Vulcan.__Usual)new cDimension(new Vulcan.__Usual[] { (Vulcan.__Usual)75, (Vulcan.__Usual)24 }) });
+			this.oCCCancelBtn.HyperLabel = new Vulcan.__Symbol("CancelBtn");
+			this.PostInit(this.oParent, uExtra);
+		}
 		
 		// Methods
 		public override cWindow PostInit(cWindow oParent, Vulcan.__Usual uExtra)
@@ -43,7 +55,7 @@ namespace CalvaVex.Classmate
 		{
 			if (VulcanRTFuncs.Functions.Empty(this.oDCPageNoEdit.TextValue) == false)
 			{
-				this.PageNo = Convert.ToInt32(VulcanRTFuncs.Functions.Val(this.oDCPageNoEdit.TextValue));
+				this.PageNo = Convert.ToInt32((double)VulcanRTFuncs.Functions.Val(this.oDCPageNoEdit.TextValue));
 				
 				if (this.PageNo < 1)
 				{

@@ -21,6 +21,19 @@ namespace CalvaVex.Classmate
 
 		protected cPrinter oPrinter;
 
+		/// <summary>cPrintMsgDialog(oOwner, oPrinter): the modeless window shown while a job prints; once shown
+		/// it starts the job (OnTimer), shows the page printed and cancels the job on Cancel.</summary>
+		public cPrintMsgDialog(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL, (__Usual)"cPrintMsgDialog", (__Usual)false })
+		{
+			__Usual uExtra = args != null && args.Length > 1 ? args[1] : __Usual._NIL;
+			this.oDCMessage1 = new cTextControl(new __Usual[] { new __Usual((object)this), (__Usual)100, (__Usual)new cPoint(new __Usual[] { (__Usual)10, (__Usual)10 }), (__Usual)new cDimension(new __Usual[] { (__Usual)180, (__Usual)20 }) });
+			this.oDCPageNo = new cTextControl(new __Usual[] { new __Usual((object)this), (__Usual)101, (__Usual)new cPoint(new __Usual[] { (__Usual)190, (__Usual)10 }), (__Usual)new cDimension(new __Usual[] { (__Usual)60, (__Usual)20 }) });
+			this.oDCMessage2 = new cTextControl(new __Usual[] { new __Usual((object)this), (__Usual)102, (__Usual)new cPoint(new __Usual[] { (__Usual)10, (__Usual)35 }), (__Usual)new cDimension(new __Usual[] { (__Usual)240, (__Usual)20 }) });
+			this.oCCCancelBtn = new cPushButton(new __Usual[] { new __Usual((object)this), (__Usual)2, (__Usual)new cPoint(new __Usual[] { (__Usual)90, (__Usual)65 }), (__Usual)new cDimension(new __Usual[] { (__Usual)80, (__Usual)24 }) });
+			this.oCCCancelBtn.HyperLabel = new __Symbol("CancelBtn");
+			this.PostInit(this.oParent, uExtra);
+		}
+
 
 		public override cWindow PostInit(cWindow oParent, __Usual uExtra)
 		{

@@ -8,8 +8,29 @@ namespace CalvaVex.Classmate
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 	public class cPrintPreviewDialog : cDialog
 	{
-		protected cPrinter oPrinter;
+		protected cPrinter oPrinter = cPrinter.__oPreviewing;   // the printer is there when the window is created
 		protected cPreviewControl oPreviewControl;
+
+		/// <summary>cPrintPreviewDialog(oOwner, oPrinter): the preview of the printer's document in a dialog
+		/// (modal when the printer's PreviewModal says so).</summary>
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oPrinter" })]
+		public cPrintPreviewDialog(params __Usual[] args) : base(new __Usual[] {
+			args != null && args.Length > 0 ? args[0] : __Usual._NIL, (__Usual)"cPrintPreviewDialog",
+			(__Usual)(args != null && args.Length > 1 && __Usual.ToObject(args[1]) is cPrinter oP && oP.PreviewModal) })
+		{
+			if (args != null && args.Length > 1 && __Usual.ToObject(args[1]) is cPrinter oArgPrinter)
+			{
+				oPrinter = oArgPrinter;
+			}
+		}
+
+		public virtual void RestartPreview()
+		{
+			if (oPreviewControl != null)
+			{
+				oPreviewControl.RestartPreview();
+			}
+		}
 
 		public override int OnClose(cEvent oEvent)
 		{
@@ -32,13 +53,13 @@ namespace CalvaVex.Classmate
 			Caption = oPrinter.PreviewCaption;
 
 			oPreviewControl = new cPreviewControl(new __Usual[] {
-				(__Usual)(object)this,
+				new __Usual((object)this),
 				(__Usual)1000,
 				__Usual._NIL,
 				__Usual._NIL,
 				__Usual._NIL,
 				__Usual._NIL,
-				(__Usual)(object)oPrinter
+				new __Usual((object)oPrinter)
 			});
 
 			oPreviewControl.AlignMode = 6;
@@ -49,8 +70,26 @@ namespace CalvaVex.Classmate
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 	public class cPrintPreviewMDIChild : cMDIChild
 	{
-		protected cPrinter oPrinter;
+		protected cPrinter oPrinter = cPrinter.__oPreviewing;   // the printer is there when the window is created
 		protected cPreviewControl oPreviewControl;
+
+		/// <summary>cPrintPreviewMDIChild(oOwner, oPrinter): the preview of the printer's document in an MDI child.</summary>
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oPrinter" })]
+		public cPrintPreviewMDIChild(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL })
+		{
+			if (args != null && args.Length > 1 && __Usual.ToObject(args[1]) is cPrinter oArgPrinter)
+			{
+				oPrinter = oArgPrinter;
+			}
+		}
+
+		public virtual void RestartPreview()
+		{
+			if (oPreviewControl != null)
+			{
+				oPreviewControl.RestartPreview();
+			}
+		}
 
 		public override int OnClose(cEvent oEvent)
 		{
@@ -73,13 +112,13 @@ namespace CalvaVex.Classmate
 			Caption = oPrinter.PreviewCaption;
 
 			oPreviewControl = new cPreviewControl(new __Usual[] {
-				(__Usual)(object)this,
+				new __Usual((object)this),
 				(__Usual)1000,
 				__Usual._NIL,
 				__Usual._NIL,
 				__Usual._NIL,
 				__Usual._NIL,
-				(__Usual)(object)oPrinter
+				new __Usual((object)oPrinter)
 			});
 			oPreviewControl.AlignMode = 6;
 			return base.OnCreate(oEvent);
