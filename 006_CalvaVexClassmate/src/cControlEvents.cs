@@ -299,14 +299,14 @@ namespace CalvaVex.Classmate
   public partial class cDataBrowserCellEditEvent
   {
     /// <summary>The edit control of the cell, when the browser hands it over.</summary>
-    public object EditControl;
+    protected object oEditControl;
 
     public cDataBrowserCellEditEvent(cDataBrowser oBrowser, bool lBegin, bool lCancel, object oEditControl = null)
     {
       DataBrowser = oBrowser;
       lEditBegin = lBegin;
       lEditCancel = lCancel;
-      EditControl = oEditControl;
+      this.oEditControl = oEditControl;
     }
   }
 }

@@ -128,7 +128,7 @@ namespace CalvaVex.Classmate
   {
     protected IntPtr pAddress;
     protected void* hInst;
-    public __Usual ID;
+    protected __Usual ID;
 
     [ClipperCallingConvention(new string[] { "xID", "hInst" })]
     public cResourceID(params __Usual[] args)
