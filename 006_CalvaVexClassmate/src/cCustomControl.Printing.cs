@@ -4,9 +4,6 @@ namespace CalvaVex.Classmate
 
 	public partial class cCustomControl
 	{
-		/// <summary>What the control's background is filled with around what it draws (GRAY_BRUSH).</summary>
-		protected cBrush oBkGndBrush = new cBrush((__Usual)2);
-
 		/// <summary>(oOwner, nID, [oPoint], [oDimension], ...): a control that paints itself (OnDraw).</summary>
 		public cCustomControl(params __Usual[] args) : base(args)
 		{
