@@ -148,6 +148,8 @@ public unsafe class BrowserTests
 		Assert.Equal(3, oServer.RecNo);
 		oServer.Skip(10);
 		Assert.True(oServer.Eof);
+		Assert.Equal(6, oServer.RecNo);                                      // past the last row, as a table
+		oServer.Skip(-1);
 		Assert.Equal(5, oServer.RecNo);
 		oServer.GoTop();
 		Assert.False(oServer.Eof);

@@ -232,7 +232,7 @@ namespace CalvaVex.Classmate
 			else if (nIndex > rowCount)
 			{
 				lEOF = true;
-				nIndex = rowCount;
+				nIndex = rowCount + 1;		// past the last row, as a table's phantom record
 			}
 			return true;
 		}
