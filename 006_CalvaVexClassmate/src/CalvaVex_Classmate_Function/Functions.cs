@@ -19,6 +19,12 @@ namespace CalvaVex_Classmate_Function
 			return (cString ?? "").Trim().ToUpperInvariant();
 		}
 
+		/// <summary>A logical value as the string "TRUE" or "FALSE" (what Str2Logic reads back).</summary>
+		public static string Logic2Str(bool lValue)
+		{
+			return lValue ? "TRUE" : "FALSE";
+		}
+
 		/// <summary>A whole number as a string without blanks.</summary>
 		public static string Int2Str(int nValue)
 		{
