@@ -271,6 +271,23 @@ namespace CalvaVex.Classmate
 			return null;
 		}
 
+		/// <summary>The index of the item at a point of the client area (-1: none).</summary>
+		public virtual unsafe int GetItemIndexFromPoint(cPoint oPoint)
+		{
+			_winLV_HITTESTINFO sInfo = default(_winLV_HITTESTINFO);
+			sInfo.pt.x = oPoint.X;
+			sInfo.pt.y = oPoint.Y;
+			return VeltaTro.Functions.ListView_HitTest((void*)hWnd, &sInfo);
+		}
+
+		/// <summary>The position of the item's upper left corner in the client area.</summary>
+		public virtual unsafe cPoint GetItemPosition(uint nItem)
+		{
+			_winPOINT sPoint = default(_winPOINT);
+			VeltaTro.Functions.ListView_GetItemPosition((void*)hWnd, (int)nItem, &sPoint);
+			return new cPoint(sPoint.x, sPoint.y);
+		}
+
 		private unsafe string _GetItemText(int nItem, int nColumn)
 		{
 			_winLV_ITEM sItem = default(_winLV_ITEM);

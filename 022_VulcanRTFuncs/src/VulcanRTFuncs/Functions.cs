@@ -47,7 +47,7 @@ namespace VulcanRTFuncs
         internal static Hashtable _StaticLocal_VulcanRTFuncs_Functions___FindClass_321_17_TypeCache;
         internal static StaticLocalInitFlag PictureInitFlag;
         internal static Hashtable TypeCache;
-        internal static StaticLocalInitFlag SecondaryCacheInitFlag;
+        internal static StaticLocalInitFlag SecondaryCacheInitFlag = new StaticLocalInitFlag();   // IVarGet/IVarPut's type cache is made under its lock
         internal static Hashtable MethodCache;
         internal static StaticLocalInitFlag ConversionInitFlag = new StaticLocalInitFlag();   // Send's method cache is made under its lock
         internal static __Array _StaticLocal_VulcanRTFuncs_Functions_SetLiteral_1109_9_aLiteral;
