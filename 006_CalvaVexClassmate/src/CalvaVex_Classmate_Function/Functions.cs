@@ -87,6 +87,31 @@ namespace CalvaVex_Classmate_Function
 			return cPath.Substring(0, __LastSeparator(cPath) + 1);
 		}
 
+		/// <summary>The file name of a path (with its extension, without its folder).</summary>
+		public static string cmParseName(string cPath)
+		{
+			cPath = cPath ?? "";
+			return cPath.Substring(__LastSeparator(cPath) + 1);
+		}
+
+		/// <summary>The name of a new empty file in the folder (the temporary folder when empty), whose
+		/// name starts with the prefix.</summary>
+		public static string cmGetTempFileName(string cFolder, string cPrefix)
+		{
+			if (string.IsNullOrEmpty(cFolder))
+			{
+				return Path.GetTempFileName();
+			}
+			string cFile;
+			do
+			{
+				cFile = Path.Combine(cFolder, (cPrefix ?? "") + Guid.NewGuid().ToString("N").Substring(0, 8) + ".tmp");
+			}
+			while (File.Exists(cFile));
+			File.WriteAllBytes(cFile, new byte[0]);
+			return cFile;
+		}
+
 		/// <summary>The extension of a path's file name, without the dot.</summary>
 		public static string cmParseExt(string cPath)
 		{
