@@ -141,7 +141,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override bool GetSection(cWindow oDsnr)
+        public virtual bool GetSection(cWindow oDsnr)
         {
             rpDesigner oDsgnr;
             rpSection oSection;
@@ -189,7 +189,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
+        public virtual bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
         {
             string cClass = "";
             int nFlag = 0;
@@ -433,7 +433,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override bool Destroy()
+        public virtual bool Destroy()
         {
             aText = null;
             return base.Destroy();
@@ -445,7 +445,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
+        public virtual bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
         {
             uint nCount, nIndex;
 

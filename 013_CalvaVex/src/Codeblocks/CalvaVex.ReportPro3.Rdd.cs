@@ -242,19 +242,19 @@ namespace CalvaVex.ReportPro3
 	public class rpBaseSectionCFGDlg : global::CalvaVex.ReportPro3.rpDialog
 	{
 		/// <exclude />
-		public override bool AddChild(global::CalvaVex.ReportPro3.rpBaseDataSourceItem oParent, global::CalvaVex.ReportPro3.rpBaseDataSourceItem oChild, int nPosition, bool lAttribute)
+		public virtual bool AddChild(global::CalvaVex.ReportPro3.rpBaseDataSourceItem oParent, global::CalvaVex.ReportPro3.rpBaseDataSourceItem oChild, int nPosition, bool lAttribute)
 		{
 			return false;
 		}
 
 		/// <exclude />
-		public override bool DeleteChild(global::CalvaVex.ReportPro3.rpBaseDataSourceItem oParent, int nPosition, bool lAttribute)
+		public virtual bool DeleteChild(global::CalvaVex.ReportPro3.rpBaseDataSourceItem oParent, int nPosition, bool lAttribute)
 		{
 			return false;
 		}
 
 		/// <exclude />
-		public override void Refresh()
+		public virtual void Refresh()
 		{
 		}
 	}
@@ -264,7 +264,7 @@ namespace CalvaVex.ReportPro3
 	public class rpDatePicker : global::CalvaVex.ReportPro3.rpDialog
 	{
 		/// <exclude />
-		public override bool InitParams(Vulcan.__VODate dDate)
+		public virtual bool InitParams(Vulcan.__VODate dDate)
 		{
 			this.Caption = "";
 			oCCOKBtn.Caption = Functions.rpLangString(4005u);
@@ -281,7 +281,7 @@ namespace CalvaVex.ReportPro3
 		protected CalvaVex.Classmate.cMonthCalendar oDCCalendar;
 
 		/// <exclude />
-		public override Vulcan.__VODate SelectedDate
+		public virtual Vulcan.__VODate SelectedDate
 		{
 			get
 			{

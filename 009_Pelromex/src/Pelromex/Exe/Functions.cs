@@ -96,26 +96,26 @@ public class rpShellWindow : rpBaseMDIShell {
 		}
 	}
 	/// <exclude />
-	public override void Menu_CrossTabReportWizard() {
+	public virtual void Menu_CrossTabReportWizard() {
 		this.CrossTabReportWizard("");
 	}
 	/// <exclude />
-	public override void Menu_LabelReportWizard() {
+	public virtual void Menu_LabelReportWizard() {
 		this.LabelReportWizard("");
 	}
 	/// <exclude />
-	public override void KillSplash() {
+	public virtual void KillSplash() {
 		if (oSplashScn != null) {
 			oSplashScn.EndWindow();
 			oSplashScn = null;
 		}
 	}
 	/// <exclude />
-	public override void Menu_FileExit() {
+	public virtual void Menu_FileExit() {
 		this.EndWindow();
 	}
 	/// <exclude />
-	public override void Menu_ConfigureReportPro() {
+	public virtual void Menu_ConfigureReportPro() {
 		this.ConfigureReportPro();
 	}
 	/// <exclude />
@@ -124,39 +124,39 @@ public class rpShellWindow : rpBaseMDIShell {
 		return 0;
 	}
 	/// <exclude />
-	public override void Menu_HelpIndex() {
+	public virtual void Menu_HelpIndex() {
 		this.HelpIndex();
 	}
 	/// <exclude />
-	public override void Menu_HelpAbout() {
+	public virtual void Menu_HelpAbout() {
 		this.HelpAbout();
 	}
 	/// <exclude />
-	public override void Menu_HelpUsingHelp() {
+	public virtual void Menu_HelpUsingHelp() {
 		this.HelpUsingHelp();
 	}
 	/// <exclude />
-	public override void Menu_NewCrossTabReport() {
+	public virtual void Menu_NewCrossTabReport() {
 		this.NewCrossTabReport("");
 	}
 	/// <exclude />
-	public override void Menu_NewLabelReport() {
+	public virtual void Menu_NewLabelReport() {
 		this.NewLabelReport("");
 	}
 	/// <exclude />
-	public override void Menu_NewReport() {
+	public virtual void Menu_NewReport() {
 		this.NewReport("");
 	}
 	/// <exclude />
-	public override void Menu_OpenReport() {
+	public virtual void Menu_OpenReport() {
 		this.OpenReport(sDefaultDataDict);
 	}
 	/// <exclude />
-	public override void Menu_OpenReportArchive() {
+	public virtual void Menu_OpenReportArchive() {
 		this.OpenReportArchive("");
 	}
 	/// <exclude />
-	public override void Menu_StandardReportWizard() {
+	public virtual void Menu_StandardReportWizard() {
 		this.StandardReportWizard("");
 	}
 	/// <exclude />

@@ -77,7 +77,7 @@ namespace CalvaVex.ReportPro3
 
         protected bool lActive;
 
-        public override void MoveDownRightBtn()
+        public virtual void MoveDownRightBtn()
         {
             ShadowX = (ShadowX != __Usual._NIL ? ShadowX : oObject.@ShadowX) + 20;
             ShadowY = (ShadowY != __Usual._NIL ? ShadowY : oObject.@ShadowY) + 20;
@@ -85,7 +85,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void ApplyAllBtn()
+        public virtual void ApplyAllBtn()
         {
             if (__Usual.__InexactEquals(ShadowX, __Usual._NIL))
             {
@@ -107,7 +107,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override uint CurrentColor
+        public virtual uint CurrentColor
         {
             get
             {
@@ -150,7 +150,7 @@ namespace CalvaVex.ReportPro3
             return (int) base.OnSliderChange(oEvent);
         }
 
-        public override bool InitParams(rpRectangle oObject, bool lPoly)
+        public virtual bool InitParams(rpRectangle oObject, bool lPoly)
         {
             this.@cHelpTopic = "Object Shadow";
             this.@Caption = Functions.rpLangString(4616u);
@@ -188,14 +188,14 @@ namespace CalvaVex.ReportPro3
             return this.@Result == 1;
         }
 
-        public override void MoveDownBtn()
+        public virtual void MoveDownBtn()
         {
             ShadowY = (ShadowY != __Usual._NIL ? ShadowY : oObject.@ShadowY) + 20;
             RepaintExample();
             return;
         }
 
-        public override void MoveDownLeftBtn()
+        public virtual void MoveDownLeftBtn()
         {
             ShadowX = (ShadowX != __Usual._NIL ? ShadowX : oObject.@ShadowX) - 20;
             ShadowY = (ShadowY != __Usual._NIL ? ShadowY : oObject.@ShadowY) + 20;
@@ -203,28 +203,28 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void MoveLeftBtn()
+        public virtual void MoveLeftBtn()
         {
             ShadowX = (ShadowX != __Usual._NIL ? ShadowX : oObject.@ShadowX) - 20;
             RepaintExample();
             return;
         }
 
-        public override void MoveRightBtn()
+        public virtual void MoveRightBtn()
         {
             ShadowX = (ShadowX != __Usual._NIL ? ShadowX : oObject.@ShadowX) + 20;
             RepaintExample();
             return;
         }
 
-        public override void MoveUpBtn()
+        public virtual void MoveUpBtn()
         {
             ShadowY = (ShadowY != __Usual._NIL ? ShadowY : oObject.@ShadowY) - 20;
             RepaintExample();
             return;
         }
 
-        public override void MoveUpLeftBtn()
+        public virtual void MoveUpLeftBtn()
         {
             ShadowX = (ShadowX != __Usual._NIL ? ShadowX : oObject.@ShadowX) - 20;
             ShadowY = (ShadowY != __Usual._NIL ? ShadowY : oObject.@ShadowY) - 20;
@@ -232,7 +232,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void MoveUpRightBtn()
+        public virtual void MoveUpRightBtn()
         {
             ShadowX = (ShadowX != __Usual._NIL ? ShadowX : oObject.@ShadowX) + 20;
             ShadowY = (ShadowY != __Usual._NIL ? ShadowY : oObject.@ShadowY) - 20;
@@ -312,14 +312,14 @@ namespace CalvaVex.ReportPro3
             return (int) base.OnListBoxSelect(oEvent);
         }
 
-        public override void RepaintExample()
+        public virtual void RepaintExample()
         {
             oObject.SetShadow(ShadowX, ShadowY, ShadowColor, ShadowStyle);
             oDCDOExample.DrawExample();
             return;
         }
 
-        public override void SyncBorderBtn()
+        public virtual void SyncBorderBtn()
         {
             oDCRedSlider.@Position = (int)CalvaVex_Classmate_Gui.Functions.RGBRed(oObject.@LeftColor);
             oDCGreenSlider.@Position = (int)CalvaVex_Classmate_Gui.Functions.RGBGreen(oObject.@LeftColor);
@@ -351,7 +351,7 @@ namespace CalvaVex.ReportPro3
 
         protected cPushButton oCCCancelBtn;
 
-        public override uint Alignment
+        public virtual uint Alignment
         {
             get
             {
@@ -387,7 +387,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool InitParams(uint nAlignment)
+        public virtual bool InitParams(uint nAlignment)
         {
             this.@cHelpTopic = "Text Style";
             this.@Caption = Functions.rpLangString(4624u);
@@ -426,7 +426,7 @@ namespace CalvaVex.ReportPro3
 
         protected cPushButton oCCCancelBtn;
 
-        public override string ClassName
+        public virtual string ClassName
         {
             get
             {
@@ -434,7 +434,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override string Description
+        public virtual string Description
         {
             get
             {
@@ -442,7 +442,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override string Driver
+        public virtual string Driver
         {
             get
             {
@@ -450,7 +450,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool InitParams(string cDriver)
+        public virtual bool InitParams(string cDriver)
         {
             this.@Caption = Functions.rpLangString(4560u);
             oDCDescriptionText.@Caption = Functions.rpLangString(4561u);
@@ -501,7 +501,7 @@ namespace CalvaVex.ReportPro3
             return this;
         }
 
-        public override void AbortBtn()
+        public virtual void AbortBtn()
         {
             oPrinter.@Terminate();
             return;
@@ -537,7 +537,7 @@ namespace CalvaVex.ReportPro3
         }
 
         [ClipperCallingConvention(new string[] { "nPage" })]
-        public override void SetPageNo(params __Usual[] n)
+        public virtual void SetPageNo(params __Usual[] n)
         {
             __Usual nPage = default(__Usual);
             if (n != null && n.Length > 0) nPage = n[0];
@@ -564,13 +564,13 @@ namespace CalvaVex.ReportPro3
 
         public rpExportBase ExportObject;
 
-        public override void AdvancedBtn()
+        public virtual void AdvancedBtn()
         {
             ExportObject.AdvancedOptions(this);
             return;
         }
 
-        public override bool InitParams()
+        public virtual bool InitParams()
         {
             this.@cHelpTopic = "Export";
             this.@Caption = Functions.rpLangString(4180u);

@@ -25,7 +25,7 @@ namespace CalvaVex.ReportPro3
         protected int nBandOffset;
 
         #region Methods
-        public override void Menu_Centimeters()
+        public virtual void Menu_Centimeters()
         {
             SetUnitOfMeasure(1);
         }
@@ -36,7 +36,7 @@ namespace CalvaVex.ReportPro3
             return base.Destroy();
         }
 
-        public override void Menu_Inches()
+        public virtual void Menu_Inches()
         {
             SetUnitOfMeasure(0);
         }
@@ -61,7 +61,7 @@ namespace CalvaVex.ReportPro3
             return nResult;
         }
 
-        public override void DisplayMenu(cPopupMenu oMenu)
+        public virtual void DisplayMenu(cPopupMenu oMenu)
         {
             if (oMenu == null)
             {

@@ -17,12 +17,12 @@ namespace CalvaVex.ReportPro3
         protected rpDesigner oDesigner;
 
         #region Methods
-        public override void Menu_Centimeters()
+        public virtual void Menu_Centimeters()
         {
             SetUnitOfMeasure(1);
         }
 
-        public override void Menu_Inches()
+        public virtual void Menu_Inches()
         {
             SetUnitOfMeasure(0);
         }

@@ -120,7 +120,7 @@ public class rpGWDatasourceDlg : rpGWBaseTab
 		return iRetVal;
 	}
 
-	public override void AddKids(__Array aTarget, rpBaseDataSourceItem oParent, __Array aKids)
+	public virtual void AddKids(__Array aTarget, rpBaseDataSourceItem oParent, __Array aKids)
 	{
 		System.UInt32 nLen;
 		System.UInt32 i;
@@ -171,7 +171,7 @@ public class rpGWDatasourceDlg : rpGWBaseTab
 		return true;
 	}
 
-	public override __Array BuildHierarchy()
+	public virtual __Array BuildHierarchy()
 	{
 		__Array aRetVal;
 		if (this.oGW.oDefinedSection != null)
@@ -194,7 +194,7 @@ public class rpGWDatasourceDlg : rpGWBaseTab
 	}
 
 	[Vulcan.Internal.ClipperCallingConventionAttribute(new string[] { "oMenuEvent" })]
-	public override void Menu_Select(params __Usual[] n)
+	public virtual void Menu_Select(params __Usual[] n)
 	{
 		__Usual uArg = default(__Usual);
 		if (n != null && n.Length > 0)
@@ -208,7 +208,7 @@ public class rpGWDatasourceDlg : rpGWBaseTab
 		VulcanRTFuncs.Functions.Send(new __Usual[] { this.aMenuOptions.__GetElement(new int[] { nNum - 1, 1 }), this.aMenuOptions.__GetElement(new int[] { nNum - 1, 2 }), this, this.Names });
 	}
 
-	public override rpGWSectionCfgItem FindObject(__Array aArray, rpBaseDataSourceItem oObject, ref bool lAttribute)
+	public virtual rpGWSectionCfgItem FindObject(__Array aArray, rpBaseDataSourceItem oObject, ref bool lAttribute)
 	{
 		rpGWSectionCfgItem oRetVal = default(rpGWSectionCfgItem);
 		System.UInt32 nLen;
@@ -404,7 +404,7 @@ public class rpGWFieldListDlg : rpDialog
 
 	protected cPushButton oCCAddBtn;
 
-	public override void AddBtn()
+	public virtual void AddBtn()
 	{
 		System.String cField;
 		// check whether a field is selected
@@ -474,7 +474,7 @@ public class rpGWFieldListDlg : rpDialog
 	/// (rpGWFieldListDlg) This method initializes the field list.   [SDK internal]
 	/// </summary>
 	/// <param name="oSection">Section to initialize from</param>
-	public override void InitFieldList(rpBaseSection oSection)
+	public virtual void InitFieldList(rpBaseSection oSection)
 	{
 		// Local variables:
 		__Array aFields;

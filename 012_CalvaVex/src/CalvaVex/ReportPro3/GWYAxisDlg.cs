@@ -37,7 +37,7 @@ namespace CalvaVex.ReportPro3 {
 		protected cPushButton oCCHeaderFontBtn;
 		protected cCheckBox oDCAutoStepBtn;
 
-		public override void MajorColorBtn()
+		public virtual void MajorColorBtn()
 		{
 			rpGraph oGraph = this.SampleGraph;
 			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
@@ -50,7 +50,7 @@ namespace CalvaVex.ReportPro3 {
 			}
 		}
 
-		public override void HeaderFontBtn()
+		public virtual void HeaderFontBtn()
 		{
 			rpGraph oGraph = this.SampleGraph;
 			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
@@ -60,7 +60,7 @@ namespace CalvaVex.ReportPro3 {
 			}
 		}
 
-		public override void LabelFontBtn()
+		public virtual void LabelFontBtn()
 		{
 			rpGraph oGraph = this.SampleGraph;
 			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
@@ -70,7 +70,7 @@ namespace CalvaVex.ReportPro3 {
 			}
 		}
 
-		public override void MinorColorBtn()
+		public virtual void MinorColorBtn()
 		{
 			rpGraph oGraph = this.SampleGraph;
 			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
@@ -306,7 +306,7 @@ namespace CalvaVex.ReportPro3 {
 			lStable = true;
 		}
 
-		public override void TitleFontBtn()
+		public virtual void TitleFontBtn()
 		{
 			rpGraph oGraph = this.SampleGraph;
 			rpGraphAxisY oYAxis = oGraph.oAxisYLeft;
@@ -320,7 +320,7 @@ namespace CalvaVex.ReportPro3 {
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)] 
 	public class rpLabelWizard : rpBaseWizard
 	{
-		public override bool InitParams(string cDataDict)
+		public virtual bool InitParams(string cDataDict)
 		{
 			cHelpTopic = "Label Report Wizard";
 			this.Caption = rpLangString(4820);

@@ -32,7 +32,7 @@ namespace CalvaVex.ReportPro3
 			return this;
 		}
 
-		public override void AddColumn(string cExp, string cTitle) {
+		public virtual void AddColumn(string cExp, string cTitle) {
 			if (cTitle == "") {
 				cTitle = cExp;
 			}
@@ -45,12 +45,12 @@ namespace CalvaVex.ReportPro3
 			this.lChanged = true;
 		}
 
-		public override void HideFieldList() {
+		public virtual void HideFieldList() {
 			this.oDCFieldListBtn.Checked = false;
 			((CalvaVex.Classmate.cWindow)this.FieldListDialog).Hide();
 		}
 
-		public override Vulcan.__Array BuildHierarchy() {
+		public virtual Vulcan.__Array BuildHierarchy() {
 			var aHierarchy = Vulcan.__Array.__ArrayNew(0);
 			var oGraph = this.SampleGraph;
 			aHierarchy = oGraph.aCols;
@@ -83,7 +83,7 @@ namespace CalvaVex.ReportPro3
 		}
 
 		[Vulcan.Internal.ClipperCallingConventionAttribute(new System.String[] { "oMenuEvent" })]
-		public override void Menu_Select(params Vulcan.__Usual[] _args) {
+		public virtual void Menu_Select(params Vulcan.__Usual[] _args) {
 			Vulcan.__Usual oMenuEvent = default(Vulcan.__Usual);
 			if (_args != null && _args.Length > 0)
 				oMenuEvent = _args[0];
@@ -223,7 +223,7 @@ namespace CalvaVex.ReportPro3
 			this.lStable = true;
 		}
 
-		public override void XAxisLabelBtn() {
+		public virtual void XAxisLabelBtn() {
 			var oGraph = this.SampleGraph;
 			var oAxisX = oGraph.oAxisX;
 			var oSection = this.ActiveSection;

@@ -27,7 +27,7 @@ namespace CalvaVex.ReportPro3
         public rpBaseSection oDefinedSection;
         public bool lUseCurrent;
         public bool lWasDefined;        
-        public override rpSection ActiveSection{
+        public virtual rpSection ActiveSection{
 			get{
 				if (lUseCurrent) {
                    return (rpSection) oCurrentSection;
@@ -73,7 +73,7 @@ namespace CalvaVex.ReportPro3
                 return base.OnSysCommand( oEvent ) ; 
             }
         }
-	    public override unsafe bool InitParams(rpDesigner oDesigner, rpGraph oGraph) {
+	    public virtual unsafe bool InitParams(rpDesigner oDesigner, rpGraph oGraph) {
 			void* hDC ;
 			this.oDesigner = oDesigner ;
 			oSample = oGraph ;
@@ -108,7 +108,7 @@ namespace CalvaVex.ReportPro3
 			}
 			this.EndDialog( 1 ) ;
         }
-        public override __Usual NextBtn() {
+        public virtual __Usual NextBtn() {
 			rpGWBaseTab oDlg ;
 			int nTab ;
 			oDlg = (rpGWBaseTab)(object) oDCTabControl.SelectedTabPage ;
@@ -158,7 +158,7 @@ namespace CalvaVex.ReportPro3
 			oCCOKBtn.Caption = rpLangString( 4943 ) ;
 			return this ;
         }
-        public override __Usual PrevBtn() {
+        public virtual __Usual PrevBtn() {
 			rpGWBaseTab oDlg ;
 			int nTab ;
 			nTab = oDCTabControl.SelectedTab ;
@@ -176,7 +176,7 @@ namespace CalvaVex.ReportPro3
 			}
 			return __Usual._NIL ;
         }
-        public override rpBaseSection Section {
+        public virtual rpBaseSection Section {
 			get{
 				return oDefinedSection ;
 			}

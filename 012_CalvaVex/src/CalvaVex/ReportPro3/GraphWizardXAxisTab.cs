@@ -31,7 +31,7 @@ namespace CalvaVex.ReportPro3
 			oDCHeaderText.Caption = PririZa.Functions.rpLangString(LANG_REPORTS_XHEADINGS);
 			return this;
 		}
-		public override void HeaderFontBtn()
+		public virtual void HeaderFontBtn()
 		{
 			rpGraph _oGraph = base.SampleGraph;
 			rpGraphAxisX _oGraphAxisX = _oGraph.oAxisX;
@@ -40,7 +40,7 @@ namespace CalvaVex.ReportPro3
 				this.RepaintSample();
 			}
 		}
-		public override void LabelFontBtn()
+		public virtual void LabelFontBtn()
 		{
 			rpGraph _oGraph = base.SampleGraph;
 			rpGraphColumn _oCol;
@@ -177,7 +177,7 @@ namespace CalvaVex.ReportPro3
 			_oHDC.EndPaint(this);
 			return 0;
 		}
-		public override void TitleFontBtn()
+		public virtual void TitleFontBtn()
 		{
 			rpGraph _oGraph = base.SampleGraph;
 			rpGraphAxisX _oGraphAxisX = _oGraph.oAxisX;

@@ -39,7 +39,7 @@ public class rpAViewerPage : cCustomControl
 	protected unsafe RPAPageExportData* sPED;
 	public int nPageNo;
 
-	public override void CalcPageSize()
+	public virtual void CalcPageSize()
 	{
 		cBoundingBox oArea;
 		int nWidth, nLength;
@@ -181,7 +181,7 @@ public class rpAViewerPage : cCustomControl
 		}
 	}
 
-	public override void MouseZoom(cMouseEvent oEvent)
+	public virtual void MouseZoom(cMouseEvent oEvent)
 	{
 		cPoint oPt;
 		double nRatio;
@@ -256,7 +256,7 @@ public class rpAViewerPage : cCustomControl
 		}
 	}
 
-	public override bool ZoomIn(bool lRepaint)
+	public virtual bool ZoomIn(bool lRepaint)
 	{
 		bool lReturn;
 		if (nZoomMode < rpAViewPage_nZOOM_SECTION)
@@ -420,7 +420,7 @@ public class rpAViewerPage : cCustomControl
 		return base.OnSize(oEvent);
 	}
 
-	public override bool ZoomOut(bool lRepaint)
+	public virtual bool ZoomOut(bool lRepaint)
 	{
 		bool lReturn;
 		if (nZoomMode != rpAViewPage_nZOOM_FIT_WHOLE)

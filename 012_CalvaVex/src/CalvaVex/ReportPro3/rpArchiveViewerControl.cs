@@ -27,7 +27,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void GetMetaPages(int nStartAt)
+        public virtual void GetMetaPages(int nStartAt)
         {
             int pageCount = (int)VulcanRTFuncs.Functions.ALen(aPages);
             if ((nStartAt + pageCount) - 1 > nLastPageNo)
@@ -55,7 +55,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void CalcPageSizes()
+        public virtual void CalcPageSizes()
         {
             cBoundingBox canvasArea = this.CanvasArea;
             uint pageCount = VulcanRTFuncs.Functions.ALen(aPages);
@@ -106,7 +106,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override int LastPageNo
+        public virtual int LastPageNo
         {
             get
             {
@@ -114,7 +114,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void EnableToolBarButtons()
+        public virtual void EnableToolBarButtons()
         {
             rpAViewerToolBar toolBar = (rpAViewerToolBar)oRPAToolbar;
             if (toolBar == null)
@@ -183,7 +183,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void OnToolbarDoublePage()
+        public virtual void OnToolbarDoublePage()
         {
             uint count = VulcanRTFuncs.Functions.ALen(aPages);
             for (uint index = 2; index <= count; index++)
@@ -247,7 +247,7 @@ namespace CalvaVex.ReportPro3
             return base.OnSplitBarChange(oEvent);
         }
 
-        public override void OnToolbarGotoPage()
+        public virtual void OnToolbarGotoPage()
         {
             rpPrintGoPageDlg dialog = new rpPrintGoPageDlg((__Usual)(object)this);
             dialog.Show(1);
@@ -258,13 +258,13 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void OnToolbarClose()
+        public virtual void OnToolbarClose()
         {
             oParent.EndWindow();
             return;
         }
 
-        public override void OnToolbarExport()
+        public virtual void OnToolbarExport()
         {
             rpAPrintServer printServer = new rpAPrintServer();
             oPrinter.PrintServer = printServer;
@@ -277,32 +277,32 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void OnToolbarFirstPage()
+        public virtual void OnToolbarFirstPage()
         {
             this.GetMetaPages(1);
             return;
         }
 
-        public override void OnToolbarLastPage()
+        public virtual void OnToolbarLastPage()
         {
             this.GetMetaPages(nLastPageNo);
             return;
         }
 
-        public override void OnToolbarNextPage()
+        public virtual void OnToolbarNextPage()
         {
             rpAViewerPage page = (rpAViewerPage)VulcanRTFuncs.Functions.ATail(aPages).ToObject();
             this.GetMetaPages(page.nPageNo + 1);
             return;
         }
 
-        public override void OnToolbarOpen()
+        public virtual void OnToolbarOpen()
         {
             this.LoadRPA("");
             return;
         }
 
-        public override void OnToolbarPrevPage()
+        public virtual void OnToolbarPrevPage()
         {
             int pageCount = (int)VulcanRTFuncs.Functions.ALen(aPages);
             int pageNo = 0;
@@ -312,7 +312,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void OnToolbarPrint()
+        public virtual void OnToolbarPrint()
         {
             rpAPrintServer printServer = new rpAPrintServer();
             oPrinter.PrintServer = printServer;
@@ -325,7 +325,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void OnToolbarSinglePage()
+        public virtual void OnToolbarSinglePage()
         {
             uint count = VulcanRTFuncs.Functions.ALen(aPages);
             for (uint index = 2; index <= count; index++)
@@ -348,7 +348,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override void OnToolbarSplitbarLock()
+        public virtual void OnToolbarSplitbarLock()
         {
             bool locked = (oRPAToolbar == null) || oRPAToolbar.IsChecked(10009u);
             uint count = VulcanRTFuncs.Functions.ALen(aSplitBars);
@@ -361,7 +361,7 @@ namespace CalvaVex.ReportPro3
             return;
         }
 
-        public override rpPrinter Printer
+        public virtual rpPrinter Printer
         {
             get
             {

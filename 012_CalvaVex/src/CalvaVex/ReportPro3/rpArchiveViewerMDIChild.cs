@@ -11,34 +11,34 @@ namespace CalvaVex.ReportPro3
     {
         protected rpArchiveViewerControl oViewerControl;
 
-        public override void Menu_PageFirst()
+        public virtual void Menu_PageFirst()
         {
             oViewerControl.OnToolbarFirstPage();
             return;
         }
 
-        public override void Menu_CrossTabReportWizard()
+        public virtual void Menu_CrossTabReportWizard()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.CrossTabReportWizard(shell.DefaultDataDict);
             return;
         }
 
-        public override void Menu_FileClose()
+        public virtual void Menu_FileClose()
         {
 
             EndWindow();
             return;
         }
 
-        public override void Menu_LabelReportWizard()
+        public virtual void Menu_LabelReportWizard()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.LabelReportWizard(shell.DefaultDataDict);
             return;
         }
 
-        public override bool LoadReportArchive(string cFile)
+        public virtual bool LoadReportArchive(string cFile)
         {
             if (oViewerControl.LoadRPA(cFile))
             {
@@ -65,138 +65,138 @@ namespace CalvaVex.ReportPro3
             return base.OnMenuInit(oEvent);
         }
 
-        public override void Menu_HelpUsingHelp()
+        public virtual void Menu_HelpUsingHelp()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.HelpUsingHelp();
             return;
         }
 
-        public override void Menu_Print()
+        public virtual void Menu_Print()
         {
             oViewerControl.OnToolbarPrint();
             return;
         }
 
-        public override void Menu_WindowTileHorizontal()
+        public virtual void Menu_WindowTileHorizontal()
         {
             ShellWindow.TileChildWindows(1);
             return;
         }
 
-        public override void Menu_FileExit()
+        public virtual void Menu_FileExit()
         {
 
             oParent.EndWindow();
             return;
         }
 
-        public override void Menu_HelpAbout()
+        public virtual void Menu_HelpAbout()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.HelpAbout();
             return;
         }
 
-        public override void Menu_PagePrior()
+        public virtual void Menu_PagePrior()
         {
             oViewerControl.OnToolbarPrevPage();
             return;
         }
 
-        public override void Menu_HelpIndex()
+        public virtual void Menu_HelpIndex()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.HelpIndex();
             return;
         }
 
-        public override void Menu_NewCrossTabReport()
+        public virtual void Menu_NewCrossTabReport()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.NewCrossTabReport(shell.DefaultDataDict);
             return;
         }
 
-        public override void Menu_NewLabelReport()
+        public virtual void Menu_NewLabelReport()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.NewLabelReport(shell.DefaultDataDict);
             return;
         }
 
-        public override void Menu_NewReport()
+        public virtual void Menu_NewReport()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.NewReport(shell.DefaultDataDict);
             return;
         }
 
-        public override void Menu_OpenReport()
+        public virtual void Menu_OpenReport()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.OpenReport(shell.DefaultDataDict);
             return;
         }
 
-        public override void Menu_PageAutoSize()
+        public virtual void Menu_PageAutoSize()
         {
             oToolBar.CheckItem(10009u, !oToolBar.IsChecked(10009u));
             oViewerControl.OnToolbarSplitbarLock();
             return;
         }
 
-        public override void Menu_PageDouble()
+        public virtual void Menu_PageDouble()
         {
             oViewerControl.OnToolbarDoublePage();
             return;
         }
 
-        public override void Menu_PageGoto()
+        public virtual void Menu_PageGoto()
         {
             oViewerControl.OnToolbarGotoPage();
             return;
         }
 
-        public override void Menu_PageSingle()
+        public virtual void Menu_PageSingle()
         {
             oViewerControl.OnToolbarSinglePage();
             return;
         }
 
-        public override void Menu_PageLast()
+        public virtual void Menu_PageLast()
         {
             oViewerControl.OnToolbarLastPage();
             return;
         }
 
-        public override void Menu_PageNext()
+        public virtual void Menu_PageNext()
         {
             oViewerControl.OnToolbarNextPage();
             return;
         }
 
-        public override void Menu_PrintExport()
+        public virtual void Menu_PrintExport()
         {
             rpPreviewControl previewControl = (rpPreviewControl)(object)oViewerControl;
             previewControl.OnToolbarExport();
             return;
         }
 
-        public override void Menu_StandardReportWizard()
+        public virtual void Menu_StandardReportWizard()
         {
             rpBaseMDIShell shell = (rpBaseMDIShell)oParent;
             shell.StandardReportWizard(shell.DefaultDataDict);
             return;
         }
 
-        public override void Menu_WindowCascade()
+        public virtual void Menu_WindowCascade()
         {
             ShellWindow.CascadeChildWindows(0);
             return;
         }
 
-        public override void Menu_WindowTile()
+        public virtual void Menu_WindowTile()
         {
             ShellWindow.TileChildWindows(0);
             return;

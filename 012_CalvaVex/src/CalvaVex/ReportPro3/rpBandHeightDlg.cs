@@ -23,7 +23,7 @@ public class rpBandHeightDlg : rpDialog
 
 	protected int                  nMaxSize;
 	
-    public override int BandHeight
+    public virtual int BandHeight
 	{
         get
         {
@@ -33,7 +33,7 @@ public class rpBandHeightDlg : rpDialog
 	
 	
 	
-	public override bool InitParams(string cCaption, int nHeightTWIPS, int nMaxSize)
+	public virtual bool InitParams(string cCaption, int nHeightTWIPS, int nMaxSize)
 	{
         this.Caption = cCaption;
 

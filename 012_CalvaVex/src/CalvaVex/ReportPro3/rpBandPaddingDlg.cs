@@ -23,7 +23,7 @@ public class rpBandPaddingDlg : rpDialog
 
     protected int                  nMaxSize;
 
-    public override int BandPadding
+    public virtual int BandPadding
 	{
         get
         {
@@ -33,7 +33,7 @@ public class rpBandPaddingDlg : rpDialog
 	
 	
 	
-	public override bool InitParams(string cCaption, int nHeightTWIPS, int nMaxSize)
+	public virtual bool InitParams(string cCaption, int nHeightTWIPS, int nMaxSize)
 	{
         this.Caption = cCaption;
 

@@ -12,7 +12,7 @@ namespace CalvaVex.ReportPro3
 
 		public string DefaultDataDict;
 
-		public override bool NewLabelReport(string cDataDict)
+		public virtual bool NewLabelReport(string cDataDict)
 		{
 			bool lResult;
 			DefaultDataDict = cDataDict;
@@ -27,7 +27,7 @@ namespace CalvaVex.ReportPro3
 		}
 
 		[ClipperCallingConvention(new string[] { "oEvent" })]
-		public override void _Menu_OpenQuickFile(params __Usual[] n)
+		public virtual void _Menu_OpenQuickFile(params __Usual[] n)
 		{
 			__Usual uEvent = default(__Usual);
 			if (n != null && n.Length > 0)
@@ -37,7 +37,7 @@ namespace CalvaVex.ReportPro3
 			_OpenQuickFile((cEvent)(object)__Usual.ToObject(uEvent));
 		}
 
-		public override bool _OpenQuickFile(cEvent oEvent)
+		public virtual bool _OpenQuickFile(cEvent oEvent)
 		{
 			int nPos = (int)(oEvent.wParam - 444u);
 			string cFile = "";
@@ -49,12 +49,12 @@ namespace CalvaVex.ReportPro3
 			return false;
 		}
 
-		public override unsafe void HelpUsingHelp()
+		public virtual unsafe void HelpUsingHelp()
 		{
 			VeltaTro.Functions.WinHelp((void*)(nint)hWnd, new __Psz((string)null), 4u, 0u);
 		}
 
-		public override bool ConfigureReportPro()
+		public virtual bool ConfigureReportPro()
 		{
 			DriverConfigDialog oDlg = new DriverConfigDialog((__Usual)this);
 			if (oDlg.InitParams())
@@ -66,7 +66,7 @@ namespace CalvaVex.ReportPro3
 			return false;
 		}
 
-		public override bool CrossTabReportWizard(string cDataDict)
+		public virtual bool CrossTabReportWizard(string cDataDict)
 		{
 			DefaultDataDict = cDataDict;
 			rpCrossTabWizard oCrossWiz = new rpCrossTabWizard((__Usual)this);
@@ -102,17 +102,17 @@ namespace CalvaVex.ReportPro3
 			return base.OnDropFiles(oEvent);
 		}
 
-		public override void HelpAbout()
+		public virtual void HelpAbout()
 		{
 			new rpSplash((__Usual)this, (__Usual)true);
 		}
 
-		public override void HelpIndex()
+		public virtual void HelpIndex()
 		{
 			CalvaVex_Classmate_Gui.Functions.HelpShowTopic((cWindow)this, VulcanRTFuncs.Functions.WorkDir() + "rp300.HLP", "");
 		}
 
-		public override bool OpenReportArchive(string cFile)
+		public virtual bool OpenReportArchive(string cFile)
 		{
 			bool lResult;
 			rpArchiveViewerMDIChild oArchiveViewer = new rpArchiveViewerMDIChild((__Usual)this);
@@ -130,14 +130,14 @@ namespace CalvaVex.ReportPro3
 			return lResult;
 		}
 
-		public override bool LabelReportWizard(string cDataDict)
+		public virtual bool LabelReportWizard(string cDataDict)
 		{
 			DefaultDataDict = cDataDict;
 			rpLabelWizard oLabelWiz = new rpLabelWizard((__Usual)this);
 			return oLabelWiz.InitParams(cDataDict);
 		}
 
-		public override bool NewCrossTabReport(string cDataDict)
+		public virtual bool NewCrossTabReport(string cDataDict)
 		{
 			bool lResult;
 			DefaultDataDict = cDataDict;
@@ -151,7 +151,7 @@ namespace CalvaVex.ReportPro3
 			return lResult;
 		}
 
-		public override bool NewReport(string cDataDict)
+		public virtual bool NewReport(string cDataDict)
 		{
 			bool lResult;
 			DefaultDataDict = cDataDict;
@@ -189,7 +189,7 @@ namespace CalvaVex.ReportPro3
 			return base.OnMenuSelect(oEvent);
 		}
 
-		public override void OnQuickFileSelect(string cFile)
+		public virtual void OnQuickFileSelect(string cFile)
 		{
 			if (WelnoRix.Functions.ValidReportFile(cFile, false))
 			{
@@ -205,11 +205,11 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override void OnReportSave(string cFile)
+		public virtual void OnReportSave(string cFile)
 		{
 		}
 
-		public override bool OpenReport_Replaced(string cDataDict)
+		public virtual bool OpenReport_Replaced(string cDataDict)
 		{
 			bool lResult;
 			DefaultDataDict = cDataDict;
@@ -239,7 +239,7 @@ namespace CalvaVex.ReportPro3
 			return lResult;
 		}
 
-		public override bool OpenReportFile(string cFile, string cDataDict)
+		public virtual bool OpenReportFile(string cFile, string cDataDict)
 		{
 			bool lResult;
 			DefaultDataDict = cDataDict;
@@ -258,7 +258,7 @@ namespace CalvaVex.ReportPro3
 			return lResult;
 		}
 
-		public override int QuickFileMenuPos
+		public virtual int QuickFileMenuPos
 		{
 			set
 			{
@@ -266,14 +266,14 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool StandardReportWizard(string cDataDict)
+		public virtual bool StandardReportWizard(string cDataDict)
 		{
 			DefaultDataDict = cDataDict;
 			rpStandardWizard oWiz = new rpStandardWizard((__Usual)this);
 			return oWiz.InitParams(cDataDict);
 		}
 
-		public override bool OpenReport(string cDataDict)
+		public virtual bool OpenReport(string cDataDict)
 		{
 			bool lResult;
 			DefaultDataDict = cDataDict;

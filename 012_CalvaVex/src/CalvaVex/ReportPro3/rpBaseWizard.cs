@@ -23,7 +23,7 @@ public class rpBaseWizard : rpDialog
 
 	
 	
-	public override void EnableControls()
+	public virtual void EnableControls()
 	{
 	int oTab;
 	int oLastTab;
@@ -44,7 +44,7 @@ public class rpBaseWizard : rpDialog
 	//  Events
 	
 	//----------------------------------------------
-	public override void FinishBtn()
+	public virtual void FinishBtn()
 	{
 
     if (this.ValidateTabs())
@@ -75,7 +75,7 @@ public class rpBaseWizard : rpDialog
 	}
 	
 	
-	public override cWindow GetTab(__Symbol symName)
+	public virtual cWindow GetTab(__Symbol symName)
 	{
 	int nTabs;
 	int nRun;
@@ -99,7 +99,7 @@ public class rpBaseWizard : rpDialog
 	return null;           // no page found
     }
 
-	public override void NextBtn()
+	public virtual void NextBtn()
 	{
 	rpwBaseTab oTab;
 	
@@ -135,7 +135,7 @@ public class rpBaseWizard : rpDialog
 
     }
 
-	public override void OnDataSourceChanged(rpDataSource oDataSource)
+	public virtual void OnDataSourceChanged(rpDataSource oDataSource)
 	{
 	int nTabs;
 	int nRun;
@@ -170,7 +170,7 @@ public class rpBaseWizard : rpDialog
 	}
 	
 	
-	public override void PreviousBtn()
+	public virtual void PreviousBtn()
 	{
 	rpwBaseTab oTab;
 
@@ -185,13 +185,13 @@ public class rpBaseWizard : rpDialog
 	return;
     }
     
-	public override void ProduceReport()
+	public virtual void ProduceReport()
 	{
     return;
 	}	
 	
 	
-	public override void SelectTab(__Symbol symName)
+	public virtual void SelectTab(__Symbol symName)
 	{
 	int nTabs;
 	int nRun;
@@ -221,7 +221,7 @@ public class rpBaseWizard : rpDialog
     }    
 
 
-	public override bool ValidateTabs()
+	public virtual bool ValidateTabs()
 	{
 
 	int nTabs;

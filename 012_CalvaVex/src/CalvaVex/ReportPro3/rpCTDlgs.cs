@@ -82,7 +82,7 @@ namespace CalvaVex.ReportPro3
 		
 		protected bool lActive;
 		
-		public override void EnableControls()
+		public virtual void EnableControls()
 		{
 			bool lEnabled=Convert.ToBoolean(oDCFunctionCombo.CurrentItemValue!=((int)(2)));
 			oDCFunctionExpEdit.Enabled=lEnabled;
@@ -90,7 +90,7 @@ namespace CalvaVex.ReportPro3
 		}
 		
 		
-		public override void ColDisplayExpBtn()
+		public virtual void ColDisplayExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
 			if (oDlg.InitParams(rpLangString(5047),oSection,oDCColDisplayExpEdit.TextValue,true,false,(uint)(0),true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
@@ -101,26 +101,26 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 		
-		public override bool CalcColSummary { get {
+		public virtual bool CalcColSummary { get {
 			return Convert.ToBoolean(oDCColumnSummaryBtn.Checked);
 		} }
 		
 		
-		public override string ColumnDisplayExp { get {
+		public virtual string ColumnDisplayExp { get {
 			return oDCColDisplayExpEdit.TextValue;
 		} }
 		
-		public override string ColumnDisplayPict { get {
+		public virtual string ColumnDisplayPict { get {
 			return oDCColDisplayPictureEdit.TextValue;
 		} }
 		
 		
-		public override bool CalcRowSummary { get {
+		public virtual bool CalcRowSummary { get {
 			return Convert.ToBoolean(oDCRowSummaryBtn.Checked);
 		} }
 		
 		
-		public override void ColDataExpBtn()
+		public virtual void ColDataExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
 			if (oDlg.InitParams(rpLangString(4545),oSection,oDCColDataExpEdit.TextValue,true,false,(uint)(0),true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
@@ -137,26 +137,26 @@ namespace CalvaVex.ReportPro3
 			
 		}
 		
-		public override string FunctionDisplayPict { get {
+		public virtual string FunctionDisplayPict { get {
 			return oDCFunctionPictureEdit.TextValue;
 		} }
 		
-		public override string RowDisplayPict { get {
+		public virtual string RowDisplayPict { get {
 			return oDCRowDisplayPictureEdit.TextValue;
 		} }
 		
 		
-		public override string ColumnDataExp { get {
+		public virtual string ColumnDataExp { get {
 			return oDCColDataExpEdit.TextValue;
 		} }
 		
 		
-		public override string FunctionDataExp { get {
+		public virtual string FunctionDataExp { get {
 			return oDCFunctionExpEdit.TextValue;
 		} }
 		
 		
-		public override void FunctionExpBtn()
+		public virtual void FunctionExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
 			if (oDlg.InitParams(rpLangString(4553),oSection,oDCFunctionExpEdit.TextValue,true,false,14,true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
@@ -171,11 +171,11 @@ namespace CalvaVex.ReportPro3
 			
 		}
 		
-		public override int FunctionType { get {
+		public virtual int FunctionType { get {
 			return (int)oDCFunctionCombo.CurrentItemValue;
 		} }
 		
-		public override bool InitParams(rpCrossTabSection oSection)
+		public virtual bool InitParams(rpCrossTabSection oSection)
 		{
 			cHelpTopic="Cross-Tab Properties Dialog";
 			this.oSection=oSection;
@@ -223,7 +223,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 		
-		public override string RowDataExp { get {
+		public virtual string RowDataExp { get {
 			return oDCRowDataExpEdit.TextValue;
 		} }
 		
@@ -243,7 +243,7 @@ namespace CalvaVex.ReportPro3
 			return base.OnListBoxSelect(oEvent);
 		}
 		
-		public override __Usual RowDataExpBtn()
+		public virtual __Usual RowDataExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
 			if (oDlg.InitParams(rpLangString(4549),oSection,oDCRowDataExpEdit.TextValue,true,false,(uint)(0),true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
@@ -259,11 +259,11 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 		
-		public override string RowDisplayExp { get {
+		public virtual string RowDisplayExp { get {
 			return oDCRowDisplayExpEdit.TextValue;
 		} }
 		
-		public override __Usual RowDisplayExpBtn()
+		public virtual __Usual RowDisplayExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
 			if (oDlg.InitParams(rpLangString(5046),oSection,oDCRowDisplayExpEdit.TextValue,true,false,(uint)(0),true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
@@ -275,7 +275,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 		
-		public override bool ValidateCrossTab()
+		public virtual bool ValidateCrossTab()
 		{
 			var codeBlock=default(__Usual);
 			int nFunc;
@@ -351,7 +351,7 @@ namespace CalvaVex.ReportPro3
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
 	public class rpCrossTabWizard : rpBaseWizard
 	{
-		public override bool InitParams(string cDataDict)
+		public virtual bool InitParams(string cDataDict)
 		{
 			cHelpTopic="Cross-Tab Report Wizard";
 			Caption=rpLangString(4810);

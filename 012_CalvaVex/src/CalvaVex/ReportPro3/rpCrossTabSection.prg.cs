@@ -22,7 +22,7 @@ namespace CalvaVex.ReportPro3
 	}
 
 
-		public override bool ConfigureCrossTab(cWindow oWindow) {
+		public virtual bool ConfigureCrossTab(cWindow oWindow) {
 			var n = default(bool);
 			var oDlg = new rpCrossTabDlg(oWindow);
 			if( oDlg.InitParams(this) ) {
@@ -59,7 +59,7 @@ namespace CalvaVex.ReportPro3
 			return n;
 		}
 		
-		public override unsafe bool CreateCTObjects() {
+		public virtual unsafe bool CreateCTObjects() {
 			var n = default(bool);
 			var oPrinter = this.oDesigner.Printer;
 			var hDC = oPrinter.CreatePrinterIC();
@@ -108,7 +108,7 @@ namespace CalvaVex.ReportPro3
 			return n;
 		}
 		[Vulcan.Internal.ClipperCallingConvention(new string[] {"oWindow","aNames"})]
-		public override Usual Menu_ConfigureCrossTab (params Usual[] paramList) {
+		public virtual Usual Menu_ConfigureCrossTab (params Usual[] paramList) {
 			var oWindow = default(Usual);
 			if( paramList != null && paramList.Length > 0 ) {
 				oWindow = paramList[0];

@@ -40,7 +40,7 @@ namespace CalvaVex.ReportPro3
 
         #region Event Handlers
 
-        public override void EnableControls()
+        public virtual void EnableControls()
         {
             if (lActive)
             {
@@ -84,7 +84,7 @@ namespace CalvaVex.ReportPro3
 
         #region Methods
 
-        public override bool InitParams(bool lMultiple)
+        public virtual bool InitParams(bool lMultiple)
         {
             cHelpTopic = "Object Alignment";
             this.lMultiple = lMultiple;
@@ -124,37 +124,37 @@ namespace CalvaVex.ReportPro3
 
         #region Properties
 
-        public override bool BandBottom => oDCBandBottom.Checked;
+        public virtual bool BandBottom => oDCBandBottom.Checked;
 
-        public override bool BandCenterHorizontal => oDCBandCenterHorizontal.Checked;
+        public virtual bool BandCenterHorizontal => oDCBandCenterHorizontal.Checked;
 
-        public override bool BandCenterVertical => oDCBandCenterVertical.Checked;
+        public virtual bool BandCenterVertical => oDCBandCenterVertical.Checked;
 
-        public override bool BandLeft => oDCBandLeft.Checked;
+        public virtual bool BandLeft => oDCBandLeft.Checked;
 
-        public override bool BandRight => oDCBandRight.Checked;
+        public virtual bool BandRight => oDCBandRight.Checked;
 
-        public override bool BandTop => oDCBandTop.Checked;
+        public virtual bool BandTop => oDCBandTop.Checked;
 
-        public override bool Bottom => oDCBottom.Checked;
+        public virtual bool Bottom => oDCBottom.Checked;
 
-        public override bool EvenHorizontal => oDCEvenHorizontal.Checked;
+        public virtual bool EvenHorizontal => oDCEvenHorizontal.Checked;
 
-        public override bool HorizontalCenter => oDCHorizontalCenter.Checked;
+        public virtual bool HorizontalCenter => oDCHorizontalCenter.Checked;
 
-        public override bool Left => oDCLeft.Checked;
+        public virtual bool Left => oDCLeft.Checked;
 
-        public override bool Right => oDCRight.Checked;
+        public virtual bool Right => oDCRight.Checked;
 
-        public override bool SameHorizontal => oDCSameHSize.Checked;
+        public virtual bool SameHorizontal => oDCSameHSize.Checked;
 
-        public override bool SameSize => oDCSameSize.Checked;
+        public virtual bool SameSize => oDCSameSize.Checked;
 
-        public override bool SameVertical => oDCSameVSize.Checked;
+        public virtual bool SameVertical => oDCSameVSize.Checked;
 
-        public override bool Top => oDCTop.Checked;
+        public virtual bool Top => oDCTop.Checked;
 
-        public override bool VerticalCenter => oDCVerticalCenter.Checked;
+        public virtual bool VerticalCenter => oDCVerticalCenter.Checked;
 
         #endregion
     }

@@ -39,7 +39,7 @@ namespace CalvaVex.ReportPro3
         protected bool lActive;
 
         #region Methods
-        public override void ApplyAllBtn()
+        public virtual void ApplyAllBtn()
         {
             if (IsNil(BackColor))
             {
@@ -54,14 +54,14 @@ namespace CalvaVex.ReportPro3
             this.EndDialog(DialogOK);
         }
 
-        public override void GetBackGroundColor()
+        public virtual void GetBackGroundColor()
         {
             BackColor = RGB((byte)oDCRedSlider.Position,
                 (byte)oDCGreenSlider.Position,
                 (byte)oDCBlueSlider.Position);
         }
         
-        public override bool InitParams(rpRectangle oObj, bool lPoly)
+        public virtual bool InitParams(rpRectangle oObj, bool lPoly)
         {
             cHelpTopic = "Object Background";
             this.Caption = rpLangString(4575);
@@ -106,7 +106,7 @@ namespace CalvaVex.ReportPro3
             return (this.Result == DialogOK);
         }
 
-        public override void RepaintExample()
+        public virtual void RepaintExample()
         {
             oObject.SetBackground(BackColor, BackStyle);
 

@@ -64,7 +64,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual.__InexactEquals(uValue, __Usual._NIL);
 		}
 
-		public override void BottomBtn()
+		public virtual void BottomBtn()
 		{
 			BottomThickness = oDCLinesListBox.LineWidth;
 			BottomStyle = oDCLinesListBox.LineStyle;
@@ -72,7 +72,7 @@ namespace CalvaVex.ReportPro3
 			RepaintExample();
 		}
 
-		public override void AllBtn()
+		public virtual void AllBtn()
 		{
 			oDCDOExample.SuspendRedraw(true);
 			TopBtn();
@@ -83,7 +83,7 @@ namespace CalvaVex.ReportPro3
 			RepaintExample();
 		}
 
-		public override void ApplyAllBtn()
+		public virtual void ApplyAllBtn()
 		{
 			if (IsNil(LeftThickness))
 				LeftThickness = oObject.LeftThickness;
@@ -118,12 +118,12 @@ namespace CalvaVex.ReportPro3
 			EndDialog(1);
 		}
 
-		public override void HideShadowBtn()
+		public virtual void HideShadowBtn()
 		{
 			RepaintExample();
 		}
 
-		public override uint CurrentColor
+		public virtual uint CurrentColor
 		{
 			get
 			{
@@ -169,7 +169,7 @@ namespace CalvaVex.ReportPro3
 			return base.OnSliderChange(oEvent);
 		}
 
-		public override bool InitParams(rpRectangle oObject, bool lPoly)
+		public virtual bool InitParams(rpRectangle oObject, bool lPoly)
 		{
 			cHelpTopic = "Object Border";
 			this.Caption = PririZa.Functions.rpLangString(4578u);
@@ -255,7 +255,7 @@ namespace CalvaVex.ReportPro3
 			return this.Result == 1;
 		}
 
-		public override void NoneBtn()
+		public virtual void NoneBtn()
 		{
 			LeftThickness = 0;
 			LeftStyle = -1;
@@ -268,7 +268,7 @@ namespace CalvaVex.ReportPro3
 			RepaintExample();
 		}
 
-		public override void LeftBtn()
+		public virtual void LeftBtn()
 		{
 			LeftThickness = oDCLinesListBox.LineWidth;
 			LeftStyle = oDCLinesListBox.LineStyle;
@@ -334,7 +334,7 @@ namespace CalvaVex.ReportPro3
 			return base.OnEditChange(oEvent);
 		}
 
-		public override void RepaintExample()
+		public virtual void RepaintExample()
 		{
 			oObject.SetBorder(LeftThickness, LeftStyle, LeftColor, TopThickness, TopStyle, TopColor, RightThickness, RightStyle, RightColor, BottomThickness, BottomStyle, BottomColor, Rounded, EllipseWidth, EllipseHeight);
 			if (oDCHideShadowBtn.Checked)
@@ -344,7 +344,7 @@ namespace CalvaVex.ReportPro3
 			oDCDOExample.DrawExample();
 		}
 
-		public override void RightBtn()
+		public virtual void RightBtn()
 		{
 			RightThickness = oDCLinesListBox.LineWidth;
 			RightStyle = oDCLinesListBox.LineStyle;
@@ -352,7 +352,7 @@ namespace CalvaVex.ReportPro3
 			RepaintExample();
 		}
 
-		public override void RoundedBtn()
+		public virtual void RoundedBtn()
 		{
 			bool lChecked = oDCRoundedBtn.Checked;
 			Rounded = lChecked;
@@ -367,7 +367,7 @@ namespace CalvaVex.ReportPro3
 			RepaintExample();
 		}
 
-		public override void TopBtn()
+		public virtual void TopBtn()
 		{
 			TopThickness = oDCLinesListBox.LineWidth;
 			TopStyle = oDCLinesListBox.LineStyle;

@@ -20,7 +20,7 @@ namespace CalvaVex.ReportPro3
         protected double nScale;
 
         #region Methods
-        public override void _CalculateObjectScalingFactor()
+        public virtual void _CalculateObjectScalingFactor()
         {
             cBoundingBox oBB = this.CanvasArea;
 
@@ -48,13 +48,13 @@ namespace CalvaVex.ReportPro3
             oExample.Offset(nLeft - oExample.AbsLeft, nTop - oExample.AbsTop);
         }
 
-        public override void DrawExample()
+        public virtual void DrawExample()
         {
             this.Repaint();
             this.UpdateWindow();
         }
 
-        public override rpRectangle DrawObject
+        public virtual rpRectangle DrawObject
         {
             set
             {

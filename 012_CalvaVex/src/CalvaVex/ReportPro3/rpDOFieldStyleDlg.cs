@@ -36,7 +36,7 @@ namespace CalvaVex.ReportPro3
         public __Usual Picture;
         public __Usual VerticalShrink;
         public __Usual PrintDuplicates;
-        public override void ApplyAllBtn()
+        public virtual void ApplyAllBtn()
         {
             if (IsNil(Expression))
             {
@@ -65,7 +65,7 @@ namespace CalvaVex.ReportPro3
             EndDialog(1);
         }
 
-        public override void EnableForRTF()
+        public virtual void EnableForRTF()
         {
             bool n = (!(bool)oDCRTFStreamBtn.Checked);
             oCCLeftAlignmentBtn.@Enabled = n;
@@ -75,7 +75,7 @@ namespace CalvaVex.ReportPro3
             oDCPictureEdit.@Enabled = n;
         }
 
-        public override __Usual ExpBlk
+        public virtual __Usual ExpBlk
         {
             get
             {
@@ -156,7 +156,7 @@ namespace CalvaVex.ReportPro3
             return base.OnControlClick(oEvent);
         }
 
-        public override void ExpressionBtn()
+        public virtual void ExpressionBtn()
         {
 
             rpExpBuilderDlg oDBDialog;
@@ -270,7 +270,7 @@ namespace CalvaVex.ReportPro3
             return (int)Result == 1;
         }
 
-        public override void RepaintExample()
+        public virtual void RepaintExample()
         {
             oObject.SetFieldSpecs(Expression,
                                   ExpBlk,

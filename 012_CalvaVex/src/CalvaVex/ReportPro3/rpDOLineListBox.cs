@@ -16,12 +16,12 @@ namespace CalvaVex.ReportPro3
         protected uint nColor;
 
         #region Methods
-        public override int AddLine(string cCaption, int nLineWidthTwips, int nPenStyle)
+        public virtual int AddLine(string cCaption, int nLineWidthTwips, int nPenStyle)
         {
             return AddItem("", new __Array(new __Usual[] { cCaption, nLineWidthTwips, nPenStyle }));
         }
 
-        public override uint Color
+        public virtual uint Color
         {
             set
             {
@@ -30,7 +30,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int LineStyle
+        public virtual int LineStyle
         {
             get
             {
@@ -46,7 +46,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int LineWidth
+        public virtual int LineWidth
         {
             get
             {

@@ -30,7 +30,7 @@ namespace CalvaVex.ReportPro3
         public __Usual LineColor;
         protected rpLine oObject;
         protected bool lActive;
-        public override void ApplyAllBtn()
+        public virtual void ApplyAllBtn()
         {
 
             if (IsNil(LineThickness))
@@ -50,7 +50,7 @@ namespace CalvaVex.ReportPro3
             EndDialog(1);
         }
 
-        public override uint CurrentColor
+        public virtual uint CurrentColor
         {
             get
             {
@@ -97,7 +97,7 @@ namespace CalvaVex.ReportPro3
             return base.OnSliderChange(oEvent);
         }
 
-        public override bool InitParams(rpLine oObject, bool lPoly)
+        public virtual bool InitParams(rpLine oObject, bool lPoly)
         {
             this.cHelpTopic = "Line Style";
             this.oObject = (rpLine)oObject.Clone();
@@ -144,7 +144,7 @@ namespace CalvaVex.ReportPro3
             return (int)Result == 1;
         }
 
-        public override void RepaintExample()
+        public virtual void RepaintExample()
         {
             oObject.SetLineStyle(LineThickness, LineStyle, LineColor);
             oDCDOExample.DrawExample();

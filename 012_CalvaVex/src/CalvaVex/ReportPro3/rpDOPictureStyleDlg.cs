@@ -33,7 +33,7 @@ public __Usual ExpIsFile;
 public __Usual RetainAspectRatio;
 public __Usual EmbedPicture;
 
-public override void EnableControls()
+public virtual void EnableControls()
 {
 	lActive=false;
 	if (oCCFileBtn.Pressed)
@@ -51,7 +51,7 @@ public override void EnableControls()
 	lActive=true;
 }
 
-public override void ExpressionBtn()
+public virtual void ExpressionBtn()
 {
 	rpExpBuilderDlg oExpBuilder = new rpExpBuilderDlg(this);
 	if (oExpBuilder.InitParams(rpLangString(4732),oSection,oDCSourceEdit.TextValue,true,false,0,true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
@@ -62,7 +62,7 @@ public override void ExpressionBtn()
 	}
 }
 
-public override void FileNameBtn()
+public virtual void FileNameBtn()
 {
 	__Array Filters = __Array.__ArrayNew(0);
 	AAdd(Filters, new __Array(new __Usual[] {rpLangString(4506),rpLangString(4504)}));
@@ -97,7 +97,7 @@ public override void FileNameBtn()
 		}
 }
 
-public override __Usual SourceExp
+public virtual __Usual SourceExp
 {
 	get
 	{
@@ -147,7 +147,7 @@ public bool InitParams(rpPicture oPicture, rpBaseSection oSection)
 	return this.InitParams(oPicture,oSection,false);
 }
 
-public override bool InitParams(rpPicture oPicture, rpBaseSection oSection, bool lPoly)
+public virtual bool InitParams(rpPicture oPicture, rpBaseSection oSection, bool lPoly)
 {
 	cHelpTopic = "Picture Style";
 	Caption = rpLangString(4607);
@@ -185,7 +185,7 @@ public override int OnClose(cEvent oEvent)
 	return base.OnClose(oEvent);
 }
 
-public override void SetPictureStyle()
+public virtual void SetPictureStyle()
 {
 	oObject.SetPictureStyle(Source,SourceExp,Expression,ExpIsFile,RetainAspectRatio,EmbedPicture);
 	oDCDOExample.DrawObject=oObject;

@@ -34,7 +34,7 @@ public __Usual Height;
 protected bool lActive;
 protected bool lHumanCoords;
 
-public override int Edit2ObjCoord(cMaskedEdit oEdit, bool lHorizontal)
+public virtual int Edit2ObjCoord(cMaskedEdit oEdit, bool lHorizontal)
 {
 	if (lHumanCoords)
 		return User2TWIPS((__VOFloat) oEdit.Value);
@@ -67,7 +67,7 @@ public override int OnEditChange(cControlEvent oEvent)
 	return base.OnEditChange(oEvent);
 }
 
-public override bool InitParams(cBoundingBox oBB)
+public virtual bool InitParams(cBoundingBox oBB)
 {
 	cHelpTopic = "Object Size/Position";
 	cIniFile oIni=new cIniFile(WorkDir()+"RpWin.INI");
@@ -97,7 +97,7 @@ public override bool InitParams(cBoundingBox oBB)
 	return Result == 1;
 }
 
-public override void ObjCoord2Edit(cMaskedEdit oEdit, int nValue, bool lHorizontal)
+public virtual void ObjCoord2Edit(cMaskedEdit oEdit, int nValue, bool lHorizontal)
 {
 	if (oCCHumanCoords.Pressed)
 	{

@@ -24,7 +24,7 @@ namespace CalvaVex.ReportPro3
 		protected __Array aGroup = default!;
 		protected rpGroup oGroup = default!;
 		protected Usual bBlk = default!;
-		public override bool ValidateExp() {
+		public virtual bool ValidateExp() {
 			var lRetval = default(bool);
 			if( Empty(this.oDCExpEdit.TextValue ) ) {
 				ErrorMsg((object)this, rpLangString(4664),rpLangString(4666));
@@ -41,11 +41,11 @@ namespace CalvaVex.ReportPro3
 			}
 			return lRetval;
 		}
-		public override Usual ExpBlock { get {
+		public virtual Usual ExpBlock { get {
 			return this.bBlk;
 		}
 	}
-		public override bool InitParams(rpSection oSection,__Array aGroup, rpGroup oGroup = null) {
+		public virtual bool InitParams(rpSection oSection,__Array aGroup, rpGroup oGroup = null) {
 			this.cHelpTopic = "Define Group";
 			this.Caption = rpLangString(4664);
 			this.oDCGroupNameText.Caption = rpLangString(4670);
@@ -69,17 +69,17 @@ namespace CalvaVex.ReportPro3
 				this.EndDialog(1);
 			}
 		}
-		public override void ExpBtn() {
+		public virtual void ExpBtn() {
 			var oDlg = new rpExpBuilderDlg(this);
 			if( oDlg.InitParams(rpLangString(4664),this.oSection, this.oDCExpEdit.TextValue, true, false, 0,false, this.oSection.Tables, this.oSection.Fields, GenFunctions(),this.oSection.Variables, null, true ) ) {
 				this.oDCExpEdit.TextValue = oDlg.Expression;
 			}
 		}
-		public override string Expression { get {
+		public virtual string Expression { get {
 			return AllTrim(this.oDCExpEdit.TextValue);
 		}
 	}
-		public override bool ValidateName() {
+		public virtual bool ValidateName() {
 			var lRetval = default(bool);
 			var cUpperNewName = "";
 			// Check New Name
@@ -102,7 +102,7 @@ namespace CalvaVex.ReportPro3
 			}
 			return lRetval;
 		}
-		public override string Name { get {
+		public virtual string Name { get {
 			return AllTrim(this.oDCNameEdit.TextValue);
 		}
 	}

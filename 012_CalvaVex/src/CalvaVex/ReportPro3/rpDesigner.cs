@@ -87,10 +87,10 @@ namespace CalvaVex.ReportPro3
 
         // PROPERTIES
 
-        public override bool NewLabelReport(string cDataDict)
+        public virtual bool NewLabelReport(string cDataDict)
         { return _NewReport(NEWREPORT_LABEL, cDataDict); }  // Create a new label report
 
-        public override rpSection Section
+        public virtual rpSection Section
         {
             get
             {
@@ -102,7 +102,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool BackGroundMode
+        public virtual bool BackGroundMode
         {
             set
             {
@@ -124,7 +124,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool SaveReport_Replaced()
+        public virtual bool SaveReport_Replaced()
         {
             if (this.oRpReport.cRptFile == rpLangString( SAVEFILNAM ) )
                 return SaveReportAs();
@@ -147,7 +147,7 @@ namespace CalvaVex.ReportPro3
                 return false;
         }
 
-        public override void Menu_LabelReportWizard()
+        public virtual void Menu_LabelReportWizard()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.LabelReportWizard(this.oRpReport.cDataDict);
@@ -167,7 +167,7 @@ namespace CalvaVex.ReportPro3
         }
 
         //----------------------------------------------------------------------------------//
-         public override bool _NewReport( int nReportType, string cDataDict )
+         public virtual bool _NewReport( int nReportType, string cDataDict )
         {
             this.oRpReport.cDataDict = cDataDict;
             this.oRpReport.cRptFile = rpLangString( SAVEFILNAM );
@@ -220,7 +220,7 @@ namespace CalvaVex.ReportPro3
 
 
         //----------------------------------------------------------------------------------//
-        public override void AddUndo()
+        public virtual void AddUndo()
         {
             // Delete the eleventh report
             if (!VulcanRTFuncs.Functions.IsNil(aUndo.__GetElement(0)))
@@ -235,7 +235,7 @@ namespace CalvaVex.ReportPro3
         }
 
         //--------------------------------------------------------------------------------//
-        public override int GridHResolution { get { return this.oRpReport.nHGrid; } }
+        public virtual int GridHResolution { get { return this.oRpReport.nHGrid; } }
 
         public override bool Destroy()
         {
@@ -285,10 +285,10 @@ namespace CalvaVex.ReportPro3
         }
 
         //------------------------------------------------------------------------------//
-        public override rpPrinter Printer
+        public virtual rpPrinter Printer
         { get { return this.oRpReport.oPrinter; } }
 
-        public override void FieldWizardShow(bool lShow)
+        public virtual void FieldWizardShow(bool lShow)
         {
             
           // Toggle the window state from visible to not
@@ -304,7 +304,7 @@ namespace CalvaVex.ReportPro3
             this.oMenu.CheckItem(RP_VIEWFIELDLIST, lShow, false );
         }
 
-        public override bool LoadReport(string cFile, string cDataDict)
+        public virtual bool LoadReport(string cFile, string cDataDict)
         {
             if (!this.oRpReport._LoadReport(cFile, cDataDict))
                 return false;
@@ -338,7 +338,7 @@ namespace CalvaVex.ReportPro3
         }
 
 
-        public override void ForcePaint()
+        public virtual void ForcePaint()
         {
             this.oRulerBar.UpdateWindow();
             this.oBandBar.UpdateWindow();
@@ -348,29 +348,29 @@ namespace CalvaVex.ReportPro3
             this.UpdateWindow();
         }
 
-        public override bool ProofIsOn
+        public virtual bool ProofIsOn
         { get { return this.oRpReport.lProofOn; } }
 
-        public override bool GridIsOn
+        public virtual bool GridIsOn
         { get { return this.oRpReport.lGridOn; } }
 
         public override cIDropTarget IDropTarget { get { return this.oIDropTarget; } }
 
-        public override void Menu_ToggleSnap()
+        public virtual void Menu_ToggleSnap()
         { this.oRpReport.lSnapOn = !this.oRpReport.lSnapOn; 
           this.oMenu.CheckItem(RP_SNAP, this.oRpReport.lSnapOn, false );
 
           ReportUpdated();
         }
 
-        public override void RepaintWorkArea()
+        public virtual void RepaintWorkArea()
         { this.RepaintBoundingBox( this.WorkArea ); }
 
-        public override int GridVResolution
+        public virtual int GridVResolution
         { get { return this.oRpReport.nVGrid; } }
 
         //---------------------------------------------------------------------------------//
-        public override cBoundingBox WorkArea
+        public virtual cBoundingBox WorkArea
         {
             get
             {
@@ -382,7 +382,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool IsValid
+        public virtual bool IsValid
         { get { return this.oRpReport.IsValid; } }
 
         //---------------------------------------------------------------------------------//
@@ -404,7 +404,7 @@ namespace CalvaVex.ReportPro3
             return base.OnMDIActivate( oEvent );
         }
 
-        public override void Menu_PrintExport()
+        public virtual void Menu_PrintExport()
         {
             this.Printer.Allpages = true;
             this.oRpReport.PrintExport();
@@ -417,7 +417,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void MenuInitialize()
+        public virtual void MenuInitialize()
         {
             // Undo is enabled if we have any undo's remaining on our list
             this.oMenu.EnableItem(RP_UNDO, (this.aUndo!= null && (this.aUndo.__GetElement(9) != __Usual._NIL)), false);
@@ -446,17 +446,17 @@ namespace CalvaVex.ReportPro3
         }
 
 
-        public override __Array Names { get { return this.oRpReport.aNames; } }
+        public virtual __Array Names { get { return this.oRpReport.aNames; } }
 
         //------------------------------------------------------------------------------//
-        public override bool NewCrossTabReport(string cDataDict)
+        public virtual bool NewCrossTabReport(string cDataDict)
         { return _NewReport(NEWREPORT_CROSSTAB, cDataDict); }
 
-        public override bool NewReport(string cDataDict)
+        public virtual bool NewReport(string cDataDict)
         { return _NewReport(NEWREPORT_STANDARD, cDataDict); }  // Create a new standard report
 
         //-----------------------------------------------------------------------------------//
-        public override bool QueryCanClose()
+        public virtual bool QueryCanClose()
         {
             if (this.lReportUpdated == true)
             {
@@ -490,13 +490,13 @@ namespace CalvaVex.ReportPro3
             return base.Repaint();
         }
 
-        public override void Menu_NewCrossTabReport()
+        public virtual void Menu_NewCrossTabReport()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.NewCrossTabReport( this.oRpReport.cDataDict );
         }
 
-        public override void ReportUpdated()
+        public virtual void ReportUpdated()
         {
             this.lReportUpdated = true;
             rpPrinter oPrinter = Printer;
@@ -514,13 +514,13 @@ namespace CalvaVex.ReportPro3
             this.MenuInitialize();
         }
 
-        public override void Menu_HelpAbout()
+        public virtual void Menu_HelpAbout()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.HelpAbout();
         }
 
-        public override bool SaveReportAs_Replaced()
+        public virtual bool SaveReportAs_Replaced()
         {
             bool lSaveOK = false;
             string cReport = "";
@@ -562,7 +562,7 @@ namespace CalvaVex.ReportPro3
 
         }
     
-        public override int SectionNo
+        public virtual int SectionNo
         {
             get
             {
@@ -598,13 +598,13 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void Menu_ObjectInspector()
+        public virtual void Menu_ObjectInspector()
         { 
             rpObjInspectDlg oDlg = new rpObjInspectDlg( this );
             oDlg.InitParams();
         }
 
-        public override void Menu_ToggleGrid()
+        public virtual void Menu_ToggleGrid()
         { this.oRpReport.lGridOn = !this.oRpReport.lGridOn; 
           this.oMenu.CheckItem(RP_VIEWGRID, this.oRpReport.lGridOn, false );
 
@@ -612,7 +612,7 @@ namespace CalvaVex.ReportPro3
           this.ReportUpdated();
         }
 
-        public override __Array Sections { get { return this.oRpReport.aSections; } }
+        public virtual __Array Sections { get { return this.oRpReport.aSections; } }
 
         public override int OnIDropTarget_DragEnter(CalvaVex.Classmate.cDropTargetEvent oEvent)
         { 
@@ -620,7 +620,7 @@ namespace CalvaVex.ReportPro3
             return oSection.OnIDropTarget_DragEnter( oEvent ); 
         }
 
-        public override void Menu_FieldWizard() { this.FieldWizardShow( !this.oMenu.IsChecked( RP_VIEWFIELDLIST, false ) ); }
+        public virtual void Menu_FieldWizard() { this.FieldWizardShow( !this.oMenu.IsChecked( RP_VIEWFIELDLIST, false ) ); }
 
         public override bool Show(int nShowState)
         { 
@@ -630,15 +630,15 @@ namespace CalvaVex.ReportPro3
           return base.Show(nShowState); 
         }
 
-        public override bool SnapIsOn { get { return this.oRpReport.lSnapOn; } }
+        public virtual bool SnapIsOn { get { return this.oRpReport.lSnapOn; } }
 
-        public override void Menu_ConfigureReportPro()
+        public virtual void Menu_ConfigureReportPro()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.ConfigureReportPro();
         }
 
-        public override void Menu_ConfigureReport()
+        public virtual void Menu_ConfigureReport()
         { 
           rpReportCfgDlg oDlg = new rpReportCfgDlg( this.ShellWindow );
           
@@ -660,17 +660,17 @@ namespace CalvaVex.ReportPro3
           }
         }
 
-        public override void Menu_CrossTabReportWizard()
+        public virtual void Menu_CrossTabReportWizard()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.CrossTabReportWizard( this.oRpReport.cDataDict );
         }
 
-        public override void Menu_FileClose() { EndWindow(); }
+        public virtual void Menu_FileClose() { EndWindow(); }
 
-        public override void Menu_FileExit() { this.oParent.EndWindow(); }
+        public virtual void Menu_FileExit() { this.oParent.EndWindow(); }
 
-        public override void Menu_Undo()
+        public virtual void Menu_Undo()
         { 
             // Load the tenth report file and drop the eleventh
             if (this.aUndo.__GetElement(9) == __Usual._NIL)
@@ -736,13 +736,13 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void Menu_HelpIndex() 
+        public virtual void Menu_HelpIndex() 
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.HelpIndex();
         }
 
-        public override void Menu_PrinterSetup()
+        public virtual void Menu_PrinterSetup()
         { 
           if (this.oRpReport.ShowPrinterSetupDlg( PRINTPREVIEW ))
           {
@@ -751,12 +751,12 @@ namespace CalvaVex.ReportPro3
           }
         }
 
-        public override void Menu_HelpUsingHelp()
+        public virtual void Menu_HelpUsingHelp()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.HelpUsingHelp();
         }
-        public override void Menu_Print()
+        public virtual void Menu_Print()
         {
             if (this.oRpReport.ShowPrintDlg(PRINTPREVIEW))
             {
@@ -771,27 +771,27 @@ namespace CalvaVex.ReportPro3
             }
         }
         
-        public override void Menu_WindowTileHorizontal() { this.ShellWindow.TileChildWindows( 1 ); }
+        public virtual void Menu_WindowTileHorizontal() { this.ShellWindow.TileChildWindows( 1 ); }
 
-        public override void Menu_NewLabelReport()
+        public virtual void Menu_NewLabelReport()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.NewLabelReport( this.oRpReport.cDataDict );
         }
 
-        public override void Menu_NewReport()
+        public virtual void Menu_NewReport()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.NewReport( this.oRpReport.cDataDict );
         }
 
-        public override void Menu_OpenReport()
+        public virtual void Menu_OpenReport()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.OpenReport( this.oRpReport.cDataDict );
         }
 
-        public override void Menu_PrintPreview()
+        public virtual void Menu_PrintPreview()
         { 
           this.oRpReport.Preview();
           
@@ -803,7 +803,7 @@ namespace CalvaVex.ReportPro3
           }
         }
 
-        public override void Menu_ProofMode()
+        public virtual void Menu_ProofMode()
         { this.oRpReport.lProofOn = !this.oRpReport.lProofOn; 
           this.oMenu.CheckItem(RP_VIEWPROOF, this.oRpReport.lProofOn, false );
 
@@ -812,13 +812,13 @@ namespace CalvaVex.ReportPro3
           this.ReportUpdated();
         }
 
-        public override void Menu_WindowTile() { this.ShellWindow.TileChildWindows( 0 ); }
+        public virtual void Menu_WindowTile() { this.ShellWindow.TileChildWindows( 0 ); }
 
-        public override void Menu_Save() { SaveReport(); }
+        public virtual void Menu_Save() { SaveReport(); }
 
-        public override void Menu_SaveAs() { SaveReportAs(); }
+        public virtual void Menu_SaveAs() { SaveReportAs(); }
 
-        public override void Menu_SectionCFG()
+        public virtual void Menu_SectionCFG()
         { 
           rpSectionCfgDlg oDlg = new rpSectionCfgDlg( this.ShellWindow );
           if (oDlg.InitParams(this) == true)
@@ -842,13 +842,13 @@ namespace CalvaVex.ReportPro3
           this.Pointer = oSavePointer;
         }
 
-        public override void Menu_StandardReportWizard()
+        public virtual void Menu_StandardReportWizard()
         {
             rpBaseMDIShell oParent = (rpBaseMDIShell)(object)this.oParent;
             oParent.StandardReportWizard(this.oRpReport.cDataDict);
         }
 
-        public override void Menu_WindowCascade() { this.ShellWindow.CascadeChildWindows( 0 ); }
+        public virtual void Menu_WindowCascade() { this.ShellWindow.CascadeChildWindows( 0 ); }
 
         //----------------------------------------------------------------------------------//
         public override int OnClose(cEvent oEvent)
@@ -1138,7 +1138,7 @@ namespace CalvaVex.ReportPro3
         //--------------------------------------------//
         // These were overloaded in the old rpDocWin.prg
         //--------------------------------------------//
-        public override bool SaveReport()
+        public virtual bool SaveReport()
         {
             bool lSaveOK = true;
             if (oRpReport.cRptFile == rpLangString( SAVEFILNAM ) )
@@ -1170,7 +1170,7 @@ namespace CalvaVex.ReportPro3
             return (false);
         }
 
-        public override bool SaveReportAs()
+        public virtual bool SaveReportAs()
         {
             bool lSaveOK = true;
             bool lRetVal;

@@ -474,7 +474,7 @@ namespace CalvaVex.ReportPro3
             return WriteStream(cStream);
         }
 
-        public override bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
+        public virtual bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
         {
             string cStream;
             nCurrentX = 0;

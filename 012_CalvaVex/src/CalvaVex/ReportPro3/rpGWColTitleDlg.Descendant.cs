@@ -11,13 +11,13 @@ namespace CalvaVex.ReportPro3
 
 		protected CalvaVex.Classmate.cPushButton oCCCancelBtn;
 
-		public override string Title {
+		public virtual string Title {
 			get {
 				return ((CalvaVex.Classmate.cTextControl)this.oDCTitleEdit).TextValue;
 			}
 		}
 
-		public override System.Boolean InitParams(System.String cText) {
+		public virtual System.Boolean InitParams(System.String cText) {
 			this.cHelpTopic = "";
 			this.Caption = PririZa.Functions.rpLangString(4948u);
 			((CalvaVex.Classmate.cTextControl)this.oCCOKBtn).Caption = PririZa.Functions.rpLangString(4005u);

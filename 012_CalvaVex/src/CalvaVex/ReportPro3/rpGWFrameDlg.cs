@@ -38,7 +38,7 @@ namespace CalvaVex.ReportPro3
             return this ; 
         }
 
-        public override void BackColorBtn() {
+        public virtual void BackColorBtn() {
             rpGraph oGraph = SampleGraph ; 
             cColorDialog oDlg = new cColorDialog(new __Usual[] { this }) ; 
             oDlg.Color = oGraph.SideXYColorFill ; 
@@ -48,7 +48,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void FloorColorBtn() {
+        public virtual void FloorColorBtn() {
             rpGraph oGraph = SampleGraph ; 
             cColorDialog oDlg = new cColorDialog(new __Usual[] { this }) ; 
             oDlg.Color = oGraph.SideZXColorFill ; 
@@ -58,7 +58,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void LeftColorBtn() {
+        public virtual void LeftColorBtn() {
             rpGraph oGraph = SampleGraph ; 
             cColorDialog oDlg = new cColorDialog(new __Usual[] { this }) ; 
             oDlg.Color = oGraph.SideZYColorFill ; 

@@ -34,7 +34,7 @@ namespace CalvaVex.ReportPro3
             return this ; 
         }
 
-        public override void BkGndColorBtn() {
+        public virtual void BkGndColorBtn() {
             rpGraph oGraph = SampleGraph ; 
             cColorDialog oDlg = new cColorDialog(new __Usual[] { this }) ; 
             oDlg.Color = oGraph.ColorBack ; 
@@ -212,7 +212,7 @@ namespace CalvaVex.ReportPro3
             lStable = true ; 
         }
     
-        public override void TitleFontBtn() { 
+        public virtual void TitleFontBtn() { 
             rpGraph oGraph = SampleGraph ; 
             if (GWSetFont( this, oGraph.oTitleFont )) {
                 this.RepaintSample() ; 

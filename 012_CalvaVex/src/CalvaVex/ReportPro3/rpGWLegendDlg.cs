@@ -30,7 +30,7 @@ namespace CalvaVex.ReportPro3
 			oDCSep1.Caption = PririZa.Functions.rpLangString(LANG_REPORTS_POSITION);
 			return this;
 		}
-		public override void BkGndColorBtn()
+		public virtual void BkGndColorBtn()
 		{
 			rpGraph _oGraph = base.SampleGraph;
 			rpGraphLegend _oGraphLegend = _oGraph.oLegend;
@@ -42,7 +42,7 @@ namespace CalvaVex.ReportPro3
 				this.RepaintSample();
 			}
 		}
-		public override void BorderColorBtn()
+		public virtual void BorderColorBtn()
 		{
 			rpGraph _oGraph = base.SampleGraph;
 			rpGraphLegend _oGraphLegend = _oGraph.oLegend;
@@ -54,7 +54,7 @@ namespace CalvaVex.ReportPro3
 				this.RepaintSample();
 			}
 		}
-		public override void LegendFontBtn()
+		public virtual void LegendFontBtn()
 		{
 			rpGraph _oGraph = base.SampleGraph;
 			rpGraphColumn _oCol;

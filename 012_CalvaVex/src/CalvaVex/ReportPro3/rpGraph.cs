@@ -28,7 +28,7 @@ namespace CalvaVex.ReportPro3
         public rpBaseSection oSection;
         public bool lInDesign;
 
-        public override void TypeLine()
+        public virtual void TypeLine()
         {
             oAssign(hGraph, 33621168u, 20u, 0);//GQ_TYPE//GT_PURELINE
             return;
@@ -62,7 +62,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override bool DestroyLLGraph()
+        public virtual bool DestroyLLGraph()
         {
             if (hGraph != 0)
             {
@@ -106,13 +106,13 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override cColor SideXYColorFill // GQ_SIDEXYCOLORFILL
+        public virtual cColor SideXYColorFill // GQ_SIDEXYCOLORFILL
         {
             get { return Rgb2Color((int)oAccess(hGraph, 33620868u, 0)); }
             set { oAssign(hGraph, 33620868u, (UInt32)Color2Rgb(value), 0); }
         }
 
-        public override bool InitLLGraph(UInt32 hBlob)
+        public virtual bool InitLLGraph(UInt32 hBlob)
         {
             this.graphHandle = GCHandle.Alloc(this);
 
@@ -177,7 +177,7 @@ namespace CalvaVex.ReportPro3
             return base.Destroy();
         }
 
-        public override rpGraphColumn AddColumn(__Array aColInfo)
+        public virtual rpGraphColumn AddColumn(__Array aColInfo)
         {
             rpGraphColumn oCol;
 
@@ -186,12 +186,12 @@ namespace CalvaVex.ReportPro3
             return oCol;
         }
 
-        public override void GoTop()
+        public virtual void GoTop()
         {
             nRecord = 1;
         }
 
-        public override unsafe bool Display(void* hDC, bool lMeta, int nLeft, int nTop, int nRight, int nBottom)
+        public virtual unsafe bool Display(void* hDC, bool lMeta, int nLeft, int nTop, int nRight, int nBottom)
         {
             uint nLen;
 
@@ -219,18 +219,18 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override int AngleZToX
+        public virtual int AngleZToX
         {
             get { return (int)oAccess(hGraph, 33620578u, 0); } //GQ_ANGLEZTOX
             set { oAssign(hGraph, 33620578u, (UInt32)value, (UInt32)0); } //GQ_ANGLEZTOX
         }
 
-        public override void GoBottom()
+        public virtual void GoBottom()
         {
             nRecord = nLastRec;
         }
 
-        public override bool IsTypeLine()
+        public virtual bool IsTypeLine()
         {
 
             return oAccess(hGraph, 33621168u, 0) == 20u; //GQ_TYPE//GT_PURELINE
@@ -245,13 +245,13 @@ namespace CalvaVex.ReportPro3
             return false;
         }
 
-        public override cColor ColorBack
+        public virtual cColor ColorBack
         {
             get { return Rgb2Color((int)oAccess(hGraph, 33621671u, 0)); }//GQ_COLORBACK
             set { oAssign(hGraph, 33621671u, (UInt32)Color2Rgb(value), 0); }//GQ_COLORBACK
         }
 
-        public override bool DeleteColumn(int nPos)
+        public virtual bool DeleteColumn(int nPos)
         {
             rpGraphColumn oCol;
 
@@ -278,12 +278,12 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override bool IsTypeBar()
+        public virtual bool IsTypeBar()
         {
             return (oAccess(hGraph, 33621168u, 0) == 10u); //GQ_TYPE//GT_BAR
         }
 
-        public override bool DisplayValues
+        public virtual bool DisplayValues
         {
             get { return oAccess(hGraph, 33620589u, 0) != 0; }
             set { oAssign(hGraph, 33620589u, value ? 1u : 0u, 0); }
@@ -294,19 +294,19 @@ namespace CalvaVex.ReportPro3
             get { return 14/*RPR_OBJ_GRAPH*/; }
         }
 
-        public override bool IsTypeStackedPercent()
+        public virtual bool IsTypeStackedPercent()
         {
             return oAccess(hGraph, 33621168u, 0) == 32u;
         }
 
-        public override void Fetch()
+        public virtual void Fetch()
         {
             oAxisX.Fetch();
             FetchGraphColumns(aCols);
             nLastRec++;
         }
 
-        public override bool Effect3d
+        public virtual bool Effect3d
         {
             get { return oAccess(hGraph, 33621178u, 0) != 0; }
             set
@@ -333,7 +333,7 @@ namespace CalvaVex.ReportPro3
                 }
             }
         }
-        public override bool EffectFilled
+        public virtual bool EffectFilled
         {
             get { return oAccess(hGraph, 33621188u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33621188u, value ? 1u : (UInt32)0, (UInt32)0); }
@@ -405,7 +405,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override UInt32 GetLLColumn(int nColNum)
+        public virtual UInt32 GetLLColumn(int nColNum)
         {
             UInt32 hLLCol;
 
@@ -414,7 +414,7 @@ namespace CalvaVex.ReportPro3
             return hLLCol;
         }
 
-        public override rpGraphColumn InsertColumn(__Array aColInfo, int nPos)
+        public virtual rpGraphColumn InsertColumn(__Array aColInfo, int nPos)
         {
             rpGraphColumn oCol;
 
@@ -427,116 +427,116 @@ namespace CalvaVex.ReportPro3
             return oCol;
         }
 
-        public override bool IsTypeBarHorizontal()
+        public virtual bool IsTypeBarHorizontal()
         {
             return (oAccess(hGraph, 33621168u, 0) == 100u); //GQ_TYPE//GT_BAR_HORIZ
         }
 
-        public override bool IsTypeBarStock()
+        public virtual bool IsTypeBarStock()
         {
             return (oAccess(hGraph, 33621168u, 0) == 12u); //GQ_TYPE//GT_BAR_STACK_H
         }
 
-        public override bool IsTypeBarStockHorizontal()
+        public virtual bool IsTypeBarStockHorizontal()
         {
             return oAccess(hGraph, 33621168u, 0) == 102u;//GT_BAR_STACK_HORIZ
         }
 
-        public override bool IsTypePie()
+        public virtual bool IsTypePie()
         {
             return oAccess(hGraph, 33621168u, 0) == 40u;//GT_PIE
         }
 
-        public override bool IsTypeStacked()
+        public virtual bool IsTypeStacked()
         {
             return oAccess(hGraph, 33621168u, 0) == 30u;//GT_STACKED
         }
 
-        public override bool RatioAutoYToX
+        public virtual bool RatioAutoYToX
         {
             get { return oAccess(hGraph, 33620569u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33620569u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override cColor SideZYColorFill
+        public virtual cColor SideZYColorFill
         {
             get { return Rgb2Color((int)oAccess(hGraph, 33620968u, 0)); }
             set { oAssign(hGraph, 33620968u, (UInt32)Color2Rgb(value), 0); }
         }
 
-        public override int RatioYToX // GQ_RATIOYTOX
+        public virtual int RatioYToX // GQ_RATIOYTOX
         {
             get { return (int)oAccess(hGraph, 33620568u, (UInt32)0); }
             set { oAssign(hGraph, 33620568u, (UInt32)value, (UInt32)0); }
         }
 
-        public override int RatioZToX // GQ_RATIOZTOX
+        public virtual int RatioZToX // GQ_RATIOZTOX
         {
             get { return (int)oAccess(hGraph, 33620588u, (UInt32)0); }
             set { oAssign(hGraph, 33620588u, (UInt32)value, (UInt32)0); }
         }
 
-        public override bool SideXYTransparent // GQ_SIDEXYTRANSPARENT
+        public virtual bool SideXYTransparent // GQ_SIDEXYTRANSPARENT
         {
             get { return oAccess(hGraph, 33620898u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33620898u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override bool SideXYEffect3d // GQ_SIDEXYEFFECT3D
+        public virtual bool SideXYEffect3d // GQ_SIDEXYEFFECT3D
         {
             get { return oAccess(hGraph, 33620878u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33620878u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override bool SideXYGrid // GQ_SIDEXYGRID
+        public virtual bool SideXYGrid // GQ_SIDEXYGRID
         {
             get { return oAccess(hGraph, 33620888u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33620888u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override bool SideZYGrid // GQ_SIDEZYGRID
+        public virtual bool SideZYGrid // GQ_SIDEZYGRID
         {
             get { return oAccess(hGraph, 33620988u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33620988u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override cColor SideZXColorFill // GQ_SIDEZXCOLORFILL
+        public virtual cColor SideZXColorFill // GQ_SIDEZXCOLORFILL
         {
             get { return Rgb2Color((int)oAccess(hGraph, 33621078u, (UInt32)0)); }
             set { oAssign(hGraph, 33621078u, (UInt32)Color2Rgb(value), (UInt32)0); }
         }
 
-        public override bool SideZXEffect3d // GQ_SIDEZXEFFECT3D
+        public virtual bool SideZXEffect3d // GQ_SIDEZXEFFECT3D
         {
             get { return oAccess(hGraph, 33621088u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33621088u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override bool SideZXGrid // GQ_SIDEZXGRID
+        public virtual bool SideZXGrid // GQ_SIDEZXGRID
         {
             get { return oAccess(hGraph, 33621098u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33621098u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override bool SideZXTransparent // GQ_SIDEZXTRANSPARENT
+        public virtual bool SideZXTransparent // GQ_SIDEZXTRANSPARENT
         {
             get { return oAccess(hGraph, 33621108u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33621108u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override bool SideZYEffect3d // GQ_SIDEZYEFFECT3D
+        public virtual bool SideZYEffect3d // GQ_SIDEZYEFFECT3D
         {
             get { return oAccess(hGraph, 33620978u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33620978u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override bool SideZYTransparent // GQ_SIDEZYTRANSPARENT
+        public virtual bool SideZYTransparent // GQ_SIDEZYTRANSPARENT
         {
             get { return oAccess(hGraph, 33620998u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33620998u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override int Skip(int nSkip)
+        public virtual int Skip(int nSkip)
         {
             int nNewRecord;
 
@@ -555,13 +555,13 @@ namespace CalvaVex.ReportPro3
             return nSkip;
         }
 
-        public override bool SkipperRotate // GQ_SKIPPERROTATE
+        public virtual bool SkipperRotate // GQ_SKIPPERROTATE
         {
             get { return oAccess(hGraph, 33619972u, (UInt32)0) != 0; }
             set { oAssign(hGraph, 33619972u, (value ? (UInt32)1 : (UInt32)0), (UInt32)0); }
         }
 
-        public override void SwapXAxisAndColFonts()
+        public virtual void SwapXAxisAndColFonts()
         {
             UInt32 nCols;
             UInt32 nI;
@@ -614,7 +614,7 @@ namespace CalvaVex.ReportPro3
             oAxisX.TagUsedFields(aFlds, nFlds);
         }
 
-        public override unsafe string Title
+        public virtual unsafe string Title
         {
             get
             {
@@ -631,55 +631,55 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void TypeBar()
+        public virtual void TypeBar()
         {
             oAssign(hGraph, 33621168u, 10u, 0); //GQ_TYPE//GT_BAR
             return;
         }
 
-        public override void TypeBarHorizontal()
+        public virtual void TypeBarHorizontal()
         {
             oAssign(hGraph, 33621168u, 100u, 0);//GQ_TYPE//GT_BAR_HORIZ
             return;
         }
 
-        public override void TypeBarStock()
+        public virtual void TypeBarStock()
         {
             oAssign(hGraph, 33621168u, 12u, 0);//GQ_TYPE//GT_BAR_STACK_H
             return;
         }
 
-        public override void TypeBarStockHorizontal()
+        public virtual void TypeBarStockHorizontal()
         {
             oAssign(hGraph, 33621168u, 102u, 0);//GQ_TYPE//GT_BAR_STACK_HORIZ
             return;
         }
 
-        public override void TypePie()
+        public virtual void TypePie()
         {
             oAssign(hGraph, 33621168u, 40u, 0);//GQ_TYPE//GT_PIE
             return;
         }
 
-        public override void TypeResetAll()
+        public virtual void TypeResetAll()
         {
             oAssign(hGraph, 33621168u, 400u, 0);//GQ_TYPE//GT_RESET_ALL
             return;
         }
 
-        public override void TypeStacked()
+        public virtual void TypeStacked()
         {
             oAssign(hGraph, 33621168u, 30u, 0);//GQ_TYPE//GT_STACKED
             return;
         }
 
-        public override void TypeStackedPercent()
+        public virtual void TypeStackedPercent()
         {
             oAssign(hGraph, 33621168u, 32u, 0);//GQ_TYPE//GT_STACKED_PERCENT
             return;
         }
 
-        public override void Zap()
+        public virtual void Zap()
         {
             bMove(hGraph, 10, 1);//GRX_RECALCULATE_GRAPH
             oAssign(hGraph, 33620168u, 0, 0);

@@ -17,7 +17,7 @@ namespace CalvaVex.ReportPro3
         protected __Array aConfig;
         protected uint ElementIndex;
 
-        public override int BottomMargin
+        public virtual int BottomMargin
         {
             get
             {
@@ -39,7 +39,7 @@ namespace CalvaVex.ReportPro3
             return RetVal__;
         }
 
-        public override int ColHeight
+        public virtual int ColHeight
         {
             get
             {
@@ -47,7 +47,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int Columns
+        public virtual int Columns
         {
             get
             {
@@ -55,7 +55,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int ColWidth
+        public virtual int ColWidth
         {
             get
             {
@@ -63,7 +63,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int HColGap
+        public virtual int HColGap
         {
             get
             {
@@ -71,7 +71,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override string LabelName
+        public virtual string LabelName
         {
             get
             {
@@ -79,7 +79,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int LeftMargin
+        public virtual int LeftMargin
         {
             get
             {
@@ -87,7 +87,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool LandScape
+        public virtual bool LandScape
         {
             get
             {
@@ -95,7 +95,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool InitParams()
+        public virtual bool InitParams()
         {
             // str_local: aLabels : Array
             __Array aLabels = __Array.__ArrayNew(0);
@@ -118,7 +118,7 @@ namespace CalvaVex.ReportPro3
             return RetVal__;
         }
 
-        public override int PaperLength
+        public virtual int PaperLength
         {
             get
             {
@@ -138,7 +138,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int PaperSize
+        public virtual int PaperSize
         {
             get
             {
@@ -146,7 +146,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int PaperWidth
+        public virtual int PaperWidth
         {
             get
             {
@@ -166,7 +166,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int RightMargin
+        public virtual int RightMargin
         {
             get
             {
@@ -174,7 +174,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int TopMargin
+        public virtual int TopMargin
         {
             get
             {
@@ -182,7 +182,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int VColGap
+        public virtual int VColGap
         {
             get
             {

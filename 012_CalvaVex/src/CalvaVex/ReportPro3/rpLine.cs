@@ -91,7 +91,7 @@ public class rpLine : rpRectangle
         return true;
     }
 
-    public override bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string/*__Psz*/ cDfltPath, string/*__Psz*/ cRptPath, string/*__Psz*/ cDataDict,
+    public virtual bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string/*__Psz*/ cDfltPath, string/*__Psz*/ cRptPath, string/*__Psz*/ cDataDict,
                                                 int nLoadState)
     {
         return base.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, 4122);  /// rpSIZE_SECTIONS
@@ -139,7 +139,7 @@ public class rpLine : rpRectangle
         return nPrintBdrBottom;
     }
 
-    public override void SetLineStyle(__Usual nThickness, __Usual nStyle, __Usual oColor)
+    public virtual void SetLineStyle(__Usual nThickness, __Usual nStyle, __Usual oColor)
     {
         VulcanRTFuncs.Functions.Default(ref nThickness, LeftThickness);
         VulcanRTFuncs.Functions.Default(ref nStyle, LeftStyle);

@@ -34,7 +34,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool InitParams()
+        public virtual bool InitParams()
         {
             cHelpTopic = "Object Inspector";
             this.Caption = PririZa.Functions.rpLangString(4705U);
@@ -85,7 +85,7 @@ namespace CalvaVex.ReportPro3
             VulcanRTFuncs.Functions.AAdd(oItem.aAttribs, oSub);
         }
 
-        public override __Array _BuildHierarchy()
+        public virtual __Array _BuildHierarchy()
         {
             // str_local: aRet : Array
             __Array aRet;
@@ -151,7 +151,7 @@ namespace CalvaVex.ReportPro3
             return RetVal__;
         }
 
-        public override void Refresh()
+        public virtual void Refresh()
         {
             oDCObjList.SetHierarchy(_BuildHierarchy());
         }

@@ -36,7 +36,7 @@ namespace CalvaVex.ReportPro3
         protected __Array aPapers;
         protected bool lActive;
 
-        public override void EnableControls()
+        public virtual void EnableControls()
         {
             if (oDCCustomSizeBtn.Checked)
             {
@@ -52,7 +52,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int BottomMargin
+        public virtual int BottomMargin
         {
             get
             {
@@ -96,7 +96,7 @@ namespace CalvaVex.ReportPro3
             return RetVal__;
         }
 
-        public override bool Landscape
+        public virtual bool Landscape
         {
             get
             {
@@ -104,7 +104,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int LeftMargin
+        public virtual int LeftMargin
         {
             get
             {
@@ -112,7 +112,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void GetPaperSize()
+        public virtual void GetPaperSize()
         {
             // str_local: lLand : Logic
             int lLand;
@@ -127,7 +127,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool InitParams(rpSection oSection)
+        public virtual bool InitParams(rpSection oSection)
         {
             // str_local: lOk : Logic
             Boolean lOk;
@@ -193,7 +193,7 @@ namespace CalvaVex.ReportPro3
             return RetVal__;
         }
 
-        public override int PaperBin
+        public virtual int PaperBin
         {
             get
             {
@@ -208,7 +208,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int PaperLength
+        public virtual int PaperLength
         {
             get
             {
@@ -216,7 +216,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int PaperSize
+        public virtual int PaperSize
         {
             get
             {
@@ -231,7 +231,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int PaperWidth
+        public virtual int PaperWidth
         {
             get
             {
@@ -239,7 +239,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int RightMargin
+        public virtual int RightMargin
         {
             get
             {
@@ -247,7 +247,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int TopMargin
+        public virtual int TopMargin
         {
             get
             {

@@ -59,7 +59,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void _SetARHeight()
+        public virtual void _SetARHeight()
         {
             int nWidth = 0;
             int nHeight;
@@ -86,7 +86,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void _SetARWidth()
+        public virtual void _SetARWidth()
         {
             int nHeight = 0;
             int nWidth;
@@ -158,7 +158,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void SetPictureStyle(__Usual cSource, __Usual bSourceExp, __Usual lExpression, __Usual lExpIsFile, __Usual lRetainAspectRatio, __Usual lEmbedPicture)
+        public virtual void SetPictureStyle(__Usual cSource, __Usual bSourceExp, __Usual lExpression, __Usual lExpIsFile, __Usual lRetainAspectRatio, __Usual lEmbedPicture)
         {
             if (IsNil(cSource))
             {
@@ -273,7 +273,7 @@ namespace CalvaVex.ReportPro3
             return oClone;
         }
 
-        public override cPoint EndPoint
+        public virtual cPoint EndPoint
         {
             set
             {
@@ -438,7 +438,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override bool GetPictureSource(cWindow oParent, rpBaseSection oSection)
+        public virtual bool GetPictureSource(cWindow oParent, rpBaseSection oSection)
         {
             rpDOPictureStyleDlg oPictureStyle;
             bool lResult;

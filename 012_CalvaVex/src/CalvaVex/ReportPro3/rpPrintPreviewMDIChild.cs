@@ -8,7 +8,7 @@ namespace CalvaVex.ReportPro3
 public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 {
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PageFirst()
+    public virtual __Usual Menu_PageFirst()
     {
         oPreviewControl.OnToolbarFirstPage();
 
@@ -17,7 +17,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_CrossTabReportWizard()
+    public virtual __Usual Menu_CrossTabReportWizard()
     {
         rpBaseMDIShell
         oRPM;
@@ -30,7 +30,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_FileClose()
+    public virtual __Usual Menu_FileClose()
     {
         this.EndWindow();
 
@@ -39,7 +39,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_LabelReportWizard()
+    public virtual __Usual Menu_LabelReportWizard()
     {
         rpBaseMDIShell
         oRPM;
@@ -52,7 +52,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_NewCrossTabReport()
+    public virtual __Usual Menu_NewCrossTabReport()
     {
         rpBaseMDIShell
         oRPM;
@@ -65,7 +65,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_FileExit()
+    public virtual __Usual Menu_FileExit()
     {
         this.oParent.EndWindow();
 
@@ -74,7 +74,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_HelpAbout()
+    public virtual __Usual Menu_HelpAbout()
     {
         rpBaseMDIShell
         oRPM;
@@ -87,7 +87,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PagePrior()
+    public virtual __Usual Menu_PagePrior()
     {
         oPreviewControl.OnToolbarPrevPage();
 
@@ -96,7 +96,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_HelpIndex()
+    public virtual __Usual Menu_HelpIndex()
     {
         rpBaseMDIShell
         oRPM;
@@ -109,7 +109,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
  
  
     //-------------------------------------------------------------------------
-    public override __Usual Menu_HelpUsingHelp()
+    public virtual __Usual Menu_HelpUsingHelp()
     {
         rpBaseMDIShell
         oRPM;
@@ -122,7 +122,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_Print()
+    public virtual __Usual Menu_Print()
     {
         oPreviewControl.OnToolbarPrint();
 
@@ -131,7 +131,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_WindowTileHorizontal()
+    public virtual __Usual Menu_WindowTileHorizontal()
     {
         this.ShellWindow.TileChildWindows(1);
 
@@ -140,7 +140,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_NewLabelReport()
+    public virtual __Usual Menu_NewLabelReport()
     {
         rpBaseMDIShell
         oBaseMDI;
@@ -153,7 +153,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_NewReport()
+    public virtual __Usual Menu_NewReport()
     {
         rpBaseMDIShell
         oRPM;
@@ -166,7 +166,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_OpenReport()
+    public virtual __Usual Menu_OpenReport()
     {
         rpBaseMDIShell
         oRPM;
@@ -179,7 +179,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PageAutoSize()
+    public virtual __Usual Menu_PageAutoSize()
     {
         oToolBar.CheckItem(10009, !oToolBar.IsChecked(10009));
         oPreviewControl.OnToolbarSplitbarLock();
@@ -189,7 +189,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PageDouble()
+    public virtual __Usual Menu_PageDouble()
     {
         oPreviewControl.OnToolbarDoublePage();
 
@@ -198,7 +198,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PageGoto()
+    public virtual __Usual Menu_PageGoto()
     {
         oPreviewControl.OnToolbarGotoPage();
 
@@ -207,7 +207,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PageSingle()
+    public virtual __Usual Menu_PageSingle()
     {
         oPreviewControl.OnToolbarSinglePage();
 
@@ -216,7 +216,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PageLast()
+    public virtual __Usual Menu_PageLast()
     {
         oPreviewControl.OnToolbarLastPage();
 
@@ -225,7 +225,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PageNext()
+    public virtual __Usual Menu_PageNext()
     {
         oPreviewControl.OnToolbarNextPage();
 
@@ -234,7 +234,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_PrintExport()
+    public virtual __Usual Menu_PrintExport()
     {
         rpPreviewControl
         oPreview;
@@ -247,7 +247,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_StandardReportWizard()
+    public virtual __Usual Menu_StandardReportWizard()
     {
         rpBaseMDIShell
         oRPM;
@@ -260,7 +260,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_WindowCascade()
+    public virtual __Usual Menu_WindowCascade()
     {
         this.ShellWindow.CascadeChildWindows(0);
 
@@ -269,7 +269,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 
 
     //-------------------------------------------------------------------------
-    public override __Usual Menu_WindowTile()
+    public virtual __Usual Menu_WindowTile()
     {
         this.ShellWindow.TileChildWindows(0);
 

@@ -116,13 +116,13 @@ namespace CalvaVex.ReportPro3
         protected int nPrintClientLeft, nPrintClientTop, nPrintClientRight, nPrintClientBottom;
 
         /// <summary>Method SetTextAlign</summary>
-        public override void SetTextAlign(__Usual nAlignment)
+        public virtual void SetTextAlign(__Usual nAlignment)
         {
             // Not applicable
         }
 
         /// <summary>Access method for propery Attributs</summary>
-        public override __Array Attributes
+        public virtual __Array Attributes
         {
             get
             {
@@ -213,7 +213,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method PrintInit</summary>
-        public override bool PrintInit(cPrinter oPrinter)
+        public virtual bool PrintInit(cPrinter oPrinter)
         {
             // Caches the absolute edges in printer units, each converted with the printer's
             // resolution for its own axis. Print reads these instead of the Abs values, so
@@ -234,14 +234,14 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method AutoSize</summary>
-        public unsafe override bool AutoSize(void* hDC, int nMaxWidth, cFont oAltFont)
+        public unsafe virtual bool AutoSize(void* hDC, int nMaxWidth, cFont oAltFont)
         {
             // The size is never adjusted here; false is returned for every call.
             return false;
         }
 
         /// <summary>Method Destroy</summary>
-        public override bool Destroy()
+        public virtual bool Destroy()
         {
             // Nothing is freed here. Paint and Print create their pens and brushes on the caller's
             // DC rather than keeping them in fields.
@@ -249,14 +249,14 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method ExportCfg2Xml</summary>
-        public override XElement ExportCfg2Xml()
+        public virtual XElement ExportCfg2Xml()
         {
             // Writes the class's own name as the ClassName attribute.
             return ExportCfg2Xml("rpRectangle");
         }
 
         /// <summary>Method ExportCfg2Xml</summary>
-        public override XElement ExportCfg2Xml(string cClassName)
+        public virtual XElement ExportCfg2Xml(string cClassName)
         {
             // An empty class name falls back to rpRectangle, so a caller that passes nothing still
             // gets a ClassName attribute.
@@ -311,7 +311,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method Print</summary>
-        public unsafe override int Print(rpPrinter oDC, int nXOffset, int nYOffset, int nMaxPos, bool lRePrint, string cReserved)
+        public unsafe virtual int Print(rpPrinter oDC, int nXOffset, int nYOffset, int nMaxPos, bool lRePrint, string cReserved)
         {
             // A reprint draws nothing and returns 0.
             if (lRePrint)
@@ -449,7 +449,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method ExportCfg</summary>
-        public override bool ExportCfg(rpFileIO oFileIO)
+        public virtual bool ExportCfg(rpFileIO oFileIO)
         {
             // Builds one text record. Str3 formats every numeric field to a fixed width: 10 for
             // coordinates, colors and offsets, and 5 for thicknesses, styles and the raster
@@ -498,7 +498,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Access method for propery BoundingBox</summary>
-        public override cBoundingBox BoundingBox
+        public virtual cBoundingBox BoundingBox
         {
             get
             {
@@ -524,7 +524,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method Ok2Print</summary>
-        public override bool Ok2Print()
+        public virtual bool Ok2Print()
         {
             // A NIL block means the object always prints. Otherwise the compiled print-when block
             // is run, and its result, cast to bool, decides.
@@ -532,14 +532,14 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method CanPerformEditAction</summary>
-        public override bool CanPerformEditAction(int nAction)
+        public virtual bool CanPerformEditAction(int nAction)
         {
             // We don't contain text, so this doesn't apply to us.
             return true;
         }
 
         /// <summary>Access method for propery TextAlignment</summary>
-        public override uint TextAlignment
+        public virtual uint TextAlignment
         {
             get
             {
@@ -556,7 +556,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Access method for propery Font</summary>
-        public override cFont Font
+        public virtual cFont Font
         {
             get
             {
@@ -565,7 +565,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method SetPosition</summary>
-        public override void SetPosition(__Usual nLeft, __Usual nTop, __Usual nWidth, __Usual nHeight)
+        public virtual void SetPosition(__Usual nLeft, __Usual nTop, __Usual nWidth, __Usual nHeight)
         {
             // Any argument left NIL keeps its current absolute value.
             RuntimeVoFunctions.Functions.Default(ref nLeft, this.AbsLeft);
@@ -584,7 +584,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Access method for propery FontColor</summary>
-        public override uint FontColor
+        public virtual uint FontColor
         {
             get
             {
@@ -594,7 +594,7 @@ namespace CalvaVex.ReportPro3
 
         /// <summary>Creates a bounding box that covers all of this object's painted maximium extents
         /// including shadows, borders and the selection handles if this object is selected</summary>
-        public override cBoundingBox FullBoundingBox
+        public virtual cBoundingBox FullBoundingBox
         {
             get
             {
@@ -641,7 +641,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method Paint</summary>
-        public unsafe override bool Paint(cHDC oDC, int nYOffset, bool lFocused, bool lProof, bool lFakeBorder, string cReserved)
+        public unsafe virtual bool Paint(cHDC oDC, int nYOffset, bool lFocused, bool lProof, bool lFakeBorder, string cReserved)
         {
             // RasterOperation sets the DC's mix mode for all drawing below. Unlike Print, Paint
             // uses the absolute coordinates directly and applies only a vertical offset.
@@ -802,7 +802,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method TagUsedFields</summary>
-        public override void TagUsedFields(__Array aFlds, uint nFlds)
+        public virtual void TagUsedFields(__Array aFlds, uint nFlds)
         {
             // Marks the fields that the print-when expression refers to; this object has no other
             // field references.
@@ -810,7 +810,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method HitStretchPoint</summary>
-        public override int HitStretchPoint(cPoint oPoint)
+        public virtual int HitStretchPoint(cPoint oPoint)
         {
             if (this.Selected)
             {
@@ -876,7 +876,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method HitTest</summary>
-        public override bool HitTest(cPoint oPoint)
+        public virtual bool HitTest(cPoint oPoint)
         {
             // Tests the enlarged hit box, not the drawn edges, against absolute coordinates.
             cBoundingBox oBox = this.HitTestBoundingBox;
@@ -884,7 +884,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Access method for propery HitTestBoundingBox</summary>
-        public override cBoundingBox HitTestBoundingBox
+        public virtual cBoundingBox HitTestBoundingBox
         {
             get
             {
@@ -903,7 +903,7 @@ namespace CalvaVex.ReportPro3
         /// <summary>Method InitExpressions</summary>
         /// <para>oSection is the section containing the object</para>
         /// <para>for more information see, rpSection:IntExpressions()</para>
-        public override bool InitExpressions(rpSection oSection, __Array aFlds, uint nFlds, __Array aVars, uint nVars, int nState)
+        public virtual bool InitExpressions(rpSection oSection, __Array aFlds, uint nFlds, __Array aVars, uint nVars, int nState)
         {
             // A zero state is replaced by a fixed default before it is passed to SetReportProState
             // ahead of compiling.
@@ -931,7 +931,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method SetShadow</summary>
-        public override void SetShadow(__Usual nX, __Usual nY, __Usual ShadowColor, __Usual ShadowStyle)
+        public virtual void SetShadow(__Usual nX, __Usual nY, __Usual ShadowColor, __Usual ShadowStyle)
         {
             // NIL arguments keep the current shadow values, so a caller can change one setting
             // alone; for example, SetShadow(120) changes only ShadowX.
@@ -947,7 +947,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method InitExpressionsEx</summary>
-        public override bool InitExpressionsEx(rpBaseSection oSection, __Array aFlds, uint nFlds, __Array aVars, uint nVars, int nState)
+        public virtual bool InitExpressionsEx(rpBaseSection oSection, __Array aFlds, uint nFlds, __Array aVars, uint nVars, int nState)
         {
             // Repeats InitExpressions step for step but takes an rpBaseSection, so a change to one
             // should be made to both.
@@ -971,7 +971,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method ImportCfgFromXml</summary>
-        public override bool ImportCfgFromXml(XElement oXml, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
+        public virtual bool ImportCfgFromXml(XElement oXml, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
         {
             // A zero load state is replaced by a fixed default before it is set.
             if (nLoadState == 0)
@@ -1024,7 +1024,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Access method for propery MenuOptions</summary>
-        public override __Array MenuOptions
+        public virtual __Array MenuOptions
         {
             get
             {
@@ -1055,7 +1055,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Access method for propery ObjType</summary>
-        public override int ObjType
+        public virtual int ObjType
         {
             get
             {
@@ -1064,7 +1064,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method PaintSelected</summary>
-        public unsafe override bool PaintSelected(cHDC oDC, int nYOffset, bool lFocused)
+        public unsafe virtual bool PaintSelected(cHDC oDC, int nYOffset, bool lFocused)
         {
             // An unselected object draws nothing and still returns true.
             if (!this.Selected)
@@ -1121,13 +1121,13 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method PrintEnd</summary>
-        public override bool PrintEnd(rpPrinter oPrinter)
+        public virtual bool PrintEnd(rpPrinter oPrinter)
         {
             return true;
         }
 
         /// <summary>Method Select</summary>
-        public override cBoundingBox Select(bool lValue, cBoundingBox oBB)
+        public virtual cBoundingBox Select(bool lValue, cBoundingBox oBB)
         {
             // When selecting, Selected is set before FullBoundingBox is read, so the returned area
             // includes the handles. When deselecting, Selected is still true at that point, so the
@@ -1153,7 +1153,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method SetBackground</summary>
-        public override void SetBackground(__Usual nRGBBackColor, __Usual nBackStyle)
+        public virtual void SetBackground(__Usual nRGBBackColor, __Usual nBackStyle)
         {
             // NIL arguments keep the current background values. A BackStyle of -2 turns the fill
             // off in Paint and Print.
@@ -1164,7 +1164,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method SetBorder</summary>
-        public override void SetBorder(__Usual nLT, __Usual nLS, __Usual oLC, __Usual nTT, __Usual nTS, __Usual oTC,
+        public virtual void SetBorder(__Usual nLT, __Usual nLS, __Usual oLC, __Usual nTT, __Usual nTS, __Usual oTC,
             __Usual nRT, __Usual nRS, __Usual oRC, __Usual nBT, __Usual nBS, __Usual oBC, __Usual lRound, __Usual nEW, __Usual nEH)
         {
             // Every NIL argument defaults to the current value, so a caller can change one side
@@ -1233,7 +1233,7 @@ namespace CalvaVex.ReportPro3
         }
 
         /// <summary>Method SetFont</summary>
-        public override bool SetFont(cFont oFont, uint nColor)
+        public virtual bool SetFont(cFont oFont, uint nColor)
         {
             // Not applicable (no text in us)
             return true;

@@ -184,7 +184,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::WriteRpt2File method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool WriteRpt2File(string cFile)
+		public virtual bool WriteRpt2File(string cFile)
 		{
 			bool result;
 			PageCounter counter = new PageCounter();
@@ -251,7 +251,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::Close method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool Close()
+		public virtual bool Close()
 		{
 			this.CloseReport();
 			if (((this.oPrinter != null)))
@@ -267,7 +267,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::Printer Property
 		/// </summary>
 		/// <value>Return a rpPrinter object</value>
-		public override rpPrinter Printer
+		public virtual rpPrinter Printer
 		{
 			get
 			{
@@ -285,7 +285,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::CloseReport method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool CloseReport()
+		public virtual bool CloseReport()
 		{
 			if (((this.oPrinter != null)))
 			{
@@ -337,7 +337,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::ExpressionBuilder method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool ExpressionBuilder(cWindow oOwner, uint nSection, string cCaption, ref string cExpression, [Vulcan.Internal.DefaultParameterValue(true, 0)] bool lAllowEmpty, [Vulcan.Internal.DefaultParameterValue(0, 0)] int nEnforceType, [Vulcan.Internal.DefaultParameterValue(true, 0)] bool lEnableFuncs, [Vulcan.Internal.DefaultParameterValue(true, 0)] bool lEnableVars, [Vulcan.Internal.DefaultParameterValue(true, 0)] bool lValidate)
+		public virtual bool ExpressionBuilder(cWindow oOwner, uint nSection, string cCaption, ref string cExpression, [Vulcan.Internal.DefaultParameterValue(true, 0)] bool lAllowEmpty, [Vulcan.Internal.DefaultParameterValue(0, 0)] int nEnforceType, [Vulcan.Internal.DefaultParameterValue(true, 0)] bool lEnableFuncs, [Vulcan.Internal.DefaultParameterValue(true, 0)] bool lEnableVars, [Vulcan.Internal.DefaultParameterValue(true, 0)] bool lValidate)
 		{
 			bool result;
 			rpSection section = this._GetSection(nSection);
@@ -368,7 +368,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::_GetSection method
 		/// </summary>
 		/// <returns>A rpSection object</returns>
-		public override rpSection _GetSection(uint nSection)
+		public virtual rpSection _GetSection(uint nSection)
 		{
 			if (((nSection != 0U) && (nSection <= VulcanRTFuncs.Functions.ALen(this.aSections))))
 			{
@@ -384,7 +384,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::Connect2Source method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool Connect2Source()
+		public virtual bool Connect2Source()
 		{
 			if (((this.lConnected)))
 			{
@@ -426,7 +426,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::GetReportIntAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override unsafe bool GetReportIntAttribute(uint nAttribute, ref int nResult)
+		public virtual unsafe bool GetReportIntAttribute(uint nAttribute, ref int nResult)
 		{
 			nResult = 0;
 			if (nAttribute == 10004U)
@@ -501,7 +501,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetReportIntAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override unsafe bool SetReportIntAttribute(uint nAttribute, int nValue)
+		public virtual unsafe bool SetReportIntAttribute(uint nAttribute, int nValue)
 		{
 			if (nAttribute == 11002U)
 			{
@@ -570,7 +570,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::GetSectionIntAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool GetSectionIntAttribute(uint nSection, uint nAttribute, ref int nResult)
+		public virtual bool GetSectionIntAttribute(uint nSection, uint nAttribute, ref int nResult)
 		{
 			nResult = 0;
 			rpSection section = this._GetSection(nSection);
@@ -588,7 +588,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::Preview method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool Preview()
+		public virtual bool Preview()
 		{
 			if (((!(this.IsValid))))
 			{
@@ -610,7 +610,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::GetSectionStringAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool GetSectionStringAttribute(uint nSection, uint nAttribute, ref string cResult)
+		public virtual bool GetSectionStringAttribute(uint nSection, uint nAttribute, ref string cResult)
 		{
 			cResult = "";
 			rpSection section = this._GetSection(nSection);
@@ -628,7 +628,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::GetReportStringAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool GetReportStringAttribute(uint nAttribute, ref string cResult)
+		public virtual bool GetReportStringAttribute(uint nAttribute, ref string cResult)
 		{
 			cResult = "";
 			if (nAttribute == 10000U)
@@ -817,7 +817,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::GetTableIntAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool GetTableIntAttribute(uint nSection, string cTableName, uint nAttribute, ref int nResult)
+		public virtual bool GetTableIntAttribute(uint nSection, string cTableName, uint nAttribute, ref int nResult)
 		{
 			cTableName = CalvaVex_Classmate_Function.Functions.UpperTrim(cTableName);
 			nResult = 0;
@@ -836,7 +836,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::GetTableStringAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool GetTableStringAttribute(uint nSection, string cTableName, uint nAttribute, ref string cResult)
+		public virtual bool GetTableStringAttribute(uint nSection, string cTableName, uint nAttribute, ref string cResult)
 		{
 			cTableName = CalvaVex_Classmate_Function.Functions.UpperTrim(cTableName);
 			cResult = "";
@@ -860,7 +860,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::GetVariableStringAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool GetVariableStringAttribute(uint nSection, string cVariableName, uint nAttribute, ref string cResult)
+		public virtual bool GetVariableStringAttribute(uint nSection, string cVariableName, uint nAttribute, ref string cResult)
 		{
 			cVariableName = CalvaVex_Classmate_Function.Functions.UpperTrim(cVariableName);
 			cResult = "";
@@ -878,7 +878,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetVariableValue method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SetVariableValue(uint nSection, string cVariableName, __Usual xValue)
+		public virtual bool SetVariableValue(uint nSection, string cVariableName, __Usual xValue)
 		{
 			cVariableName = CalvaVex_Classmate_Function.Functions.UpperTrim(cVariableName);
 			if ((((oSection = this._GetSection(nSection))) == null))
@@ -895,7 +895,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::_LoadReport method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool _LoadReport(string cFile, string cDataDictionary)
+		public virtual bool _LoadReport(string cFile, string cDataDictionary)
 		{
 			bool result;
 			if (VulcanRTFuncs.Functions.Upper(VulcanRTFuncs.Functions.Right(cFile, 5U)) == ".RPTX")
@@ -913,7 +913,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::IsValid method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool IsValid
+		public virtual bool IsValid
 		{
 			get
 			{
@@ -925,7 +925,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetLanguageDLL method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SetLanguageDLL(string cDLL)
+		public virtual bool SetLanguageDLL(string cDLL)
 		{
 			bool result = PririZa.Functions.SetRPLangDLL(cDLL);
 			if ((result) && (this.oPrinter != null))
@@ -943,7 +943,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::ShowPrintDlg method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool ShowPrintDlg([Vulcan.Internal.DefaultParameterValue(0, 0)] int nUpdateSectionPaperInfo)
+		public virtual bool ShowPrintDlg([Vulcan.Internal.DefaultParameterValue(0, 0)] int nUpdateSectionPaperInfo)
 		{
 			if (VulcanRTFuncs.Functions.ALen(this.aSections) < 1U)
 			{
@@ -966,7 +966,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::LoadReport method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool LoadReport(string cFile)
+		public virtual bool LoadReport(string cFile)
 		{
 			return _LoadReport(cFile, cDataDict);
 		}
@@ -974,7 +974,7 @@ namespace CalvaVex.ReportPro3
 		/// <summary>
 		/// The rpReport::ValidateExpressions method
 		/// </summary>
-		public override void ValidateExpressions()
+		public virtual void ValidateExpressions()
 		{
 			uint sectionCount = VulcanRTFuncs.Functions.ALen(this.aSections);
 			for (uint index = (uint)(((!(VulcanRTFuncs.Functions.IsInstanceOf((rpSection)Vulcan.__Usual.ToObject(this.aSections[0]), "RPTITLESECTION")))) ? (1) : (2)); !(index > sectionCount); index = index + 1U)
@@ -1004,7 +1004,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::Print method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool Print()
+		public virtual bool Print()
 		{
 			if (((!(this.IsValid))))
 			{
@@ -1025,7 +1025,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::PopSection method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool PopSection(bool lInitSection)
+		public virtual bool PopSection(bool lInitSection)
 		{
 			while ((this.nStacked != 0U))
 			{
@@ -1052,7 +1052,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::PrintExport method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool PrintExport()
+		public virtual bool PrintExport()
 		{
 			if (((!(this.IsValid))))
 			{
@@ -1070,7 +1070,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetConnection method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		unsafe public override bool SetConnection(uint nType, string cName, void *hHandle1, void *hHandle2)
+		unsafe public virtual bool SetConnection(uint nType, string cName, void *hHandle1, void *hHandle2)
 		{
 			return PririZa.Functions.SetConnection(nType, cName, (IntPtr)hHandle1, (IntPtr)hHandle2);
 		}
@@ -1079,7 +1079,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::_GetTable method
 		/// </summary>
 		/// <returns>A rpRDDTable object</returns>
-		public override rpRDDTable _GetTable(uint nSection, string cName)
+		public virtual rpRDDTable _GetTable(uint nSection, string cName)
 		{
 			if (((nSection == 0U) || (nSection > VulcanRTFuncs.Functions.ALen(this.aSections))))
 			{
@@ -1126,7 +1126,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetReportStringAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SetReportStringAttribute(uint nAttribute, string cValue)
+		public virtual bool SetReportStringAttribute(uint nAttribute, string cValue)
 		{
 			int separatorPos;
 			string printerName, printerPort;
@@ -1304,7 +1304,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetSectionIntAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SetSectionIntAttribute(uint nSection, uint nAttribute, int nValue)
+		public virtual bool SetSectionIntAttribute(uint nSection, uint nAttribute, int nValue)
 		{
 			rpSection section = this._GetSection(nSection);
 			if (((section == null)))
@@ -1321,7 +1321,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetSectionStringAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SetSectionStringAttribute(uint nSection, uint nAttribute, string cValue)
+		public virtual bool SetSectionStringAttribute(uint nSection, uint nAttribute, string cValue)
 		{
 			rpSection section = this._GetSection(nSection);
 			if (((section == null)))
@@ -1364,7 +1364,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetTableIntAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SetTableIntAttribute(uint nSection, string cTableName, uint nAttribute, int nValue)
+		public virtual bool SetTableIntAttribute(uint nSection, string cTableName, uint nAttribute, int nValue)
 		{
 			cTableName = CalvaVex_Classmate_Function.Functions.UpperTrim(cTableName);
 			rpRDDTable table = this._GetTable(nSection, cTableName);
@@ -1382,7 +1382,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetTableStringAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SetTableStringAttribute(uint nSection, string cTableName, uint nAttribute, string cValue)
+		public virtual bool SetTableStringAttribute(uint nSection, string cTableName, uint nAttribute, string cValue)
 		{
 			cTableName = CalvaVex_Classmate_Function.Functions.UpperTrim(cTableName);
 			rpRDDTable table = this._GetTable(nSection, cTableName);
@@ -1400,7 +1400,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SetVariableStringAttribute method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SetVariableStringAttribute(uint nSection, string cVariableName, uint nAttribute, string cValue)
+		public virtual bool SetVariableStringAttribute(uint nSection, string cVariableName, uint nAttribute, string cValue)
 		{
 			cVariableName = CalvaVex_Classmate_Function.Functions.UpperTrim(cVariableName);
 			if ((((oSection = this._GetSection(nSection))) == null))
@@ -1417,7 +1417,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::ShowPrinterSetupDlg method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool ShowPrinterSetupDlg([Vulcan.Internal.DefaultParameterValue(0, 0)] int nUpdateSectionPaperInfo)
+		public virtual bool ShowPrinterSetupDlg([Vulcan.Internal.DefaultParameterValue(0, 0)] int nUpdateSectionPaperInfo)
 		{
 			if (VulcanRTFuncs.Functions.ALen(this.aSections) < 1U)
 			{
@@ -1440,7 +1440,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::SuccessfulCompletion method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool SuccessfulCompletion
+		public virtual bool SuccessfulCompletion
 		{
 			get
 			{
@@ -1452,7 +1452,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::UpdateSectionPaperSize method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool UpdateSectionPaperSize([Vulcan.Internal.DefaultParameterValue(0, 0)] int nUpdateSectionPaperInfo)
+		public virtual bool UpdateSectionPaperSize([Vulcan.Internal.DefaultParameterValue(0, 0)] int nUpdateSectionPaperInfo)
 		{
 			bool result;
 			if (nUpdateSectionPaperInfo == 0)
@@ -1503,7 +1503,7 @@ namespace CalvaVex.ReportPro3
 		/// <summary>
 		/// The rpReport::_InitPrinterFromSection method
 		/// </summary>
-		public override void _InitPrinterFromSection(rpSection oSection)
+		public virtual void _InitPrinterFromSection(rpSection oSection)
 		{
 			((cHDC)this.oPrinter).UnitOfMeasure = 5;
 			this.oPrinter.ReportTitle = this.cReportTitle;
@@ -1545,7 +1545,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::CreateSectionStack method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool CreateSectionStack()
+		public virtual bool CreateSectionStack()
 		{
 			VulcanRTFuncs.Functions.ASize(this.aSectionStack, 0U);
 			bool result;
@@ -1586,7 +1586,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::PushSection method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool PushSection(rpSection oSection)
+		public virtual bool PushSection(rpSection oSection)
 		{
 			VulcanRTFuncs.Functions.AAdd(this.aSectionStack, (__Usual)oSection);
 			this.nStacked = this.nStacked + 1U;
@@ -1811,7 +1811,7 @@ namespace CalvaVex.ReportPro3
 		/// The rpReport::WriteRpt2Xml method
 		/// </summary>
 		/// <returns>A bool value</returns>
-		public override bool WriteRpt2Xml(string cFile)
+		public virtual bool WriteRpt2Xml(string cFile)
 		{
 			bool trueValue = true;
 			bool result;
@@ -1877,7 +1877,7 @@ namespace CalvaVex.ReportPro3
 		/// <summary>
 		/// The rpReport:TagUsedFields method
 		/// </summary>
-		public override void TagUsedFields()
+		public virtual void TagUsedFields()
 		{
 			PririZa.Functions.SetReportProState(4114U);
 
@@ -1894,7 +1894,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override Vulcan.__Usual _LoadReportFromRPTX(string cFile, string cDataDictionary)
+		public virtual Vulcan.__Usual _LoadReportFromRPTX(string cFile, string cDataDictionary)
 		{
 			Vulcan.__Usual result;
 			bool success, oldAnsi;

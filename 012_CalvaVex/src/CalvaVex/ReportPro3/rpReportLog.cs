@@ -39,7 +39,7 @@ namespace CalvaVex.ReportPro3
 		public bool IsPixels;
 		private string cPassword;
 
-		public override int HGrid
+		public virtual int HGrid
 		{
 			get
 			{
@@ -57,7 +57,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override string PrintFileName
+		public virtual string PrintFileName
 		{
 			get
 			{
@@ -65,7 +65,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool InitParams(rpReport oRpReport)
+		public virtual bool InitParams(rpReport oRpReport)
 		{
 			cHelpTopic = "Report Properties";
 			cPassword = oRpReport.cPassword;
@@ -167,7 +167,7 @@ namespace CalvaVex.ReportPro3
 			return base.OnControlClick(oEvent);
 		}
 
-		public override string Password
+		public virtual string Password
 		{
 			get
 			{
@@ -179,7 +179,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override string ReportComments
+		public virtual string ReportComments
 		{
 			get
 			{
@@ -187,7 +187,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool Support1ofN
+		public virtual bool Support1ofN
 		{
 			get
 			{
@@ -195,7 +195,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override string ReportTitle
+		public virtual string ReportTitle
 		{
 			get
 			{
@@ -203,7 +203,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override int VGrid
+		public virtual int VGrid
 		{
 			get
 			{
@@ -282,7 +282,7 @@ namespace CalvaVex.ReportPro3
 		private string cPassword;
 		protected uint nTries;
 
-		public override bool InitParams(string cPassword)
+		public virtual bool InitParams(string cPassword)
 		{
 			cHelpTopic = "";
 			this.Caption = PririZa.Functions.rpLangString(5051u);

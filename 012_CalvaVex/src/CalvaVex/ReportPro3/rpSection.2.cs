@@ -10,7 +10,7 @@ namespace CalvaVex.ReportPro3
 
     public partial class rpSection
     {
-        public override int PrintPageBody(cPrinter oPrinter)
+        public virtual int PrintPageBody(cPrinter oPrinter)
         {
             int nResult = -1;
             rpBand oBand;
@@ -137,7 +137,7 @@ namespace CalvaVex.ReportPro3
             return nResult;
         }
 
-        public override int PrintPageFooter()
+        public virtual int PrintPageFooter()
         {
             rpBand oBand;
 
@@ -153,7 +153,7 @@ namespace CalvaVex.ReportPro3
             return -1;
         }
 
-        public override int OnControlFocusChange(cControlFocusChangeEvent oEvent)
+        public virtual int OnControlFocusChange(cControlFocusChangeEvent oEvent)
         {
             cControlFocusChangeEvent oCtlFocusEvt = oEvent;
 
@@ -164,7 +164,7 @@ namespace CalvaVex.ReportPro3
             return 0;
         }
 
-        public override int PrintPageHeader()
+        public virtual int PrintPageHeader()
         {
             rpBand oBand;
 
@@ -197,7 +197,7 @@ namespace CalvaVex.ReportPro3
             return -1;
         }
 
-        public override bool SetStringAttribute(uint nAttribute, string cValue)
+        public virtual bool SetStringAttribute(uint nAttribute, string cValue)
         {
             const uint DO_FILTER = 12001u;
             const uint REPORT_LANDSCAPE = 12002u;
@@ -253,7 +253,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override Vulcan.__Usual Menu_SelectToolGraph()
+        public virtual Vulcan.__Usual Menu_SelectToolGraph()
         {
             const int IDM_GRAPH_BAND = 14;
 
@@ -261,7 +261,7 @@ namespace CalvaVex.ReportPro3
             return Vulcan.__Usual._NIL;
         }
 
-        public override bool PrintPendingGroupFooters(cPrinter oPrinter)
+        public virtual bool PrintPendingGroupFooters(cPrinter oPrinter)
         {
             rpGroup oGroup;
             rpBand oBand;
@@ -343,7 +343,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override bool PrintPendingGroupHeaders(cPrinter oPrinter)
+        public virtual bool PrintPendingGroupHeaders(cPrinter oPrinter)
         {
             rpBand oBand;
             uint nGroupId;
@@ -375,7 +375,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override unsafe bool DrawEnd()
+        public virtual unsafe bool DrawEnd()
         {
             const uint DRAW_NOTHING = 0u;
             const uint DRAW_UNKNOWNRGN = 1u;
@@ -533,7 +533,7 @@ namespace CalvaVex.ReportPro3
             return lResult;
         }
 
-        public override int PrintPostBody()
+        public virtual int PrintPostBody()
         {
             const int DESIGN_BAND_SUMMARY = 1002;
 
@@ -553,7 +553,7 @@ namespace CalvaVex.ReportPro3
             return nResult;
         }
 
-        public override bool PrintRestart(cPrinter oPrinter)
+        public virtual bool PrintRestart(cPrinter oPrinter)
         {
             SetReportVariables();
 
@@ -569,7 +569,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override bool ProcessTriggers(cPrinter oPrinter)
+        public virtual bool ProcessTriggers(cPrinter oPrinter)
         {
             uint nTrigger, nTriggers;
             rpSection oSection;
@@ -605,7 +605,7 @@ namespace CalvaVex.ReportPro3
             return lTriggeredSection;
         }
 
-        public override int VQtrUnitScroll(int nQtrUnits)
+        public virtual int VQtrUnitScroll(int nQtrUnits)
         {
             /*
                 Params:
@@ -664,7 +664,7 @@ namespace CalvaVex.ReportPro3
             return nScrollChg;
         }
 
-        public override rpVariable _GetVar(string cVariableName)
+        public virtual rpVariable _GetVar(string cVariableName)
         {
             uint nVar, nVariables;
 

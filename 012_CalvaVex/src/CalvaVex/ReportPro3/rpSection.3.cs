@@ -165,7 +165,7 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public override rpBand GetBandFromDevicePoint(cPoint oPoint) {
+    public virtual rpBand GetBandFromDevicePoint(cPoint oPoint) {
         Vulcan.__Array aBands = this.Bands;
         uint nCount = VulcanRTFuncs.Functions.ALen(aBands);
         for (int I = 1; I<=nCount; I++) {
@@ -177,7 +177,7 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public override bool GetIntAttribute(uint nAttribute, ref int nResult) {
+    public virtual bool GetIntAttribute(uint nAttribute, ref int nResult) {
         switch (nAttribute) {
             case ATTR_MARGIN_LEFT:
                 nResult = aMargins[1];
@@ -231,7 +231,7 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public override bool GetStringAttribute(uint nAttribute, ref string cResult) {
+    public virtual bool GetStringAttribute(uint nAttribute, ref string cResult) {
         switch (nAttribute) {
             case ATTR_FILTER:
                 if (this.oDataSource == null) {
@@ -280,7 +280,7 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public override bool AddTitleSection(cWindow oWindow) {
+    public virtual bool AddTitleSection(cWindow oWindow) {
         rpTitleSection oTitleSection = new rpTitleSection(this.oRpReport, 7);
         this.oDesigner.SectionNo = 0;
         Vulcan.__Array aSections = this.oDesigner.Sections;
@@ -298,7 +298,7 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public override int OnMouseMove(cMouseEvent oEvent) {
+    public virtual int OnMouseMove(cMouseEvent oEvent) {
         if ((nint)VeltaTro.Functions.GetCapture() == (nint) ((cWindow)this.oDesigner).Handle(0)) {
             if (oEvent.IsLeftButton) {
                 cPoint oPoint = oEvent.Position;
@@ -325,7 +325,7 @@ public partial class  /**/ rpSection : rpBaseSection
 
 
     //----------------------------------------------------------------//
-    public override bool GetVariableValue(string cVariableName, Vulcan.__Usual xResult) {
+    public virtual bool GetVariableValue(string cVariableName, Vulcan.__Usual xResult) {
         rpVariable oVariable = this._GetVar(cVariableName);
         if (oVariable == null)
             return false;
@@ -335,7 +335,7 @@ public partial class  /**/ rpSection : rpBaseSection
 
 
     //----------------------------------------------------------------//
-    public override bool DragStart(cPoint oPoint) {
+    public virtual bool DragStart(cPoint oPoint) {
         // works with device coords against selected object   
         cBoundingBox oSelectedArea = CalcSelectedObjectBoundingArea();
         if (oSelectedArea == null)
@@ -375,7 +375,7 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public override bool SetIntAttribute(uint nAttribute, int nValue) {
+    public virtual bool SetIntAttribute(uint nAttribute, int nValue) {
 
         switch (nAttribute) {
             case ATTR_MARGIN_LEFT:
@@ -441,7 +441,7 @@ public partial class  /**/ rpSection : rpBaseSection
 
 
     //----------------------------------------------------------------//
-    public override int CalcNextHGridLoc(int nCurrentX, int nDirection) {
+    public virtual int CalcNextHGridLoc(int nCurrentX, int nDirection) {
         int nStep = this.oDesigner.GridHResolution;
         int nPos = (int)(nCurrentX / nStep);
         int nLoc = nStep * nPos;
@@ -467,12 +467,12 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public override bool CanSizeBand(rpBand oBand) {
+    public virtual bool CanSizeBand(rpBand oBand) {
         return oBand != this.oBkGndBand;
     }
 
     //----------------------------------------------------------------//
-    public override bool SetVariableStringAttribute(string cVariableName, uint nAttribute, string cValue) {
+    public virtual bool SetVariableStringAttribute(string cVariableName, uint nAttribute, string cValue) {
         rpVariable oVariable = this._GetVar(cVariableName);
         if (oVariable == null)
             return false;
@@ -503,7 +503,7 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public override bool StretchEnd() {
+    public virtual bool StretchEnd() {
         rpRectangle oWorkObjFinalPosition = oWorkObj;
         oWorkObj       = null;
         oWorkBoundry   = null;

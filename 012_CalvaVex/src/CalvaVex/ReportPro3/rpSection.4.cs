@@ -21,7 +21,7 @@ namespace CalvaVex.ReportPro3
 		private const int BAND_FIELD_SPACING = 18;
 		private const int SHOW_WINDOW = 1;
 
-		public override bool AddCrossTabSection(cWindow oWindow, bool lTriggered)
+		public virtual bool AddCrossTabSection(cWindow oWindow, bool lTriggered)
 		{
 			bool lRetCode;
 			rpSection oWorkSection;
@@ -119,7 +119,7 @@ namespace CalvaVex.ReportPro3
 			return lRetCode;
 		}
 
-		public override __Array Bands
+		public virtual __Array Bands
 		{
 			get
 			{
@@ -131,7 +131,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool LassoEnd()
+		public virtual bool LassoEnd()
 		{
 			rpRectangle oBoundingBox;
 			cBoundingBox oSelectBB;
@@ -166,7 +166,7 @@ namespace CalvaVex.ReportPro3
 			return true;
 		}
 
-		public override bool AddLabelSection(cWindow oWindow, bool lTriggered)
+		public virtual bool AddLabelSection(cWindow oWindow, bool lTriggered)
 		{
 			bool lRetCode;
 			rpSection oWorkSection, oLabelSection;
@@ -246,7 +246,7 @@ namespace CalvaVex.ReportPro3
 			return lRetCode;
 		}
 
-		public override bool AddSection(cWindow oWindow)
+		public virtual bool AddSection(cWindow oWindow)
 		{
 			bool lRetCode = false;
 			__Array aSections = __Array.__ArrayNew(0);
@@ -295,7 +295,7 @@ namespace CalvaVex.ReportPro3
 			return lRetCode;
 		}
 
-		public override bool AddStandardSection(cWindow oWindow, bool lTriggered)
+		public virtual bool AddStandardSection(cWindow oWindow, bool lTriggered)
 		{
 			bool lRetCode;
 			rpSection oWorkSection, oStandardSection;
@@ -368,7 +368,7 @@ namespace CalvaVex.ReportPro3
 			return lRetCode;
 		}
 
-		public override void ObjSend2Front()
+		public virtual void ObjSend2Front()
 		{
 			EditTextEnd();
 
@@ -404,7 +404,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool LassoStart(cPoint oPoint)
+		public virtual bool LassoStart(cPoint oPoint)
 		{
 			bool lRetCode;
 			rpBand oBand;
@@ -429,7 +429,7 @@ namespace CalvaVex.ReportPro3
 			return lRetCode;
 		}
 
-		public override bool AddSummarySection(cWindow oWindow)
+		public virtual bool AddSummarySection(cWindow oWindow)
 		{
 			rpSection oNewSection;
 			bool lRetCode;
@@ -449,7 +449,7 @@ namespace CalvaVex.ReportPro3
 			return lRetCode;
 		}
 
-		public override bool CalcBandPosition()
+		public virtual bool CalcBandPosition()
 		{
 			cBoundingBox oVisibleArea;
 			rpSection oCurSection;
@@ -555,7 +555,7 @@ namespace CalvaVex.ReportPro3
 			return lRetCode;
 		}
 
-		public override rpBand GetForegroundBandFromType(int nType)
+		public virtual rpBand GetForegroundBandFromType(int nType)
 		{
 			uint dwWork;
 			rpBand oBand;
@@ -571,7 +571,7 @@ namespace CalvaVex.ReportPro3
 			return null;
 		}
 
-		public override bool HitTest(cPoint oPoint, ref object oWorkObj)
+		public virtual bool HitTest(cPoint oPoint, ref object oWorkObj)
 		{
 			rpBand oBand;
 			cPoint oTestPoint;
@@ -597,7 +597,7 @@ namespace CalvaVex.ReportPro3
 			return oBand.HitTestObject(oTestPoint, ref oWorkObj);
 		}
 
-		public override bool KillFocus()
+		public virtual bool KillFocus()
 		{
 			__Array aBands;
 			uint dwWork;
@@ -625,7 +625,7 @@ namespace CalvaVex.ReportPro3
 			return lRetCode;
 		}
 
-		public override cPoint CalcNearestGridPoint(cPoint oPoint, rpBand oBand)
+		public virtual cPoint CalcNearestGridPoint(cPoint oPoint, rpBand oBand)
 		{
 			int nVPixel, nHPixel;
 			int nHPos, nVPos;
@@ -652,7 +652,7 @@ namespace CalvaVex.ReportPro3
 			return new cPoint(new __Usual[] { (__Usual)nHPos, (__Usual)nVPos });
 		}
 
-		public override int CalcNextVGridLoc(int nCurrentY, int nDirection, rpBand oBand)
+		public virtual int CalcNextVGridLoc(int nCurrentY, int nDirection, rpBand oBand)
 		{
 			int nVPixelSize, nVPixel, nVPos;
 
@@ -691,7 +691,7 @@ namespace CalvaVex.ReportPro3
 			return nVPos;
 		}
 
-		public override rpBand GetBandFromDevicePointAbsolute(cPoint oPoint)
+		public virtual rpBand GetBandFromDevicePointAbsolute(cPoint oPoint)
 		{
 			__Array aBands;
 			uint dwWork;
@@ -710,7 +710,7 @@ namespace CalvaVex.ReportPro3
 			return null;
 		}
 
-		public override cBoundingBox CalcSelectedObjectBoundingArea()
+		public virtual cBoundingBox CalcSelectedObjectBoundingArea()
 		{
 			cBoundingBox oBoundingBox, oWorkBox;
 			uint dwWork;

@@ -13,7 +13,7 @@ namespace CalvaVex.ReportPro3
 {
 	public partial class rpSection : rpBaseSection
 	{
-		public override bool DeleteSection(cWindow oWindow)
+		public virtual bool DeleteSection(cWindow oWindow)
 		{
 			bool lRet;
 			__Array aList;
@@ -55,7 +55,7 @@ namespace CalvaVex.ReportPro3
 			return lRet;
 		}
 
-		public override void DeselectAllObjects()
+		public virtual void DeselectAllObjects()
 		{
 			uint nCount, n;
 			rpRectangle oObject;
@@ -79,7 +79,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool DragEnd(bool lStayInBand)
+		public virtual bool DragEnd(bool lStayInBand)
 		{
 			rpRectangle oWork = null;
 			cPoint oOrigin = null;
@@ -110,7 +110,7 @@ namespace CalvaVex.ReportPro3
 			return true;
 		}
 
-		public override bool DrawStart(cPoint oPoint)
+		public virtual bool DrawStart(cPoint oPoint)
 		{
 			bool lRet;
 
@@ -150,7 +150,7 @@ namespace CalvaVex.ReportPro3
 			return lRet;
 		}
 
-		public override int HQtrUnitScroll(int nQtrUnits)
+		public virtual int HQtrUnitScroll(int nQtrUnits)
 		{
 			cScrollBar cb;
 			cRange oRange;
@@ -206,7 +206,7 @@ namespace CalvaVex.ReportPro3
 			return nRt;
 		}
 
-		public override bool EditTextBegin(rpText oTextObject)
+		public virtual bool EditTextBegin(rpText oTextObject)
 		{
 			cMultiLineEdit oEdit;
 			bool lRet;
@@ -226,7 +226,7 @@ namespace CalvaVex.ReportPro3
 			return lRet;
 		}
 
-		public override int OnMouseButtonDown(cMouseEvent oEvent)
+		public virtual int OnMouseButtonDown(cMouseEvent oEvent)
 		{
 			oLastPoint = oEvent.Position;
 			if (oEvent.IsLeftButton)
@@ -243,7 +243,7 @@ namespace CalvaVex.ReportPro3
 			return 0;
 		}
 
-		public override bool EditTextEnd()
+		public virtual bool EditTextEnd()
 		{
 			if (oEditObj != null)
 			{
@@ -340,7 +340,7 @@ namespace CalvaVex.ReportPro3
 			return true;
 		}
 
-		public override bool FixedLabelSection
+		public virtual bool FixedLabelSection
 		{
 			get
 			{
@@ -355,7 +355,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool InheritPageSetUp(rpSection oSection)
+		public virtual bool InheritPageSetUp(rpSection oSection)
 		{
 			uint nCount, n;
 			rpSection oLocalSection;
@@ -439,7 +439,7 @@ namespace CalvaVex.ReportPro3
 			return lRet;
 		}
 
-		public override rpRectangle LastSelected
+		public virtual rpRectangle LastSelected
 		{
 			set
 			{
@@ -469,17 +469,17 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override int LeftMarginDevice
+		public virtual int LeftMarginDevice
 		{
 			get { return Des.TWIPS2DeviceX(aMargins[1]); }
 		}
 
-		public override int PrintAreaWidth
+		public virtual int PrintAreaWidth
 		{
 			get { return nPaperWidth - aMargins[1] - aMargins[3]; }
 		}
 
-		public override __Usual Menu_AddSection(params __Usual[] aNames)
+		public virtual __Usual Menu_AddSection(params __Usual[] aNames)
 		{
 			__Usual oWindow = default(__Usual);
 			if (aNames != null && aNames.Length > 0)
@@ -490,25 +490,25 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_CenterObjects()
+		public virtual __Usual Menu_CenterObjects()
 		{
 			ObjCenter();
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_CopySelectedObjects()
+		public virtual __Usual Menu_CopySelectedObjects()
 		{
 			ObjCopySelected();
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_CutSelectedObjects()
+		public virtual __Usual Menu_CutSelectedObjects()
 		{
 			ObjCutSelected();
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_DeleteSection(params __Usual[] aNames)
+		public virtual __Usual Menu_DeleteSection(params __Usual[] aNames)
 		{
 			__Usual oWindow = default(__Usual);
 			if (aNames != null && aNames.Length > 0)
@@ -522,19 +522,19 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_DeleteSelectedObjects()
+		public virtual __Usual Menu_DeleteSelectedObjects()
 		{
 			ObjDeleteSelected(3);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_PasteObjects()
+		public virtual __Usual Menu_PasteObjects()
 		{
 			ObjPaste();
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectAll()
+		public virtual __Usual Menu_SelectAll()
 		{
 			EditTextEnd();
 			DeselectAllObjects();
@@ -574,7 +574,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectGrouping()
+		public virtual __Usual Menu_SelectGrouping()
 		{
 			EditTextEnd();
 			rpGroupDlg oDlg;
@@ -590,67 +590,67 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectToolEllipse()
+		public virtual __Usual Menu_SelectToolEllipse()
 		{
 			SelectTool(1);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectToolEmbeddedSection()
+		public virtual __Usual Menu_SelectToolEmbeddedSection()
 		{
 			SelectTool(7);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectToolField()
+		public virtual __Usual Menu_SelectToolField()
 		{
 			SelectTool(2);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectToolLine()
+		public virtual __Usual Menu_SelectToolLine()
 		{
 			SelectTool(3);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectToolPicture()
+		public virtual __Usual Menu_SelectToolPicture()
 		{
 			SelectTool(4);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectToolPointer()
+		public virtual __Usual Menu_SelectToolPointer()
 		{
 			SelectTool(99);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectToolRectangle()
+		public virtual __Usual Menu_SelectToolRectangle()
 		{
 			SelectTool(5);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SelectToolText()
+		public virtual __Usual Menu_SelectToolText()
 		{
 			SelectTool(6);
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_Send2Back()
+		public virtual __Usual Menu_Send2Back()
 		{
 			ObjSend2Back();
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_Send2Front()
+		public virtual __Usual Menu_Send2Front()
 		{
 			ObjSend2Front();
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SetFilter()
+		public virtual __Usual Menu_SetFilter()
 		{
 			EditTextEnd();
 			if (oDataSource.SetFilter(oDesigner))
@@ -660,7 +660,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SetFont()
+		public virtual __Usual Menu_SetFont()
 		{
 			EditTextEnd();
 			SetObjectFont(aSelected);
@@ -688,7 +688,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SetPrintWhen(params __Usual[] aNames)
+		public virtual __Usual Menu_SetPrintWhen(params __Usual[] aNames)
 		{
 			__Usual oWindow = default(__Usual);
 			if (aNames != null && aNames.Length > 0)
@@ -716,7 +716,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override __Usual Menu_SetSortOrder()
+		public virtual __Usual Menu_SetSortOrder()
 		{
 			EditTextEnd();
 			if (oDataSource.SetSortOrder(oDesigner))
@@ -726,7 +726,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
-		public override __Usual Menu_SetTrigger(params __Usual[] aNames)
+		public virtual __Usual Menu_SetTrigger(params __Usual[] aNames)
 		{
 			__Usual oWindow = default(__Usual);
 			if (aNames != null && aNames.Length > 0)

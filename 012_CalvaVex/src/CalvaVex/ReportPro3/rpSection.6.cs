@@ -16,7 +16,7 @@ namespace CalvaVex.ReportPro3
 	public partial class rpSection : rpBaseSection
 	{
       [ClipperCallingConvention(new string[] { "oWindow", "aNames" })] 
-	   public override __Usual Menu_SetupColumns(params __Usual[] aArgs)
+	   public virtual __Usual Menu_SetupColumns(params __Usual[] aArgs)
 	   {
 	   	__Usual oWindow = default(__Usual);
 	   	if (aArgs != null && aArgs.Length > 0)
@@ -82,7 +82,7 @@ namespace CalvaVex.ReportPro3
 		            return false;     		
 	   }
       [ClipperCallingConvention(new string[] { "oWindow", "aNames" })] 
-	   public override __Usual Menu_SetupPage(params __Usual[] aArgs)
+	   public virtual __Usual Menu_SetupPage(params __Usual[] aArgs)
 	   {
 	   	__Usual oWindow = default(__Usual);
 	   	if (aArgs != null && aArgs.Length > 0)
@@ -115,7 +115,7 @@ namespace CalvaVex.ReportPro3
 	   		return __Usual._NIL;
 	   }
       
-	   public override __Usual Menu_SpecifyVariables()
+	   public virtual __Usual Menu_SpecifyVariables()
 	   {
 	   	EditTextEnd();
 	   	__Usual RetVal;
@@ -134,7 +134,7 @@ namespace CalvaVex.ReportPro3
 	   	
 	   }
       [ClipperCallingConvention(new string[] { "oWindow", "aNames" })] 
-	   public override __Usual Menu_ToggleHdrFtrBands(params __Usual[] aArgs)
+	   public virtual __Usual Menu_ToggleHdrFtrBands(params __Usual[] aArgs)
 	   {
 	   	
 	   	__Usual RetVal;
@@ -211,7 +211,7 @@ namespace CalvaVex.ReportPro3
 	   	return RetVal;
 	   }
       
-	   public override bool MenuInitialize(bool lSortOrder, bool lGrouping)
+	   public virtual bool MenuInitialize(bool lSortOrder, bool lGrouping)
 	   {
 	   	
             cMenu oMenu = ((cWindow)oDesigner).Menu;
@@ -376,7 +376,7 @@ namespace CalvaVex.ReportPro3
 	   	}
 	   }
       
-	   public override void ObjCenter()
+	   public virtual void ObjCenter()
 	   {
 	   	EditTextEnd();
 	   	cBoundingBox oBoundingArea = CalcSelectedObjectBoundingArea();
@@ -392,7 +392,7 @@ namespace CalvaVex.ReportPro3
 	   	oDesigner.ReportUpdated();
 	   }
       
-	   public override void ObjCopySelected()
+	   public virtual void ObjCopySelected()
 	   {
 	   	if (oEditObj == null)
 	   	{
@@ -405,7 +405,7 @@ namespace CalvaVex.ReportPro3
 	   	}
 	   }
       
-	   public override void ObjCutSelected()
+	   public virtual void ObjCutSelected()
 	   {
 	   	if (oEditObj == null)
 	   	{
@@ -421,7 +421,7 @@ namespace CalvaVex.ReportPro3
 	   	}
 	   }
       
-	   public override void ObjDeleteSelected(int nAction)
+	   public virtual void ObjDeleteSelected(int nAction)
 	   {
 	   	bool lChanges = false;
 	   	__Array aDels = __Array.__ArrayNew(0);
@@ -466,7 +466,7 @@ namespace CalvaVex.ReportPro3
 	   	}
 	   }
       
-	   public override unsafe void SetObjectFont(__Array aObjects)
+	   public virtual unsafe void SetObjectFont(__Array aObjects)
 	   {
 	   	cFont oFont = null;
 	   	cColor oColor = null;
@@ -512,7 +512,7 @@ namespace CalvaVex.ReportPro3
 	   	oDlgFont.Destroy();
 	   }
       
-	   public override void ObjPaste()
+	   public virtual void ObjPaste()
 	   {
 	   	rpBand oBand;
 	   	cBoundingBox oObjsBB;
@@ -627,7 +627,7 @@ namespace CalvaVex.ReportPro3
 	   	}
 	   }
       
-	   public override void ObjSend2Back()
+	   public virtual void ObjSend2Back()
 	   {
 	   	EditTextEnd();
 	   	cBoundingBox oAffectedBB = null;

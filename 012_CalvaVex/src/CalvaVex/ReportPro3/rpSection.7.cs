@@ -80,7 +80,7 @@ public partial class rpSection : rpBaseSection
 #endregion
 
 #region Override methods
-    public override bool Ok2Print(cPrinter oPrinter)
+    public virtual bool Ok2Print(cPrinter oPrinter)
     {
         /*
         Is it Ok to print the section
@@ -132,7 +132,7 @@ public partial class rpSection : rpBaseSection
         return (bool)RddFunctions.ExecuteCodeBlock(bPrintWhen) && !lEOF;
     }
 
-    public override bool OnBandSize()
+    public virtual bool OnBandSize()
     {
         CalcBandPosition();
 
@@ -147,12 +147,12 @@ public partial class rpSection : rpBaseSection
         return true;
     }
 
-    public override int OnIDropTarget_DragLeave()
+    public virtual int OnIDropTarget_DragLeave()
     {
         return 0;
     }
 
-    public override int OnIDropTarget_DragOver(cDropTargetEvent oEvent)
+    public virtual int OnIDropTarget_DragOver(cDropTargetEvent oEvent)
     {
         rpBand x;
 
@@ -176,7 +176,7 @@ public partial class rpSection : rpBaseSection
         return 0;
     }
 
-    public override int OnKeyDown(cKeyEvent oEvent)
+    public virtual int OnKeyDown(cKeyEvent oEvent)
     {
         uint kKey;
         cBoundingBox oWS;
@@ -410,7 +410,7 @@ public partial class rpSection : rpBaseSection
         return 0;
     }
 
-    public override int OnKeyUp(cKeyEvent oEvent)
+    public virtual int OnKeyUp(cKeyEvent oEvent)
     {
         uint kKey;
 
@@ -438,7 +438,7 @@ public partial class rpSection : rpBaseSection
         return 0;
     }
 
-    public override int OnMouseButtonDoubleClick(cMouseEvent oEvent)
+    public virtual int OnMouseButtonDoubleClick(cMouseEvent oEvent)
     {
         int tType;
         rpDOMenu oMenu;
@@ -498,7 +498,7 @@ public partial class rpSection : rpBaseSection
         return 0;
     }
 
-    public override unsafe int OnMouseButtonUp(cMouseEvent oEvent)
+    public virtual unsafe int OnMouseButtonUp(cMouseEvent oEvent)
     {
         if ((IntPtr)Win32Functions.GetCapture() == (IntPtr)oDesigner.Handle(0u))
         {
@@ -523,7 +523,7 @@ public partial class rpSection : rpBaseSection
         return 0;
     }
 
-    public override bool OnMouseLButtonDown(cMouseEvent oEvent)
+    public virtual bool OnMouseLButtonDown(cMouseEvent oEvent)
     {
         cPoint pPoint = oEvent.Position;
         cBoundingBox oWS;
@@ -564,7 +564,7 @@ public partial class rpSection : rpBaseSection
         return true;
     }
 
-    public override int OnScrollBarChange(cScrollBarChangeEvent oEvent)
+    public virtual int OnScrollBarChange(cScrollBarChangeEvent oEvent)
     {
         cScrollBar oScrollBar;
         int nAmount;
@@ -590,7 +590,7 @@ public partial class rpSection : rpBaseSection
         return 0;
     }
 
-    public override int OnSize(cSizeEvent oEvent)
+    public virtual int OnSize(cSizeEvent oEvent)
     {
         CalcBandPosition();
 
@@ -599,7 +599,7 @@ public partial class rpSection : rpBaseSection
         return 0;
     }
 
-    public override unsafe bool PaintDrawObject(rpRectangle oObj)
+    public virtual unsafe bool PaintDrawObject(rpRectangle oObj)
     {
         cBoundingBox oWS;
         cHDC oDC;
@@ -624,7 +624,7 @@ public partial class rpSection : rpBaseSection
         return true;
     }
 
-    public override int PaperWidthDevice
+    public virtual int PaperWidthDevice
     {
         get
         {
@@ -632,7 +632,7 @@ public partial class rpSection : rpBaseSection
         }
     }
 
-    public override int PrintAreaHeight
+    public virtual int PrintAreaHeight
     {
         get
         {
@@ -640,7 +640,7 @@ public partial class rpSection : rpBaseSection
         }
     }
 
-    public override bool SelectLabelType(cWindow oWindow)
+    public virtual bool SelectLabelType(cWindow oWindow)
     {
         rpLabelListDlg o;
         rpBand n;
@@ -695,7 +695,7 @@ public partial class rpSection : rpBaseSection
         return true;
     }
 
-    public override int RemainingVerticalScrollDistanceDevice
+    public virtual int RemainingVerticalScrollDistanceDevice
     {
         get
         {
@@ -716,7 +716,7 @@ public partial class rpSection : rpBaseSection
         }
     }
 
-    public override bool Repaint()
+    public virtual bool Repaint()
     {
         __Array aBands = Bands;
         uint i, nBands;
@@ -734,7 +734,7 @@ public partial class rpSection : rpBaseSection
         return true;
     }
 
-    public override uint SectionNo
+    public virtual uint SectionNo
     {
         get
         {
@@ -742,7 +742,7 @@ public partial class rpSection : rpBaseSection
         }
     }
 
-    public override cBoundingBox SelectObjectsFromDeviceArea(cBoundingBox oArea, __Array aObjs)
+    public virtual cBoundingBox SelectObjectsFromDeviceArea(cBoundingBox oArea, __Array aObjs)
     {
         cBoundingBox oBB;
         cBoundingBox oReturn = null;
@@ -773,7 +773,7 @@ public partial class rpSection : rpBaseSection
         return oReturn;
     }
 
-    public override void SelectTool(int nTool)
+    public virtual void SelectTool(int nTool)
     {
         EditTextEnd();
 
@@ -800,7 +800,7 @@ public partial class rpSection : rpBaseSection
         }
     }
 
-    public override bool SetFocus()
+    public virtual bool SetFocus()
     {
         if (!lHdrFtrBands)
         {
@@ -823,7 +823,7 @@ public partial class rpSection : rpBaseSection
         return true;
     }
 
-    public override bool SetHScrollRange(bool lRepaint)
+    public virtual bool SetHScrollRange(bool lRepaint)
     {
         cBoundingBox oWS;
         int nExcess;
@@ -894,7 +894,7 @@ public partial class rpSection : rpBaseSection
         return true;
     }
 
-    public override bool SetNextPrintColumn()
+    public virtual bool SetNextPrintColumn()
     {
         if (nCol >= nColCount)
         {
@@ -917,7 +917,7 @@ public partial class rpSection : rpBaseSection
         }
     }
 
-    public override bool SetReportVariables()
+    public virtual bool SetReportVariables()
     {
         rpPrinter o;
 
@@ -932,7 +932,7 @@ public partial class rpSection : rpBaseSection
         return true;
     }
 
-    public override bool SetTrigger(cWindow oWindow)
+    public virtual bool SetTrigger(cWindow oWindow)
     {
         rpExpBuilderDlg o;
 
@@ -952,7 +952,7 @@ public partial class rpSection : rpBaseSection
         }
     }
 
-    public override bool SetVScrollRange(bool lRepaint)
+    public virtual bool SetVScrollRange(bool lRepaint)
     {
         int nExcess;
         int nSmall;

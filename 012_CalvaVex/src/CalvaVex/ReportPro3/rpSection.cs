@@ -56,7 +56,7 @@ namespace CalvaVex.ReportPro3
 		protected uint nGroups;
 		public uint nCol;
 		public int nStartY;
-		public override bool BandWillFit(rpBand oBnd)
+		public virtual bool BandWillFit(rpBand oBnd)
 		{
 			rpBand oFooter = oRpReport.oFooterBand;
 			int nWorkPrintAreaLength = (((oFooter == null ? 0 : 1) == 0)) ? nPrintAreaLength : (nPrintAreaLength - oFooter.nBandHeight);
@@ -95,7 +95,7 @@ namespace CalvaVex.ReportPro3
 			}
 			return true;
 		}
-		public override bool GetVariableStringAttribute(string cVariableName, uint nAttribute, ref string cResult)
+		public virtual bool GetVariableStringAttribute(string cVariableName, uint nAttribute, ref string cResult)
 		{
 			int i;
 			rpVariable oVar;
@@ -141,7 +141,7 @@ namespace CalvaVex.ReportPro3
 			}
 			return false;
 		}
-		public override bool PrintBand(rpBand oBand, bool lProcessCols)
+		public virtual bool PrintBand(rpBand oBand, bool lProcessCols)
 		{
 			bool lRePrint = false;
 			int i;
@@ -254,7 +254,7 @@ namespace CalvaVex.ReportPro3
 			}
 			return true;
 		}
-		public override cBoundingBox XlateDeviceBB2Obj(cBoundingBox oBB, rpBand oBand)
+		public virtual cBoundingBox XlateDeviceBB2Obj(cBoundingBox oBB, rpBand oBand)
 		{
 			int nWorkLeft = LeftMarginDevice + 18 - nPixels2Left;
 			cBoundingBox oWorkBB = new cBoundingBox(new __Usual[]{});
@@ -264,7 +264,7 @@ namespace CalvaVex.ReportPro3
 			oWorkBB.Bottom = WelnoRix.Functions.DeviceY2TWIPS(oBB.Bottom - oBand.nDevicePosition);
 			return oWorkBB;
 		}
-		public override bool SetVariableValue(string cVariableName, __Usual xValue)
+		public virtual bool SetVariableValue(string cVariableName, __Usual xValue)
 		{
 			rpVariable oVar = _GetVar(cVariableName);
 			if (((oVar == null) == true))
@@ -277,7 +277,7 @@ namespace CalvaVex.ReportPro3
 			oVar.bIniBlk = __Usual._NIL;
 			return true;
 		}
-		public override bool ConfigureGrouping()
+		public virtual bool ConfigureGrouping()
 		{
 			bool lReturn;
 			OldNameHolder oCodeblockHelper = new OldNameHolder();
@@ -375,7 +375,7 @@ namespace CalvaVex.ReportPro3
 			lReturn = true;
 			return lReturn;
 		}
-		public override bool PrintEnd(cPrinter oPrinter)
+		public virtual bool PrintEnd(cPrinter oPrinter)
 		{
 			oHeaderBand = null;
 			oBodyBand = null;
@@ -400,7 +400,7 @@ namespace CalvaVex.ReportPro3
 			}
 			return true;
 		}
-		public override bool PrintStart(cPrinter oPrinter)
+		public virtual bool PrintStart(cPrinter oPrinter)
 		{
 			oHeaderBand = GetForegroundBandFromType(-1);
 			oBodyBand = GetForegroundBandFromType(500);
@@ -426,7 +426,7 @@ namespace CalvaVex.ReportPro3
 			}
 			return true;
 		}
-		public override bool PrintInit(cPrinter oPrinter, int nLeft, int nTop, int nWidth, int nHeight)
+		public virtual bool PrintInit(cPrinter oPrinter, int nLeft, int nTop, int nWidth, int nHeight)
 		{
 			if ((((lHdrFtrBands == false) ? (oRpReport.aSections.__GetElement(0) == (__Usual)(object)this) : true)))
 			{
@@ -467,7 +467,7 @@ namespace CalvaVex.ReportPro3
 			bool lReturn = true;
 			return lReturn;
 		}
-		public override bool PrintPageGroupHeaders()
+		public virtual bool PrintPageGroupHeaders()
 		{
 			rpSection oSection;
 			uint nPos;
@@ -533,7 +533,7 @@ namespace CalvaVex.ReportPro3
 			}
 			return true;
 		}
-		public override void RepositionSelectedObjects(int nDX, int nDY, bool lStayInBand)
+		public virtual void RepositionSelectedObjects(int nDX, int nDY, bool lStayInBand)
 		{
 			uint nCount = VulcanRTFuncs.Functions.ALen(aSelected);
 			if (nCount != 0u)

@@ -29,7 +29,7 @@ namespace CalvaVex.ReportPro3
          * "drag into" the parent - because the children wouldn't be there.
          *
          */
-        public override void _AddKids(__Array aTarget, rpBaseDataSourceItem oParent, Vulcan.__Array aKids)
+        public virtual void _AddKids(__Array aTarget, rpBaseDataSourceItem oParent, Vulcan.__Array aKids)
         {
             uint nSize = Functions.ALen(aKids);
             for (uint s = 1; s <= nSize; s++)
@@ -51,7 +51,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override __Array _BuildHierarchy()
+        public virtual __Array _BuildHierarchy()
         {
 
             __Array aSections = __Array.__ArrayNew(0);
@@ -123,7 +123,7 @@ namespace CalvaVex.ReportPro3
         }
 
 
-        public override rpSectionCfgItem _FindObject(__Array aArray, rpBaseDataSourceItem oObject, ref Boolean lAttribute)
+        public virtual rpSectionCfgItem _FindObject(__Array aArray, rpBaseDataSourceItem oObject, ref Boolean lAttribute)
         {
             rpSectionCfgItem oReturn = null;
 
@@ -176,7 +176,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override bool InitParams(rpDesigner oDesigner)
+        public virtual bool InitParams(rpDesigner oDesigner)
         {
             cHelpTopic = "Section Properties";
             this.oDesigner = oDesigner;
@@ -261,7 +261,7 @@ namespace CalvaVex.ReportPro3
         }
 
         [Vulcan.Internal.ClipperCallingConvention(new string[] { "oMenuEvent" })]
-        public override void Menu_Select(params __Usual[] n)
+        public virtual void Menu_Select(params __Usual[] n)
         {
             __Usual oParam = n != null && n.Length > 0 ? (__Usual)n[0] : __Usual._NIL;
             cEvent oMenuEvent = (cEvent)__Usual.ToObject(oParam);
@@ -380,7 +380,7 @@ namespace CalvaVex.ReportPro3
             UpdateStatus();
         }
 
-        public override void UpdateStatus()
+        public virtual void UpdateStatus()
         {
             rpSectionCfgItem oItem = (rpSectionCfgItem)oDCDSListBox.CurrentObject;
             if (oItem == null || oItem.oChild == null)

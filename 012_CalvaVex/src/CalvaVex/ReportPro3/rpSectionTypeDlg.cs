@@ -24,7 +24,7 @@ namespace CalvaVex.ReportPro3
          * FUNCTION InitParams(aSections) CLASS rpSectionTypeDLG
          * PUBLIC
          */
-        public override Boolean InitParams(__Array aSections, Boolean lAllowTrigger)
+        public virtual Boolean InitParams(__Array aSections, Boolean lAllowTrigger)
         {
             cHelpTopic = "Section Types";
             this.Caption = PririZa.Functions.rpLangString(4845);//Section Types
@@ -54,7 +54,7 @@ namespace CalvaVex.ReportPro3
          * FUNCTION SectionType() CLASS rpSectionTypeDLG
          * PUBLIC
          */
-        public override Int32 SectionType
+        public virtual Int32 SectionType
         {
             get
             {
@@ -95,7 +95,7 @@ namespace CalvaVex.ReportPro3
          * FUNCTION Triggered() CLASS rpSectionTypeDLG
          * PUBLIC
          */
-        public override Boolean Triggered
+        public virtual Boolean Triggered
         {
             get
             {

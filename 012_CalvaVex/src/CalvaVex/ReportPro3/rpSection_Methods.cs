@@ -26,7 +26,7 @@ public partial class rpSection : rpBaseSection
     /// <param name="oPoint">The o point.</param>
     /// <param name="nType">Type of the n.</param>
     /// <returns><c>true</c> if a selected object is being stretched; otherwise, <c>false</c>.</returns>
-    public override bool StretchStart(cPoint oPoint, int nType) 
+    public virtual bool StretchStart(cPoint oPoint, int nType) 
     {
         if (oLastSelected == null) 
         {
@@ -140,7 +140,7 @@ public partial class rpSection : rpBaseSection
     /// Shows the object position.
     /// </summary>
     /// <returns>Always <c>true</c>.</returns>
-    public override bool ShowObjectPosition() 
+    public virtual bool ShowObjectPosition() 
     {
         cStatusBar oStatusBar = oDesigner.StatusBar;
         string cText = "";
@@ -195,7 +195,7 @@ public partial class rpSection : rpBaseSection
     /// Total height of label and vertical gap
     /// </summary>
     /// <value>The total height of the label.</value>
-    public override int TotalLabelHeight 
+    public virtual int TotalLabelHeight 
     {
         get 
         {
@@ -208,7 +208,7 @@ public partial class rpSection : rpBaseSection
     /// </summary>
     /// <param name="oPoint">The o point.</param>
     /// <returns>The result of drawing the work object.</returns>
-    public override bool StretchDrawObject(cPoint oPoint) 
+    public virtual bool StretchDrawObject(cPoint oPoint) 
     {
         cPoint oPointo;
 
@@ -263,7 +263,7 @@ public partial class rpSection : rpBaseSection
     /// <summary>
     /// Updates the window.
     /// </summary>
-    public override void UpdateWindow() 
+    public virtual void UpdateWindow() 
     {
         var aBands = this.Bands;
         uint nBands = (uint)Functions.ALen(aBands);
@@ -284,7 +284,7 @@ public partial class rpSection : rpBaseSection
     /// Validates the grouping.
     /// </summary>
     /// <returns><c>true</c> if no group has changed; otherwise, <c>false</c>.</returns>
-    public override bool ValidateGrouping() 
+    public virtual bool ValidateGrouping() 
     {
         bool bValue = true;
         UInt32 pOffset = 1;
@@ -332,7 +332,7 @@ public partial class rpSection : rpBaseSection
     /// <param name="oPoint">The o point (device pixel location of cursor)</param>
     /// <param name="oBand">The band object it resides in.</param>
     /// <returns>cPoint relative to band LBB (TWIPS)</returns>
-    public override cPoint XlateDevicePoint2Obj(cPoint oPoint, rpBand oBand) 
+    public virtual cPoint XlateDevicePoint2Obj(cPoint oPoint, rpBand oBand) 
     {
         int nLeftMarginDevice = LeftMarginDevice + 18 - nPixels2Left;     // 18 = LBB offset
 
@@ -345,7 +345,7 @@ public partial class rpSection : rpBaseSection
     /// <param name="oBand">The o band.</param>
     /// <param name="oBB">The o BB.</param>
     /// <returns>A cBoundingBox with pixel values relative to the LBB</returns>
-    public override cBoundingBox XlateObjBB2Device(rpBand oBand, cBoundingBox oBB) 
+    public virtual cBoundingBox XlateObjBB2Device(rpBand oBand, cBoundingBox oBB) 
     {
         int nLeftMarginDevice = LeftMarginDevice + 18 - nPixels2Left;     // 18 = LBB offset
 
@@ -365,7 +365,7 @@ public partial class rpSection : rpBaseSection
     /// <param name="oBand">The o band.</param>
     /// <param name="oPoint">The o point.</param>
     /// <returns>cPoint relative to LBB</returns>
-    public override cPoint XlateObjPoint2Device(rpBand oBand, cPoint oPoint) 
+    public virtual cPoint XlateObjPoint2Device(rpBand oBand, cPoint oPoint) 
     {
         int nLeftMarginDevice = LeftMarginDevice + 18 - nPixels2Left;     // 18 = LBB offset
 

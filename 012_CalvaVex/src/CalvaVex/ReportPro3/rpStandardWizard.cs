@@ -14,7 +14,7 @@ namespace CalvaVex.ReportPro3
     public class rpStandardWizard : rpBaseWizard
     {
 
-        public override Boolean InitParams(String cDataDict)
+        public virtual Boolean InitParams(String cDataDict)
         {
             cHelpTopic = "Standard Report Wizard";
             this.Caption = PririZa.Functions.rpLangString(4827);//Standard Report Wizard

@@ -32,7 +32,7 @@ namespace CalvaVex.ReportPro3
 
         protected cPoint      oDragPoint;
 
-    public override void BkGndBtn() 
+    public virtual void BkGndBtn() 
     {
         if (((cRadioButton)(this.oBkGndBtn)).Pressed) 
         {
@@ -71,7 +71,7 @@ namespace CalvaVex.ReportPro3
         
     }
     
-    public override void DisplayMenu(rpSection oSection) 
+    public virtual void DisplayMenu(rpSection oSection) 
     {
         cPopupMenu oMenu;
         cMenuItem oMenuItem;
@@ -128,7 +128,7 @@ namespace CalvaVex.ReportPro3
         
     }
     
-    public override bool BkGndBtnEnabled
+    public virtual bool BkGndBtnEnabled
     {
     
         set
@@ -173,7 +173,7 @@ namespace CalvaVex.ReportPro3
     }
 
     [Vulcan.Internal.ClipperCallingConvention(new string[] {"oMenuEvent"})]
-    public override void Menu_Select(params __Usual[] args) 
+    public virtual void Menu_Select(params __Usual[] args) 
     {
 
         cEvent oMenuEvent;
@@ -194,7 +194,7 @@ namespace CalvaVex.ReportPro3
         
     }
 
-    public override void LeftBtn() 
+    public virtual void LeftBtn() 
     {
 
         this.nLeftTab = (int)Max((__Usual)1, (__Usual)(this.nLeftTab - 1));
@@ -264,7 +264,7 @@ namespace CalvaVex.ReportPro3
         
     }
 
-    public override void RightBtn() 
+    public virtual void RightBtn() 
     {
 
         this.nLeftTab = (int)((long)this.nLeftTab + 1);

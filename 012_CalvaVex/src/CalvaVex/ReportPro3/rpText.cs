@@ -164,7 +164,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override unsafe bool EditStart(cMultiLineEdit oEdit)
+        public virtual unsafe bool EditStart(cMultiLineEdit oEdit)
         {
             // we need a copy of our font scaled to device
             cFont oDCFont;
@@ -183,7 +183,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public override void EditEnd(cMultiLineEdit oEdit)
+        public virtual void EditEnd(cMultiLineEdit oEdit)
         {
             TextValue = oEdit.TextValue;
             lEditing = false;

@@ -32,13 +32,13 @@ namespace CalvaVex.ReportPro3
 		protected rpSection oSection;
 		protected Vulcan.__Array aSaveVars;
 		protected int nCurrentEle;
-        public override void EnableControls()
+        public virtual void EnableControls()
 		{
             bool lEnable = !(oDCUpdateLevel.CurrentItemValue == (__Usual)new Vulcan.__Symbol("CONSTANT"));
             oDCExpressionEdit.Enabled = lEnable;
             oCCExpBtn.Enabled = lEnable;
         }
-        public override void IniExpBtn()
+        public virtual void IniExpBtn()
 		{
             if (ValidateName())
             {
@@ -49,7 +49,7 @@ namespace CalvaVex.ReportPro3
                 }
             }
         }
-        public override Vulcan.__Array _GetVars()
+        public virtual Vulcan.__Array _GetVars()
 		{
             Vulcan.__Array oCurrentVariableArray = Vulcan.__Array.__ArrayNew(0);
             for (int i = 0; i <= (oDCVariableList.ItemCount - 1); i++)
@@ -60,7 +60,7 @@ namespace CalvaVex.ReportPro3
 			}
             return oCurrentVariableArray;
         }
-        public override void AddBlankVar()
+        public virtual void AddBlankVar()
 		{
             oDCVariableList.AddItem("", (__Usual)(object)new rpVariable((__Usual)oSection.nID));
             oSection.aVars = _GetVars();
@@ -69,7 +69,7 @@ namespace CalvaVex.ReportPro3
             LoadEdits();
             oDCNameEdit.SetFocus();
         }
-        public override void DeleteBtn()
+        public virtual void DeleteBtn()
 		{
             int nCurrentRec = oDCVariableList.CurrentItemNo;
             if (nCurrentRec > -1)
@@ -88,7 +88,7 @@ namespace CalvaVex.ReportPro3
 				}
 			}
         }
-        public override void ExpBtn()
+        public virtual void ExpBtn()
 		{
             if(ValidateName() && ValidateIniExp())
             {
@@ -99,7 +99,7 @@ namespace CalvaVex.ReportPro3
                 }
             }
         }
-        public override bool InitParams(rpSection oSection)
+        public virtual bool InitParams(rpSection oSection)
 		{
             Vulcan.__Array aGroups = Vulcan.__Array.__ArrayNew(0);
             bool bActivate;
@@ -167,7 +167,7 @@ namespace CalvaVex.ReportPro3
             bActivate = Result == 1;
             return bActivate;
         }
-        public override void LoadEdits()
+        public virtual void LoadEdits()
 		{
             rpVariable oVariable = (rpVariable)__Usual.ToObject(oDCVariableList.CurrentItemValue);
             if (oVariable != null)
@@ -188,7 +188,7 @@ namespace CalvaVex.ReportPro3
                 EnableControls();
             }
         }
-        public override void NewBtn()
+        public virtual void NewBtn()
 		{
             if (ValidateVar())
             {
@@ -295,7 +295,7 @@ namespace CalvaVex.ReportPro3
             int nResult = base.OnListBoxSelect(oEvent);
             return nResult;
         }
-        public override bool ValidateAssignExp()
+        public virtual bool ValidateAssignExp()
 		{
             if (RTFuncs.Empty((__Usual)oDCExpressionEdit.TextValue))
 			{
@@ -322,7 +322,7 @@ namespace CalvaVex.ReportPro3
 			}
             return true;
         }
-        public override bool ValidateIniExp()
+        public virtual bool ValidateIniExp()
 		{
             if (RTFuncs.Empty((__Usual)oDCInitialValueEdit.TextValue))
 			{
@@ -350,7 +350,7 @@ namespace CalvaVex.ReportPro3
 			}
             return true;
         }
-        public override bool ValidateName()
+        public virtual bool ValidateName()
 		{
             string cName = "";
             cName = RTFuncs.Upper(RTFuncs.AllTrim(oDCNameEdit.TextValue));
@@ -385,7 +385,7 @@ namespace CalvaVex.ReportPro3
 			}
             return true;
         }
-        public override bool ValidateVar()
+        public virtual bool ValidateVar()
 		{
             rpVariable oVariable = (rpVariable)__Usual.ToObject(oDCVariableList.GetItemValue((uint)nCurrentEle));
             if ((!ValidateName()))
@@ -412,7 +412,7 @@ namespace CalvaVex.ReportPro3
             } 
             return true;
         }
-        public override Vulcan.__Array Variables
+        public virtual Vulcan.__Array Variables
 		{
             get
 			{
@@ -424,8 +424,8 @@ namespace CalvaVex.ReportPro3
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     public class rpwBaseTab : rpBaseSectionCFGDlg
     {
-        public override void EnableControls(){}
-        public override rpDesigner Designer
+        public virtual void EnableControls(){}
+        public virtual rpDesigner Designer
         {
             get
             {
@@ -434,23 +434,23 @@ namespace CalvaVex.ReportPro3
             }
 
         }
-        public override rpBaseWizard BaseWizard
+        public virtual rpBaseWizard BaseWizard
         {
             get
             {
                 return (rpBaseWizard)oParent;
             }
         }
-        public override void OnDataSourceChanged(rpDataSource oDataSource){}
-        public override void BuildReport(rpDesigner oDesigner, rpReport oReport, rpSection oSection, Vulcan.__Array aFlds, uint nFlds, Vulcan.__Array aVars, uint nVars){}
-        public override bool Validate(){return true;}
-        public override cWindow GetTab(__Symbol symName)
+        public virtual void OnDataSourceChanged(rpDataSource oDataSource){}
+        public virtual void BuildReport(rpDesigner oDesigner, rpReport oReport, rpSection oSection, Vulcan.__Array aFlds, uint nFlds, Vulcan.__Array aVars, uint nVars){}
+        public virtual bool Validate(){return true;}
+        public virtual cWindow GetTab(__Symbol symName)
         {
             rpBaseWizard oWizard = this.BaseWizard;
             return oWizard.GetTab(symName);
         }
-        public override void  OnTabSelected(){}
-        public override rpReport Report
+        public virtual void  OnTabSelected(){}
+        public virtual rpReport Report
         {
             get
             {
@@ -459,7 +459,7 @@ namespace CalvaVex.ReportPro3
             }
 
         }
-        public override rpSection Section
+        public virtual rpSection Section
         {
             get
             {
@@ -468,7 +468,7 @@ namespace CalvaVex.ReportPro3
             }
 
         }
-        public override void ShowSelf()
+        public virtual void ShowSelf()
         {
             rpBaseWizard oWizard = this.BaseWizard;
             oWizard.SelectTab((__Symbol)RTFuncs.ClassName((object)this));

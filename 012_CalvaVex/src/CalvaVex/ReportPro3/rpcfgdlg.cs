@@ -42,7 +42,7 @@ namespace CalvaVex.ReportPro3
 		protected cPushButton oCCOkBtn;
 		protected cPushButton oCCCancelBtn;
 
-		public override void AddBtn()
+		public virtual void AddBtn()
 		{
 			rpDriversCfgDlg oRpDriversCfgDlg;
 
@@ -57,7 +57,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override void EditBtn()
+		public virtual void EditBtn()
 		{
 			rpDriversCfgDlg oRpDriversCfgDlg;
 
@@ -72,7 +72,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override void DeleteBtn()
+		public virtual void DeleteBtn()
 		{
 			int nItem = oDCRDDSListBox.CurrentItemNo;
 
@@ -87,7 +87,7 @@ namespace CalvaVex.ReportPro3
 			oDCRDDSListBox.CurrentItemNo = Math.Min(oDCRDDSListBox.ItemCount - 1, nItem);
 		}
 
-		public override void ReadValues()
+		public virtual void ReadValues()
 		{
 			cIniFile oIniFile;
 			string cValue = "";
@@ -148,7 +148,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override unsafe void FontBtn()
+		public virtual unsafe void FontBtn()
 		{
 			rpPrinter oPrinter;
 			void* hDC;
@@ -181,7 +181,7 @@ namespace CalvaVex.ReportPro3
 			DesignerFuncs.oDefaultFont._FreeResource();
 		}
 
-		public override bool InitParams()
+		public virtual bool InitParams()
 		{
 			cHelpTopic = "";
 
@@ -229,7 +229,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override void SaveValues()
+		public virtual void SaveValues()
 		{
 			cIniFile oIniFile;
 			int nCount = oDCRDDSListBox.ItemCount;
@@ -302,37 +302,37 @@ namespace CalvaVex.ReportPro3
 		protected int nTopMargin, nLeftMargin, nBottomMargin, nRightMargin;
 		protected Vulcan.__Array aColInfo;
 
-		public override int BottomMargin
+		public virtual int BottomMargin
 		{
 			get { return this.nBottomMargin; }
 		}
 
-		public override int ColsPerRec
+		public virtual int ColsPerRec
 		{
 			get { return (int)oDCColsPerRecEdit.Value; }
 		}
 
-		public override int ColCount
+		public virtual int ColCount
 		{
 			get { return (int)oDCColsEdit.Value; }
 		}
 
-		public override int ColHeight
+		public virtual int ColHeight
 		{
 			get { return DesignerFuncs.User2TWIPS((Vulcan.__VOFloat)this.oDCHeightEdit.Value); }
 		}
 
-		public override int ColHGap
+		public virtual int ColHGap
 		{
 			get { return DesignerFuncs.User2TWIPS((Vulcan.__VOFloat)this.oDCHGapEdit.Value); }
 		}
 
-		public override string ColLabelName
+		public virtual string ColLabelName
 		{
 			get { return this.oDCLabelNameList.CurrentItem; }
 		}
 
-		public override int ColWidth
+		public virtual int ColWidth
 		{
 			get { return DesignerFuncs.User2TWIPS((Vulcan.__VOFloat)this.oDCWidthEdit.Value); }
 		}
@@ -365,17 +365,17 @@ namespace CalvaVex.ReportPro3
 			return base.OnListBoxSelect(oEvent);
 		}
 
-		public override bool ColPrintAcross
+		public virtual bool ColPrintAcross
 		{
 			get { return this.oCCLeft2RightBtn.Pressed; }
 		}
 
-		public override int ColVGap
+		public virtual int ColVGap
 		{
 			get { return DesignerFuncs.User2TWIPS((Vulcan.__VOFloat)this.oDCVGapEdit.Value); }
 		}
 
-		public override void EnableEdits()
+		public virtual void EnableEdits()
 		{
 			if (oDCLabelNameList.CurrentItemNo == (int)(RtFuncs.ALen(aColInfo) - 1))
 			{
@@ -408,7 +408,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool InitParams(rpSection oSection)
+		public virtual bool InitParams(rpSection oSection)
 		{
 			Vulcan.__Array aName = Vulcan.__Array.__ArrayNew(0);
 			Vulcan.__Array aNameInfo = Vulcan.__Array.__ArrayNew(0);
@@ -459,17 +459,17 @@ namespace CalvaVex.ReportPro3
 			return this.Result == DialogOk;
 		}
 
-		public override int LeftMargin
+		public virtual int LeftMargin
 		{
 			get { return this.nLeftMargin; }
 		}
 
-		public override int RightMargin
+		public virtual int RightMargin
 		{
 			get { return this.nRightMargin; }
 		}
 
-		public override int TopMargin
+		public virtual int TopMargin
 		{
 			get { return this.nTopMargin; }
 		}

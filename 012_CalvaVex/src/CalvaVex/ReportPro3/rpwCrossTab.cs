@@ -220,7 +220,7 @@ namespace CalvaVex.ReportPro3
 			return true;
 		}
 
-		public override void ColDataExpBtn()
+		public virtual void ColDataExpBtn()
 		{
 			rpSection oSection;
 			rpExpBuilderDlg oDlg;
@@ -257,7 +257,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override void ColDisplayExpBtn()
+		public virtual void ColDisplayExpBtn()
 		{
 			rpSection oSection;
 			rpExpBuilderDlg oDlg;
@@ -287,7 +287,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override void FunctionExpBtn()
+		public virtual void FunctionExpBtn()
 		{
 			rpSection oSection;
 			rpExpBuilderDlg oDlg;
@@ -342,7 +342,7 @@ namespace CalvaVex.ReportPro3
 			return base.OnListBoxSelect(oEvent);
 		}
 
-		public override void RowDataExpBtn()
+		public virtual void RowDataExpBtn()
 		{
 			rpSection oSection;
 			rpExpBuilderDlg oDlg;
@@ -379,7 +379,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override void RowDisplayExpBtn()
+		public virtual void RowDisplayExpBtn()
 		{
 			rpSection oSection;
 			rpExpBuilderDlg oDlg;

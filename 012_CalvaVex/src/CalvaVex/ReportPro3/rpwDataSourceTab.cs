@@ -44,7 +44,7 @@ namespace CalvaVex.ReportPro3
 		/// <param name="aTarget"></param> Target Array
 		/// <param name="oParent"></param> Parent Object
 		/// <param name="aKids"></param> Children Object Array
-		public override void _AddKids(Array aTarget, rpBaseDataSourceItem oParent, Array aKids)
+		public virtual void _AddKids(Array aTarget, rpBaseDataSourceItem oParent, Array aKids)
 		{
 			rpSectionCfgItem oItem;
 			uint nKids = ALen(aKids);
@@ -63,7 +63,7 @@ namespace CalvaVex.ReportPro3
 		/// 
 		/// </summary>
 		/// <returns></returns> Array of Datasource Object
-		public override Array _BuildHierarchy()
+		public virtual Array _BuildHierarchy()
 		{
 			rpSection oSection = Section;
 			if (oSection == null) return null;
@@ -122,7 +122,7 @@ namespace CalvaVex.ReportPro3
 		/// <param name="oObject"></param> Find Object
 		/// <param name="lAttribute"></param> Is it an Atrribute
 		/// <returns></returns> <c>rpSectionCfgItem</c> rpSectionCfgItem Object
-		public override rpSectionCfgItem _FindObject(Array aArray, rpBaseDataSourceItem oObject, ref bool lAttribute)
+		public virtual rpSectionCfgItem _FindObject(Array aArray, rpBaseDataSourceItem oObject, ref bool lAttribute)
 		{
 			uint nItems = ALen(aArray);
 			rpSectionCfgItem oItem;
@@ -210,7 +210,7 @@ namespace CalvaVex.ReportPro3
 		}
 
 		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oMenuEvent" })]
-		public override void Menu_Select(params Usual[] aArgs)
+		public virtual void Menu_Select(params Usual[] aArgs)
 		{
 			Usual uEventObject = default(Usual);
 			if (aArgs != null && aArgs.Length > 0)
@@ -276,7 +276,7 @@ namespace CalvaVex.ReportPro3
 			oDCDSListBox.SetBitmap(new cBitmap(new cResourceID("SECTCFGBMP", Marshal.GetHINSTANCE(typeof(DesignerFunctions).Module)), 32u), 5, 2);
 			return this;
 		}
-		public override void SelectBtn()
+		public virtual void SelectBtn()
 		{
 			rpDesigner oDesigner;
 			rpSection oSection;

@@ -24,7 +24,7 @@ public class rpwFilteringTab : rpwBaseTab
 
     protected __Array FieldNames;
 
-    public override void AddBtn()
+    public virtual void AddBtn()
     {
         cListViewItem oItem;
 
@@ -141,7 +141,7 @@ public class rpwFilteringTab : rpwBaseTab
         return true;
     }
 
-    public override void DeleteBtn()
+    public virtual void DeleteBtn()
     {
         cListViewItem oItem;
 
@@ -157,7 +157,7 @@ public class rpwFilteringTab : rpwBaseTab
         EnableControls();
     }
 
-    public override __Usual EmptyFieldValue(string cFld)
+    public virtual __Usual EmptyFieldValue(string cFld)
     {
         rpSection oSection;
         __Usual oBlk;
@@ -174,7 +174,7 @@ public class rpwFilteringTab : rpwBaseTab
         return EmptyUsual(UsualType(xValue));
     }
 
-    public override string FilterExpression
+    public virtual string FilterExpression
     {
        get
         {
@@ -458,7 +458,7 @@ public class rpwFilteringTab : rpwBaseTab
         EnableControls();
     }
 
-    public override string UsualAsString(__Usual xValue)
+    public virtual string UsualAsString(__Usual xValue)
     {
         string result = default;
         string cPict;

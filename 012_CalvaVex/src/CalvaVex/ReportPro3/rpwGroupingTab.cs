@@ -31,7 +31,7 @@ public class rpwGroupingTab : rpwBaseTab
     protected cSpeedButton oCCDefineBtn;
     protected cSpeedButton oCCEditBtn;
 
-    public override void RemoveBtn()
+    public virtual void RemoveBtn()
     {
         int nSel;
 
@@ -44,7 +44,7 @@ public class rpwGroupingTab : rpwBaseTab
         }
     }
 
-    public override void AddBtn()
+    public virtual void AddBtn()
     {
         int nField;
 
@@ -78,7 +78,7 @@ public class rpwGroupingTab : rpwBaseTab
         return this;
     }
 
-    public override void EditBtn()
+    public virtual void EditBtn()
     {
         int nSel;
         rpGroup oGroup;
@@ -112,7 +112,7 @@ public class rpwGroupingTab : rpwBaseTab
         this.oCCEditBtn.Enabled = ((cListBox)oDCGroupList).CurrentItemNo > -1;
     }
 
-    public override __Array _GetGroups()
+    public virtual __Array _GetGroups()
     {
         int nLen,nPos;
         __Array aRes;
@@ -133,7 +133,7 @@ public class rpwGroupingTab : rpwBaseTab
         oSection.ConfigureGrouping();
     }
 
-    public override void AddField(rpRDDField oFld)
+    public virtual void AddField(rpRDDField oFld)
     {
         rpSection oSection;
         rpGroup oGroup;
@@ -149,7 +149,7 @@ public class rpwGroupingTab : rpwBaseTab
         EnableControls();
     }
 
-    public override void DefineBtn()
+    public virtual void DefineBtn()
     {
         rpSection oSection;
         rpGroup oGroup;

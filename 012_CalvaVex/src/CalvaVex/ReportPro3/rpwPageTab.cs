@@ -137,7 +137,7 @@ namespace CalvaVex.ReportPro3 {
 
 			return true;
 		}
-		public override void GetPaperSize() {
+		public virtual void GetPaperSize() {
 			int i;
 			bool lLand;
 

@@ -16,7 +16,7 @@ namespace CalvaVex.ReportPro3
         protected cComboBox oDCDirectionList;
         protected cCheckBox oDCUnique;
 
-        public override void RemoveBtn()
+        public virtual void RemoveBtn()
         {
             int nCurr;
             rpSortOrder oOrder;
@@ -37,7 +37,7 @@ namespace CalvaVex.ReportPro3
             EnableControls();
         }
 
-        public override void AddBtn()
+        public virtual void AddBtn()
         {
             int nCurr;
             rpRDDField oField;
@@ -97,7 +97,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override void AddField(rpRDDField oFld)
+        public virtual void AddField(rpRDDField oFld)
         {
             rpSortOrder oOrder;
             string cLabel = "";
@@ -134,7 +134,7 @@ namespace CalvaVex.ReportPro3
             oSection.oDataSource.lUniqueSort = oDCUnique.Checked;
         }
 
-        public override bool IsAlreadyAdded(string cFldName)
+        public virtual bool IsAlreadyAdded(string cFldName)
         {
             // strip off any blanks and convert to uppercase
             rpSortOrder oSort;

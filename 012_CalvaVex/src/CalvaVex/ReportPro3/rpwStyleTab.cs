@@ -147,12 +147,12 @@ namespace CalvaVex.ReportPro3
             VeltaTro.Functions.DeleteDC(hDC);
         }
 
-        public override uint FieldColor
+        public virtual uint FieldColor
         {
             get { return nFieldColor; }
         }
 
-        public override void FieldFontBtn()
+        public virtual void FieldFontBtn()
         {
             uint nClr = nFieldColor;
 
@@ -163,7 +163,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override unsafe bool GetFont(cFont oFont, ref uint nColor)
+        public virtual unsafe bool GetFont(cFont oFont, ref uint nColor)
         {
             bool lRet = false;
             cFont oNewFont = null;
@@ -197,22 +197,22 @@ namespace CalvaVex.ReportPro3
             return lRet;
         }
 
-        public override cFont FieldFont
+        public virtual cFont FieldFont
         {
             get { return oFieldFont; }
         }
 
-        public override uint LabelColor
+        public virtual uint LabelColor
         {
             get { return nLabelColor; }
         }
 
-        public override cFont LabelFont
+        public virtual cFont LabelFont
         {
             get { return oLabelFont; }
         }
 
-        public override void LabelFontBtn()
+        public virtual void LabelFontBtn()
         {
             uint nClr = nLabelColor;
 
@@ -285,7 +285,7 @@ namespace CalvaVex.ReportPro3
             return this;
         }
 
-        public override void SetFontEdit(cSingleLineEdit oEdit, cFont oFont, uint nColor)
+        public virtual void SetFontEdit(cSingleLineEdit oEdit, cFont oFont, uint nColor)
         {
             string cValue = "";
 
@@ -318,12 +318,12 @@ namespace CalvaVex.ReportPro3
             oEdit.TextColor = new cColor(new Vulcan.__Usual[] { (Vulcan.__Usual)nColor });
         }
 
-        public override bool TableView
+        public virtual bool TableView
         {
             get { return oCCTableViewBtn.Pressed; }
         }
 
-        public override void TitleFontBtn()
+        public virtual void TitleFontBtn()
         {
             uint nClr = nTitleColor;
 
@@ -334,12 +334,12 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override cFont TitleFont
+        public virtual cFont TitleFont
         {
             get { return oTitleFont; }
         }
 
-        public override uint TitleColor
+        public virtual uint TitleColor
         {
             get { return nTitleColor; }
         }

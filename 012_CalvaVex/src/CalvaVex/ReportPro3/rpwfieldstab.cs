@@ -39,7 +39,7 @@ namespace CalvaVex.ReportPro3
 		protected cSingleLineEdit oDCHeadingEdit;
 		protected cComboBox oDCTableList;
 
-		public override void RemoveBtn()
+		public virtual void RemoveBtn()
 		{
 			int nCurrentItemNo;
 			nCurrentItemNo = oDCSelectedList.CurrentItemNo;
@@ -69,7 +69,7 @@ namespace CalvaVex.ReportPro3
 		/// </summary>
 		/// <param name="aItems"></param> Array of Selected Fields
 		/// <returns></returns> <c>true</c> if fields were added
-		public override bool AddFieldsToSelectedLB(Array aItems)
+		public virtual bool AddFieldsToSelectedLB(Array aItems)
 		{
 			rpRDDField oFld = null;
 			uint nItems = ALen(aItems);
@@ -91,7 +91,7 @@ namespace CalvaVex.ReportPro3
 		/// BrowseBtn method.   
 		/// 
 		/// </summary>
-		public override void BrowseBtn()
+		public virtual void BrowseBtn()
 		{
 			Array aItems;
 			aItems = oDCFieldList.SelectedItems;
@@ -135,7 +135,7 @@ namespace CalvaVex.ReportPro3
 		/// SelectBtn method.   
 		/// 
 		/// </summary>
-		public override void SelectBtn()
+		public virtual void SelectBtn()
 		{
 			Array aItems;
 
@@ -171,7 +171,7 @@ namespace CalvaVex.ReportPro3
 		/// <param name="oHeaderBand"></param> Page Header Band
 		/// <param name="oHeadingBand"></param> Header Band
 		/// <param name="oBodyBand"></param> Body Band
-		public override void FindBands(rpSection oSection, ref rpBand oHeaderBand, ref rpBand oHeadingBand, ref rpBand oBodyBand)
+		public virtual void FindBands(rpSection oSection, ref rpBand oHeaderBand, ref rpBand oHeadingBand, ref rpBand oBodyBand)
 		{
 			oHeaderBand = null;
 			oHeadingBand = null;
@@ -325,7 +325,7 @@ namespace CalvaVex.ReportPro3
 		/// SelectAllBtn method.   
 		/// 
 		/// </summary>
-		public override void SelectAllBtn()
+		public virtual void SelectAllBtn()
 		{
 			rpRDDField oFld = null;
 			int itm, nItems;
@@ -419,7 +419,7 @@ namespace CalvaVex.ReportPro3
 		/// RemoveAllBtn method.   
 		/// 
 		/// </summary>
-		public override void RemoveAllBtn()
+		public virtual void RemoveAllBtn()
 		{
 			oDCSelectedList.Clear();
 			oDCHeadingEdit.TextValue = "";

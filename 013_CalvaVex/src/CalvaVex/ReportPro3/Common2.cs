@@ -19,7 +19,7 @@ namespace CalvaVex.ReportPro3
 	{
 		protected cDragDropListBox oDCVariableListBox;
 
-		public override void InitParams(__Array aVars)
+		public virtual void InitParams(__Array aVars)
 		{
 			uint num, i;
 
@@ -95,7 +95,7 @@ namespace CalvaVex.ReportPro3
 
 		protected rpRDDTable oTable;
 
-		public override string Index
+		public virtual string Index
 		{
 			get
 			{
@@ -103,7 +103,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override string Tag
+		public virtual string Tag
 		{
 			get
 			{
@@ -111,7 +111,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool ValidIndex()
+		public virtual bool ValidIndex()
 		{
 			bool result;
 			uint nArea;
@@ -156,7 +156,7 @@ namespace CalvaVex.ReportPro3
 			return result;
 		}
 
-		public override void IndexNameBtn()
+		public virtual void IndexNameBtn()
 		{
 			AreaContext indexInfo = new AreaContext();
 			string cType = "";
@@ -200,7 +200,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override bool InitParams(rpRDDTable oTable)
+		public virtual bool InitParams(rpRDDTable oTable)
 		{
 			cHelpTopic = "Select Index";
 			this.oTable = oTable;
@@ -258,7 +258,7 @@ namespace CalvaVex.ReportPro3
 			return base.OnEditChange(oEvent);
 		}
 
-		public override void TagNameBtn()
+		public virtual void TagNameBtn()
 		{
 			if (ValidIndex())
 			{
@@ -277,7 +277,7 @@ namespace CalvaVex.ReportPro3
 	{
 		protected string cDriver;
 
-		public override string Driver
+		public virtual string Driver
 		{
 			get
 			{
@@ -324,7 +324,7 @@ namespace CalvaVex.ReportPro3
 
 		protected cPushButton oCCCloseBtn;
 
-		public override bool InitParams(string cCaption, rpRDDFieldBrowser oBrowser)
+		public virtual bool InitParams(string cCaption, rpRDDFieldBrowser oBrowser)
 		{
 			uint i;
 			string cData = "";

@@ -19,7 +19,7 @@ public class rpDBDriverDlg : rpDialog
     protected cListBox oDCRddListBox;
     protected cPushButton oCCOkBtn, oCCCancelBtn;
 
-    public override string ClassName 
+    public virtual string ClassName 
     { 
         get
         {
@@ -32,7 +32,7 @@ public class rpDBDriverDlg : rpDialog
             return "rpRDDTable";
         }
     } 
-    public override string Driver 
+    public virtual string Driver 
     { 
         get
         {
@@ -46,7 +46,7 @@ public class rpDBDriverDlg : rpDialog
         }
     } 
 
-    public override bool InitParams(cString cSelDriver, List<DataSourceItem> oDS)
+    public virtual bool InitParams(cString cSelDriver, List<DataSourceItem> oDS)
     { 
     // Initialize dialog and show it
         Caption = rpLangString((uint)4100);

@@ -18,7 +18,7 @@ public partial class rpDDIndexSelectDlg : rpDialog
     protected cListBox oDCIndexList;
     protected cPushButton oCCOkBtn, oCCCancelBtn;
 
-    public override string Index 
+    public virtual string Index 
     { 
         get
         {
@@ -35,7 +35,7 @@ public partial class rpDDIndexSelectDlg : rpDialog
         return base.OnControlClick(oEvent);
     }
 
-    public override string Tag 
+    public virtual string Tag 
     { 
         get
         {

@@ -18,7 +18,7 @@ public partial class rpDDTableSelectDlg : rpDialog
     protected cListBox oDCTableList;
     protected cPushButton oCCOkBtn, oCCCancelBtn;
 
-    public override string ClassName 
+    public virtual string ClassName 
     { 
         get
         {
@@ -39,7 +39,7 @@ public partial class rpDDTableSelectDlg : rpDialog
     } 
 
 
-    public override string Driver 
+    public virtual string Driver 
     { 
         get
         {
@@ -48,7 +48,7 @@ public partial class rpDDTableSelectDlg : rpDialog
     } 
 
 
-    public override string Table 
+    public virtual string Table 
     { 
         get
         {
@@ -57,7 +57,7 @@ public partial class rpDDTableSelectDlg : rpDialog
     } 
 
 
-    public override string TableName 
+    public virtual string TableName 
     { 
         get
         {

@@ -27,18 +27,18 @@ public class rpDialog : cDialog
     protected cString cHelpTopic;
     
     
-    public override void CancelBtn()
+    public virtual void CancelBtn()
     {
         EndDialog(0);
     }
 
 
-    public override void OkBtn()
+    public virtual void OkBtn()
     {
         EndDialog(1);
     }
 
-    public override void CloseBtn()
+    public virtual void CloseBtn()
     {
         EndDialog(0);
     }
@@ -51,7 +51,7 @@ public class rpDialog : cDialog
     }
 #endregion OnHelp
 
-    public override void DragScrollListBox(cListBox oLB, cPoint oPoint)
+    public virtual void DragScrollListBox(cListBox oLB, cPoint oPoint)
     { 
     // Drag the listbox up or down one line when the drag pointer reaches either end
         cBoundingBox oBB;
@@ -75,7 +75,7 @@ public class rpDialog : cDialog
         }
     }
 
-    public override void DropInListBox(cListBox oLB, int nInsert, cString cText, __Usual xValue, int nDelete)
+    public virtual void DropInListBox(cListBox oLB, int nInsert, cString cText, __Usual xValue, int nDelete)
     {
         int nTopItemNo;
         nTopItemNo = (int)oLB.TopItemNo;

@@ -20,7 +20,7 @@ public class rpErrorDlg : rpDialog
     protected cCheckBox oDCSuppressMsgBtn;
     protected cPushButton oCCCloseBtn;
 
-    public override bool SuppressErrors 
+    public virtual bool SuppressErrors 
     { 
         get
         {
@@ -35,7 +35,7 @@ public class rpErrorDlg : rpDialog
     }
 
 
-    public override bool InitParams(uint nReportProState, Vulcan.Error oError, bool lHonorSuppress)
+    public virtual bool InitParams(uint nReportProState, Vulcan.Error oError, bool lHonorSuppress)
     { 
     // Initialize dialog and show it
         bool InitParams_result;

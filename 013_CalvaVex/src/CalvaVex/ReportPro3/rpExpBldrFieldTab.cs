@@ -23,7 +23,7 @@ namespace CalvaVex.ReportPro3
 
 		protected __Array aFlds;
 
-		public override void BrowseBtn()
+		public virtual void BrowseBtn()
 		{
 			rpRDDField rpRDDField;
 
@@ -46,7 +46,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public override void IniDataSetListBox()
+		public virtual void IniDataSetListBox()
 		{
 			uint num, i;
 
@@ -66,7 +66,7 @@ namespace CalvaVex.ReportPro3
 			return this;
 		}
 
-		public override void IniFldListBox(string cTable)
+		public virtual void IniFldListBox(string cTable)
 		{
 			uint num, i, num2 = 0U;
 
@@ -107,7 +107,7 @@ namespace CalvaVex.ReportPro3
 			return base.OnListBoxSelect(oEvent);
 		}
 
-		public override void InitParams(__Array aTables, __Array aFlds)
+		public virtual void InitParams(__Array aTables, __Array aFlds)
 		{
 			this.aTables = aTables;
 			this.aFlds = aFlds;

@@ -34,12 +34,12 @@ public class rpExpBuilderDlg : rpDialog
     protected bool lDeferCheck;
 
 
-    public override void AndBtn()
+    public virtual void AndBtn()
     {
         oDCExpEditBox.SelectedText = oCCAndBtn.Caption;
     }
 
-    public override int CBFormat 
+    public virtual int CBFormat 
     { 
         get
         {
@@ -48,22 +48,22 @@ public class rpExpBuilderDlg : rpDialog
     } 
 
 
-    public override void ClearBtn()
+    public virtual void ClearBtn()
     {
         this.oDCExpEditBox.TextValue = "";
     }
 
-    public override void CPBtn()
+    public virtual void CPBtn()
     {
         oDCExpEditBox.SelectedText = ")";
     }
 
-    public override void GTBtn()
+    public virtual void GTBtn()
     {
         oDCExpEditBox.SelectedText = ">";
     }
 
-    public override string Expression 
+    public virtual string Expression 
     { 
         get
         {
@@ -72,17 +72,17 @@ public class rpExpBuilderDlg : rpDialog
     } 
 
 
-    public override void DVBtn()
+    public virtual void DVBtn()
     {
         oDCExpEditBox.SelectedText = "/";
     }
 
-    public override void EQBtn()
+    public virtual void EQBtn()
     {
         oDCExpEditBox.SelectedText = "=";
     }
 
-    public override cMultiLineEdit ExpEdit 
+    public virtual cMultiLineEdit ExpEdit 
     { 
         get
         {
@@ -91,7 +91,7 @@ public class rpExpBuilderDlg : rpDialog
     } 
 
 
-    public override bool InitParams(cString cTitle, rpBaseSection oSection, cString cExp, bool lValidate, bool lAllowNull, int nEnforce, bool lDeferCheck, __Array aTables, __Array aFlds, __Array aFunctions, __Array aVariables, __Array aParams, bool lXBase)
+    public virtual bool InitParams(cString cTitle, rpBaseSection oSection, cString cExp, bool lValidate, bool lAllowNull, int nEnforce, bool lDeferCheck, __Array aTables, __Array aFlds, __Array aFunctions, __Array aVariables, __Array aParams, bool lXBase)
     { 
     // Initialize dialog and show it
         bool InitParams_result;
@@ -165,7 +165,7 @@ public class rpExpBuilderDlg : rpDialog
     }
 
 
-    public override void LTBtn()
+    public virtual void LTBtn()
     {
         this.oDCExpEditBox.SelectedText = "<";
     }
@@ -220,37 +220,37 @@ public class rpExpBuilderDlg : rpDialog
         }
     }
 
-    public override void MnBtn()
+    public virtual void MnBtn()
     {
         this.oDCExpEditBox.SelectedText = "-";
     }
 
-    public override void MtBtn()
+    public virtual void MtBtn()
     {
         this.oDCExpEditBox.SelectedText = "*";
     }
 
-    public override void NotBtn()
+    public virtual void NotBtn()
     {
         oDCExpEditBox.SelectedText = oCCNotBtn.Caption;
     }
 
-    public override void PLBtn()
+    public virtual void PLBtn()
     {
         this.oDCExpEditBox.SelectedText = "+";
     }
 
-    public override void OPBtn()
+    public virtual void OPBtn()
     {
         oDCExpEditBox.SelectedText = "(";
     }
 
-    public override void OrBtn()
+    public virtual void OrBtn()
     {
         oDCExpEditBox.SelectedText = oCCOrBtn.Caption;
     }
 
-    public override void TestBtn()
+    public virtual void TestBtn()
     {
         __Usual oCB;
         __Usual nResult;
@@ -301,7 +301,7 @@ public class rpExpBuilderDlg : rpDialog
 public class rpExpBldrFunctionTab : rpExpBldrBaseTab
 { 
     protected cDragDropListBox oDCFunctionListBox;
-    public override void InitParams(__Array aFunctions)
+    public virtual void InitParams(__Array aFunctions)
     {
         oDCFunctionListBox.FillUsing(aFunctions);
         oDCFunctionListBox.CurrentItemNo = 0;
@@ -322,7 +322,7 @@ public class rpExpBldrParamsTab : rpExpBldrBaseTab
 {  
     protected cDragDropListBox oDCParamListBox;
 
-    public override void InitParams(__Array aParams)
+    public virtual void InitParams(__Array aParams)
     { 
         uint i, nCnt;
         nCnt = ALen(aParams);

@@ -49,7 +49,7 @@ namespace CalvaVex.ReportPro3
         protected rpBaseSection oSection = null;
         protected rpRDDTable oParentTbl = null;
         protected rpRDDTable oChildTbl = null;
-        public override void ChangeIndexBtn()
+        public virtual void ChangeIndexBtn()
         {
             var cNtxExt = "";
             
@@ -162,12 +162,12 @@ namespace CalvaVex.ReportPro3
                                     && cDataDict == "");
         }
 
-        public override string Index
+        public virtual string Index
         {
             get { return oDCIndexText.Caption; }
         }
 
-        public override void ChangeChildBtn()
+        public virtual void ChangeChildBtn()
         {
       
 
@@ -198,7 +198,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override void ChangeTagBtn()
+        public virtual void ChangeTagBtn()
         {
             int nArea = this.oChildTbl.nArea;
 
@@ -222,7 +222,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override void ChangeParentBtn()
+        public virtual void ChangeParentBtn()
         {
      
 
@@ -254,12 +254,12 @@ namespace CalvaVex.ReportPro3
         }
 
         
-    public override string ChildRelationExpression
+    public virtual string ChildRelationExpression
         {
             get { return oDCChildRelText.Caption; }
         }
 
-        public override bool InitParams(rpBaseSection oSection, rpRDDTable oParentTable, rpRDDTable oChildTable, bool lAllowNtx)
+        public virtual bool InitParams(rpBaseSection oSection, rpRDDTable oParentTable, rpRDDTable oChildTable, bool lAllowNtx)
         {
             cHelpTopic = "Table Relationships";
             this.oSection = oSection;
@@ -368,7 +368,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override void ClearBtn()
+        public virtual void ClearBtn()
         {
 
             oDCIndexText.Caption = "";
@@ -394,17 +394,17 @@ namespace CalvaVex.ReportPro3
         }
 
 
-        public override string ParentRelationExpression
+        public virtual string ParentRelationExpression
         {
             get { return oDCParentRelText.Caption; }
         }
 
-        public override string RelationType
+        public virtual string RelationType
         {
             get { return (string)oDCRelTypeCombo.CurrentItemValue; }
         }
 
-        public override string Tag
+        public virtual string Tag
         {
             get
             {

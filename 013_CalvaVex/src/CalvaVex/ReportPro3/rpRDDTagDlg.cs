@@ -20,7 +20,7 @@ public class rpRDDTagDlg : rpDialog
     protected cPushButton                   oCCCancelBtn;
     protected string                        cTag;
 
-    public override bool InitParams(int nArea, string cNtxFile, string cTag, bool lAllowNatural)
+    public virtual bool InitParams(int nArea, string cNtxFile, string cTag, bool lAllowNatural)
     {
         uint            nI;
         string          cTagName;
@@ -129,7 +129,7 @@ public class rpRDDTagDlg : rpDialog
         return base.OnControlClick(oEvent);
     }
 
-    public override string Tag
+    public virtual string Tag
     {
         get
         {
@@ -138,7 +138,7 @@ public class rpRDDTagDlg : rpDialog
     }
 
     #region INIT
-        protected override void InitControls(uint dwResource, int iCtlFirst, int iCtlLast)
+        protected virtual void InitControls(uint dwResource, int iCtlFirst, int iCtlLast)
         {
             base.InitControls(dwResource, iCtlFirst, iCtlLast);
             this.AssignControl(this.oCCCancelBtn, 7);

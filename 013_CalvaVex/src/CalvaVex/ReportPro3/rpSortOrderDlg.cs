@@ -41,7 +41,7 @@ namespace CalvaVex.ReportPro3
         protected __Array aFlds;
         protected __Array aOrders;
 
-        public override void RemoveBtn()
+        public virtual void RemoveBtn()
         {
             int nOldItem = oDCOrderListBox.CurrentItemNo;
 
@@ -68,7 +68,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override void AddBtn()
+        public virtual void AddBtn()
         {
             //  Adds the currently selected field to the list of fields.
 
@@ -88,7 +88,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override void EnableControls()
+        public virtual void EnableControls()
         {
             // Disable columns already in use in the query
 
@@ -109,7 +109,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override void AddField(rpRDDField oFld)
+        public virtual void AddField(rpRDDField oFld)
         {
             
                 rpSortOrder oSort = new rpSortOrder(oFld.cAbsName, oDCDirectionList.CurrentItemNo == 1);
@@ -150,7 +150,7 @@ namespace CalvaVex.ReportPro3
         }
 
 
-        public override bool InitParams(rpDataSource oDataSource)
+        public virtual bool InitParams(rpDataSource oDataSource)
         {
 
             string cMsg = "";
@@ -252,7 +252,7 @@ namespace CalvaVex.ReportPro3
         }
 
 
-        public override bool IsAlreadyAdded(string cFldName)
+        public virtual bool IsAlreadyAdded(string cFldName)
         {
             cFldName = Upper(AllTrim(cFldName));
             int nEnd = (oDCOrderListBox.ItemCount - 1);
@@ -268,7 +268,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override void LoadFieldList()
+        public virtual void LoadFieldList()
         {
             uint nLen;
             uint nI;
@@ -408,7 +408,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override __Array Order
+        public virtual __Array Order
         {
             get
             {
@@ -416,7 +416,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool Unique
+        public virtual bool Unique
         {
             get { return oDCUnique.Checked; }
         }
