@@ -59,6 +59,11 @@ namespace CalvaVex.Classmate
 
 			oExtEditOptBtn = new cSpeedButton(this, ID_EXTEDITOPTBTN, new cPoint(0, 0), new cDimension(16, 16));
 			oExtEditOptBtn.Hide();
+			// The option button's icons for the external editors (no art is shipped: blank icons)
+			oListIcon = new cIcon(new cResourceID("CMDBLISTICON"));
+			oPopupIcon = new cIcon(new cResourceID("CMDBPOPUPICON"));
+			oLogicIcon = new cIcon(new cResourceID("CMDBLOGICICON"));
+			oSpinnerIcon = new cIcon(new cResourceID("CMDBSPINNERICON"));
 
 			EnableVerticalScrollBar(true);
 			EnableHorizontalScrollBar(true);
