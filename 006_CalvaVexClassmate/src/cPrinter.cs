@@ -1501,9 +1501,12 @@ namespace CalvaVex.Classmate
 			{
 				return true;
 			}
-			object oResult = oExportMF.Invoke(oFilter, new object[] { Pointer.Box(sPED, typeof(RPPageExportData*)), Pointer.Box(hMF, typeof(void*)), nPage });
-			return !(oResult is bool) || (bool)oResult;
+			ExportMFMethod fExportMF = (ExportMFMethod)Delegate.CreateDelegate(typeof(ExportMFMethod), oFilter, oExportMF, false);
+			return fExportMF == null || fExportMF(sPED, hMF, nPage);
 		}
+
+		/// <summary>An export filter's ExportMF(sPED, hMetaFile, nPageNo).</summary>
+		public delegate bool ExportMFMethod(RPPageExportData* sPED, void* hMetaFile, int nPageNo);
 
 		protected static object _LateGet(object oObject, string cName)
 		{

@@ -44,6 +44,34 @@ public unsafe class PrintingTests : IDisposable
 		}
 	}
 
+	// An export filter as the report designer's are called (late-bound): each page's metafile walked record by record.
+	public class RecordingFilter
+	{
+		public string cFilename;
+		public System.Collections.Generic.List<uint[]> aPages = new System.Collections.Generic.List<uint[]>();
+		public bool lEnded;
+		delegate int EnumProc(void* hDC, void* pTable, _WINENHMETARECORD* pRecord, int nHandles, void* pData);
+
+		public bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
+		{
+			var aTypes = new System.Collections.Generic.List<uint>();
+			EnumProc fRecord = (h, t, r, n, d) => { aTypes.Add(r->iType); return 1; };
+			W.EnumEnhMetaFile(null, hMetaFile, (void*)Marshal.GetFunctionPointerForDelegate(fRecord), null, null);
+			GC.KeepAlive(fRecord);
+			aPages.Add(aTypes.ToArray());
+			return sPED->hPrinterDC != null;
+		}
+
+		public bool EndDoc() { lEnded = true; return true; }
+	}
+
+	public class ExportingPrinter : cPrinter
+	{
+		public object ExportFilter = new RecordingFilter();
+		public string ExportFileName = "out.txt";
+		public ExportingPrinter(params __Usual[] args) : base(args) { }
+	}
+
 	delegate void TimerProc(void* hWnd, uint uMsg, UIntPtr nID, uint nTime);
 
 	readonly string cDir = Path.Combine(Path.GetTempPath(), "printing-tests-" + Guid.NewGuid().ToString("N"));
@@ -178,9 +206,35 @@ public unsafe class PrintingTests : IDisposable
 		Assert.True(oPage.ZoomOut(false));
 		Assert.Equal(1u, oPage.ZoomMode);
 
+		// the preview prints nothing until its print button prints the pages shown; the preview stays
+		Assert.Empty(Pages());
+		oControl.OnToolbarPrint();
+		Pump(() => oPrinter.Mode == cPrinter.PM_PREVIEW);
+		Assert.Equal(new[] { "Page 1", "Page 2" }, Pages().Select(f => Records(f).cText));
+		Assert.Equal(2, oControl.FirstPageNo);
+
 		Assert.True(oPrinter.Terminate());
 		Assert.Equal(cPrinter.PM_IDLE, oPrinter.Mode);
-		Assert.Empty(Pages());                                                   // a preview prints nothing
+		Assert.Null(CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(oWin.Handle(), 1000)));
+	}
+
+	[Fact]
+	public void ExportWalksThePagesAsPrinted()
+	{
+		Document oDoc = new Document();
+		ExportingPrinter oPrinter = new ExportingPrinter(__Usual._NIL, new __Usual((object)oDoc));
+		oDoc.oPrinter = oPrinter;
+		Assert.True(oPrinter.PrintExport());
+		var oFilter = (RecordingFilter)oPrinter.ExportFilter;
+		Assert.Equal("out.txt", oFilter.cFilename);
+		Assert.True(oFilter.lEnded);
+		Assert.Equal(2, oFilter.aPages.Count);
+		Assert.True(oPrinter.Print());
+		Pump(() => oPrinter.Mode == cPrinter.PM_IDLE);
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.Equal(Records(Pages()[i]).aTypes.Where(t => t != 37).ToArray(), oFilter.aPages[i].Where(t => t != 37).ToArray());
+		}
 	}
 
 	[Fact]
