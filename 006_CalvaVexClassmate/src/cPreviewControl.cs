@@ -35,6 +35,10 @@ namespace CalvaVex.Classmate
 			}
 			aPages = new List<cPreviewPage>();
 			aPages.Add(new cPreviewPage(new __Usual[] { new __Usual((object)this), new __Usual((object)oPrinter) }));
+			if (oPrinter != null && oPrinter.PreviewPageCount > 1)
+			{
+				aPages.Add(new cPreviewPage(new __Usual[] { new __Usual((object)this), new __Usual((object)oPrinter) }));
+			}
 			this.SetTimer(250);
 			this.GetMetaPages(1);
 		}
