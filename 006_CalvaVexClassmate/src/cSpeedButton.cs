@@ -25,6 +25,12 @@ namespace CalvaVex.Classmate
 			get { return 0x50000000u; }   // WS_CHILD | WS_VISIBLE | BS_PUSHBUTTON
 		}
 
+		/// <summary>A click runs the owner's method named after the button, also when it toggles.</summary>
+		public override bool IsPushButton
+		{
+			get { return true; }
+		}
+
 		public virtual string ToolTipText
 		{
 			get { return cToolTipText; }
