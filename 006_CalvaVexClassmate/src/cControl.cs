@@ -35,7 +35,7 @@ namespace CalvaVex.Classmate
 			_CreateWindow(dwExStyle, cClassName, cText, dwStyle | 0x40000000u /*WS_CHILD*/,
 				oPoint == null ? 0 : oPoint.X, oPoint == null ? 0 : oPoint.Y,
 				oDim == null ? 100 : oDim.Width, oDim == null ? 24 : oDim.Height,
-				oParent.Handle(4), (void*)(IntPtr)nControlID);
+				oParent.Handle(0), (void*)(IntPtr)nControlID);
 			cCaption = cText;
 			oParent.AddControl(this);
 			if (oParent.Font != null)
@@ -95,11 +95,6 @@ namespace CalvaVex.Classmate
 				string c = symHyperLabel.ToString();
 				return c == null ? "" : c.Trim();
 			}
-		}
-
-		protected override IntPtr ParenthWnd
-		{
-			get { return oParent == null ? IntPtr.Zero : (IntPtr)oParent.Handle(0); }
 		}
 
 		/// <summary>The control's window is subclassed (its messages come to Dispatch).</summary>

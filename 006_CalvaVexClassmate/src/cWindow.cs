@@ -135,7 +135,7 @@ namespace CalvaVex.Classmate
 		{
 			get
 			{
-				return oParent == null ? IntPtr.Zero : (IntPtr)oParent.Handle(4);
+				return oParent == null ? IntPtr.Zero : (IntPtr)oParent.Handle(0);
 			}
 		}
 
