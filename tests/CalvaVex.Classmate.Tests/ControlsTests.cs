@@ -134,6 +134,12 @@ public unsafe class ControlsTests
 		Assert.Same(oPage2, oDlg.oDCTabs.SelectedTabPage);
 		Assert.True(oPage2.IsVisible());
 		Assert.False(oPage1.IsVisible());
+		Vulcan.VO._winRECT sRect;
+		W.TabCtrl_GetItemRect(oDlg.oDCTabs.Handle(), 0, &sRect);     // a click on the first tab
+		W.SendMessage(oDlg.oDCTabs.Handle(), 0x0201, 1, W.MAKELPARAM((ushort)(sRect.left + 2), (ushort)(sRect.top + 2)));
+		Assert.Equal(new[] { "tab" }, oDlg.aEvents);
+		Assert.True(oPage1.IsVisible());
+		Assert.False(oPage2.IsVisible());
 	}
 
 	[Fact]
