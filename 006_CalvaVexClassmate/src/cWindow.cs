@@ -490,9 +490,12 @@ namespace CalvaVex.Classmate
 			get { return oParent; }
 		}
 
+		/// <summary>Sends a message to the window; an exception of its handler comes back to the caller.</summary>
 		public override int SendMessage(uint nMsg, int wParam, int lParam)
 		{
-			return VeltaTro.Functions.SendMessage((void*)hWnd, nMsg, (uint)wParam, lParam);
+			int nRet = VeltaTro.Functions.SendMessage((void*)hWnd, nMsg, (uint)wParam, lParam);
+			CalvaVex_Classmate_Gui.Functions.__ThrowPendingError();
+			return nRet;
 		}
 
 		public virtual bool PostMessage(uint nMsg, int wParam, int lParam)
