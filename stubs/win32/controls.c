@@ -42,9 +42,10 @@ BOOL IsWindow(HWND);
 
 /* ---- the address behind a 32-bit parameter ----
    Callers pass the address of a structure or string cast to a 32-bit integer. Its upper half is found
-   again from the mappings of the process: a live part of the calling thread's stack first (the caller is
-   on this thread), then low memory, then the C heap, then any other writable mapping. */
-typedef struct { uintptr_t lo, hi; int heap; } REGION;
+   again from the writable mappings of the process: the live part of the calling thread's stack first (a
+   message is sent on the caller's thread), then low memory (blocks the stand-in or the library keep below
+   4 GB), then the C heap, then any other. */
+typedef struct { uintptr_t lo, hi; int rank; } REGION;
 
 static int mapped(uintptr_t a) { return msync((void *)(a & ~(uintptr_t)4095), 1, MS_ASYNC) == 0; }
 
@@ -58,7 +59,8 @@ static int read_regions(REGION *r, int max)
         unsigned long long a, b;
         char perm[8] = "";
         if (sscanf(line, "%llx-%llx %7s", &a, &b, perm) != 3 || perm[0] != 'r' || perm[1] != 'w') continue;
-        r[n].lo = a; r[n].hi = b; r[n].heap = strstr(line, "[heap]") != NULL;
+        r[n].lo = a; r[n].hi = b;
+        r[n].rank = b <= 0x100000000ull ? 0 : strstr(line, "[heap]") ? 1 : 2;
         n++;
     }
     fclose(f);
@@ -67,9 +69,9 @@ static int read_regions(REGION *r, int max)
 
 static uintptr_t in_regions(const REGION *r, int n, uint32_t lo)
 {
-    for (int pass = 0; pass < 2; pass++)                 /* the C heap, then the rest */
+    for (int rank = 0; rank < 3; rank++)
         for (int i = 0; i < n; i++) {
-            if (r[i].heap != !pass || r[i].lo < 0x100000000ull) continue;
+            if (r[i].rank != rank) continue;
             for (uintptr_t hi = r[i].lo >> 32; hi <= (r[i].hi - 1) >> 32; hi++) {
                 uintptr_t a = hi << 32 | lo;
                 if (a >= r[i].lo && a < r[i].hi && mapped(a)) return a;
@@ -82,11 +84,18 @@ void *w32_ptr(LPARAM lp)
 {
     uint32_t lo = (uint32_t)lp;
     if (!lo) return NULL;
+    static __thread uintptr_t stack_end;                  /* the top of this thread's stack */
+    if (!stack_end) {
+        pthread_attr_t at;
+        void *base = NULL;
+        size_t size = 0;
+        if (!pthread_getattr_np(pthread_self(), &at)) { pthread_attr_getstack(&at, &base, &size); pthread_attr_destroy(&at); }
+        stack_end = (uintptr_t)base + size;
+    }
     volatile char here = 0;
     uintptr_t sp = (uintptr_t)&here, a = (sp & ~(uintptr_t)0xFFFFFFFF) | lo;
-    if (a > sp && a - sp < (64u << 20) && mapped(a)) return (void *)a;
-    if (mapped(lo)) return (void *)(uintptr_t)lo;
-    static REGION cache[1024];                           /* per copy of the library; refreshed on a miss */
+    if (a > sp && a < stack_end) return (void *)a;
+    static REGION cache[1024];                            /* per copy of the library; read again on a miss */
     static int ncache;
     w32_lock();
     a = in_regions(cache, ncache, lo);
@@ -94,6 +103,9 @@ void *w32_ptr(LPARAM lp)
     w32_unlock();
     return (void *)a;
 }
+
+/* a function's address (a callback) below 4 GB, as Mono hands them out; NULL otherwise */
+void *w32_code_ptr(LPARAM lp) { uint32_t lo = (uint32_t)lp; return lo && mapped(lo) ? (void *)(uintptr_t)lo : NULL; }
 
 /* ---- notifications to the parent ---- */
 LRESULT w32_command_to(HWND p, HWND h, UINT code)

@@ -763,7 +763,7 @@ LRESULT w32_listview_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
     }
     case 0x102F: return 1;                                              /* LVM_SETITEMCOUNT: room only */
     case 0x1030: {                                                      /* LVM_SORTITEMS */
-        void *f = w32_ptr(lp);
+        void *f = w32_code_ptr(lp);
         return f ? lv_sort_cb(h, v, (int (*)(LPARAM, LPARAM, void *))f, LP2PTR(wp)) : 0;
     }
     case 0x1032: { int n = 0; for (int k = 0; k < v->n; k++) n += (v->items[k].state & LVIS_SELECTED) != 0; return n; }   /* LVM_GETSELECTEDCOUNT */

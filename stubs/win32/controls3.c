@@ -1098,3 +1098,30 @@ LRESULT w32_rebar_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
     }
     return DefWindowProcA(h, msg, wp, lp);
 }
+
+/* ======================= hot key ======================= */
+/* the key (low byte) and its modifiers (HOTKEYF_SHIFT 1, CONTROL 2, ALT 4) in a WORD; a key pressed on it
+   becomes its hot key and the parent hears EN_CHANGE */
+short GetKeyState(int);
+LRESULT w32_hotkey_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
+{
+    WORD *k = state(h, sizeof(WORD));
+    if (!k) return 0;
+    switch (msg) {
+    case 0x401: *k = (WORD)wp; return 0;                                       /* HKM_SETHOTKEY */
+    case 0x402: return *k;                                                     /* HKM_GETHOTKEY */
+    case 0x403: return 0;                                                      /* HKM_SETRULES */
+    case 0x87: return 0x04 | 0x01;                                             /* DLGC_WANTALLKEYS | DLGC_WANTARROWS */
+    case 0x100: case 0x104: {                                                  /* WM_KEYDOWN, WM_SYSKEYDOWN */
+        if (wp == 0x10 || wp == 0x11 || wp == 0x12) return 0;                  /* a modifier alone */
+        WORD mods = (GetKeyState(0x10) < 0 ? 1 : 0) | (GetKeyState(0x11) < 0 ? 2 : 0) | (GetKeyState(0x12) < 0 || msg == 0x104 ? 4 : 0);
+        *k = (WORD)((wp & 0xFF) | mods << 8);
+        w32_command(h, 0x300);                                                 /* EN_CHANGE */
+        return 0;
+    }
+    case 0x102: return 0;
+    case 0x201: SetFocus(h); return 0;
+    case WM_NCDESTROY: free(k); w32_set_ctl(h, NULL); return 0;
+    }
+    return DefWindowProcA(h, msg, wp, lp);
+}

@@ -178,9 +178,10 @@ static void init_classes(void)
         { "ReBarWindow32", w32_rebar_proc }, { "msctls_statusbar32", w32_statusbar_proc },
         { "msctls_progress32", w32_progress_proc }, { "msctls_trackbar32", w32_trackbar_proc },
         { "msctls_updown32", w32_updown_proc }, { "SysDateTimePick32", w32_datetime_proc },
-        { "SysMonthCal32", w32_monthcal_proc }, { "ComboBoxEx32", w32_comboboxex_proc }, { NULL, NULL } };
+        { "SysMonthCal32", w32_monthcal_proc }, { "ComboBoxEx32", w32_comboboxex_proc },
+        { "msctls_hotkey32", w32_hotkey_proc }, { NULL, NULL } };
     for (int i = 0; ctl[i].name; i++) add_class(ctl[i].name, 8, ctl[i].proc, 0, NULL, NULL);   /* CS_DBLCLKS */
-    static const char *sys[] = { "MDICLIENT", "tooltips_class32", "RichEdit20A", "RICHEDIT", "#32769", NULL };
+    static const char *sys[] = { "MDICLIENT", "tooltips_class32", "SysAnimate32", "RichEdit20A", "RICHEDIT", "#32769", NULL };
     for (int i = 0; sys[i]; i++) add_class(sys[i], 0, DefWindowProcA, 0, NULL, NULL);
     add_class("#32770", 0, dlg_wndproc, 12, NULL, NULL);
     WND *d = calloc(1, sizeof *d);
@@ -1000,7 +1001,6 @@ BOOL WinHelpA(HWND h, const char *file, UINT cmd, uintptr_t data) { return 0; }
 BOOL ExitWindowsEx(UINT f, DWORD reason) { return 0; }
 LRESULT CallNextHookEx(HANDLE hk, int code, WPARAM wp, LPARAM lp) { return 0; }
 BOOL DrawMenuBar(HWND h) { return wnd(h) != NULL; }
-int TranslateAcceleratorA(HWND h, HANDLE acc, MSG *m) { return 0; }
 BOOL TranslateMDISysAccel(HWND h, MSG *m) { return 0; }
 
 int GetSystemMetrics(int i)

@@ -89,6 +89,7 @@ void w32_printer_savepage(int job, int page, const void *emf, size_t n);
 /* the memory that a 32-bit message parameter points to: the parameter holds only the low half of the
    caller's address (a structure on its stack, in the C heap or the managed heap); NULL if none fits */
 void *w32_ptr(LPARAM lp);
+void *w32_code_ptr(LPARAM lp);                 /* a callback's address: below 4 GB, as Mono hands them out */
 void *w32_ctl(HWND h);                         /* a control's state, kept with its window */
 void w32_set_ctl(HWND h, void *state);
 void *w32_bars(HWND h);                        /* a window's own scroll bars: 2 x {min, max, page, pos, track, shown, disabled, init} */
@@ -119,4 +120,5 @@ LRESULT w32_trackbar_proc(HWND, UINT, WPARAM, LPARAM);
 LRESULT w32_updown_proc(HWND, UINT, WPARAM, LPARAM);
 LRESULT w32_datetime_proc(HWND, UINT, WPARAM, LPARAM);
 LRESULT w32_monthcal_proc(HWND, UINT, WPARAM, LPARAM);
+LRESULT w32_hotkey_proc(HWND, UINT, WPARAM, LPARAM);
 #endif
