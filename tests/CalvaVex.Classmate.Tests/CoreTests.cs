@@ -173,6 +173,27 @@ public unsafe class CoreTests
 		Assert.Equal(new[] { "MDI Menu_Hello", "MDI Menu_Hello", "MDI QueryClose 2", "close first", "close second", "MDI loop ended" }, Log.ToArray());
 	}
 
+	// the MDI client's rules: tiling shares the client between the children, cascading steps them, and
+	// when the active child closes the other one becomes active
+	[Fact]
+	public void MdiClientTilesCascadesAndActivatesTheNextChildWhenTheActiveOneCloses()
+	{
+		var oShell = new cMDIShell();
+		var oFirst = new cMDIChild(oShell);
+		var oSecond = new cMDIChild(oShell);
+		cBoundingBox oClient = oShell.CanvasArea;
+		oShell.TileChildWindows(0);
+		Assert.Equal(oFirst.Size.Width + oSecond.Size.Width, oClient.Right - oClient.Left);
+		Assert.Equal(oClient.Bottom - oClient.Top, oSecond.Size.Height);
+		Assert.Equal(oFirst.Size.Width, oSecond.Origin.X);
+		oShell.CascadeChildWindows(0);
+		Assert.Equal(24, oSecond.Origin.X - oFirst.Origin.X);
+		Assert.Same(oSecond, oShell.GetActiveMDIChild());
+		oSecond.EndWindow();
+		Assert.Same(oFirst, oShell.GetActiveMDIChild());
+		Assert.Equal(1u, VulcanRTFuncs.Functions.ALen(oShell.MDIChildren));
+	}
+
 	public class CoreDialog : cDialog
 	{
 		protected cPushButton oCCOkBtn;
