@@ -70,11 +70,6 @@ namespace CalvaVex.Classmate
 			return true;
 		}
 
-		public virtual bool Show()
-		{
-			return this.Show(__WinShowMode.SW_SHOWNORMAL);
-		}
-
 		/// <summary>Ends the modal loop (modal) or destroys the window (modeless).</summary>
 		public override bool EndWindow()
 		{
