@@ -51,6 +51,8 @@ namespace CalvaVex.Classmate
 		{
 			cPicture = "";
 			cMask = "";
+			nDecSep = RT.SetDecimalSep();
+			nThousSep = RT.SetThousandSep();
 		}
 
 		public override int OnFocusChange(cFocusChangeEvent oEvent)
@@ -237,27 +239,29 @@ namespace CalvaVex.Classmate
 			return true;
 		}
 
-		/// <summary>Moves nLen characters from position nFrom to position nTo (blanks fill what they leave);
-		/// the mask's literal characters stay in place.</summary>
+		/// <summary>Moves the nLen characters from position nFrom on to position nTo: the window may reach
+		/// outside the text (blanks come in from there), what the characters leave is blank, and the mask's
+		/// literal characters stay in place.</summary>
 		public virtual unsafe bool _MoveBuffer(int nFrom, int nTo, int nLen, byte* pszText)
 		{
 			char[] aChars = _GetBuffer(pszText);
 			int nMax = (int)nMaskLen;
+			char[] aMoved = new char[System.Math.Max(0, nLen)];
 
-			if (nFrom < 0 || nTo < 0 || nFrom >= nMax)
+			for (int i = 0; i < aMoved.Length; i++)
 			{
-				return false;
+				aMoved[i] = nFrom + i >= 0 && nFrom + i < nMax ? aChars[nFrom + i] : ' ';
 			}
-			nLen = System.Math.Min(nLen, nMax - nFrom);
-			char[] aMoved = new char[nLen];
-			System.Array.Copy(aChars, nFrom, aMoved, 0, nLen);
-			for (int i = nFrom; i < nFrom + nLen; i++)
+			for (int i = System.Math.Max(0, nFrom); i < nFrom + aMoved.Length && i < nMax; i++)
 			{
 				aChars[i] = ' ';
 			}
-			for (int i = 0; i < nLen && nTo + i < nMax; i++)
+			for (int i = 0; i < aMoved.Length; i++)
 			{
-				aChars[nTo + i] = aMoved[i];
+				if (nTo + i >= 0 && nTo + i < nMax)
+				{
+					aChars[nTo + i] = aMoved[i];
+				}
 			}
 			for (int i = 0; i < nMax; i++)
 			{
@@ -496,7 +500,7 @@ namespace CalvaVex.Classmate
 							nEnd--;
 							nLen++;
 						}
-						_MoveBuffer(nEnd, nEnd + nStart + 1, nLen, null);
+						_MoveBuffer(nEnd, nEnd + nStart, nLen, null);
 					}
 					RT.MemFree(pszText);
 					_SetNextCursorPosition(nFind);

@@ -218,5 +218,12 @@ public unsafe class ControlsTests
 		Assert.Equal("AB1", oEdit.TextValue);
 		Type(oEdit, "z");                                           // the picture is full
 		Assert.Equal("AB1", oEdit.TextValue);
+
+		oEdit.Picture = "999.999";                                  // a number: typed over all, the point
+		oEdit.Value = 0;                                            // right-justifies the whole part
+		oEdit.Selection = new cSelection(0, 7);
+		Type(oEdit, "12.5");
+		Assert.Equal(" 12.5  ", oEdit.TextValue);
+		Assert.Equal(12.5, (double)oEdit.Value);
 	}
 }
