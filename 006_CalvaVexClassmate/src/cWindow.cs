@@ -23,7 +23,7 @@ namespace CalvaVex.Classmate
 	public unsafe partial class cWindow : cBaseWindow
 	{
 		protected IntPtr hWnd;
-		protected cWindow oParent;
+		public cWindow oParent;
 		protected cMenu oMenu;
 		protected cToolbar oToolBar;
 		protected cStatusBar oStatusBar;
