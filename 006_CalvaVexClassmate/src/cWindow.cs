@@ -344,7 +344,7 @@ namespace CalvaVex.Classmate
 		// answer with the effect (DROPEFFECT_*) ----
 		protected bool lDragDropEnabled;
 
-		public virtual bool EnableDragDrop(bool lEnable)
+		public virtual bool EnableDragDrop(bool lEnable = true)
 		{
 			lDragDropEnabled = lEnable;
 			if (lEnable && oIDropTarget == null)
