@@ -46,8 +46,7 @@ static __thread int mods;                                   /* FSHIFT 4, FCONTRO
 
 static int modbit(WPARAM vk) { return vk == 0x10 ? 4 : vk == 0x11 ? 8 : vk == 0x12 ? 0x10 : 0; }
 
-/* weak: user32.c still holds a TranslateAcceleratorA that matches nothing; once that line is gone, this one serves */
-__attribute__((weak)) int TranslateAcceleratorA(HWND h, HANDLE acc, const MSG *m)
+int TranslateAcceleratorA(HWND h, HANDLE acc, const MSG *m)
 {
     if (!m) return 0;
     UINT msg = m->message;
