@@ -276,6 +276,18 @@ namespace CalvaVex_Classmate_Gui
 			__RegisterClasses();
 		}
 
+		/// <summary>Readies the library for a program that is no application of its own (a library using
+		/// it, which names no application class): the window classes and a plain application object for
+		/// the functions that ask for one.</summary>
+		public static void cmGUIDLLInit(__Symbol symAppClass)
+		{
+			__RegisterClasses();
+			if (oApplication == null)
+			{
+				oApplication = new cApp();
+			}
+		}
+
 		/// <summary>The library's start-up call, made by the programs for each library they use.</summary>
 		public static void __n9f7b49565799606c48825301()
 		{
