@@ -95,11 +95,11 @@ void *w32_ptr(LPARAM lp)
     volatile char here = 0;
     uintptr_t sp = (uintptr_t)&here, a = (sp & ~(uintptr_t)0xFFFFFFFF) | lo;
     if (a > sp && a < stack_end) return (void *)a;
-    static REGION cache[1024];                            /* per copy of the library; read again on a miss */
+    static REGION cache[4096];                            /* per copy of the library; read again on a miss */
     static int ncache;
     w32_lock();
     a = in_regions(cache, ncache, lo);
-    if (!a) { ncache = read_regions(cache, 1024); a = in_regions(cache, ncache, lo); }
+    if (!a) { ncache = read_regions(cache, 4096); a = in_regions(cache, ncache, lo); }
     w32_unlock();
     return (void *)a;
 }
