@@ -12,8 +12,8 @@ internal class Module1 {
 			global::CalvaVex_Classmate_Function.Functions.__n9f7b49565799606c48825301();
 			global::CalvaVex_Classmate_Gui.Functions.__n9f7b49565799606c48825301();
 			global::CalvaVex_Classmate_Ole.Functions.__n9f7b49565799606c48825301();
-			global::Pelromex_Designer.Functions.__n9f7b49565799606c48825301();
-			global::Pelromex_Rdd.Functions.__n9f7b49565799606c48825301();
+			global::WelnoRix.Functions.__n9f7b49565799606c48825301();
+			global::PririZa.Functions.__n9f7b49565799606c48825301();
 			global::VulcanRTFuncs.Functions.__n9f7b49565799606c48825301();
         }
 		catch (Exception ex) {

@@ -11,12 +11,7 @@ using global::System.Diagnostics;
 using global::System.Runtime.CompilerServices;
 using global::System.Runtime.InteropServices;
 using global::Vulcan;
-using global::Vulcan.Connections;
-using global::Vulcan.Data;
-using global::Vulcan.IO;
 using global::Vulcan.Runtime;
-using global::Vulcan.Runtime.AppTypes;
-using global::Vulcan.Runtime.DataTypes;
 using global::CalvaVex.ReportPro3;
 using global::CalvaVex.Classmate;
 
@@ -43,12 +38,7 @@ using global::System.Diagnostics;
 using global::System.Runtime.CompilerServices;
 using global::System.Runtime.InteropServices;
 using global::Vulcan;
-using global::Vulcan.Connections;
-using global::Vulcan.Data;
-using global::Vulcan.IO;
 using global::Vulcan.Runtime;
-using global::Vulcan.Runtime.AppTypes;
-using global::Vulcan.Runtime.DataTypes;
 using global::CalvaVex.Classmate;
 [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 public class rpShellWindow : rpBaseMDIShell {
@@ -56,7 +46,7 @@ public class rpShellWindow : rpBaseMDIShell {
 	private const int SW_SHOWMAXIMIZED = 3;
 	protected rpSplash oSplashScn;
 	protected String sDefaultDataDict = "";
-	public rpShellWindow()
+	public unsafe rpShellWindow()
 		: base(new __Usual[0]) {
 		__Array aFileNames;
 		uint dwFileCount;
@@ -64,9 +54,9 @@ public class rpShellWindow : rpBaseMDIShell {
 		String cRptFileName = "";
 
 		this.Caption = "ReportPro 3 for Vulcan";
-		this.Menu = new rpShellMenu(new __Usual[] { (__Usual)(object)this });
+		this.Menu = new rpShellMenu(new __Usual[] { this });
 		Accelerator = new rpShellMenuAccelerator();
-		this.ToolBar = new rpShellToolbar(new __Usual[] { (__Usual)(object)this });
+		this.ToolBar = new rpShellToolbar(new __Usual[] { this });
 		QuickFileMenuPos = 5;
 		this.SetIcon(ICON_APP, new RPAICON());
 		this.EnableDropFiles(true);
@@ -85,10 +75,10 @@ public class rpShellWindow : rpBaseMDIShell {
 			KillSplash();
 			for (dwFileIndex = 1; dwFileIndex <= dwFileCount; dwFileIndex++) {
 				cRptFileName = (string)aFileNames.__GetElement((int)dwFileIndex - 1);
-				if (global::Pelromex_Designer.Functions.ValidReportFile(cRptFileName, false)) {
+				if (global::WelnoRix.Functions.ValidReportFile(cRptFileName, false)) {
 					OpenReportFile(cRptFileName, "");
 					global::CalvaVex_Classmate_Gui.Functions.GetAppObject().ExecWhileEvents();
-				} else if (global::Pelromex_Designer.Functions.ValidReportArchiveFile(cRptFileName, true)) {
+				} else if (global::WelnoRix.Functions.ValidReportArchiveFile(cRptFileName, true)) {
 					OpenReportArchive(cRptFileName);
 					global::CalvaVex_Classmate_Gui.Functions.GetAppObject().ExecWhileEvents();
 				}
@@ -188,13 +178,13 @@ public class cAppEx : cApp {
 	public cAppEx() {
 	}
 	public override __Usual Start() {
-		global::Pelromex_Designer.Functions.ReportProInit();
+		global::WelnoRix.Functions.ReportProInit();
 		rpShellWindow oWin;
 		oWin = new rpShellWindow();
 		Exec();
 		global::AdsConnections.GetInst().Clear();
 		oWin = null;
-		global::Pelromex_Designer.Functions.ReportProUnInit();
+		global::WelnoRix.Functions.ReportProUnInit();
 		return __Usual._NIL;
 	}
 } // cAppEx

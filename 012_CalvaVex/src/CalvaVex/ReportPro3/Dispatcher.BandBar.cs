@@ -24,6 +24,23 @@ namespace CalvaVex.ReportPro3
         protected int nPointerPosition;
         protected int nBandOffset;
 
+        /// <summary>rpBandBar(oDesigner): the bar of the bands' handles along the left of the report window.</summary>
+        public rpBandBar(params __Usual[] args) : base(new __Usual[] { args[0], (__Usual)102 })
+        {
+            oDesigner = __Usual.ToObject(args[0]) as rpDesigner;
+        }
+
+        /// <summary>Inverts the handle being dragged (at the pointer less its offset): painted twice, it is gone.</summary>
+        public virtual unsafe void PaintDragButton()
+        {
+            void* hDC = GetDC((void*)hWnd);
+            if (hDC != null)
+            {
+                PatBlt(hDC, 0, nPointerPosition - nBandOffset, this.Size.Width, 18, 0x00550009u /*DSTINVERT*/);
+                ReleaseDC((void*)hWnd, hDC);
+            }
+        }
+
         #region Methods
         public virtual void Menu_Centimeters()
         {

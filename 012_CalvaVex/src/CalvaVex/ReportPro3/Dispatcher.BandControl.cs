@@ -16,6 +16,13 @@ namespace CalvaVex.ReportPro3
         protected rpDesigner oDesigner;
         protected rpBand oBand;
 
+        /// <summary>rpBandControl(oDesigner, oBand, nID): the band's handle in the report window.</summary>
+        public rpBandControl(params __Usual[] args) : base(new __Usual[] { args[0], args[2] })
+        {
+            oDesigner = __Usual.ToObject(args[0]) as rpDesigner;
+            oBand = __Usual.ToObject(args[1]) as rpBand;
+        }
+
         #region Methods
         public override bool Destroy()
         {

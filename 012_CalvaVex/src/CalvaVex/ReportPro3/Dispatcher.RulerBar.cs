@@ -16,6 +16,12 @@ namespace CalvaVex.ReportPro3
 
         protected rpDesigner oDesigner;
 
+        /// <summary>rpRulerBar(oDesigner): the ruler along the top of the report window (placed by its OnSize).</summary>
+        public rpRulerBar(params __Usual[] args) : base(new __Usual[] { args[0], (__Usual)101 })
+        {
+            oDesigner = __Usual.ToObject(args[0]) as rpDesigner;
+        }
+
         #region Methods
         public virtual void Menu_Centimeters()
         {

@@ -12,6 +12,10 @@ namespace CalvaVex.ReportPro3
 
 		public string DefaultDataDict;
 
+		public rpBaseMDIShell(params __Usual[] args) : base(args)
+		{
+		}
+
 		public virtual bool NewLabelReport(string cDataDict)
 		{
 			bool lResult;
@@ -76,7 +80,7 @@ namespace CalvaVex.ReportPro3
 		public override int OnDropFiles(cFileDropEvent oEvent)
 		{
 			cPointer oOldPointer = Pointer;
-			this.Pointer = new cPointer((__Usual)(nint)32514);
+			this.Pointer = new cPointer((__Usual)(System.IntPtr)32514);
 			Pointer.SetCursor();
 			__Array aFiles = oEvent.Files;
 			uint nFiles = VulcanRTFuncs.Functions.ALen(aFiles);

@@ -133,7 +133,7 @@ namespace CalvaVex.ReportPro3
             CalvaVex.ReportPro3.rpSection oSection = this.oDesigner.Section;
             CalvaVex.ReportPro3.rpRectangle oRectangle = (CalvaVex.ReportPro3.rpRectangle)__Usual.ToObject(VulcanRTFuncs.Functions.ATail(this.aObjects));
             this.oRepaintArea = oSection.XlateObjBB2Device(oRectangle.Owner, oRectangle.FullBoundingBox);
-            VulcanRTFuncs.Functions.Send(this, symMethod);
+            VulcanRTFuncs.Functions.Send(new __Usual((object)this), symMethod);
             if (this.lChanged)
             {
                 this.oDesigner.ReportUpdated();
@@ -173,7 +173,7 @@ namespace CalvaVex.ReportPro3
         public virtual void Menu_Delete()
         {
             CalvaVex.ReportPro3.rpSection oSection = this.oDesigner.Section;
-            oSection.ObjDeleteSelected((uint)3);
+            oSection.ObjDeleteSelected(3);
         }
 
         /// <summary>

@@ -85,6 +85,11 @@ namespace CalvaVex.ReportPro3
         protected __Array aUndo = null;            // An array of FileNames for this dlg's rpt undo
         public rpFieldWizardDlg oFieldWizard = null;   // The MDIChild's palette subwindow
 
+        /// <summary>rpDesigner(oShell): a report window in the shell; its report, bars and menu come in OnCreate.</summary>
+        public rpDesigner(params __Usual[] args) : base(args)
+        {
+        }
+
         // PROPERTIES
 
         public virtual bool NewLabelReport(string cDataDict)
@@ -200,7 +205,7 @@ namespace CalvaVex.ReportPro3
 
             // Select the data source
             cPointer oSavePointer = this.Pointer;
-            this.Pointer = new cPointer( (nint)IDC_WAIT );
+            this.Pointer = new cPointer( (IntPtr)IDC_WAIT );
 
             if (oSection.SelectSource( this, oRpReport.cDataDict, oRpReport.aNames, true) == false)
             {
@@ -562,7 +567,7 @@ namespace CalvaVex.ReportPro3
 
         }
     
-        public virtual int SectionNo
+        public virtual unsafe int SectionNo
         {
             get
             {
@@ -685,7 +690,7 @@ namespace CalvaVex.ReportPro3
             }
 
             cPointer oSavePointer = this.Pointer;
-            this.Pointer = new cPointer( (nint)IDC_WAIT );
+            this.Pointer = new cPointer( (IntPtr)IDC_WAIT );
 
             rpReport oSaveReport = this.oRpReport;
             int nSaveSection = this.SectionNo;
@@ -826,7 +831,7 @@ namespace CalvaVex.ReportPro3
 
           this.ForcePaint();
           cPointer oSavePointer = Pointer;
-          this.Pointer = new cPointer( (nint)IDC_WAIT );
+          this.Pointer = new cPointer( (IntPtr)IDC_WAIT );
           SetReportProErrorSuppression( false );
 
           // Set up any special datasources here such as .CDX
@@ -1018,7 +1023,7 @@ namespace CalvaVex.ReportPro3
         }
     
         //----------------------------------------------------------------------------------//
-        public override int OnMenuSelect(cMenuSelectEvent oEvent)
+        public override unsafe int OnMenuSelect(cMenuSelectEvent oEvent)
         {
             // The MDIchild's file menu is being displayed - make sure the Quick File List
             // is updated.

@@ -1,10 +1,6 @@
 using CalvaVex.Classmate;
 using VulcanRTFuncs;
 using Vulcan;
-using Vulcan.Windows;
-using Vulcan.Windows.Controls;
-using CalvaVex.ReportPro3.Designer;
-using CalvaVex.ReportPro3.Rdd;
 using Vulcan.VO;
 using System.Runtime.InteropServices;
 
@@ -38,6 +34,40 @@ namespace CalvaVex.ReportPro3
 		protected cPushButton oCCCancelBtn;
 		public bool IsPixels;
 		private string cPassword;
+
+		/// <summary>rpReportCfgDlg(oOwner): the modal dialog of the report's title, comments, print file, grid and password.</summary>
+		public rpReportCfgDlg(params __Usual[] args) : base(new __Usual[] { args[0], (__Usual)"rpReportCfgDlg", (__Usual)true })
+		{
+			oDCTitleText = new cTextControl(_At(this, 100, 10, 10, 440, 20));
+			oDCTitleEdit = new cSingleLineEdit(_At(this, 101, 10, 30, 440, 22));
+			oDCCommentsText = new cTextControl(_At(this, 102, 10, 60, 440, 20));
+			oDCCommentsEdit = new cMultiLineEdit(_At(this, 103, 10, 80, 440, 60));
+			oDCPrintToFileText = new cTextControl(_At(this, 104, 10, 150, 440, 20));
+			oDCPrintToFileEdit = new cSingleLineEdit(_At(this, 105, 10, 170, 440, 22));
+			oDCSupport1ofN = new cCheckBox(_At(this, 106, 10, 200, 440, 20));
+			oDCGridGroup = new cGroupBox(_At(this, 107, 10, 225, 215, 80));
+			oDCHorzGridText = new cTextControl(_At(this, 108, 20, 245, 80, 20));
+			oDCHorizontalGridEdit = new cMaskedEdit(_At(this, 109, 100, 245, 60, 22));
+			oDCVertGridText = new cTextControl(_At(this, 110, 20, 270, 80, 20));
+			oDCVerticalGridEdit = new cMaskedEdit(_At(this, 111, 100, 270, 60, 22));
+			oCCInchesBtn = new cRadioButton(_At(this, 112, 165, 245, 55, 20));
+			oCCPixelsBtn = new cRadioButton(_At(this, 113, 165, 270, 55, 20));
+			oDCPasswordGroup = new cGroupBox(_At(this, 114, 235, 225, 215, 80));
+			oDCPasswordText = new cTextControl(_At(this, 115, 245, 245, 90, 20));
+			oDCPasswordEdit = new cSingleLineEdit(_At(this, 116, 335, 245, 105, 22));
+			oDCRetypePasswordText = new cTextControl(_At(this, 117, 245, 270, 90, 20));
+			oDCRetypePasswordEdit = new cSingleLineEdit(_At(this, 118, 335, 270, 105, 22));
+			oCCOkBtn = new cPushButton(_At(this, 1, 290, 315, 75, 24));
+			oCCOkBtn.HyperLabel = new __Symbol("OKBTN");
+			oCCCancelBtn = new cPushButton(_At(this, 2, 375, 315, 75, 24));
+			oCCCancelBtn.HyperLabel = new __Symbol("CANCELBTN");
+		}
+
+		// the arguments of a control of oOwner with its ID, origin and size
+		internal static __Usual[] _At(cWindow oOwner, int nID, int nX, int nY, int nWidth, int nHeight)
+		{
+			return new __Usual[] { oOwner, (__Usual)nID, new cPoint(new __Usual[] { (__Usual)nX, (__Usual)nY }), new cDimension(new __Usual[] { (__Usual)nWidth, (__Usual)nHeight }) };
+		}
 
 		public virtual int HGrid
 		{
@@ -281,6 +311,17 @@ namespace CalvaVex.ReportPro3
 		protected cPushButton oCCCancelBtn;
 		private string cPassword;
 		protected uint nTries;
+
+		/// <summary>rpReportLogDlg(oOwner): the modal dialog asking for the password of a report.</summary>
+		public rpReportLogDlg(params __Usual[] args) : base(new __Usual[] { args[0], (__Usual)"rpReportLogDlg", (__Usual)true })
+		{
+			oDCPasswordText = new cTextControl(rpReportCfgDlg._At(this, 100, 10, 12, 90, 20));
+			oDCPassword = new cSingleLineEdit(rpReportCfgDlg._At(this, 101, 100, 10, 150, 22));
+			oCCOkBtn = new cPushButton(rpReportCfgDlg._At(this, 1, 90, 45, 75, 24));
+			oCCOkBtn.HyperLabel = new __Symbol("OKBTN");
+			oCCCancelBtn = new cPushButton(rpReportCfgDlg._At(this, 2, 175, 45, 75, 24));
+			oCCCancelBtn.HyperLabel = new __Symbol("CANCELBTN");
+		}
 
 		public virtual bool InitParams(string cPassword)
 		{

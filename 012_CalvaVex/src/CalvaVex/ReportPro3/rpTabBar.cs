@@ -32,6 +32,23 @@ namespace CalvaVex.ReportPro3
 
         protected cPoint      oDragPoint;
 
+    /// <summary>rpTabBar(oDesigner): the bar of the section tabs along the bottom of the report window, with
+    /// the buttons for background mode and for scrolling the tabs (each runs the method of its name).</summary>
+    public rpTabBar(params __Usual[] args) : base(new __Usual[] { args[0], (__Usual)103 })
+    {
+        this.oDesigner = __Usual.ToObject(args[0]) as rpDesigner;
+        this.nLeftTab = 1;
+        this.aPoints = new __Array(new __Usual[0]);
+        // WS_CHILD | WS_VISIBLE | BS_AUTOCHECKBOX | BS_PUSHLIKE: the background button stays down
+        this.oBkGndBtn = new cSpeedButton(new __Usual[] { this, (__Usual)1, new cPoint(new __Usual[] { (__Usual)1, (__Usual)1 }), new cDimension(new __Usual[] { (__Usual)16, (__Usual)16 }), (__Usual)"", (__Usual)0x50001003 });
+        this.oBkGndBtn.HyperLabel = new __Symbol("BKGNDBTN");
+        ((cPushButton)(this.oBkGndBtn)).Icon = new RPTABBACKUPICON();
+        this.oLeftBtn = new cSpeedButton(new __Usual[] { this, (__Usual)2, new cPoint(new __Usual[] { (__Usual)17, (__Usual)1 }), new cDimension(new __Usual[] { (__Usual)16, (__Usual)16 }), (__Usual)"<" });
+        this.oLeftBtn.HyperLabel = new __Symbol("LEFTBTN");
+        this.oRightBtn = new cSpeedButton(new __Usual[] { this, (__Usual)3, new cPoint(new __Usual[] { (__Usual)33, (__Usual)1 }), new cDimension(new __Usual[] { (__Usual)16, (__Usual)16 }), (__Usual)">" });
+        this.oRightBtn.HyperLabel = new __Symbol("RIGHTBTN");
+    }
+
     public virtual void BkGndBtn() 
     {
         if (((cRadioButton)(this.oBkGndBtn)).Pressed) 
@@ -49,7 +66,7 @@ namespace CalvaVex.ReportPro3
         
     }
 
-    public override int Dispatch(cEvent oEvent) 
+    public override unsafe int Dispatch(cEvent oEvent) 
     {
         if (oEvent.uMsg == WM_NCHITTEST)
         {
