@@ -186,21 +186,7 @@ public unsafe struct RPAPageExportData
 	public void* hMetaFile;
 }
 
-[VOStruct(44, 4)]
-public unsafe struct RPPageExportData
-{
-	public uint nVersion;
-	public void* hPrinterDC;
-	public int nPaperSize;
-	public int nPaperBin;
-	public int nPaperWidth;
-	public int nPaperLength;
-	public __WinBool lLandscape;
-	public int nLeftMargin;
-	public int nTopMargin;
-	public int nRightMargin;
-	public int nBottomMargin;
-}
+// RPPageExportData: declared in CalvaVex.Classmate (cPrinter hands it to the export filters).
 
 [VOStruct(236, 4)]
 public unsafe struct RTFState

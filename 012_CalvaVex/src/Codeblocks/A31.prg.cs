@@ -433,7 +433,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public virtual bool Destroy()
+        public override bool Destroy()
         {
             aText = null;
             return base.Destroy();
@@ -445,7 +445,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public virtual bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
+        public override bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
         {
             uint nCount, nIndex;
 

@@ -156,4 +156,56 @@ namespace Codeblocks
             return AAdd(oOptions.aOptions, Codeblock._BlockArg(aArgs, 0));
         }
     }
+
+    /// <summary>{|| 0}: the value of graph column value 1 when its expression does not compile.</summary>
+    internal sealed class ZeroBlockOne : Codeblock
+    {
+        internal ZeroBlockOne() : base(0)
+        {
+        }
+
+        public override __Usual Eval(params __Usual[] aArgs)
+        {
+            return (__Usual)0;
+        }
+    }
+
+    /// <summary>{|| 0}: the value of graph column value 2 when its expression does not compile.</summary>
+    internal sealed class ZeroBlockTwo : Codeblock
+    {
+        internal ZeroBlockTwo() : base(0)
+        {
+        }
+
+        public override __Usual Eval(params __Usual[] aArgs)
+        {
+            return (__Usual)0;
+        }
+    }
+
+    /// <summary>{|| 0}: the value of graph column value 3 when its expression does not compile.</summary>
+    internal sealed class ZeroBlockThree : Codeblock
+    {
+        internal ZeroBlockThree() : base(0)
+        {
+        }
+
+        public override __Usual Eval(params __Usual[] aArgs)
+        {
+            return (__Usual)0;
+        }
+    }
+
+    /// <summary>{|| 0}: the value of graph column value 4 when its expression does not compile.</summary>
+    internal sealed class ZeroBlockFour : Codeblock
+    {
+        internal ZeroBlockFour() : base(0)
+        {
+        }
+
+        public override __Usual Eval(params __Usual[] aArgs)
+        {
+            return (__Usual)0;
+        }
+    }
 }

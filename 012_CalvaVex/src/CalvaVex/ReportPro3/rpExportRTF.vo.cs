@@ -474,7 +474,7 @@ namespace CalvaVex.ReportPro3
             return WriteStream(cStream);
         }
 
-        public virtual bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
+        public override bool ExportMF(RPPageExportData* sPED, void* hMetaFile, int nPageNo)
         {
             string cStream;
             nCurrentX = 0;
@@ -746,7 +746,7 @@ namespace CalvaVex.ReportPro3
 
         public override bool StretchDIB(int nX, int nY, int nWidth, int nHeight,
                                         _WINBITMAPINFO* sBMI, uint nBMIByteCount,
-                                        byte* pImageBits, uint nImageByteCount)
+                                        byte* pImageBits, uint nImageByteCount, _winEMRSTRETCHDIBITS* sEmrStretchDibBits)
         {
             string cStream;
             cStream = @"{\shp{\*\shpinst\shpbxmargin\shpbymargin\shpz0";

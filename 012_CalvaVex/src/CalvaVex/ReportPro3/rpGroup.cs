@@ -9,7 +9,7 @@ using Vulcan;
 using static PririZa.Functions;
 using System.Xml.Linq;
 using System;
-using PelroMex_Interface;
+using Codeblocks;
 
 namespace CalvaVex.ReportPro3
 {
@@ -24,6 +24,13 @@ namespace CalvaVex.ReportPro3
         public rpBand oHeader, oFooter;
         public __Usual xValue;
         public int nMembers;
+
+        /// <summary>The group's value block (the callers' name for ValueBlock).</summary>
+        public __Usual bBlk
+        {
+            get { return ValueBlock; }
+            set { ValueBlock = value; }
+        }
 
         public rpGroup()
         {
@@ -45,7 +52,7 @@ namespace CalvaVex.ReportPro3
         {
             SetReportProState( 4121u );
             cName = oXml.Attribute( "Name" ).Value;
-            cExp  = oXml.Attribute( "Exp" ).Value;
+            cExp  = oXml.Element( "Exp" ) != null ? oXml.Element( "Exp" ).Value : oXml.Attribute( "Exp" ).Value;
             return true;
         }
         public virtual bool ExportCfg( rpFileIO oFileIO )
@@ -60,6 +67,16 @@ namespace CalvaVex.ReportPro3
             // fixed-width prefix in front of the record.
             oFileIO.Write( VulcanRTFuncs.Functions.Str( (uint) cRet.Length, 10, 0 ) );
             oFileIO.Write( cRet );
+            return true;
+        }
+        /// <summary>Reads back the record that ExportCfg writes.</summary>
+        public virtual bool ImportCfg( rpFileIO oFileIO )
+        {
+            SetReportProState( 4121u );
+            oFileIO.Read( 2 );
+            string[] aParts = oFileIO.Read( (int) VulcanRTFuncs.Functions.Val( oFileIO.Read( 10 ) ) ).Split( '\u0001' );
+            cName = aParts[0];
+            cExp  = aParts.Length > 1 ? aParts[1] : "";
             return true;
         }
         public virtual bool InitExpressions( rpBaseSection oSection, __Array aFlds, uint nFlds, __Array aVars, uint nVars )

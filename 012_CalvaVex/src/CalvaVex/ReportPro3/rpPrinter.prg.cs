@@ -1,3 +1,4 @@
+using System.Xml.Linq;
 using Vulcan;
 using CalvaVex.Classmate;
 using Functions = WelnoRix.Functions;
@@ -23,6 +24,70 @@ namespace CalvaVex.ReportPro3
 		public string ExportFileName;
 
 		public bool Printed;
+
+		public static implicit operator __Usual(rpPrinter o) { return __Usual.op_Implicit((object)o); }
+
+		/// <summary>rpPrinter([oOwner], [oPrintServer]): the system's default printer, no export filter chosen.</summary>
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oPrintServer" })]
+		public rpPrinter(params __Usual[] args) : base(args)
+		{
+			this.ReportTitle = "";
+			this.ExportCaption = "";
+			this.ExportMessage = "";
+			this.ExportFileName = "";
+			this.ExportFilterClass = new __Symbol((string)null);
+			this.ExportWindowClass = new __Symbol((string)null);
+		}
+
+		/// <summary>The printer settings of a report (.rpt): one record of the printer's DEVMODE and DEVNAMES, each in Base64.</summary>
+		public virtual bool ExportCfg(rpFileIO oFileIO)
+		{
+			string cData = this.B64DevMode + "\x0001" + this.B64DevNames + "\x0001";
+			oFileIO.Write("01");
+			oFileIO.Write(VulcanRTFuncs.Functions.Str((__Usual)(uint)cData.Length, (__Usual)10, (__Usual)0));
+			oFileIO.Write(cData);
+			return true;
+		}
+
+		/// <summary>Reads back the record that ExportCfg writes and sets the printer from it.</summary>
+		public virtual bool ImportCfg(rpFileIO oFileIO)
+		{
+			oFileIO.Read(2);
+			int nLen = (int)VulcanRTFuncs.Functions.Val(oFileIO.Read(10));
+			string[] aParts = oFileIO.Read(nLen).Split('\x0001');
+			if (aParts.Length >= 2)
+			{
+				this._SetPrinterCfg(aParts[0], aParts[1]);
+			}
+			return true;
+		}
+
+		/// <summary>The printer settings of a report (.rptx): a Printer element with the DEVMODE and DEVNAMES in Base64.</summary>
+		public virtual XElement ExportCfg2Xml()
+		{
+			XElement oXml = new XElement("Printer");
+			oXml.Add(new XElement("DevMode", this.B64DevMode));
+			oXml.Add(new XElement("DevNames", this.B64DevNames));
+			return oXml;
+		}
+
+		/// <summary>Sets the printer from the element that ExportCfg2Xml writes; a report without one keeps the printer as it is.</summary>
+		public virtual bool ImportCfgFromXml(XElement oXml)
+		{
+			if (oXml != null)
+			{
+				this._SetPrinterCfg(oXml.Element("DevMode") == null ? "" : oXml.Element("DevMode").Value, oXml.Element("DevNames") == null ? "" : oXml.Element("DevNames").Value);
+			}
+			return true;
+		}
+
+		private void _SetPrinterCfg(string cB64Mode, string cB64Names)
+		{
+			if (!VulcanRTFuncs.Functions.Empty(cB64Names) || !VulcanRTFuncs.Functions.Empty(cB64Mode))
+			{
+				this.SetPrinterConfig(cB64Mode, cB64Names);
+			}
+		}
 
 		public override unsafe void _InitPageExportDataStructure(RPPageExportData* sPED)
 		{

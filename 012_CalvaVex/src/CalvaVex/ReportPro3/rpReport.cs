@@ -155,7 +155,7 @@ namespace CalvaVex.ReportPro3
 			this.cReportComments = "";
 			this.cPrintFile = "";
 			this.aSectionStack = __Array.__ArrayNew(0);
-			VulcanRTFuncs.Functions.Default(ref parent, null);
+			VulcanRTFuncs.Functions.Default(ref parent, __Usual._NIL);
 			if (WelnoRix.Functions.nInitCount < 1)
 			{
 				PririZa.Functions.ErrorMsg(parent, "Initialization Error!", "You must call the ReportProInit() function before using ReportPro.  See 'Initializing ReportPro' in the developer's help.");
@@ -172,7 +172,7 @@ namespace CalvaVex.ReportPro3
 				this.lGridOn = false;
 				this.lSnapOn = false;
 				this.lProofOn = true;
-				this.oPrinter = new rpPrinter(parent, (__Usual)this);
+				this.oPrinter = new rpPrinter(parent, __Usual.op_Implicit(this));
 				if (!(this.oPrinter.IsValid))
 				{
 					PririZa.Functions.ErrorMsg((__Usual)this.oParent, PririZa.Functions.rpLangString(4203U), PririZa.Functions.rpLangString(4317U));
@@ -237,7 +237,7 @@ namespace CalvaVex.ReportPro3
 				catch
 				{
 					success = false;
-					PririZa.Functions.ErrorMsg((__Usual)this, PririZa.Functions.rpLangString(4843U), PririZa.Functions.rpLangString(4841U));
+					PririZa.Functions.ErrorMsg(__Usual.op_Implicit(this), PririZa.Functions.rpLangString(4843U), PririZa.Functions.rpLangString(4841U));
 				}
 				file.FileClose();
 				VulcanRTFuncs.Functions.SetDecimalSep(oldDecimalSep);
@@ -1588,7 +1588,7 @@ namespace CalvaVex.ReportPro3
 		/// <returns>A bool value</returns>
 		public virtual bool PushSection(rpSection oSection)
 		{
-			VulcanRTFuncs.Functions.AAdd(this.aSectionStack, (__Usual)oSection);
+			VulcanRTFuncs.Functions.AAdd(this.aSectionStack, __Usual.op_Implicit(oSection));
 			this.nStacked = this.nStacked + 1U;
 			bool result = true;
 			return result;
@@ -1864,7 +1864,7 @@ namespace CalvaVex.ReportPro3
 			catch
 			{
 				success = false;
-				PririZa.Functions.ErrorMsg((__Usual)this, PririZa.Functions.rpLangString(4843U), PririZa.Functions.rpLangString(4841U));
+				PririZa.Functions.ErrorMsg(__Usual.op_Implicit(this), PririZa.Functions.rpLangString(4843U), PririZa.Functions.rpLangString(4841U));
 			}
 			writer = System.Xml.XmlWriter.Create(cFile);
 			report.WriteTo(writer);
@@ -1966,7 +1966,7 @@ namespace CalvaVex.ReportPro3
 						rpSection section;
 						try
 						{
-							section = (rpSection)VulcanRTFuncs.Functions.CreateInstance(VulcanRTFuncs.Functions.String2Symbol("CalvaVex.ReportPro3." + className), (__Usual)this, (__Usual)0, null);
+							section = (rpSection)VulcanRTFuncs.Functions.CreateInstance(VulcanRTFuncs.Functions.String2Symbol("CalvaVex.ReportPro3." + className), __Usual.op_Implicit(this), (__Usual)0, __Usual._NIL);
 						}
 						catch
 						{
@@ -1974,7 +1974,7 @@ namespace CalvaVex.ReportPro3
 							error.Description = PririZa.Functions.rpLangString(4033U) + className;
 							throw error;
 						}
-						VulcanRTFuncs.Functions.AAdd(this.aSections, (__Usual)section);
+						VulcanRTFuncs.Functions.AAdd(this.aSections, __Usual.op_Implicit(section));
 						section.ImportCfgFromXml(sectionElement, scaleX, scaleY, this.cDefaultDataPath, reportPath, this.cDataDict);
 					}
 
