@@ -205,7 +205,7 @@ namespace CalvaVex.ReportPro3
 			}
 			else
 			{
-				PririZa.Functions.ErrorMsg((__Usual)(object)null, PririZa.Functions.rpLangString(4058U), string.Concat(PririZa.Functions.rpLangString(4054U), cFile));
+				PririZa.Functions.ErrorMsg(__Usual._NIL, PririZa.Functions.rpLangString(4058U), string.Concat(PririZa.Functions.rpLangString(4054U), cFile));
 			}
 		}
 

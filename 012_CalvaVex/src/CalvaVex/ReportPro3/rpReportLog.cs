@@ -153,7 +153,7 @@ namespace CalvaVex.ReportPro3
 
 			if (mismatch)
 			{
-				PririZa.Functions.ErrorMsg((__Usual)(object)this, this.Caption, PririZa.Functions.rpLangString(4932u));
+				PririZa.Functions.ErrorMsg(this, this.Caption, PririZa.Functions.rpLangString(4932u));
 				((cTextControl)oDCPasswordEdit).TextValue = PririZa.Functions.Decrypt(cPassword, PasswordKey);
 				oDCPasswordEdit.Modified = false;
 				((cTextControl)oDCRetypePasswordEdit).TextValue = "";
@@ -345,7 +345,7 @@ namespace CalvaVex.ReportPro3
 			}
 			else
 			{
-				PririZa.Functions.ErrorMsg((__Usual)(object)this, PririZa.Functions.rpLangString(4203u), PririZa.Functions.rpLangString(5032u));
+				PririZa.Functions.ErrorMsg(this, PririZa.Functions.rpLangString(4203u), PririZa.Functions.rpLangString(5032u));
 				nTries = nTries + 1u;
 				if (nTries < 3u)
 				{
