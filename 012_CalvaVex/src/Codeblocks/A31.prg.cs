@@ -57,6 +57,12 @@ namespace CalvaVex.ReportPro3
     {
         public rpEmbeddedSection oSection;
 
+        /// <summary>rpEmbeddedSectionObj(oOwner, oOrigin, oSize): the object in a band that holds an embedded section.</summary>
+        [ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize" })]
+        public rpEmbeddedSectionObj(params __Usual[] args) : base(args)
+        {
+        }
+
         public override void TagUsedFields(__Array aFlds, uint nFlds)
         {
             base.TagUsedFields(aFlds, nFlds);
@@ -189,7 +195,7 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
-        public virtual bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
+        public override bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
         {
             string cClass = "";
             int nFlag = 0;
@@ -541,4 +547,22 @@ namespace CalvaVex.ReportPro3
             return WriteStream(cText + "\r" + "\n");
         }
     }
+}
+
+namespace CalvaVex.ReportPro3
+{
+	/// <summary>The edit actions that CanPerformEditAction is asked about (as the designer's edit menu numbers them).</summary>
+	internal static class rpEdit
+	{
+		internal const int Cut = 1;
+		internal const int Paste = 2;
+		internal const int Delete = 3;
+		internal const int Copy = 4;
+	}
+
+	/// <summary>The drawn object types (ObjType, CreateRpDrawObject).</summary>
+	internal static class rpObj
+	{
+		internal const int EmbeddedSection = 7;
+	}
 }

@@ -1476,7 +1476,7 @@ namespace WelnoRix
 			oDefaultFont.Underline=oIni.GetLogic("Default Font", "FontUnderline", false);
 			oDefaultFont.Strikethru=oIni.GetLogic("Default Font", "FontStrikeOut", false);
 			oDefaultFont.Height=(int)(-Round(Val(oIni.GetString("Default Font", "FontSize", "10"))*(__Usual)new __VOFloat(20.0, 0, 0), 0));
-			nDefaultFontColor=RGB((byte)oIni.GetInt("Default Font", "FontColorRed", 0), (byte)oIni.GetInt("Default Font", "FontColorGreen", 0), (byte)oIni.GetInt("Default Font", "FontColorBlue", 0));
+			nDefaultFontColor=(uint)VulcanRTFuncs.Functions.RGB((byte)oIni.GetInt("Default Font", "FontColorRed", 0), (byte)oIni.GetInt("Default Font", "FontColorGreen", 0), (byte)oIni.GetInt("Default Font", "FontColorBlue", 0));
 			int liYield=oIni.GetInt("Engine", "Yield", 100);
 			liYield=((liYield <= 0) ? 100 : liYield);
 			SetYieldRate(liYield);

@@ -16,5 +16,23 @@ namespace CalvaVex.ReportPro3
         public rpAPrintServer()
         {
         }
+
+        /// <summary>Prints (or exports) the archive shown by oViewerControl through oPrinter.</summary>
+        public virtual bool InitParams(rpArchiveViewerControl oViewerControl, rpPrinter oPrinter, string cTitle)
+        {
+            this.oViewerControl = oViewerControl;
+            this.oPrinter = oPrinter;
+            this.nPageNo = 0;
+            oPrinter.ReportTitle = cTitle;
+            oPrinter.PrintJobTitle = cTitle;
+            return true;
+        }
+
+        public virtual bool Destroy()
+        {
+            this.oViewerControl = null;
+            this.oPrinter = null;
+            return true;
+        }
     }
 }

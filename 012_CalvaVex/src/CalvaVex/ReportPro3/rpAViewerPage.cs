@@ -39,6 +39,21 @@ public class rpAViewerPage : cCustomControl
 	protected unsafe RPAPageExportData* sPED;
 	public int nPageNo;
 
+	/// <summary>rpAViewerPage(oViewer): one page view of the archive viewer.</summary>
+	[Vulcan.Internal.ClipperCallingConvention(new string[] { "oViewer" })]
+	public rpAViewerPage(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL, (__Usual)100 })
+	{
+		oViewer = args != null && args.Length > 0 ? __Usual.ToObject(args[0]) as rpArchiveViewerControl : null;
+		oPgBdr = new cBoundingBox(new __Usual[0]);
+		nPageNo = 1;
+	}
+
+	/// <summary>Shows page nPage of the archive (its metafile is read from the archive: issue 23's part).</summary>
+	public virtual void GetMetaPage(int nPage)
+	{
+		nPageNo = nPage;
+	}
+
 	public virtual void CalcPageSize()
 	{
 		cBoundingBox oArea;
@@ -286,7 +301,7 @@ public class rpAViewerPage : cCustomControl
 		void* hInnerRgn;
 		cBoundingBox oArea;
 
-		hDC = oEvent.wParam;
+		hDC = (void*)oEvent.wParam;
 		oArea = CanvasArea;
 		hOuterRgn = Win32.CreateRectRgn(oArea.Left, oArea.Top, oArea.Right, oArea.Bottom);
 		if (oPgBdr.Width < 2 || oPgBdr.Height < 2)

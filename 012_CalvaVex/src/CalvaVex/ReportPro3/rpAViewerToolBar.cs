@@ -8,6 +8,12 @@ namespace CalvaVex.ReportPro3
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     public class rpAViewerToolBar : cPreviewToolBar
     {
+        /// <summary>rpAViewerToolBar(oOwner).</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner" })]
+        public rpAViewerToolBar(params __Usual[] args) : base(args)
+        {
+        }
+
         public override void AddToolbarItems()
         {
             cToolBarItem item = new cToolBarItem();

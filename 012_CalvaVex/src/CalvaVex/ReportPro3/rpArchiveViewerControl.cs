@@ -8,6 +8,36 @@ namespace CalvaVex.ReportPro3
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     public partial class rpArchiveViewerControl : cCustomControl
     {
+        /// <summary>rpArchiveViewerControl(oOwner, nID, [oPoint], [oDimension], [kStyle], [kExStyle], [oToolBar]).</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "nID", "oPoint", "oDimension", "kStyle", "kExStyle", "oToolBar" })]
+        public rpArchiveViewerControl(params __Usual[] args) : base(_ControlArgs(args))
+        {
+            cFileName = "";
+            cRptTitle = "";
+            aPages = new Vulcan.__Array(new __Usual[0]);
+            aSplitBars = new Vulcan.__Array(new __Usual[0]);
+            oRPAToolbar = args != null && args.Length > 6 ? __Usual.ToObject(args[6]) as cToolbar : null;
+            oPrinter = new rpPrinter(new __Usual[] { __Usual.op_Implicit(this) });
+            VulcanRTFuncs.Functions.AAdd(aPages, __Usual.op_Implicit(new rpAViewerPage(new __Usual[] { __Usual.op_Implicit(this) })));
+        }
+
+        private static __Usual[] _ControlArgs(__Usual[] args)
+        {
+            __Usual[] aArgs = new __Usual[System.Math.Min(args == null ? 0 : args.Length, 6)];
+            if (aArgs.Length > 0)
+            {
+                System.Array.Copy(args, aArgs, aArgs.Length);
+            }
+            return aArgs;
+        }
+
+        /// <summary>Opens a report archive (.RPA) and shows its first page; an empty name asks for the file.
+        /// Reading the archive is issue 23's part: until then no archive opens.</summary>
+        public virtual bool LoadRPA(string cFile)
+        {
+            return false;
+        }
+
         protected cToolbar oRPAToolbar;
         protected rpPrinter oPrinter;
 

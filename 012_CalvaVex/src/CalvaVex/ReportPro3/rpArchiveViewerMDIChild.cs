@@ -9,6 +9,12 @@ namespace CalvaVex.ReportPro3
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     public class rpArchiveViewerMDIChild : cMDIChild
     {
+        /// <summary>rpArchiveViewerMDIChild(oOwner): the archive viewer in the shell.</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner" })]
+        public rpArchiveViewerMDIChild(params __Usual[] args) : base(args)
+        {
+        }
+
         protected rpArchiveViewerControl oViewerControl;
 
         public virtual void Menu_PageFirst()
@@ -220,7 +226,7 @@ namespace CalvaVex.ReportPro3
 
         public unsafe override int OnMenuSelect(cMenuSelectEvent oEvent)
         {
-            if ((oEvent.lParam == (IntPtr)oMenu.hFileMenu) && (VulcanRTFuncs.Functions.LoWord(oEvent.wParam) == 8))
+            if (((IntPtr)oEvent.lParam == (IntPtr)oMenu.hFileMenu) && (VulcanRTFuncs.Functions.LoWord(oEvent.wParam) == 8))
             {
                 WelnoRix.Functions.UpdateQuickFileMenu(oMenu, 8, (cMDIShell)oParent);
             }

@@ -212,10 +212,17 @@ namespace CalvaVex.ReportPro3
 			return true;
 		}
 
-		/// <summary>Reads the field's own record (after the rectangle's) as ExportCfg writes it.</summary>
-		public virtual bool ImportFieldCfg(rpFileIO oFileIO)
+		/// <summary>Reads back what ExportCfg writes: the rectangle's record, then the field's own.</summary>
+		public override bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
 		{
-			oFileIO.Read(2);
+			if (!base.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, 4128))
+			{
+				return false;
+			}
+			if (oFileIO.Read(2) != "02")
+			{
+				return false;
+			}
 			string cBuffer = oFileIO.Read((int)Val(oFileIO.Read(5)));
 			string[] aParts = cBuffer.Split(new char[] { '\u0001' }, 7);
 			if (aParts.Length < 7)
@@ -230,6 +237,33 @@ namespace CalvaVex.ReportPro3
 			PrintDups = aParts[5] == "Y";
 			string cFont = aParts[6];
 			nFontColor = FontImport(oFont, ref cFont);
+			return true;
+		}
+
+		/// <summary>Prints the box and the expression's value (a repeated value is left out unless PrintDups).</summary>
+		public override unsafe int Print(rpPrinter oDC, int nXOffset, int nYOffset, int nMaxPos, bool lRePrint, string cReserved)
+		{
+			int nBottom = base.Print(oDC, nXOffset, nYOffset, nMaxPos, lRePrint, cReserved);
+			if (lRePrint)
+			{
+				return nBottom;
+			}
+			string cText = string.IsNullOrEmpty(cReserved) ? FieldText : cReserved;
+			if (!PrintDups && IsString(xLastValue) && (string)xLastValue == cText)
+			{
+				return nBottom;
+			}
+			xLastValue = cText;
+			rpDrawTextLines(oDC.hDC, cText, oFont, nFontColor, nPrintClientLeft + nXOffset, nPrintClientTop + nYOffset, nPrintClientRight + nXOffset, nPrintClientBottom + nYOffset, nTextAlignment);
+			return nBottom;
+		}
+
+		/// <summary>Paints the box and, in the designer, the expression.</summary>
+		public override unsafe bool Paint(cHDC oDC, int nYOffset, bool lFocused, bool lProof, bool lFakeBorder, string cReserved)
+		{
+			base.Paint(oDC, nYOffset, lFocused, lProof, lFakeBorder, cReserved);
+			rpDrawTextLines(oDC.hDC, string.IsNullOrEmpty(cReserved) ? Expression : cReserved, oFont, nFontColor,
+				AbsLeft + LeftThickness / 2, AbsTop + TopThickness / 2 + nYOffset, AbsRight - RightThickness / 2, AbsBottom - BottomThickness / 2 + nYOffset, nTextAlignment);
 			return true;
 		}
 

@@ -7,6 +7,12 @@ namespace CalvaVex.ReportPro3
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     public class rpPreviewControl : cPreviewControl
     {
+        /// <summary>rpPreviewControl(oOwner, nID, oPoint, oDimension, kStyle, kExStyle, oPrinter, uToolBar).</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "nID", "oPoint", "oDimension", "kStyle", "kExStyle", "oPrinter", "uToolBar" })]
+        public rpPreviewControl(params __Usual[] args) : base(args)
+        {
+        }
+
         public override int OnTimer(cEvent oEvent)
         {
             if (nPendingFetch == -2)

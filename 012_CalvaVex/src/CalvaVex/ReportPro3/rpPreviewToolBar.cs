@@ -8,6 +8,12 @@ namespace CalvaVex.ReportPro3
 //=========================================================================
 public class rpPreviewToolBar : cPreviewToolBar
 {
+        /// <summary>rpPreviewToolBar(oOwner).</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner" })]
+        public rpPreviewToolBar(params __Usual[] args) : base(args)
+        {
+        }
+
     //-------------------------------------------------------------------------
     public override void AddToolbarItems()
     {
@@ -176,4 +182,23 @@ public class rpPreviewToolBar : cPreviewToolBar
         }
     }
 }
+}
+
+namespace CalvaVex.ReportPro3
+{
+	/// <summary>The language string IDs of the preview toolbar's tips (the archive viewer's toolbar uses the same).</summary>
+	internal static class __LSTRING_IDENTIFIER
+	{
+		internal const uint __LSTRING_CLOSE = 4327u;
+		internal const uint __LSTRING_PRINT = 4084u;
+		internal const uint __LSTRING_EXPORT = 4193u;
+		internal const uint __LSTRING_GOTO_FIRSTPAGE = 4074u;
+		internal const uint __LSTRING_GOTO_PREVPAGE = 4082u;
+		internal const uint __LSTRING_GOTO_NEXTPAGE = 4080u;
+		internal const uint __LSTRING_GOTO_LASTPAGE = 4078u;
+		internal const uint __LSTRING_PREVIEW_GOTOPAGE = 4076u;
+		internal const uint __LSTRING_PREVIEW_PAGEVIEW_SINGLE = 4199u;
+		internal const uint __LSTRING_PREVIEW_PAGEVIEW_DOUBLE = 4200u;
+		internal const uint __LSTRING_PREVIEW_SPLITBARLOCK = 4201u;
+	}
 }

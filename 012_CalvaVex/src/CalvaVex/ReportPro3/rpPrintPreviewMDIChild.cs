@@ -7,6 +7,12 @@ namespace CalvaVex.ReportPro3
 //===========================================================================
 public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
 {
+        /// <summary>rpPrintPreviewMDIChild(oOwner, oPrinter).</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oPrinter" })]
+        public rpPrintPreviewMDIChild(params __Usual[] args) : base(args)
+        {
+        }
+
     //-------------------------------------------------------------------------
     public virtual __Usual Menu_PageFirst()
     {
@@ -284,7 +290,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
         nRetVal = 0;
 
         //=========================================================================
-        this.SetIcon(IMAGE.IMAGE_ICON_SMALL, new cPreviewIcon());
+        this.SetIcon(0 /* ICON_SMALL */, new cPreviewIcon());
 
         //=========================================================================
         this.Caption = this.oPrinter.PreviewCaption;
@@ -296,7 +302,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
         this.ToolBar = new rpPreviewToolBar(this);
 
              
-        this.oPreviewControl = new rpPreviewControl(this, 1000, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual._NIL, this.oPrinter, this.oToolBar);
+        this.oPreviewControl = new rpPreviewControl(this, 1000, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual.op_Implicit(this.oPrinter), this.oToolBar);
 
 
         // REPOSITION
@@ -333,7 +339,7 @@ public class rpPrintPreviewMDIChild : cPrintPreviewMDIChild
     //-------------------------------------------------------------------------
     public override unsafe int OnMenuSelect(cMenuSelectEvent oEvent)
     {
-        if ((oEvent.lParam == (IntPtr)this.oMenu.hFileMenu) && (VulcanRTFuncs.Functions.LoWord(oEvent.wParam) == 8))
+        if (((IntPtr)oEvent.lParam == (IntPtr)this.oMenu.hFileMenu) && (VulcanRTFuncs.Functions.LoWord(oEvent.wParam) == 8))
         {
             WelnoRix.Functions.UpdateQuickFileMenu(this.oMenu, 8, (cMDIShell)this.oParent);
         }

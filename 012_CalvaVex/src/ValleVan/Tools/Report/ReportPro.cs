@@ -37,7 +37,7 @@ namespace ValleVan.Tools.Report
 			{
 				return;
 			}
-			__report.oParent = new WindowFromHandle((int)hParent);
+			__report.oParent = new WindowFromHandle((IntPtr)(long)hParent);
 			__report.oPrinter.WindowOwner = __report.oParent;
 		}
 

@@ -1,8 +1,5 @@
 using System;
 using Vulcan;
-using Vulcan.Data;
-using Vulcan.NET;
-using Vulcan.Windows;
 using CalvaVex.Classmate;
 
 namespace ValleVan.Tools.Report
