@@ -1,5 +1,4 @@
 using Vulcan;
-using Vulcan.ClipperRTL;
 namespace Codeblocks
 {
     sealed class ChildSectionMatchBlock : Codeblock

@@ -1,11 +1,8 @@
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using Vulcan;
-using Vulcan.Windows;
 using CalvaVex.Classmate;
 using CalvaVex.ReportPro3;
-using CalvaVex.ReportPro3.Designer;
-using CalvaVex.ReportPro3.Rdd;
 
 namespace Codeblocks
 {

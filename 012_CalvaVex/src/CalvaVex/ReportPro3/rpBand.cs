@@ -69,6 +69,9 @@ namespace CalvaVex.ReportPro3
 
         public int nWhiteSpace;
 
+        public static implicit operator Vulcan.__Usual(rpBand o) { return Vulcan.__Usual.op_Implicit((object)o); }
+        public static explicit operator rpBand(Vulcan.__Usual u) { return (rpBand)Vulcan.__Usual.ToObject(u); }
+
         /// <summary>
         /// The ctor
         /// </summary>

@@ -14,6 +14,21 @@ namespace CalvaVex.ReportPro3
 	public class rpCrossTabSection : rpSection
 	{
 
+		/// <summary>(oReport, nType, oParent): a cross-tab section (see rpSection).</summary>
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oReport", "nType", "oParent" })]
+		public rpCrossTabSection(params Usual[] args) : base(args)
+		{
+		}
+
+		public rpCrossTabSection(rpReport oReport, int nType, object oParent)
+			: this(new Usual[] { Usual.op_Implicit((object)oReport), nType, oParent == null ? Usual._NIL : Usual.op_Implicit(oParent) })
+		{
+		}
+
+		public rpCrossTabSection(rpReport oReport, int nType, rpSection oParent) : this(oReport, nType, (object)oParent)
+		{
+		}
+
 		public override string AbstractName { get {
 			var n = "";
 			n = Functions.Chr(167) + " " + Functions.AllTrim(Functions.Str(this.SectionNo, 3, 0)) + ": " + rpLangString(4848);

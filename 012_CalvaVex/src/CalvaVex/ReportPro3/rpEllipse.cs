@@ -14,6 +14,11 @@ namespace CalvaVex.ReportPro3
     [System.Runtime.InteropServices.StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     public class rpEllipse : rpRectangle
     {
+        /// <summary>(oOwner, oOrigin, oSize): an ellipse in the box, outlined with the left side's pen.</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize" })]
+        public rpEllipse(params __Usual[] args) : base(args)
+        {
+        }
 
 
         /// <summary>

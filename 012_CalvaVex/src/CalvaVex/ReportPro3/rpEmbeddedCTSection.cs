@@ -20,6 +20,17 @@ namespace CalvaVex.ReportPro3
 
         protected int nXPosition;
 
+        /// <summary>(oReport, nType, oOwnerObj, oParent): the cross-tab section that the embedded-section object
+        /// oOwnerObj prints, inside the section oParent.</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oReport", "nType", "oOwnerObj", "oParent" })]
+        public rpEmbeddedCTSection(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL, args != null && args.Length > 1 ? args[1] : __Usual._NIL, args != null && args.Length > 3 ? args[3] : __Usual._NIL })
+        {
+            if (args != null && args.Length > 2 && IsObject(args[2]))
+            {
+                oOwnerObj = __Usual.ToObject(args[2]) as rpEmbeddedSectionObj;
+            }
+        }
+
 
         /// <summary>
         /// Get abstract section name

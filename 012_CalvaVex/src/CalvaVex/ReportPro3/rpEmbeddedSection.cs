@@ -15,6 +15,22 @@ namespace CalvaVex.ReportPro3
     public class rpEmbeddedSection : rpSection
     {
 
+        /// <summary>(oReport, nType, oOwnerObj, oParent): the section that the embedded-section object oOwnerObj
+        /// prints, inside the section oParent.</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oReport", "nType", "oOwnerObj", "oParent" })]
+        public rpEmbeddedSection(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL, args != null && args.Length > 1 ? args[1] : __Usual._NIL, args != null && args.Length > 3 ? args[3] : __Usual._NIL })
+        {
+            if (args != null && args.Length > 2 && IsObject(args[2]))
+            {
+                oOwnerObj = __Usual.ToObject(args[2]) as rpEmbeddedSectionObj;
+            }
+        }
+
+        public rpEmbeddedSection(rpReport oReport, int nType, rpEmbeddedSectionObj oOwnerObj, rpSection oParent)
+            : this(new __Usual[] { __Usual.op_Implicit((object)oReport), nType, __Usual.op_Implicit((object)oOwnerObj), __Usual.op_Implicit((object)oParent) })
+        {
+        }
+
 
         /// <summary>
         /// Get abstract section name

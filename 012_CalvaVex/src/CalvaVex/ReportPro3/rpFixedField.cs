@@ -2,8 +2,6 @@ using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using Vulcan;
 using CalvaVex.Classmate;
-using CalvaVex.ReportPro3.Rdd;
-using CalvaVex.Classmate.Ole;
 using RT = VulcanRTFuncs.Functions;
 using RddFunctions = PririZa.Functions;
 using DesignerFunctions = WelnoRix.Functions;
@@ -29,6 +27,57 @@ namespace CalvaVex.ReportPro3 {
         protected uint nFontColor;
         public uint Alignment;
         #endregion
+
+        /// <summary>(oOwner, oOrigin, oSize): a fixed text without border, in the designer's default font.</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize" })]
+        public rpFixedField(params __Usual[] args) : base(args) {
+            LeftStyle = TopStyle = RightStyle = BottomStyle = -1;
+            LeftThickness = TopThickness = RightThickness = BottomThickness = 0;
+            oFont = new cFont(new __Usual[0]);
+            if (DesignerFunctions.oDefaultFont != null) {
+                SetFont(DesignerFunctions.oDefaultFont, DesignerFunctions.nDefaultFontColor);
+            } else {
+                oFont.FaceName = "Arial";
+                oFont.Height = -200;    // 10 points in TWIPS
+            }
+            TextValue = "";
+        }
+
+        public static implicit operator __Usual(rpFixedField o) { return __Usual.op_Implicit((object)o); }
+        public static explicit operator rpFixedField(__Usual u) { return (rpFixedField)__Usual.ToObject(u); }
+
+        /// <summary>The text, kept in the object's own buffer (pBuffer, nBufferLen characters).</summary>
+        public virtual unsafe string TextValue {
+            get { return pBuffer == null ? "" : Marshal.PtrToStringAnsi((System.IntPtr)pBuffer, nBufferLen); }
+            set {
+                if (pBuffer != null) {
+                    Marshal.FreeHGlobal((System.IntPtr)pBuffer);
+                }
+                string cValue = value ?? "";
+                pBuffer = (void*)Marshal.StringToHGlobalAnsi(cValue);
+                nBufferLen = cValue.Length;
+            }
+        }
+
+        /// <summary>Prints the box (base) and the text inside its borders; the fields derived from this one
+        /// pass their value (column title, summary, ...) as cReserved, which is printed in place of the text.</summary>
+        public override unsafe int Print(rpPrinter oDC, int nXOffset, int nYOffset, int nMaxPos, bool lRePrint, string cReserved) {
+            int nBottom = base.Print(oDC, nXOffset, nYOffset, nMaxPos, lRePrint, cReserved);
+            if (lRePrint) {
+                return nBottom;
+            }
+            DesignerFunctions.rpDrawTextLines(oDC.hDC, string.IsNullOrEmpty(cReserved) ? TextValue : cReserved, oFont, nFontColor,
+                nPrintClientLeft + nXOffset, nPrintClientTop + nYOffset, nPrintClientRight + nXOffset, nPrintClientBottom + nYOffset, Alignment);
+            return nBottom;
+        }
+
+        /// <summary>Paints the box (base) and the text inside it.</summary>
+        public override unsafe bool Paint(cHDC oDC, int nYOffset, bool lFocused, bool lProof, bool lFakeBorder, string cReserved) {
+            base.Paint(oDC, nYOffset, lFocused, lProof, lFakeBorder, cReserved);
+            DesignerFunctions.rpDrawTextLines(oDC.hDC, string.IsNullOrEmpty(cReserved) ? TextValue : cReserved, oFont, nFontColor,
+                AbsLeft + LeftThickness / 2, AbsTop + TopThickness / 2 + nYOffset, AbsRight - RightThickness / 2, AbsBottom - BottomThickness / 2 + nYOffset, Alignment);
+            return true;
+        }
 
         public override void SetTextAlign(__Usual nAlignment) {
             RT.Default(ref nAlignment, Alignment);

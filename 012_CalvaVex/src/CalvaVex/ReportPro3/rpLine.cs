@@ -1,19 +1,11 @@
-using Vulcan.VOAPI;
 using System.Runtime.CompilerServices;
 using CalvaVex.Classmate;
-using CalvaVex.Classmate.Controls;
-using CalvaVex.Classmate.Compatibility;
-using CalvaVex.Classmate.Util;
-using CalvaVex.Classmate.Dialogs.StrResourceReferences;
-using CalvaVex.Classmate.Compatibility.StrResourceReferences;
 using System.Xml.Linq;
 using Vulcan;
-using CalvaVex.Classmate.ApplicationCore;
 namespace CalvaVex.ReportPro3
 {
 using VulcanRTFuncs;
 
-using VulcanRT;
 
 public class rpLine : rpRectangle
 {
@@ -21,6 +13,16 @@ public class rpLine : rpRectangle
 
     public int ArrowStyle;
     #endregion
+
+    /// <summary>(oOwner, oOrigin, oSize): a line from the origin to origin + size, drawn with the left side's pen.</summary>
+    [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize" })]
+    public rpLine(params __Usual[] args) : base(args)
+    {
+    }
+
+    public rpLine(rpBand oOwner, cPoint oOrigin, cDimension oSize) : base(oOwner, oOrigin, oSize)
+    {
+    }
 
     #region Methods
     #region Override

@@ -22,6 +22,18 @@ namespace CalvaVex.ReportPro3
         public bool lRetainAspectRatio;
         public bool lEmbedPicture;
 
+        /// <summary>(oOwner, oOrigin, oSize): a picture box with no picture yet (GetPictureSource asks for one).</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize" })]
+        public rpPicture(params __Usual[] args) : base(args)
+        {
+            oImage = new cFabImage();
+            cSource = "";
+            bSourceExp = __Usual._NIL;
+        }
+
+        public static implicit operator __Usual(rpPicture o) { return __Usual.op_Implicit((object)o); }
+        public static explicit operator rpPicture(__Usual u) { return (rpPicture)__Usual.ToObject(u); }
+
         public override int AbsWidth
         {
             set

@@ -31,6 +31,104 @@ namespace CalvaVex.ReportPro3
     [StructLayout(LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
 	public class rpRectangle : cBoundingBox
 	{
+        /// <summary>(oOwner, oOrigin, oSize): the owning band, the top-left corner and the size in TWIPS
+        /// relative to the band; a new object has four solid black sides one pixel (15 TWIPS) thick,
+        /// no fill and no shadow.</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize" })]
+        public rpRectangle(params __Usual[] args) : base(args != null && args.Length > 1 ? new __Usual[] { args[1], args.Length > 2 ? args[2] : __Usual._NIL } : new __Usual[0])
+        {
+            if (args != null && args.Length > 0 && RuntimeVoFunctions.Functions.IsObject(args[0]))
+            {
+                Owner = __Usual.ToObject(args[0]) as rpBand;
+            }
+            RasterOperation = 13;   // R2_COPYPEN
+            LeftThickness = TopThickness = RightThickness = BottomThickness = 15;
+            BackStyle = -2;
+            ShadowBackStyle = -2;
+            ShadowX = ShadowY = 60;
+            ShadowBackColor = 0x808080u;
+            BackColor = 0xFFFFFFu;
+            EllipseWidth = EllipseHeight = 180;
+            PrintWhenExp = "";
+            PrintWhenBlk = __Usual._NIL;
+        }
+
+        public rpRectangle(rpBand oOwner, cPoint oOrigin, cDimension oSize) : this(new __Usual[] { __Usual.op_Implicit((object)oOwner), __Usual.op_Implicit((object)oOrigin), __Usual.op_Implicit((object)oSize) })
+        {
+        }
+
+        public static implicit operator __Usual(rpRectangle o) { return __Usual.op_Implicit((object)o); }
+        public static explicit operator rpRectangle(__Usual u) { return (rpRectangle)__Usual.ToObject(u); }
+
+        /// <summary>Moves the object by nDX, nDY (TWIPS), keeping its size.</summary>
+        public virtual void Offset(int nDX, int nDY)
+        {
+            Left += nDX;
+            Right += nDX;
+            Top += nDY;
+            Bottom += nDY;
+        }
+
+        /// <summary>The corner opposite the origin; setting it moves the right and bottom edges (drawing
+        /// and stretching span the object from its origin to the mouse).</summary>
+        public virtual cPoint EndPoint
+        {
+            get { return new cPoint(Right, Bottom); }
+            set
+            {
+                Right = value.X;
+                Bottom = value.Y;
+            }
+        }
+
+        /// <summary>True if the hit box (see HitTestBoundingBox) and the area overlap (lasso selection).</summary>
+        public virtual bool IntersectsHitTestArea(cBoundingBox oArea)
+        {
+            cBoundingBox oBB = this.HitTestBoundingBox;
+            return oBB.AbsLeft <= oArea.AbsRight && oBB.AbsRight >= oArea.AbsLeft
+                && oBB.AbsTop <= oArea.AbsBottom && oBB.AbsBottom >= oArea.AbsTop;
+        }
+
+        /// <summary>Reads back the record that ExportCfg writes (02, a five-character length, the
+        /// U+0001-separated fields), the geometry scaled as ImportCfgFromXml scales it.</summary>
+        public virtual bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
+        {
+            if (nLoadState == 0)
+            {
+                nLoadState = 4125;
+            }
+            PririZa.Functions.SetReportProState((uint)nLoadState);
+            if (oFileIO.Read(2) != "02")
+            {
+                return false;
+            }
+            int nLen = (int)RuntimeVoFunctions.Functions.Val(oFileIO.Read(5));
+            string[] a = oFileIO.Read(nLen).Split('\u0001');
+            Func<int, string> f = i => i < a.Length ? a[i] : "0";
+            Func<int, int> n = i => (int)RuntimeVoFunctions.Functions.Val(f(i));
+            Func<int, double, int> sc = (i, d) => (int)Math.Round((double)RuntimeVoFunctions.Functions.Val(f(i)) * d);
+            double dX = (double)nXScale, dY = (double)nYScale;
+            this.Left = Functions.MapObjPixelX2DevicePixel(sc(0, dX));
+            this.Top = Functions.MapObjPixelX2DevicePixel(sc(1, dY));
+            this.Width = Functions.MapObjPixelX2DevicePixel(sc(2, dX));
+            this.Height = Functions.MapObjPixelX2DevicePixel(sc(3, dY));
+            this.LeftThickness = sc(4, dX); this.LeftStyle = n(5); this.LeftColor = (uint)RuntimeVoFunctions.Functions.Val(f(6));
+            this.TopThickness = sc(7, dY); this.TopStyle = n(8); this.TopColor = (uint)RuntimeVoFunctions.Functions.Val(f(9));
+            this.RightThickness = sc(10, dX); this.RightStyle = n(11); this.RightColor = (uint)RuntimeVoFunctions.Functions.Val(f(12));
+            this.BottomThickness = sc(13, dY); this.BottomStyle = n(14); this.BottomColor = (uint)RuntimeVoFunctions.Functions.Val(f(15));
+            this.RasterOperation = n(16);
+            this.PrintWhenExp = a.Length > 17 ? a[17] : "";
+            this.ShadowBackColor = (uint)RuntimeVoFunctions.Functions.Val(f(18));
+            this.ShadowBackStyle = n(19);
+            this.ShadowX = sc(20, dX);
+            this.ShadowY = sc(21, dY);
+            this.BackStyle = n(22);
+            this.BackColor = (uint)RuntimeVoFunctions.Functions.Val(f(23));
+            this.Rounded = a.Length > 24 && a[24] == "Y";
+            this.EllipseWidth = sc(25, dX);
+            this.EllipseHeight = sc(26, dY);
+            return true;
+        }
         /// <summary>The owning band</summary>
 		public rpBand Owner;
 
@@ -983,24 +1081,24 @@ namespace CalvaVex.ReportPro3
             // Each coordinate reads as 0 when its attribute is missing. It is multiplied by its
             // axis scale, rounded to a whole number and passed through MapObjPixelX2DevicePixel.
             // For example, Left 1000 with nXScale 1.5 becomes 1500 before the mapping.
-            this.Left = Functions.MapObjPixelX2DevicePixel((int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("Left") != null ? oXml.Attribute("Left").Value : "0") * nXScale, 0))); // X
-            this.Top = Functions.MapObjPixelX2DevicePixel((int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("Top") != null ? oXml.Attribute("Top").Value : "0") * nYScale, 0))); // Y
-            this.Width = Functions.MapObjPixelX2DevicePixel((int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("Width") != null ? oXml.Attribute("Width").Value : "0") * nXScale, 0))); // Width
-            this.Height = Functions.MapObjPixelX2DevicePixel((int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("Height") != null ? oXml.Attribute("Height").Value : "0") * nYScale, 0)));// Height
+            this.Left = Functions.MapObjPixelX2DevicePixel((int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("Left") != null ? oXml.Attribute("Left").Value : "0") * (__Usual)nXScale, 0))); // X
+            this.Top = Functions.MapObjPixelX2DevicePixel((int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("Top") != null ? oXml.Attribute("Top").Value : "0") * (__Usual)nYScale, 0))); // Y
+            this.Width = Functions.MapObjPixelX2DevicePixel((int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("Width") != null ? oXml.Attribute("Width").Value : "0") * (__Usual)nXScale, 0))); // Width
+            this.Height = Functions.MapObjPixelX2DevicePixel((int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("Height") != null ? oXml.Attribute("Height").Value : "0") * (__Usual)nYScale, 0)));// Height
             // Thicknesses, shadow offsets and ellipse sizes are scaled and rounded the same way
             // but not mapped. Styles, colors and the raster operation are read without scaling.
-            this.LeftThickness = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("LeftThickness") != null ? oXml.Attribute("LeftThickness").Value : "0") * nXScale, 0)); // LeftThickness
+            this.LeftThickness = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("LeftThickness") != null ? oXml.Attribute("LeftThickness").Value : "0") * (__Usual)nXScale, 0)); // LeftThickness
             // A missing style attribute reads as 0. The drawing code treats 0 as a drawn side,
             // because only negative styles are skipped.
             this.LeftStyle = (int)RuntimeVoFunctions.Functions.Val(oXml.Attribute("LeftStyle") != null ? oXml.Attribute("LeftStyle").Value : "0"); // LeftStyle
             this.LeftColor = (uint)RuntimeVoFunctions.Functions.Val(oXml.Attribute("LeftColor") != null ? oXml.Attribute("LeftColor").Value : "0");  // LeftColor
-            this.TopThickness = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("TopThickness") != null ? oXml.Attribute("TopThickness").Value : "0") * nYScale, 0)); // TopThickness
+            this.TopThickness = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("TopThickness") != null ? oXml.Attribute("TopThickness").Value : "0") * (__Usual)nYScale, 0)); // TopThickness
             this.TopStyle = (int)RuntimeVoFunctions.Functions.Val(oXml.Attribute("TopStyle") != null ? oXml.Attribute("TopStyle").Value : "0"); // TopStyle
             this.TopColor = (uint)RuntimeVoFunctions.Functions.Val(oXml.Attribute("TopColor") != null ? oXml.Attribute("TopColor").Value : "0");  // TopColor      
-            this.RightThickness = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("RightThickness") != null ? oXml.Attribute("RightThickness").Value : "0") * nXScale, 0)); // RightThickness
+            this.RightThickness = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("RightThickness") != null ? oXml.Attribute("RightThickness").Value : "0") * (__Usual)nXScale, 0)); // RightThickness
             this.RightStyle = (int)RuntimeVoFunctions.Functions.Val(oXml.Attribute("RightStyle") != null ? oXml.Attribute("RightStyle").Value : "0"); // RightStyle
             this.RightColor = (uint)RuntimeVoFunctions.Functions.Val(oXml.Attribute("RightColor") != null ? oXml.Attribute("RightColor").Value : "0");  // RightColor 
-            this.BottomThickness = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("BottomThickness") != null ? oXml.Attribute("BottomThickness").Value : "0") * nYScale, 0));  // BottomThickness
+            this.BottomThickness = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("BottomThickness") != null ? oXml.Attribute("BottomThickness").Value : "0") * (__Usual)nYScale, 0));  // BottomThickness
             this.BottomStyle = (int)RuntimeVoFunctions.Functions.Val(oXml.Attribute("BottomStyle") != null ? oXml.Attribute("BottomStyle").Value : "0"); // BottomStyle
             this.BottomColor = (uint)RuntimeVoFunctions.Functions.Val(oXml.Attribute("BottomColor") != null ? oXml.Attribute("BottomColor").Value : "0");  // BottomColor
             this.RasterOperation = (int)RuntimeVoFunctions.Functions.Val(oXml.Attribute("RasterOperation") != null ? oXml.Attribute("RasterOperation").Value : "0");  // RasterOperation
@@ -1010,15 +1108,15 @@ namespace CalvaVex.ReportPro3
                 : (oXml.Attribute("PrintWhenExp") != null ? oXml.Attribute("PrintWhenExp").Value : "");  // PrintWhenExp
             this.ShadowBackColor = (uint)RuntimeVoFunctions.Functions.Val(oXml.Attribute("ShadowBackColor") != null ? oXml.Attribute("ShadowBackColor").Value : "0");  // ShadowBackColor
             this.ShadowBackStyle = (int)RuntimeVoFunctions.Functions.Val(oXml.Attribute("ShadowBackStyle") != null ? oXml.Attribute("ShadowBackStyle").Value : "0"); // ShadowBackStyle
-            this.ShadowX = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("ShadowX") != null ? oXml.Attribute("ShadowX").Value : "0") * nXScale, 0)); // ShadowX
-            this.ShadowY = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("ShadowY") != null ? oXml.Attribute("ShadowY").Value : "0") * nYScale, 0)); // ShadowY
+            this.ShadowX = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("ShadowX") != null ? oXml.Attribute("ShadowX").Value : "0") * (__Usual)nXScale, 0)); // ShadowX
+            this.ShadowY = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("ShadowY") != null ? oXml.Attribute("ShadowY").Value : "0") * (__Usual)nYScale, 0)); // ShadowY
             this.BackStyle = (int)RuntimeVoFunctions.Functions.Val(oXml.Attribute("BackStyle") != null ? oXml.Attribute("BackStyle").Value : "0"); // BackStyle
             this.BackColor = (uint)RuntimeVoFunctions.Functions.Val(oXml.Attribute("BackColor") != null ? oXml.Attribute("BackColor").Value : "0");  // BackColor
             // Only the exact text true turns Rounded on; a missing attribute or any other value
             // leaves it off.
             this.Rounded = (oXml.Attribute("Rounded") != null ? oXml.Attribute("Rounded").Value : "false") == "true";// Rounded
-            this.EllipseWidth = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("EllipseWidth") != null ? oXml.Attribute("EllipseWidth").Value : "0") * nXScale, 0));  // EllipseWidth
-            this.EllipseHeight = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("EllipseHeight") != null ? oXml.Attribute("EllipseHeight").Value : "0") * nYScale, 0));  // EllipseHeight
+            this.EllipseWidth = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("EllipseWidth") != null ? oXml.Attribute("EllipseWidth").Value : "0") * (__Usual)nXScale, 0));  // EllipseWidth
+            this.EllipseHeight = (int)RuntimeVoFunctions.Functions.Integer(RuntimeVoFunctions.Functions.Round(RuntimeVoFunctions.Functions.Val(oXml.Attribute("EllipseHeight") != null ? oXml.Attribute("EllipseHeight").Value : "0") * (__Usual)nYScale, 0));  // EllipseHeight
 
             return true;
         }

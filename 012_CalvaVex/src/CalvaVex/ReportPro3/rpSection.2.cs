@@ -4,7 +4,6 @@ namespace CalvaVex.ReportPro3
 {
     using System;
     using System.Linq;
-    using CalvaVex.ReportPro3.Interface;
     using CalvaVex.Classmate;
     using VulcanRTFuncs;
 

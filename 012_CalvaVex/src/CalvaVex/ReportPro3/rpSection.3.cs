@@ -116,7 +116,7 @@ public partial class  /**/ rpSection : rpBaseSection
                 VulcanRTFuncs.Functions.AAdd(aBands, oBand);
             }
         }
-        this.lHdrFtrBands = VulcanRTFuncs.Functions.AScan(new Vulcan.__Usual[]{(Vulcan.__Usual)aBands, (Vulcan.__Usual)(Vulcan.Codeblock)new NoBandTypeCodeblock()}) != 0;
+        this.lHdrFtrBands = VulcanRTFuncs.Functions.AScan(new Vulcan.__Usual[]{(Vulcan.__Usual)aBands, (Vulcan.__Usual)(Vulcan.Codeblock)new Codeblocks.NoBandTypeCodeblock()}) != 0;
 
         // Fix up groups
         if (oXml.Element("Groups") != null) {
@@ -298,7 +298,7 @@ public partial class  /**/ rpSection : rpBaseSection
     }
 
     //----------------------------------------------------------------//
-    public virtual int OnMouseMove(cMouseEvent oEvent) {
+    public virtual unsafe int OnMouseMove(cMouseEvent oEvent) {
         if ((nint)VeltaTro.Functions.GetCapture() == (nint) ((cWindow)this.oDesigner).Handle(0)) {
             if (oEvent.IsLeftButton) {
                 cPoint oPoint = oEvent.Position;
@@ -369,7 +369,7 @@ public partial class  /**/ rpSection : rpBaseSection
         this.oOrgOrigin         = XlateDevicePoint2Obj(this.oOrgOrigin, (rpBand) Vulcan.__Usual.ToObject(this.Bands.__GetElement(1-1)));
         // Draw the clone and off we go
         PaintDrawObject(oWorkObj);
-        ((cWindow)this.oDesigner).Pointer  = new cPointer((nint)CURSOR_SIZEALL);
+        ((cWindow)this.oDesigner).Pointer  = new cPointer((System.IntPtr)CURSOR_SIZEALL);
         ((cWindow)this.oDesigner).MouseTrap= true;
         return true;
     }
@@ -509,7 +509,7 @@ public partial class  /**/ rpSection : rpBaseSection
         oWorkBoundry   = null;
         oLastDragPoint = null;
         nWorkAction    = ACTION_IDLE;
-        ((cWindow)this.oDesigner).Pointer  = new cPointer((nint)CURSOR_ARROW);
+        ((cWindow)this.oDesigner).Pointer  = new cPointer((System.IntPtr)CURSOR_ARROW);
         ((cWindow)this.oDesigner).MouseTrap= false;
 
         if (oWorkObjFinalPosition == null)

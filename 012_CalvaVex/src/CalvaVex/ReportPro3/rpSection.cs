@@ -300,7 +300,7 @@ namespace CalvaVex.ReportPro3
 			nEnd = VulcanRTFuncs.Functions.ALen(aGroups);
 			for (nPos = 1u; (nPos <= nEnd); nPos++)
 			{
-				oGroup = (rpGroup)(aGroups)[(int)nPos - 1];
+				oGroup = (rpGroup)__Usual.ToObject((aGroups)[(int)nPos - 1]);
 				oCodeblockHelper.cOld = VulcanRTFuncs.Functions.Upper(VulcanRTFuncs.Functions.AllTrim(PririZa.Functions.rpLangString(4060u) + " " + oGroup.cOldName));
 				cWorkName = PririZa.Functions.rpLangString(4060u) + " " + oGroup.cName;
 				nWith = VulcanRTFuncs.Functions.AScan(aBands, new Codeblocks.BandCaptionMatchBlock(oCodeblockHelper));
@@ -333,7 +333,7 @@ namespace CalvaVex.ReportPro3
 			nEnd = VulcanRTFuncs.Functions.ALen(aGroups);
 			for (nPos = nEnd; (nPos >= 1u); nPos--)
 			{
-				oGroup = (rpGroup)(aGroups)[(int)nPos - 1];
+				oGroup = (rpGroup)__Usual.ToObject((aGroups)[(int)nPos - 1]);
 				oCodeblockHelper.cOld = VulcanRTFuncs.Functions.Upper(VulcanRTFuncs.Functions.AllTrim(PririZa.Functions.rpLangString(4059u) + " " + oGroup.cOldName));
 				cWorkName = PririZa.Functions.rpLangString(4059u) + " " + oGroup.cName;
 				nWith = VulcanRTFuncs.Functions.AScan(aBands, new Codeblocks.BandCaptionMatchAltBlock(oCodeblockHelper));
@@ -384,7 +384,7 @@ namespace CalvaVex.ReportPro3
 			uint nEnd = nGroups;
 			for (nPos = 1u; (nPos <= nEnd); nPos++)
 			{
-				rpGroup oGroup = (rpGroup)(aGroups)[(int)nPos - 1];
+				rpGroup oGroup = (rpGroup)__Usual.ToObject((aGroups)[(int)nPos - 1]);
 				oGroup.oHeader = null;
 				oGroup.oFooter = null;
 			}
@@ -419,7 +419,7 @@ namespace CalvaVex.ReportPro3
 			uint nEnd = nGroups;
 			for (nPos = 1u; (nPos <= nEnd); nPos++)
 			{
-				rpGroup oGroup = (rpGroup)(aGroups)[(int)nPos - 1];
+				rpGroup oGroup = (rpGroup)__Usual.ToObject((aGroups)[(int)nPos - 1]);
 				oGroup.oHeader = GetForegroundBandFromType(0 + (int)nPos - 1);
 				oGroup.oFooter = GetForegroundBandFromType(1000 - (int)nPos + 1);
 				oGroup.symName = VulcanRTFuncs.Functions.String2Symbol("_" + oGroup.cName);
@@ -484,7 +484,7 @@ namespace CalvaVex.ReportPro3
 				nPos = oSection.nGroups;
 				while ((nPos >= 1u))
 				{
-					oGroup = (rpGroup)(oSection.aGroups)[(int)nPos - 1];
+					oGroup = (rpGroup)__Usual.ToObject((oSection.aGroups)[(int)nPos - 1]);
 					oHeader = oGroup.oHeader;
 					if (((((oHeader.lPrintEveryPage) != false) ? oHeader.OK2Print() != false : false)))
 					{
@@ -515,7 +515,7 @@ namespace CalvaVex.ReportPro3
 			uint nEnd = nGroups;
 			for (nPos = 1u; (nPos <= nEnd); nPos++)
 			{
-				oGroup = (rpGroup)(aGroups)[(int)nPos - 1];
+				oGroup = (rpGroup)__Usual.ToObject((aGroups)[(int)nPos - 1]);
 				oHeader = oGroup.oHeader;
 				if (((((oHeader.lPrintEveryPage) != false) ? oHeader.OK2Print() != false : false)))
 				{

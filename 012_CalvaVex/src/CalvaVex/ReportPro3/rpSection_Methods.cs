@@ -253,7 +253,7 @@ public partial class rpSection : rpBaseSection
         UInt32 nGroups = (uint)Functions.ALen(aGroups);
         for (UInt32 x = 1 ; x <= nGroups ; x++) 
         {
-            var oGroup = (rpGroup)aGroups[(int)(x - 1)];
+            var oGroup = (rpGroup)__Usual.ToObject(aGroups[(int)(x - 1)]);
             oGroup.TagUsedFields(aFlds, nFlds);
         }
 
@@ -295,7 +295,7 @@ public partial class rpSection : rpBaseSection
 
         for ( ; pOffset <= nGroups ; pOffset++) 
         {
-            var oGroup = (rpGroup)aGroups[(int)(pOffset - 1)];
+            var oGroup = (rpGroup)__Usual.ToObject(aGroups[(int)(pOffset - 1)]);
 
             if (pOffset == nGroups) 
             {
@@ -315,7 +315,7 @@ public partial class rpSection : rpBaseSection
 
                 if (pOffset > 1) 
                 {
-                    oGroup = (rpGroup)aGroups[(int)(pOffset - 1 - 1)];   // Get the next higher group
+                    oGroup = (rpGroup)__Usual.ToObject(aGroups[(int)(pOffset - 1 - 1)]);   // Get the next higher group
                     oGroup.nMembers++;			                // Track the ending group members so far.
                 }
 
@@ -455,7 +455,7 @@ public partial class rpSection : rpBaseSection
 
         for (UInt32 x = 1 ; x <= nElem ; x++) 
         {
-            var oGroup = (rpGroup)aGroups[(int)(x - 1)];
+            var oGroup = (rpGroup)__Usual.ToObject(aGroups[(int)(x - 1)]);
 
             xmlGroups.Add(oGroup.ExportCfg2Xml());
         }
@@ -547,6 +547,21 @@ public class rpSumField : rpFixedField
 {
 
     protected rpDataSourceCT oDataSource;
+
+		/// <summary>(oOwner, oOrigin, oSize, oDataSource): a field of the cross-tab data source.</summary>
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize", "oDataSource" })]
+		public rpSumField(params Vulcan.__Usual[] args) : base(args)
+		{
+			if (args != null && args.Length > 3 && VulcanRTFuncs.Functions.IsObject(args[3]))
+			{
+				oDataSource = Vulcan.__Usual.ToObject(args[3]) as rpDataSourceCT;
+			}
+		}
+
+		public rpSumField(rpBand oOwner, CalvaVex.Classmate.cPoint oOrigin, CalvaVex.Classmate.cDimension oSize, rpDataSource oDS)
+			: this(new Vulcan.__Usual[] { Vulcan.__Usual.op_Implicit((object)oOwner), Vulcan.__Usual.op_Implicit((object)oOrigin), Vulcan.__Usual.op_Implicit((object)oSize), Vulcan.__Usual.op_Implicit((object)oDS) })
+		{
+		}
 
     /// <summary>
     /// Destroys this instance.
@@ -640,6 +655,18 @@ namespace CalvaVex.ReportPro3
 public class rpSummarySection : rpSection 
 {
 
+        /// <summary>(oReport, nType, oParent): a one-page section with only a body band (see rpSection).</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oReport", "nType", "oParent" })]
+        public rpSummarySection(params __Usual[] args) : base(args)
+        {
+            _SingleBodyBand();
+        }
+
+        public rpSummarySection(rpReport oReport, int nType, object oParent = null)
+            : this(new __Usual[] { __Usual.op_Implicit((object)oReport), nType, oParent == null ? __Usual._NIL : __Usual.op_Implicit(oParent) })
+        {
+        }
+
     /// <summary>
     /// Gets the name of the abstract.
     /// </summary>
@@ -717,7 +744,7 @@ public class rpSummarySection : rpSection
     /// Prints the page body.
     /// </summary>
     /// <returns>An int.</returns>
-    public override int PrintPageBody()
+    public override int PrintPageBody(cPrinter oPrinter)
     {
         SetReportVariables();
 
@@ -818,6 +845,21 @@ public class rpTagField : rpFixedField
 {
 
     protected rpDataSourceCT oDataSource;
+
+		/// <summary>(oOwner, oOrigin, oSize, oDataSource): a field of the cross-tab data source.</summary>
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize", "oDataSource" })]
+		public rpTagField(params Vulcan.__Usual[] args) : base(args)
+		{
+			if (args != null && args.Length > 3 && VulcanRTFuncs.Functions.IsObject(args[3]))
+			{
+				oDataSource = Vulcan.__Usual.ToObject(args[3]) as rpDataSourceCT;
+			}
+		}
+
+		public rpTagField(rpBand oOwner, CalvaVex.Classmate.cPoint oOrigin, CalvaVex.Classmate.cDimension oSize, rpDataSource oDS)
+			: this(new Vulcan.__Usual[] { Vulcan.__Usual.op_Implicit((object)oOwner), Vulcan.__Usual.op_Implicit((object)oOrigin), Vulcan.__Usual.op_Implicit((object)oSize), Vulcan.__Usual.op_Implicit((object)oDS) })
+		{
+		}
 
     /// <summary>
     /// Destroys this instance.

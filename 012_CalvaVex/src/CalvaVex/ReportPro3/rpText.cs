@@ -19,6 +19,70 @@ namespace CalvaVex.ReportPro3
         protected uint nTextAlignment;
         protected bool lEditing;
 
+        /// <summary>(oOwner, oOrigin, oSize): a text without border, in the designer's default font.</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize" })]
+        public rpText(params __Usual[] args) : base(args)
+        {
+            LeftStyle = TopStyle = RightStyle = BottomStyle = -1;
+            LeftThickness = TopThickness = RightThickness = BottomThickness = 0;
+            oFont = new cFont(new __Usual[0]);
+            if (WelnoRix.Functions.oDefaultFont != null)
+            {
+                SetFont(WelnoRix.Functions.oDefaultFont, WelnoRix.Functions.nDefaultFontColor);
+            }
+            else
+            {
+                oFont.FaceName = "Arial";
+                oFont.Height = -200;    // 10 points in TWIPS
+            }
+            TextValue = "";
+        }
+
+        public static implicit operator __Usual(rpText o) { return __Usual.op_Implicit((object)o); }
+        public static explicit operator rpText(__Usual u) { return (rpText)__Usual.ToObject(u); }
+
+        /// <summary>The text, kept in the object's own buffer (pBuffer, nBufferLen characters).</summary>
+        public virtual unsafe string TextValue
+        {
+            get { return pBuffer == null ? "" : Marshal.PtrToStringAnsi((System.IntPtr)pBuffer, nBufferLen); }
+            set
+            {
+                if (pBuffer != null)
+                {
+                    Marshal.FreeHGlobal((System.IntPtr)pBuffer);
+                }
+                string cValue = value ?? "";
+                pBuffer = (void*)Marshal.StringToHGlobalAnsi(cValue);
+                nBufferLen = cValue.Length;
+            }
+        }
+
+        /// <summary>Prints the box (base) and then the text inside its borders; cReserved, when given,
+        /// is printed in place of the text.</summary>
+        public override unsafe int Print(rpPrinter oDC, int nXOffset, int nYOffset, int nMaxPos, bool lRePrint, string cReserved)
+        {
+            int nBottom = base.Print(oDC, nXOffset, nYOffset, nMaxPos, lRePrint, cReserved);
+            if (lRePrint)
+            {
+                return nBottom;
+            }
+            WelnoRix.Functions.rpDrawTextLines(oDC.hDC, string.IsNullOrEmpty(cReserved) ? TextValue : cReserved, oFont, nFontColor,
+                nPrintClientLeft + nXOffset, nPrintClientTop + nYOffset, nPrintClientRight + nXOffset, nPrintClientBottom + nYOffset, nTextAlignment);
+            return nBottom;
+        }
+
+        /// <summary>Paints the box (base) and the text inside it (not while it is being edited in place).</summary>
+        public override unsafe bool Paint(cHDC oDC, int nYOffset, bool lFocused, bool lProof, bool lFakeBorder, string cReserved)
+        {
+            base.Paint(oDC, nYOffset, lFocused, lProof, lFakeBorder, cReserved);
+            if (!lEditing)
+            {
+                WelnoRix.Functions.rpDrawTextLines(oDC.hDC, string.IsNullOrEmpty(cReserved) ? TextValue : cReserved, oFont, nFontColor,
+                    AbsLeft + LeftThickness / 2, AbsTop + TopThickness / 2 + nYOffset, AbsRight - RightThickness / 2, AbsBottom - BottomThickness / 2 + nYOffset, nTextAlignment);
+            }
+            return true;
+        }
+
         public override void SetTextAlign(__Usual nAlignment)
         {
             Default(ref nAlignment, (__Usual)nTextAlignment);

@@ -11,6 +11,18 @@ namespace CalvaVex.ReportPro3
 {
     public class rpTitleSection : rpSection
     {
+
+        /// <summary>(oReport, nType, oParent): a one-page section with only a body band (see rpSection).</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oReport", "nType", "oParent" })]
+        public rpTitleSection(params __Usual[] args) : base(args)
+        {
+            _SingleBodyBand();
+        }
+
+        public rpTitleSection(rpReport oReport, int nType, object oParent = null)
+            : this(new __Usual[] { __Usual.op_Implicit((object)oReport), nType, oParent == null ? __Usual._NIL : __Usual.op_Implicit(oParent) })
+        {
+        }
         public override string AbstractName
         {
             get
@@ -157,7 +169,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override int PrintPageBody()
+        public override int PrintPageBody(cPrinter oPrinter)
         {
             SetReportVariables();
             if (oBodyBand.OK2Print())
