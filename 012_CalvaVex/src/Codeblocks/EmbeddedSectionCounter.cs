@@ -22,7 +22,7 @@ namespace Codeblocks
 		__Usual _Eval(__Usual x)
 		{
 			__Usual result;
-			if (IVarGet(__Usual.ToObject(x), "oParSection") == (__Usual)(object)null && !IsInstanceOf(__Usual.ToObject(x), "RPEMBEDDEDSECTION") && !IsInstanceOf(__Usual.ToObject(x), "RPEMBEDDEDCTSECTION"))
+			if (IVarGet(__Usual.ToObject(x), "oParSection") == __Usual.op_Implicit((object)null) && !IsInstanceOf(__Usual.ToObject(x), "RPEMBEDDEDSECTION") && !IsInstanceOf(__Usual.ToObject(x), "RPEMBEDDEDCTSECTION"))
 			{
 				counter.nCount = counter.nCount + 1u;
 				result = (__Usual)counter.nCount;

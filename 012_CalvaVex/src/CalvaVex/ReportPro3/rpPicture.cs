@@ -455,7 +455,7 @@ namespace CalvaVex.ReportPro3
             rpDOPictureStyleDlg oPictureStyle;
             bool lResult;
             // Bring up the picture style dlg
-            oPictureStyle = new rpDOPictureStyleDlg(new __Usual[] { (__Usual)(object)oParent });
+            oPictureStyle = new rpDOPictureStyleDlg(new __Usual[] { __Usual.op_Implicit((object)oParent) });
             if (oPictureStyle.InitParams(this, oSection, false))
             {
                 SetPictureStyle(oPictureStyle.Source,

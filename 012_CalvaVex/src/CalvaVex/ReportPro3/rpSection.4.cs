@@ -29,11 +29,11 @@ namespace CalvaVex.ReportPro3
 			__Array aSections = __Array.__ArrayNew(0);
 			if (lTriggered)
 			{
-				oCrossTabSection = new rpCrossTabSection(new __Usual[] { (__Usual)(object)oRpReport, (__Usual)SECTION_TRIGGERED, (__Usual)(object)this });
+				oCrossTabSection = new rpCrossTabSection(new __Usual[] { __Usual.op_Implicit((object)oRpReport), (__Usual)SECTION_TRIGGERED, __Usual.op_Implicit((object)this) });
 			}
 			else
 			{
-				oCrossTabSection = new rpCrossTabSection(new __Usual[] { (__Usual)(object)oRpReport, (__Usual)SECTION_DETAIL, (__Usual)(object)null });
+				oCrossTabSection = new rpCrossTabSection(new __Usual[] { __Usual.op_Implicit((object)oRpReport), (__Usual)SECTION_DETAIL, __Usual.op_Implicit((object)null) });
 			}
 			((rpSection)oCrossTabSection).CalcBandPosition();
 
@@ -45,14 +45,14 @@ namespace CalvaVex.ReportPro3
 					rpGroup oGroup;
 					rpBand oBand;
 					uint dwCnt = ALen(aSections);
-					uint dwLocation = AScan(new __Usual[] { (__Usual)aSections, (__Usual)(object)this }) + 1u;
+					uint dwLocation = AScan(new __Usual[] { (__Usual)aSections, __Usual.op_Implicit((object)this) }) + 1u;
 					if (lTriggered)
 					{
 						oGroup = new rpGroup();
 						oGroup.cName = CreateUniqueGroupName("Cross-Tab", oCrossTabSection.aGroups);
 						oGroup.cExp = "1";
 						oGroup.bBlk = oCrossTabSection.ExpBlk((__Array)null, 0u, (__Array)null, 0u, oGroup.cExp);
-						AAdd(oCrossTabSection.aGroups, (__Usual)(object)oGroup);
+						AAdd(oCrossTabSection.aGroups, __Usual.op_Implicit((object)oGroup));
 						((rpSection)oCrossTabSection).ConfigureGrouping();
 						// Get different band heights for correct positioning
 						oBand = (rpBand)__Usual.ToObject(oCrossTabSection.aBands.__GetElement(0));
@@ -89,12 +89,12 @@ namespace CalvaVex.ReportPro3
 					oDesigner.SectionNo = 0;
 					ASize(aSections, ALen(aSections) + 1u);
 					AIns(aSections, dwLocation);
-					aSections.__SetElement((__Usual)(object)oCrossTabSection, (int)dwLocation - 1);
+					aSections.__SetElement(__Usual.op_Implicit((object)oCrossTabSection), (int)dwLocation - 1);
 					oDesigner.SectionNo = (int)dwLocation;
 
 					if (lTriggered)
 					{
-						AAdd(this.aSections, (__Usual)(object)oCrossTabSection);
+						AAdd(this.aSections, __Usual.op_Implicit((object)oCrossTabSection));
 					}
 					if (IsInstanceOf((object)oWindow, "RPBASESECTIONCFGDLG"))
 					{
@@ -125,7 +125,7 @@ namespace CalvaVex.ReportPro3
 			{
 				if (oDesigner.BackGroundMode)
 				{
-					return new __Array(new __Usual[] { (__Usual)(object)oBkGndBand });
+					return new __Array(new __Usual[] { __Usual.op_Implicit((object)oBkGndBand) });
 				}
 				return aBands;
 			}
@@ -173,11 +173,11 @@ namespace CalvaVex.ReportPro3
 			__Array aSections = __Array.__ArrayNew(0);
 			if (lTriggered)
 			{
-				oLabelSection = new rpSection(new __Usual[] { (__Usual)(object)oRpReport, (__Usual)SECTION_TRIGGERED, (__Usual)(object)this });
+				oLabelSection = new rpSection(new __Usual[] { __Usual.op_Implicit((object)oRpReport), (__Usual)SECTION_TRIGGERED, __Usual.op_Implicit((object)this) });
 			}
 			else
 			{
-				oLabelSection = new rpSection(new __Usual[] { (__Usual)(object)oRpReport, (__Usual)SECTION_DETAIL, (__Usual)(object)null });
+				oLabelSection = new rpSection(new __Usual[] { __Usual.op_Implicit((object)oRpReport), (__Usual)SECTION_DETAIL, __Usual.op_Implicit((object)null) });
 			}
 
 			if (oLabelSection.SelectSource(oWindow, oRpReport.cDataDict, oDesigner.Names, true))
@@ -188,7 +188,7 @@ namespace CalvaVex.ReportPro3
 					{
 						aSections = oDesigner.Sections;
 						uint dwCnt = ALen(aSections);
-						uint dwLocation = AScan(new __Usual[] { (__Usual)aSections, (__Usual)(object)this }) + 1u;
+						uint dwLocation = AScan(new __Usual[] { (__Usual)aSections, __Usual.op_Implicit((object)this) }) + 1u;
 						rpSection oParentSection;
 						if (lTriggered)
 						{
@@ -210,12 +210,12 @@ namespace CalvaVex.ReportPro3
 						oDesigner.SectionNo = 0;
 						ASize(aSections, ALen(aSections) + 1u);
 						AIns(aSections, dwLocation);
-						aSections.__SetElement((__Usual)(object)oLabelSection, (int)dwLocation - 1);
+						aSections.__SetElement(__Usual.op_Implicit((object)oLabelSection), (int)dwLocation - 1);
 						oDesigner.SectionNo = (int)dwLocation;
 
 						if (lTriggered)
 						{
-							AAdd(this.aSections, (__Usual)(object)oLabelSection);
+							AAdd(this.aSections, __Usual.op_Implicit((object)oLabelSection));
 						}
 						if (IsInstanceOf((object)oWindow, "RPBASESECTIONCFGDLG"))
 						{
@@ -264,7 +264,7 @@ namespace CalvaVex.ReportPro3
 				AAdd(aInitParams, (__Usual)new __Array(new __Usual[] { (__Usual)rpLangString((uint)LANG_SUMMARYSECTION), (__Usual)LANG_SUMMARYSECTION }));
 			}
 			rpSectionTypeDlg oBaseSectionTypeDlg;
-			oBaseSectionTypeDlg = new rpSectionTypeDlg(new __Usual[] { (__Usual)(object)oWindow });
+			oBaseSectionTypeDlg = new rpSectionTypeDlg(new __Usual[] { __Usual.op_Implicit((object)oWindow) });
 			if (oBaseSectionTypeDlg.InitParams(aInitParams, !IsInstanceOf((object)this, "RPTITLESECTION")))
 			{
 				if (oBaseSectionTypeDlg.SectionType == LANG_TITLESECTION)
@@ -302,11 +302,11 @@ namespace CalvaVex.ReportPro3
 			__Array aSections = new __Array(new __Usual[0]);
 			if (lTriggered)
 			{
-				oStandardSection = new rpSection(new __Usual[] { (__Usual)(object)oRpReport, (__Usual)SECTION_TRIGGERED, (__Usual)(object)this });
+				oStandardSection = new rpSection(new __Usual[] { __Usual.op_Implicit((object)oRpReport), (__Usual)SECTION_TRIGGERED, __Usual.op_Implicit((object)this) });
 			}
 			else
 			{
-				oStandardSection = new rpSection(new __Usual[] { (__Usual)(object)oRpReport, (__Usual)SECTION_DETAIL, (__Usual)(object)null });
+				oStandardSection = new rpSection(new __Usual[] { __Usual.op_Implicit((object)oRpReport), (__Usual)SECTION_DETAIL, __Usual.op_Implicit((object)null) });
 			}
 
 			if (oStandardSection.SelectSource(oWindow, oRpReport.cDataDict, oDesigner.Names, true))
@@ -315,7 +315,7 @@ namespace CalvaVex.ReportPro3
 				{
 					aSections = oDesigner.Sections;
 					uint dwCnt = ALen(aSections);
-					uint dwLocation = AScan(new __Usual[] { (__Usual)aSections, (__Usual)(object)this }) + 1u;
+					uint dwLocation = AScan(new __Usual[] { (__Usual)aSections, __Usual.op_Implicit((object)this) }) + 1u;
 					rpSection oParentSection;
 					if (lTriggered)
 					{
@@ -338,12 +338,12 @@ namespace CalvaVex.ReportPro3
 					oDesigner.SectionNo = 0;
 					ASize(aSections, ALen(aSections) + 1u);
 					AIns(aSections, dwLocation);
-					aSections.__SetElement((__Usual)(object)oStandardSection, (int)dwLocation - 1);
+					aSections.__SetElement(__Usual.op_Implicit((object)oStandardSection), (int)dwLocation - 1);
 					oDesigner.SectionNo = (int)dwLocation;
 
 					if (lTriggered)
 					{
-						AAdd(this.aSections, (__Usual)(object)oStandardSection);
+						AAdd(this.aSections, __Usual.op_Implicit((object)oStandardSection));
 					}
 					if (IsInstanceOf((object)oWindow, "RPBASESECTIONCFGDLG"))
 					{
@@ -416,7 +416,7 @@ namespace CalvaVex.ReportPro3
 			aBands = Bands;
 			oBand = (rpBand)__Usual.ToObject(aBands.__GetElement(0));
 			oPoint = XlateDevicePoint2Obj(oPoint, oBand);
-			oWorkObj = new rpRectangle(new __Usual[] { (__Usual)(object)oBand, (__Usual)(object)oPoint });
+			oWorkObj = new rpRectangle(new __Usual[] { __Usual.op_Implicit((object)oBand), __Usual.op_Implicit((object)oPoint) });
 
 			oWorkObj.LeftColor = GRAY_LINE;
 			oWorkObj.TopColor = GRAY_LINE;
@@ -434,9 +434,9 @@ namespace CalvaVex.ReportPro3
 			rpSection oNewSection;
 			bool lRetCode;
 			__Array aSections;
-			oNewSection = new rpSummarySection(new __Usual[] { (__Usual)(object)oRpReport, (__Usual)SECTION_DETAIL });
+			oNewSection = new rpSummarySection(new __Usual[] { __Usual.op_Implicit((object)oRpReport), (__Usual)SECTION_DETAIL });
 			aSections = oDesigner.Sections;
-			AAdd(aSections, (__Usual)(object)oNewSection);
+			AAdd(aSections, __Usual.op_Implicit((object)oNewSection));
 			oDesigner.SectionNo = (int)ALen(aSections);
 			if (IsInstanceOf((object)oWindow, "RPBASESECTIONCFGDLG"))
 			{
@@ -489,7 +489,7 @@ namespace CalvaVex.ReportPro3
 				{
 					if (oBand.oControl == null)
 					{
-						oBand.oControl = new rpBandControl(new __Usual[] { (__Usual)(object)oDesigner, (__Usual)(object)oBand, (__Usual)(500u + dwWork) });
+						oBand.oControl = new rpBandControl(new __Usual[] { __Usual.op_Implicit((object)oDesigner), __Usual.op_Implicit((object)oBand), (__Usual)(500u + dwWork) });
 						((cWindow)oBand.oControl).WindowArea = oBoundingBox;
 						((cWindow)oBand.oControl).Show(SHOW_WINDOW);
 					}
@@ -531,7 +531,7 @@ namespace CalvaVex.ReportPro3
 			{
 				if (oBand.oControl == null)
 				{
-					oBand.oControl = new rpBandControl(new __Usual[] { (__Usual)(object)oDesigner, (__Usual)(object)oBand, (__Usual)(500u + dwWork) });
+					oBand.oControl = new rpBandControl(new __Usual[] { __Usual.op_Implicit((object)oDesigner), __Usual.op_Implicit((object)oBand), (__Usual)(500u + dwWork) });
 					((cWindow)oBand.oControl).WindowArea = oBoundingBox;
 					((cWindow)oBand.oControl).Show(SHOW_WINDOW);
 				}

@@ -428,7 +428,7 @@ namespace CalvaVex.ReportPro3
 		}
 		public virtual bool PrintInit(cPrinter oPrinter, int nLeft, int nTop, int nWidth, int nHeight)
 		{
-			if ((((lHdrFtrBands == false) ? (oRpReport.aSections.__GetElement(0) == (__Usual)(object)this) : true)))
+			if ((((lHdrFtrBands == false) ? (oRpReport.aSections.__GetElement(0) == __Usual.op_Implicit((object)this)) : true)))
 			{
 				oRpReport.oBkGndBand = oBkGndBand;
 				oRpReport.oHeaderBand = oHeaderBand;
