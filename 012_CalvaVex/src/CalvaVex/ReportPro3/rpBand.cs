@@ -476,6 +476,47 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
+        /// <summary>Reads back what ExportCfg writes: the band's record ("05", length 5), the number of objects
+        /// (5) and each object (its type, 5, then its own records).</summary>
+        public virtual bool ImportCfg(rpFileIO oFileIO, rpSection oSection, Vulcan.__VOFloat nXScale, Vulcan.__VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict)
+        {
+            PririZa.Functions.SetReportProState(RPSTATE_INTERNAL_BAND);
+            if (oFileIO.Read(2) != "05")
+            {
+                return false;
+            }
+            string[] a = oFileIO.Read((int)VulcanRTFuncs.Functions.Val(oFileIO.Read(5))).Split('\u0001');
+            System.Func<int, string> f = i => i < a.Length ? a[i] : "";
+            this.nBandType = (int)VulcanRTFuncs.Functions.Val(f(0));
+            this.nBandHeight = WelnoRix.Functions.MapObjPixelY2DevicePixel((int)System.Math.Round((double)VulcanRTFuncs.Functions.Val(f(1)) * (double)nYScale));
+            this.lFixedSize = f(2) == "Y";
+            this.cCaption = f(3);
+            this.lForceEject = f(4) == "Y";
+            this.cEjectWhen = f(5);
+            this.lSkipIfEmpty = f(6) == "Y";
+            this.cPrintWhen = f(7);
+            this.lPrintEveryPage = f(8) == "Y";
+            this.nBandPadding = (int)VulcanRTFuncs.Functions.Val(f(9));
+            uint nObjs = (uint)VulcanRTFuncs.Functions.Val(oFileIO.Read(5));
+            for (uint i = 1u; i <= nObjs; i++)
+            {
+                int nObjType = (int)VulcanRTFuncs.Functions.Val(oFileIO.Read(5));
+                rpRectangle oChild = (rpRectangle)WelnoRix.Functions.CreateRpDrawObject(nObjType, this, Vulcan.__Usual._NIL, Vulcan.__Usual._NIL, oSection.oDataSource);
+                if (oChild == null)
+                {
+                    Vulcan.Error oError = new Vulcan.Error();
+                    oError.Description = PririZa.Functions.rpLangString(4061u);
+                    throw oError;
+                }
+                if (oChild.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, 0))
+                {
+                    VulcanRTFuncs.Functions.AAdd(aObjList, oChild);
+                }
+                PririZa.Functions.SetReportProState(RPSTATE_INTERNAL_BAND);
+            }
+            return true;
+        }
+
         /// <summary>
         /// The HitTestObject method
         /// </summary>

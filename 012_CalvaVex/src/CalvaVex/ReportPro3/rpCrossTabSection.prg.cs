@@ -156,6 +156,30 @@ namespace CalvaVex.ReportPro3
 			oFileIO.Write(cText);
 			return true;
 		}
+
+		/// <summary>Reads back what ExportCfg writes: the section (base), then "01", the length (10) and the
+		/// cross-tab settings of its data source.</summary>
+		public override bool ImportCfg(rpFileIO oFileIO, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict) {
+			if( !base.ImportCfg(oFileIO, nXScale, nYScale, cDfltPath, cRptPath, cDataDict) || oFileIO.Read(2) != "01" ) {
+				return false;
+			}
+			var a = oFileIO.Read((int)Val(oFileIO.Read(10))).Split('\x1');
+			var oCTDS = this.oDataSource as rpDataSourceCT;
+			if( oCTDS != null && a.Length >= 11 ) {
+				oCTDS.cColDataExp = a[0];
+				oCTDS.cColDisplayExp = a[1];
+				oCTDS.cColDisplayPicture = a[2];
+				oCTDS.cRowDataExp = a[3];
+				oCTDS.cRowDisplayExp = a[4];
+				oCTDS.cRowDisplayPicture = a[5];
+				oCTDS.nFunction = (uint)Val(a[6]);
+				oCTDS.cFunctionDataExp = a[7];
+				oCTDS.cFunctionDisplayPicture = a[8];
+				oCTDS.lCalcColSummary = a[9] == "Y";
+				oCTDS.lCalcRowSummary = a[10] == "Y";
+			}
+			return true;
+		}
 		public override bool MenuInitialize(bool lSortOrder, bool lGrouping) {
 			var aSelectedSaved = new __Array(new Usual[0]);
 			if( AScan(this.aSelected, (Codeblock)new Codeblocks.FixedFieldTypeCheckBlock())  != 0 ) {

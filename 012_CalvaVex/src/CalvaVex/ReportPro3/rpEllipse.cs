@@ -108,7 +108,7 @@ namespace CalvaVex.ReportPro3
         /// <summary>
         /// Import objecat info from configuration file
         /// </summary>
-        public virtual Boolean ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, String cDfltPath, String cRptPath, String cDataDict, int nLoadState)
+        public override Boolean ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, String cDfltPath, String cRptPath, String cDataDict, int nLoadState)
         {
             return base.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, 4119); // Local Code
         }

@@ -187,6 +187,23 @@ namespace CalvaVex.ReportPro3 {
             return true;
         }
 
+        /// <summary>Reads back what ExportCfg writes: "02", the length (5), the text, its alignment and its font,
+        /// then the rectangle's record.</summary>
+        public override bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState) {
+            if (oFileIO.Read(2) != "02") {
+                return false;
+            }
+            string[] a = oFileIO.Read((int)RT.Val(oFileIO.Read(5))).Split(new char[] { '\u0001' }, 3);
+            if (a.Length < 3) {
+                return false;
+            }
+            TextValue = a[0];
+            Alignment = (uint)RT.Val(a[1]);
+            string cFont = a[2];
+            nFontColor = DesignerFunctions.FontImport(oFont, ref cFont);
+            return base.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, rpRUNTIME_REPORT);
+        }
+
         public override bool ImportCfgFromXml(XElement oXml, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState) {
             RddFunctions.SetReportProState((uint)nLoadState);
 

@@ -93,7 +93,7 @@ public class rpLine : rpRectangle
         return true;
     }
 
-    public virtual bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string/*__Psz*/ cDfltPath, string/*__Psz*/ cRptPath, string/*__Psz*/ cDataDict,
+    public override bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string/*__Psz*/ cDfltPath, string/*__Psz*/ cRptPath, string/*__Psz*/ cDataDict,
                                                 int nLoadState)
     {
         return base.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, 4122);  /// rpSIZE_SECTIONS

@@ -431,6 +431,45 @@ namespace CalvaVex.ReportPro3
             return nPrintBdrBottom;
         }
 
+        /// <summary>Reads back what ExportCfg writes: the rectangle's record, then "04", the length (5), the source
+        /// and the flags, and an embedded picture (a BMP file's bytes) after them.</summary>
+        public override unsafe bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
+        {
+            if (!base.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, 4124) || oFileIO.Read(2) != "04")
+            {
+                return false;
+            }
+            string[] a = oFileIO.Read((int)Val(oFileIO.Read(5))).Split('\u0001');
+            cSource = a[0];
+            lEmbedPicture = a.Length > 1 && a[1] == "Y";
+            lExpression = a.Length > 2 && a[2] == "Y";
+            lExpIsFile = a.Length > 3 && a[3] == "Y";
+            lRetainAspectRatio = a.Length > 4 && a[4] == "Y";
+            if (lEmbedPicture)
+            {
+                byte[] aHead = new byte[14];
+                fixed (byte* p = aHead)
+                {
+                    FRead3(oFileIO.FileHandle, p, 14u);
+                }
+                byte[] aFile = new byte[Math.Max(14, BitConverter.ToInt32(aHead, 2))];
+                System.Array.Copy(aHead, aFile, 14);
+                fixed (byte* p = aFile)
+                {
+                    FRead3(oFileIO.FileHandle, p + 14, (uint)(aFile.Length - 14));
+                }
+                string cTemp = System.IO.Path.GetTempFileName();
+                System.IO.File.WriteAllBytes(cTemp, aFile);
+                oImage.LoadFromFile(cTemp);
+                System.IO.File.Delete(cTemp);
+            }
+            else if (!lExpression && !Empty(cSource))
+            {
+                oImage.LoadFromFile(cSource);
+            }
+            return true;
+        }
+
         public override unsafe bool ExportCfg(rpFileIO oFileIO)
         {
             string cOut = "";

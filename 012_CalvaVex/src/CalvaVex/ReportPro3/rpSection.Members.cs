@@ -276,6 +276,97 @@ namespace CalvaVex.ReportPro3
 			return true;
 		}
 
+		/// <summary>Reads back what ExportCfg writes after the class name: the section's record ("02", length 10),
+		/// the data source (base), the background band, the bands, groups, variables and the sections within it
+		/// (each: class name, then its own record).</summary>
+		public override bool ImportCfg(rpFileIO oFileIO, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict)
+		{
+			PririZa.Functions.SetReportProState(4127u);
+			if (oFileIO.Read(2) != "02")
+			{
+				return false;
+			}
+			string[] a = oFileIO.Read((int)RT.Val(oFileIO.Read(10))).Split('\u0001');
+			Func<int, int> n = i => i < a.Length ? (int)RT.Val(a[i]) : 0;
+			aMargins[1] = n(0);
+			aMargins[0] = n(1);
+			aMargins[3] = n(2);
+			aMargins[2] = n(3);
+			nPaperSize = n(4);
+			nPaperLength = n(5);
+			nPaperWidth = n(6);
+			lLandscape = a.Length > 7 && a[7] == "Y";
+			cColLabelName = a.Length > 8 ? a[8] : "";
+			nColCount = (uint)n(9);
+			nColHeight = n(10);
+			nColWidth = n(11);
+			nColHGap = n(12);
+			nColVGap = n(13);
+			lColPrintAcross = a.Length > 14 && a[14] == "Y";
+			nColsPerRec = n(15);
+			nPixels2Top = n(16);
+			nPixels2Left = n(17);
+			cTriggerExp = a.Length > 18 ? a[18] : "";
+			cPrintWhen = a.Length > 19 ? a[19] : "";
+			nPaperBin = n(20);
+			if (cColLabelName == "Standard Report (No Columns)")
+				cColLabelName = DesignerFunctions.STANDARD_REPORT;
+			else if (cColLabelName == "User Defined Format")
+				cColLabelName = DesignerFunctions.USERDEFINED_REPORT;
+
+			base.ImportCfg(oFileIO, nXScale, nYScale, cDfltPath, cRptPath, cDataDict);
+			PririZa.Functions.SetReportProState(4117u);
+			oBkGndBand = new rpBand(this, 0, "", 0);
+			oBkGndBand.ImportCfg(oFileIO, this, nXScale, nYScale, cDfltPath, cRptPath, cDataDict);
+			aBands = __Array.__ArrayNew(0);
+			uint nCount = (uint)RT.Val(oFileIO.Read(10));
+			for (uint i = 1u; i <= nCount; i++)
+			{
+				rpBand oBand = new rpBand(this, 0, "", 0);
+				oBand.ImportCfg(oFileIO, this, nXScale, nYScale, cDfltPath, cRptPath, cDataDict);
+				RT.AAdd(aBands, oBand);
+			}
+			lHdrFtrBands = RT.AScan(aBands, (Codeblock)new Codeblocks.NoBandTypeCodeblock()) != 0u;
+			nCount = (uint)RT.Val(oFileIO.Read(10));
+			for (uint i = 1u; i <= nCount; i++)
+			{
+				rpGroup oGroup = new rpGroup();
+				oGroup.ImportCfg(oFileIO);
+				RT.AAdd(aGroups, __Usual.op_Implicit((object)oGroup));
+			}
+			nCount = (uint)RT.Val(oFileIO.Read(10));
+			for (uint i = 1u; i <= nCount; i++)
+			{
+				rpVariable oVar = new rpVariable(nID);
+				oVar.ImportCfg(oFileIO);
+				if (!RT.Empty(oVar.cName))
+				{
+					RT.AAdd(aVars, oVar);
+				}
+			}
+			nCount = (uint)RT.Val(oFileIO.Read(10));
+			for (uint i = 1u; i <= nCount; i++)
+			{
+				PririZa.Functions.SetReportProState(4127u);
+				string cClassName = oFileIO.Read((int)RT.Val(oFileIO.Read(5)));
+				rpSection oTrigger;
+				try
+				{
+					oTrigger = (rpSection)RT.CreateInstance(RT.String2Symbol("CalvaVex.ReportPro3." + cClassName), __Usual.op_Implicit((object)oRpReport), (__Usual)0, this);
+				}
+				catch
+				{
+					Vulcan.Error oErr = new Vulcan.Error();
+					oErr.Description = PririZa.Functions.rpLangString(4033u) + cClassName;
+					throw oErr;
+				}
+				RT.AAdd(aSections, oTrigger);
+				RT.AAdd(oRpReport.aSections, oTrigger);
+				oTrigger.ImportCfg(oFileIO, nXScale, nYScale, cDfltPath, cRptPath, cDataDict);
+			}
+			return true;
+		}
+
 		/// <summary>A drag entering the report window: fields dragged from the field list can be dropped.</summary>
 		public virtual int OnIDropTarget_DragEnter(cDropTargetEvent oEvent)
 		{

@@ -168,6 +168,26 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
+        /// <summary>Reads back what ExportCfg writes: the rectangle's record, then "02", the length (5) and the
+        /// text, its alignment and its font.</summary>
+        public override bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
+        {
+            if (!base.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, 4129) || oFileIO.Read(2) != "02")
+            {
+                return false;
+            }
+            string[] a = oFileIO.Read((int)Val(oFileIO.Read(5))).Split(new char[] { '\u0001' }, 3);
+            if (a.Length < 3)
+            {
+                return false;
+            }
+            TextValue = a[0];
+            nTextAlignment = (uint)Val(a[1]);
+            string cFont = a[2];
+            nFontColor = FontImport(oFont, ref cFont);
+            return true;
+        }
+
         public override bool SetFont(cFont oFont, uint nColor)
         {
             this.oFont = new cFont(new __Usual[0]);
