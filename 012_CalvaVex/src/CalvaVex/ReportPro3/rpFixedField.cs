@@ -209,7 +209,7 @@ namespace CalvaVex.ReportPro3 {
 
             base.ImportCfgFromXml(oXml, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, nLoadState);
 
-            TextValue = oXml.Attribute("TextValue") != null ? oXml.Attribute("TextValue").Value : "";
+            TextValue = oXml.Attribute("TextValue")?.Value ?? oXml.Element("TextValue")?.Value ?? "";   // ExportCfg2Xml writes it as an element
             Alignment = (uint)RT.Val(oXml.Attribute("TextAlignment") != null ? oXml.Attribute("TextAlignment").Value : "0");
 
             nFontColor = DesignerFunctions.FontImportFromXml(oFont, oXml.Element("Font"));
