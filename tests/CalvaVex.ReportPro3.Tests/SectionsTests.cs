@@ -1,0 +1,193 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using CalvaVex.Classmate;
+using CalvaVex.ReportPro3;
+using Vulcan;
+using Vulcan.VO;
+using Xunit;
+using RT = VulcanRTFuncs.Functions;
+using W = VeltaTro.Functions;
+
+// The report's sections and their drawn objects: a new section has its default bands; objects of each kind put
+// into a section print their text, lines, rectangles, ellipse and picture onto the stand-in printer's page (read
+// back from the .emf files of WIN32STUB_PRINTER_DIR); then the rules they rest on: TWIPS and device units, hit
+// testing and z-order.
+public unsafe class SectionsTests : IDisposable
+{
+	readonly string cDir = Path.Combine(Path.GetTempPath(), "sections-tests-" + Guid.NewGuid().ToString("N"));
+	static bool lInit;
+
+	public SectionsTests()
+	{
+		Directory.CreateDirectory(cDir);
+		Environment.SetEnvironmentVariable("WIN32STUB_PRINTER_DIR", cDir);
+		if (!lInit)
+		{
+			lInit = true;
+			WelnoRix.Functions.__n9f7b49565799606c48825301();
+			CalvaVex_Classmate_Gui.Functions.cmGUIDLLInit();
+			WelnoRix.Functions.ReportProInit();
+		}
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("WIN32STUB_PRINTER_DIR", null);
+		Directory.Delete(cDir, true);
+	}
+
+	static int[] BandTypes(rpSection oSection)
+	{
+		return Enumerable.Range(0, (int)RT.ALen(oSection.aBands)).Select(i => ((rpBand)__Usual.ToObject(oSection.aBands[i])).nBandType).ToArray();
+	}
+
+	static rpBand Band(rpSection oSection, int nType)
+	{
+		return Enumerable.Range(0, (int)RT.ALen(oSection.aBands)).Select(i => (rpBand)__Usual.ToObject(oSection.aBands[i])).First(b => b.nBandType == nType);
+	}
+
+	// The records of an .emf file: their types, and the text of its EMR_EXTTEXTOUTW records.
+	static (uint[] aTypes, string cText) Records(string cFile)
+	{
+		byte[] b = File.ReadAllBytes(cFile);
+		var aTypes = new System.Collections.Generic.List<uint>();
+		var sText = new StringBuilder();
+		for (int nOff = 0; nOff + 8 <= b.Length;)
+		{
+			uint nType = BitConverter.ToUInt32(b, nOff), nSize = BitConverter.ToUInt32(b, nOff + 4);
+			aTypes.Add(nType);
+			if (nType == 84)
+			{
+				int nChars = BitConverter.ToInt32(b, nOff + 44), nStart = BitConverter.ToInt32(b, nOff + 48);
+				sText.Append(Encoding.Unicode.GetString(b, nOff + nStart, 2 * nChars)).Append('|');
+			}
+			if (nType == 14 || nSize < 8) break;
+			nOff += (int)nSize;
+		}
+		return (aTypes.ToArray(), sText.ToString());
+	}
+
+	static void Pump(Func<bool> lDone)
+	{
+		_winMSG sMsg;
+		DateTime dEnd = DateTime.Now.AddSeconds(10);
+		while (!lDone() && DateTime.Now < dEnd)
+		{
+			while (W.PeekMessage(&sMsg, null, 0, 0, 1))
+			{
+				W.TranslateMessage(&sMsg);
+				W.DispatchMessage(&sMsg);
+			}
+			System.Threading.Thread.Sleep(10);
+		}
+	}
+
+	// a 2 x 2 24-bit BMP file
+	string SmallBmp()
+	{
+		string cFile = Path.Combine(cDir, "logo.bmp");
+		var b = new byte[54 + 16];
+		b[0] = (byte)'B'; b[1] = (byte)'M';
+		BitConverter.GetBytes(b.Length).CopyTo(b, 2);
+		BitConverter.GetBytes(54).CopyTo(b, 10);
+		BitConverter.GetBytes(40).CopyTo(b, 14);
+		BitConverter.GetBytes(2).CopyTo(b, 18);
+		BitConverter.GetBytes(2).CopyTo(b, 22);
+		BitConverter.GetBytes((short)1).CopyTo(b, 26);
+		BitConverter.GetBytes((short)24).CopyTo(b, 28);
+		BitConverter.GetBytes(16).CopyTo(b, 34);
+		File.WriteAllBytes(cFile, b);
+		return cFile;
+	}
+
+	[Fact]
+	public void NewSectionsHaveTheirDefaultBands()
+	{
+		var oReport = new rpReport(new __Usual[0]);
+		var oMaster = new rpSection(oReport, 7, (rpSection)null);
+		Assert.Equal(new[] { -1, 500, 1001, 1002 }, BandTypes(oMaster));        // header, body, footer, summary
+		Assert.True(oMaster.lHdrFtrBands);
+		Assert.Equal((int)oReport.oPrinter.PaperLength, oMaster.nPaperLength);
+
+		oMaster.aMargins[1] = 1000;
+		var oTriggered = new rpSection(oReport, 6, oMaster);
+		Assert.Equal(new[] { 500, 1002 }, BandTypes(oTriggered));
+		Assert.Same(oMaster, oTriggered.oParSection);
+		Assert.Equal(1000, oTriggered.aMargins[1]);                            // the page set-up of the master
+
+		Assert.Equal(new[] { 500 }, BandTypes(new rpTitleSection(oReport, 7)));
+		Assert.Empty(BandTypes(new rpSection(oReport, 0, (rpSection)null)));    // a section being read brings its own
+	}
+
+	[Fact]
+	public void ObjectsOfEachKindPrintOntoThePage()
+	{
+		var oReport = new rpReport(new __Usual[0]);
+		var oTitle = new rpTitleSection(oReport, 7);
+		RT.AAdd(oReport.aSections, oTitle);
+		rpBand oBand = Band(oTitle, 500);
+		var oText = new rpText(oBand, new cPoint(0, 0), new cDimension(4320, 400));
+		oText.TextValue = "Sales by region";
+		var oFixed = new rpFixedField(oBand, new cPoint(0, 500), new cDimension(4320, 400));
+		oFixed.TextValue = "Total";
+		var oPicture = new rpPicture(oBand, new cPoint(3000, 1200), new cDimension(720, 720));
+		oPicture.SetPictureStyle(SmallBmp(), __Usual._NIL, false, false, false, false);
+		foreach (rpRectangle oObj in new rpRectangle[] { oText, oFixed, new rpLine(oBand, new cPoint(0, 1000), new cDimension(4320, 0)),
+			new rpRectangle(oBand, new cPoint(0, 1200), new cDimension(1440, 720)), new rpEllipse(oBand, new cPoint(1500, 1200), new cDimension(1440, 720)), oPicture })
+		{
+			oBand.AddDrawObject(oObj);
+		}
+
+		Assert.True(oReport.Print());
+		Pump(() => oReport.oPrinter.Mode == cPrinter.PM_IDLE);
+		string[] aPages = Directory.GetFiles(cDir, "*.emf");
+		Assert.Single(aPages);
+		var (aTypes, cText) = Records(aPages[0]);
+		Assert.Equal("Sales by region|Total|", cText);
+		Assert.Contains(54u, aTypes);       // LineTo: the line and the rectangle's sides
+		Assert.Contains(43u, aTypes);       // Rectangle: the rectangle's fill
+		Assert.Contains(42u, aTypes);       // Ellipse
+		Assert.Contains(81u, aTypes);       // StretchDIBits: the picture
+	}
+
+	[Fact]
+	public void TwipsAndDeviceUnitsConvertBothWays()
+	{
+		int nTwips = WelnoRix.Functions.DeviceX2TWIPS(96);
+		Assert.Equal(96, WelnoRix.Functions.TWIPS2DeviceX(nTwips));
+		var oReport = new rpReport(new __Usual[0]);
+		var oSection = new rpSection(oReport, 7, (rpSection)null);
+		rpBand oBand = Band(oSection, 500);
+		oBand.nDevicePosition = 40;
+		cPoint oDevice = oSection.XlateObjPoint2Device(oBand, new cPoint(nTwips, nTwips));
+		cPoint oBack = oSection.XlateDevicePoint2Obj(oDevice, oBand);
+		Assert.Equal(new[] { nTwips, nTwips }, new[] { oBack.X, oBack.Y });
+		Assert.Equal(40 + WelnoRix.Functions.TWIPS2DeviceY(nTwips), oDevice.Y);
+	}
+
+	[Fact]
+	public void HitTestFindsTheTopObjectAndSendToBackChangesIt()
+	{
+		var oReport = new rpReport(new __Usual[0]);
+		var oSection = new rpSection(oReport, 7, (rpSection)null);
+		rpBand oBand = Band(oSection, 500);
+		var oLower = new rpRectangle(oBand, new cPoint(0, 0), new cDimension(1440, 1440));
+		var oUpper = new rpEllipse(oBand, new cPoint(720, 720), new cDimension(1440, 1440));
+		oBand.AddDrawObject(oLower);
+		oBand.AddDrawObject(oUpper);
+		object oHit = null;
+		Assert.True(oBand.HitTestObject(new cPoint(1000, 1000), ref oHit));
+		Assert.Same(oUpper, oHit);                                  // the later object lies on top
+		Assert.True(oBand.HitTestObject(new cPoint(100, 100), ref oHit));
+		Assert.Same(oLower, oHit);
+		Assert.False(oBand.HitTestObject(new cPoint(5000, 100), ref oHit));
+
+		oUpper.Select(true, null);
+		oBand.Send2Back();
+		Assert.True(oBand.HitTestObject(new cPoint(1000, 1000), ref oHit));
+		Assert.Same(oLower, oHit);
+		Assert.Equal(9, oUpper.HitStretchPoint(new cPoint(2160, 2160)));    // bottom-right handle of the selected one
+	}
+}
