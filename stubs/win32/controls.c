@@ -467,7 +467,7 @@ LRESULT w32_edit_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
         e->start = e->end = 0; e->modified = 0; e->undoable = 0; e->top = 0;
         if (!(st & ES_MULTILINE)) { w32_command(h, 0x400); w32_command(h, 0x300); }
         return 1;
-    case 0x87: return 0x80 | 0x08 | 0x01 | ((st & ES_MULTILINE) ? 0x04 : 0);   /* WM_GETDLGCODE */
+    case 0x87: return 0x80 | 0x08 | 0x01 | ((st & ES_MULTILINE) || e->endedit ? 0x04 : 0);   /* WM_GETDLGCODE; a label edit keeps Enter and Escape */
     case 0xCC:                                                   /* EM_SETPASSWORDCHAR */
         e->passchar = (int)wp;
         SetWindowLongA(h, -16, (LONG)(wp ? st | ES_PASSWORD : st & ~ES_PASSWORD));

@@ -854,7 +854,19 @@ BOOL TranslateMessage(const MSG *m)
     else if (k >= 'A' && k <= 'Z') c = k + 32;
     else if (k >= 0x60 && k <= 0x69) c = '0' + k - 0x60;   /* numeric keypad */
     if (!c) return 0;
-    return PostMessageA(m->hwnd, 0x102, c, m->lParam);
+    WND *w = wnd(m->hwnd);
+    if (!w) return 0;
+    /* first in the queue: a user's keys are input, which comes after posted messages such as this one */
+    QMSG *e = calloc(1, sizeof *e);
+    e->m = *m;
+    e->m.message = 0x102; e->m.wParam = c;
+    w32_lock();
+    QUEUE *q = queue_of(w->tid);
+    e->next = q->head; q->head = e;
+    if (!q->tail) q->tail = e;
+    pthread_cond_broadcast(&q->cv);
+    w32_unlock();
+    return 1;
 }
 
 LRESULT DispatchMessageA(const MSG *m)
@@ -953,9 +965,95 @@ BOOL EndDialog(HWND h, int result)
     return 1;
 }
 
+/* the dialog keyboard: Tab moves to the next WS_TABSTOP control, the arrows move within a group, Enter
+   is the default button's click (WM_COMMAND to the dialog), Escape is IDCANCEL's; unless the control
+   asks for the key (WM_GETDLGCODE, whose lParam is the message). The rest is translated and dispatched. */
+short GetKeyState(int);
+static LRESULT dlg_code(HWND ctl, const MSG *m)
+{
+    MSG *low = w32_lowalloc(sizeof(MSG));
+    *low = *m;
+    LRESULT r = call_proc(ctl, 0x0087, m->wParam, PTR2LP(low));
+    w32_lowfree(low, sizeof(MSG));
+    return r;
+}
+
+static int dlg_can_focus(HWND c, DWORD need)
+{
+    WND *w = wnd(c);
+    return w && (w->style & 0x10000000) && !(w->style & 0x08000000) && (w->style & need) == need;
+}
+
+/* the next control (back: the previous) from ctl among the dialog's own children: with WS_TABSTOP, or
+   within ctl's group (WS_GROUP starts one) */
+static HWND dlg_next(HWND dlg, HWND ctl, int back, int group)
+{
+    HWND kids[1024];
+    int n = children(dlg, kids, 1024), i;
+    if (n > 1024) n = 1024;
+    while (ctl && ctl != dlg && GetParent(ctl) != dlg) ctl = GetParent(ctl);
+    for (i = 0; i < n && kids[i] != ctl; i++) ;
+    if (i == n) return NULL;
+    int first = 0, last = n - 1;
+    if (group) {
+        for (first = i; first > 0 && !(wnd(kids[first])->style & 0x20000); first--) ;
+        for (last = i + 1; last < n && !(wnd(kids[last])->style & 0x20000); last++) ;
+        last--;
+    }
+    int len = last - first + 1;
+    for (int k = 1; k < len; k++) {
+        HWND c = kids[first + ((i - first) + (back ? len - k : k)) % len];
+        if (dlg_can_focus(c, group ? 0 : 0x10000)) return c;
+    }
+    return NULL;
+}
+
+static void dlg_click(HWND dlg, int id)
+{
+    HWND b = GetDlgItem(dlg, id);
+    if (!b || IsWindowEnabled(b)) call_proc(dlg, WM_COMMAND, (WPARAM)(id & 0xFFFF), PTR2LP(b));   /* BN_CLICKED */
+}
+
 BOOL IsDialogMessageA(HWND h, MSG *m)
 {
     if (!wnd(h) || !m->hwnd || (m->hwnd != h && !IsChild(h, m->hwnd))) return 0;
+    UINT k = m->wParam;
+    if ((m->message == 0x100 || m->message == 0x102) && (k == 9 || k == 13 || k == 27 || (m->message == 0x100 && k >= 0x25 && k <= 0x28))) {
+        LRESULT code = dlg_code(m->hwnd, m);
+        int wanted = (code & 4) || (k == 9 && (code & 2)) || (k >= 0x25 && k <= 0x28 && (code & 1));   /* WANTALLKEYS, WANTTAB, WANTARROWS */
+        if (!wanted && m->message == 0x102) return 1;                  /* the character of a key the dialog took */
+        if (!wanted) {
+            HWND to;
+            if (k == 9) {
+                if ((to = dlg_next(h, m->hwnd, GetKeyState(0x10) < 0, 0))) {
+                    SetFocus(to);
+                    if (dlg_code(to, m) & 8) call_proc(to, 0xB1, 0, -1);  /* DLGC_HASSETSEL: all selected */
+                }
+            } else if (k == 13) {
+                int id = 0;
+                if (code & 0x30) id = GetDlgCtrlID(m->hwnd);           /* a push button has the focus */
+                else {
+                    LRESULT d = call_proc(h, 0x0400, 0, 0);            /* DM_GETDEFID */
+                    if (((DWORD)d >> 16) == 0x534B) id = d & 0xFFFF;
+                    HWND kids[1024];
+                    int n = children(h, kids, 1024);
+                    for (int i = 0; !id && i < n && i < 1024; i++) {
+                        WND *c = wnd(kids[i]);
+                        if (c && !strcasecmp(c->cls->name, "BUTTON") && (c->style & 0xF) == 1) id = c->id;   /* BS_DEFPUSHBUTTON */
+                    }
+                    if (!id) id = IDOK;
+                }
+                dlg_click(h, id);
+            } else if (k == 27) dlg_click(h, IDCANCEL);
+            else if ((to = dlg_next(h, m->hwnd, k == 0x25 || k == 0x26, 1))) {
+                SetFocus(to);
+                WND *c = wnd(to);
+                if (c && (dlg_code(to, m) & 0x40) && (c->style & 0xF) == 9) call_proc(to, 0xF5, 0, 0);   /* an automatic radio button: BM_CLICK */
+            }
+            return 1;
+        }
+    }
+    TranslateMessage(m);
     DispatchMessageA(m);
     return 1;
 }

@@ -255,6 +255,45 @@ public unsafe class ControlClassesTests : IDisposable
         Assert.Equal("Ready", Marshal.PtrToStringAnsi((IntPtr)buf));
     }
 
+    delegate int DlgProc(void* hDlg, uint uMsg, uint wParam, int lParam);
+
+    [Fact]
+    public void DialogKeysTypeIntoTheEditTabOnAndPressTheDefaultButton()
+    {
+        string cTyped = null;
+        int nTabbedTo = 0;
+        DlgProc dlgProc = (hDlg, uMsg, wParam, lParam) =>
+        {
+            if (uMsg == 0x0110)                                        // WM_INITDIALOG: an edit, a check box, the default button
+            {
+                void* hEdit = W.CreateWindowEx(0, new __Psz("EDIT"), new __Psz(""), 0x50010000, 5, 5, 80, 20, hDlg, (void*)10, null, null);
+                W.CreateWindowEx(0, new __Psz("BUTTON"), new __Psz("Check"), 0x50010003, 5, 30, 80, 20, hDlg, (void*)11, null, null);
+                W.CreateWindowEx(0, new __Psz("BUTTON"), new __Psz("OK"), 0x50010001, 5, 55, 80, 20, hDlg, (void*)12, null, null);
+                W.SetFocus(hEdit);
+                foreach (uint nKey in new uint[] { 'O', 'K', 0x09, 0x0D })   // typed: two letters, Tab, Enter
+                    W.PostMessage(hEdit, 0x0100, nKey, 0);
+                return 0;
+            }
+            if (uMsg == 0x0111 && (wParam & 0xFFFF) == 12)                // the default button's click
+            {
+                byte* buf = stackalloc byte[32];
+                W.GetWindowText(W.GetDlgItem(hDlg, 10), (IntPtr)buf, 32);
+                cTyped = Marshal.PtrToStringAnsi((IntPtr)buf);
+                nTabbedTo = W.GetWindowLong(W.GetFocus(), -12);                // GWL_ID
+                return W.EndDialog(hDlg, 7) ? 1 : 0;
+            }
+            return 0;
+        };
+        int nResult = 0;
+        var loop = new System.Threading.Thread(() => nResult = W.DialogBoxParam(null, new __Psz("IDD_KEYS"), null, (void*)Marshal.GetFunctionPointerForDelegate(dlgProc), 0)) { IsBackground = true };
+        loop.Start();
+        Assert.True(loop.Join(10000), "the dialog's loop did not end");
+        Assert.Equal(7, nResult);
+        Assert.Equal("ok", cTyped);                                     // the keys became WM_CHAR (no shift key here) before Enter
+        Assert.Equal(11, nTabbedTo);
+        GC.KeepAlive(dlgProc);
+    }
+
     [Fact]
     public void DatePickerKeepsTheDateAndTellsTheKeyedChange()
     {
