@@ -36,6 +36,8 @@ namespace CalvaVex.ReportPro3
         {
             cName = cOldName = cExp = "";
         }
+
+        public static implicit operator __Usual( rpGroup o ) { return __Usual.op_Implicit( (object) o ); }
         public virtual void TagUsedFields( __Array aFlds, uint nFlds )
         {
             PririZa.Functions.TagUsedFields( aFlds, nFlds, cExp );
