@@ -119,13 +119,14 @@ public class ReportFileTests : IDisposable
 	public void OnlyAReportFileIsTakenForAReport()
 	{
 		string cRpt = Path.Combine(dir, "a.rpt"), cRptx = Path.Combine(dir, "a.rptx");
-		string cText = Path.Combine(dir, "b.rpt"), cXml = Path.Combine(dir, "b.rptx");
+		string cText = Path.Combine(dir, "b.rpt"), cXml = Path.Combine(dir, "b.rptx"), cNoXml = Path.Combine(dir, "c.rptx");
 		rpReport oReport = NewReport();
 		oReport.WriteRpt2File(cRpt);
 		oReport.WriteRpt2Xml(cRptx);
 		oReport.Close();
 		File.WriteAllText(cText, "RPW_V09.000_RPT_FILE and more");
 		File.WriteAllText(cXml, "<Invoice Version=\"3.6\"/>");
+		File.WriteAllText(cNoXml, "Report, but no XML");
 
 		// the open dialog's check (CBValid): a report file, else a report archive
 		var oValid = (Codeblock)Activator.CreateInstance(typeof(rpReport).Assembly.GetType("Codeblocks.ValidReportFileCodeblock"), true);
@@ -133,6 +134,7 @@ public class ReportFileTests : IDisposable
 		Assert.True((bool)oValid.Eval(cRptx));
 		Assert.False(WelnoRix.Functions.ValidReportFile(cText, false));
 		Assert.False(WelnoRix.Functions.ValidReportFile(cXml, false));
+		Assert.False(WelnoRix.Functions.ValidReportFile(cNoXml, false));
 		Assert.False(WelnoRix.Functions.ValidReportFile(Path.Combine(dir, "none.rpt"), false));
 	}
 }

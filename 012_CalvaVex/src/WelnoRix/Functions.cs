@@ -834,13 +834,20 @@ namespace WelnoRix
 					System.Xml.XmlReaderSettings oSettings=new System.Xml.XmlReaderSettings();
 					oSettings.DtdProcessing=System.Xml.DtdProcessing.Ignore;
 					oSettings.XmlResolver=null;
-					using (System.Xml.XmlReader oReader=System.Xml.XmlReader.Create(cFileName, oSettings))
+					try
 					{
-						XDocument oDoc=XDocument.Load(oReader);
-						if (oDoc.Root != null)
+						using (System.Xml.XmlReader oReader=System.Xml.XmlReader.Create(cFileName, oSettings))
 						{
-							lReturn=oDoc.Root.Name.LocalName == "Report";
+							XDocument oDoc=XDocument.Load(oReader);
+							if (oDoc.Root != null)
+							{
+								lReturn=oDoc.Root.Name.LocalName == "Report";
+							}
 						}
+					}
+					catch (System.Xml.XmlException)
+					{
+						// no XML at all: no report either
 					}
 				}
 				else
@@ -1713,6 +1720,7 @@ namespace WelnoRix
 			{
 				rpDataSourceDLLInit();
 				rpRTGlobalsInit();
+				LLRegister();
 				InitDBFEnvironment();
 				InitDesignerEnvironment();
 				LoadQuickFiles();
