@@ -22,6 +22,15 @@ public class rpGWDatasourceDlg : rpGWBaseTab
 
 	protected __Array aMenuOptions;
 
+	public rpGWDatasourceDlg(params __Usual[] args) : base(args)
+	{
+		oDCDatasourceText = new cTextControl(rpDialog._CtlArgs(this, 100, 220, 10, 300, 20));
+		oCCSectionDSBtn = new cRadioButton(rpDialog._CtlArgs(this, 101, 220, 35, 300, 20));
+		oCCDefineDSBtn = new cRadioButton(rpDialog._CtlArgs(this, 102, 220, 60, 300, 20));
+		oDCDSListBox = new rpHierarchicalListBox(rpDialog._CtlArgs(this, 103, 220, 85, 300, 180));
+		PostInit(oParent, __Usual._NIL);
+	}
+
 	public override bool AddChild(rpBaseDataSourceItem oParent, rpBaseDataSourceItem oChild, System.Int32 nPosition, bool lAttribute)
 	{
 		this.lChanged = true;
@@ -184,7 +193,7 @@ public class rpGWDatasourceDlg : rpGWBaseTab
 			oItem = new rpGWSectionCfgItem(WelnoRix.Functions.DataSourceObjectTitle(oSource), WelnoRix.Functions.DataSourceBMPRow(oSource), true, true, (rpBaseDataSourceItem)null, oSection);
 			// We don't want to add the attributes here
 			this.AddKids(oItem.aKids, oSource, oSource.Children);
-			aRetVal = new __Array(new __Usual[] { oItem });
+			aRetVal = new __Array(new __Usual[] { __Usual.op_Implicit((object)oItem) });
 		}
 		else
 		{
@@ -403,6 +412,17 @@ public class rpGWFieldListDlg : rpDialog
 	protected cSingleLineEdit oDCTitleEdit;
 
 	protected cPushButton oCCAddBtn;
+
+	/// <summary>(oColumnsTab): the field list beside the columns tab, a modeless dialog that the tab
+	/// shows and hides.</summary>
+	public rpGWFieldListDlg(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL, (__Usual)"rpGWFieldListDlg", (__Usual)false })
+	{
+		oDCFldsListBox = new cDragDropListBox(_CtlArgs(this, 100, 5, 5, 200, 200));
+		oDCTitleText = new cTextControl(_CtlArgs(this, 101, 5, 210, 200, 20));
+		oDCTitleEdit = new cSingleLineEdit(_CtlArgs(this, 102, 5, 234, 200, 22));
+		oCCAddBtn = new cPushButton(_CtlArgs(this, 103, 65, 262, 80, 24));
+		PostInit(oParent, __Usual._NIL);
+	}
 
 	public virtual void AddBtn()
 	{

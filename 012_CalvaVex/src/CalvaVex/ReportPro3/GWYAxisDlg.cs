@@ -4,7 +4,6 @@ using static VulcanRTFuncs.Functions;
 using static PririZa.Functions;
 using static WelnoRix.Functions;
 using CalvaVex.Classmate;
-using static CalvaVex.Classmate.Functions;
 
 namespace CalvaVex.ReportPro3 {
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)] 
@@ -36,6 +35,36 @@ namespace CalvaVex.ReportPro3 {
 		protected cSingleLineEdit oDCHeaderEdit;
 		protected cPushButton oCCHeaderFontBtn;
 		protected cCheckBox oDCAutoStepBtn;
+
+		public GraphWizardYAxisTab(params __Usual[] args) : base(args)
+		{
+			oDCAutoScaleBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 100, 220, 10, 200, 18));
+			oDCSep1 = new CalvaVex.Classmate.cGroupBox(rpDialog._CtlArgs(this, 101, 220, 32, 300, 14));
+			oDCMinText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 102, 220, 50, 100, 16));
+			oDCMinValueEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 103, 220, 70, 120, 18));
+			oDCMaxText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 104, 220, 92, 100, 16));
+			oDCMaxValueEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 105, 220, 112, 120, 18));
+			oDCBaseText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 106, 220, 134, 100, 16));
+			oDCBaseEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 107, 220, 154, 120, 18));
+			oDCFormatText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 108, 220, 176, 100, 16));
+			oDCFormatComboBox = new CalvaVex.Classmate.cComboBox(rpDialog._CtlArgs(this, 109, 220, 196, 160, 18));
+			oCCLabelFontBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 110, 220, 218, 80, 18));
+			oDCSep2 = new CalvaVex.Classmate.cGroupBox(rpDialog._CtlArgs(this, 111, 220, 240, 300, 14));
+			oDCAutoStepBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 112, 220, 258, 200, 18));
+			oDCMajorStepText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 113, 220, 280, 100, 16));
+			oDCMajorStepEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 114, 220, 300, 120, 18));
+			oCCMajorColorBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 115, 220, 322, 80, 18));
+			oDCMinorStepText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 116, 220, 344, 100, 16));
+			oDCMinorStepEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 117, 220, 364, 120, 18));
+			oCCMinorColorBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 118, 220, 386, 80, 18));
+			oDCTitleText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 119, 220, 408, 100, 16));
+			oDCTitleEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 120, 220, 428, 250, 18));
+			oCCTitleFontBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 121, 220, 450, 80, 18));
+			oDCHeaderText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 122, 220, 472, 100, 16));
+			oDCHeaderEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 123, 220, 492, 250, 18));
+			oCCHeaderFontBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 124, 220, 514, 80, 18));
+			PostInit(oParent, __Usual._NIL);
+		}
 
 		public virtual void MajorColorBtn()
 		{
@@ -131,7 +160,7 @@ namespace CalvaVex.ReportPro3 {
 			return (base.OnControlClick(oEvent));
 		}
 
-		public override int OnPaint(cEvent oEvent)
+		public override unsafe int OnPaint(cEvent oEvent)
 		{
 			var oGraph = SampleGraph;
 			cHDC oPaintDC = new cHDC();

@@ -21,6 +21,16 @@ namespace CalvaVex.ReportPro3
 
 		protected rpGWColCfgItem oItem;
 
+		public GraphColumnsTab(params Vulcan.__Usual[] args) : base(args) {
+			this.oDCDataPointText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 100, 220, 10, 300, 20));
+			this.oDCColsListBox = new rpHierarchicalListBox(rpDialog._CtlArgs(this, 101, 220, 35, 300, 170));
+			this.oDCLabelsText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 102, 220, 212, 300, 20));
+			this.oDCXAxisLabelEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 103, 220, 236, 260, 22));
+			this.oCCXAxisLabelBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 104, 490, 236, 30, 22));
+			this.oDCFieldListBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 105, 220, 264, 300, 20));
+			this.PostInit(this.oParent, Vulcan.__Usual._NIL);
+		}
+
 		public override CalvaVex.Classmate.cWindow PostInit(CalvaVex.Classmate.cWindow oParent, Vulcan.__Usual uExtra) {
 			this.cHelpTopic = "Graph Wizard - Columns Tab";
 			this.Caption = PririZa.Functions.rpLangString(4974u);

@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 using Vulcan;
 using CalvaVex.Classmate;
-using CalvaVex.ReportPro3.Rdd;
 using static VulcanRTFuncs.Functions;
 using static VeltaTro.Functions;
 using static PririZa.Functions;
@@ -27,6 +26,30 @@ namespace CalvaVex.ReportPro3
         public rpBaseSection oDefinedSection;
         public bool lUseCurrent;
         public bool lWasDefined;        
+
+        /// <summary>(oOwner): the graph wizard, a modal dialog: its pages in a tab control, Back, Next,
+        /// Finish and Cancel below. InitParams runs it on a graph.</summary>
+        public GraphWizardDialog(params __Usual[] args) : base(_ModalArgs(args, "GraphWizardDialog"))
+        {
+            oDCTabControl = new CalvaVex.Classmate.cTabControl(_CtlArgs(this, 100, 10, 10, 540, 320));
+            oTPRPGWDATASOURCEDLG = new rpGWDatasourceDlg(this);
+            ColsTab = new GraphColumnsTab(this);
+            StyleTab = new rpGWGraphStyleDlg(this);
+            XAxisTab = new GraphWizardXAxisTab(this);
+            YAxisTab = new GraphWizardYAxisTab(this);
+            LegendTab = new rpGWLegendDlg(this);
+            FrameTab = new rpGWFrameDlg(this);
+            foreach (cWindow oPage in new cWindow[] { oTPRPGWDATASOURCEDLG, ColsTab, StyleTab, XAxisTab, YAxisTab, LegendTab, FrameTab })
+            {
+                oDCTabControl.AddTab("", oPage, -1);
+            }
+            oCCPrevBtn = new CalvaVex.Classmate.cSpeedButton(_CtlArgs(this, 101, 190, 340, 80, 24));
+            NextButton = new CalvaVex.Classmate.cSpeedButton(_CtlArgs(this, 102, 280, 340, 80, 24));
+            NextButton.HyperLabel = new __Symbol("NextBtn");
+            oCCOKBtn = new CalvaVex.Classmate.cPushButton(_CtlArgs(this, 103, 370, 340, 80, 24));
+            oCCCancelBtn = new CalvaVex.Classmate.cPushButton(_CtlArgs(this, 104, 460, 340, 80, 24));
+            PostInit(oParent, __Usual._NIL);
+        }
         public virtual rpSection ActiveSection{
 			get{
 				if (lUseCurrent) {

@@ -22,6 +22,20 @@ namespace CalvaVex.ReportPro3
 		protected cTextControl oDCHeaderText;
 		protected cSingleLineEdit oDCHeaderEdit;
 		protected cPushButton oCCHeaderFontBtn;
+
+		public GraphWizardXAxisTab(params __Usual[] args) : base(args)
+		{
+			oDCLabelEveryText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 100, 220, 10, 200, 20));
+			oDCLabelEverySpinner = new CalvaVex.Classmate.cVerticalSpinner(rpDialog._CtlArgs(this, 101, 220, 34, 20, 22));
+			oCCLabelFontBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 102, 220, 60, 80, 24));
+			oDCTitleText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 103, 220, 88, 200, 20));
+			oDCTitleEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 104, 220, 112, 250, 22));
+			oCCTitleFontBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 105, 220, 138, 80, 24));
+			oDCHeaderText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 106, 220, 166, 200, 20));
+			oDCHeaderEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 107, 220, 190, 250, 22));
+			oCCHeaderFontBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 108, 220, 216, 80, 24));
+			PostInit(oParent, __Usual._NIL);
+		}
 		public override cWindow PostInit(cWindow oParent, __Usual uExtra)
 		{
 			cHelpTopic = "Graph Wizard - X-Axis Tab";

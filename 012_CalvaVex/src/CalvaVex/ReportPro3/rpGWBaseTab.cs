@@ -10,6 +10,13 @@ namespace CalvaVex.ReportPro3
         protected bool lStable;
         protected bool lChanged;
 
+        /// <summary>(oGraphWizard): a page of the graph wizard's tab control (a modeless child dialog of
+        /// the wizard); the sample graph is drawn on the page's left, at 10,10-210,210.</summary>
+        public rpGWBaseTab(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL, (__Usual)"rpGWBaseTab", (__Usual)false })
+        {
+            oGW = this.oParent as GraphWizardDialog;
+        }
+
         public virtual rpGraph SampleGraph
         {
             get { return oGW.oSample; }

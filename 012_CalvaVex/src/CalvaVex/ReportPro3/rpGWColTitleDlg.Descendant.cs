@@ -11,6 +11,12 @@ namespace CalvaVex.ReportPro3
 
 		protected CalvaVex.Classmate.cPushButton oCCCancelBtn;
 
+		/// <summary>(oOwner): asks for a column's title (modal; OK is IDOK, Cancel IDCANCEL).</summary>
+		public rpGWColTitleDlg(params Vulcan.__Usual[] args) : base(_ModalArgs(args, "rpGWColTitleDlg")) {
+			this.oDCTitleEdit = new CalvaVex.Classmate.cSingleLineEdit(_CtlArgs(this, 100, 10, 10, 260, 22));
+			this._OkCancel(ref this.oCCOKBtn, ref this.oCCCancelBtn, 42);
+		}
+
 		public virtual string Title {
 			get {
 				return ((CalvaVex.Classmate.cTextControl)this.oDCTitleEdit).TextValue;

@@ -22,6 +22,26 @@ namespace CalvaVex.ReportPro3
         protected CalvaVex.Classmate.cSingleLineEdit oDCRotationEdit;
         protected CalvaVex.Classmate.cVerticalSpinner oDCRotationSpinner;
 
+        public rpGWFrameDlg(params __Usual[] args) : base(args)
+        {
+            LeftGroupBox = new CalvaVex.Classmate.cGroupBox(rpDialog._CtlArgs(this, 100, 220, 10, 300, 16));
+            oDCLeft3DBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 101, 220, 30, 140, 18));
+            oDCLeftGridBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 102, 220, 52, 140, 18));
+            oCCLeftColorBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 103, 220, 74, 80, 22));
+            BackGroupBox = new CalvaVex.Classmate.cGroupBox(rpDialog._CtlArgs(this, 104, 220, 100, 300, 16));
+            oDCBack3DBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 105, 220, 120, 140, 18));
+            oDCBackGridBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 106, 220, 142, 140, 18));
+            oCCBackColorBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 107, 220, 164, 80, 22));
+            FloorGroupBox = new CalvaVex.Classmate.cGroupBox(rpDialog._CtlArgs(this, 108, 220, 190, 300, 16));
+            oDCFloor3DBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 109, 220, 210, 140, 18));
+            oDCFloorGridBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 110, 220, 232, 140, 18));
+            oCCFloorColorBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 111, 220, 254, 80, 22));
+            oDCRotationText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 112, 220, 280, 150, 18));
+            oDCRotationEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 113, 220, 302, 60, 20));
+            oDCRotationSpinner = new CalvaVex.Classmate.cVerticalSpinner(rpDialog._CtlArgs(this, 114, 220, 326, 20, 20));
+            PostInit(oParent, __Usual._NIL);
+        }
+
         public override CalvaVex.Classmate.cWindow PostInit(CalvaVex.Classmate.cWindow oParent, __Usual uExtra) {
             cHelpTopic = @"Graph Wizard - Frame Tab" ; 
             this.Caption = rpLangString(4979) ; 

@@ -23,6 +23,25 @@ namespace CalvaVex.ReportPro3
         protected CalvaVex.Classmate.cTextControl oDCTitleText;
         protected CalvaVex.Classmate.cSingleLineEdit oDCTitleEdit;
         protected CalvaVex.Classmate.cPushButton oCCTitleFontBtn;
+
+        public rpGWGraphStyleDlg(params __Usual[] args) : base(args)
+        {
+            oCCBarBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 100, 220, 10, 140, 20));
+            oCCLineBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 101, 220, 34, 140, 20));
+            PieButton = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 102, 220, 58, 140, 20));
+            oCCHBarBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 103, 220, 82, 140, 20));
+            oCCStackedBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 104, 220, 106, 140, 20));
+            oCCStackedPctBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 105, 220, 130, 140, 20));
+            oDCThreeDBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 106, 220, 154, 200, 20));
+            oDCFilledBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 107, 220, 178, 200, 20));
+            oDCRotateBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 108, 220, 202, 200, 20));
+            oDCBKGndColorText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 109, 220, 226, 200, 20));
+            oCCBkGndColorBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 110, 220, 250, 80, 24));
+            oDCTitleText = new CalvaVex.Classmate.cTextControl(rpDialog._CtlArgs(this, 111, 220, 278, 200, 20));
+            oDCTitleEdit = new CalvaVex.Classmate.cSingleLineEdit(rpDialog._CtlArgs(this, 112, 220, 302, 250, 22));
+            oCCTitleFontBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 113, 220, 328, 80, 24));
+            PostInit(oParent, __Usual._NIL);
+        }
         public override CalvaVex.Classmate.cWindow PostInit(CalvaVex.Classmate.cWindow oParent, __Usual uExtra) {
             cHelpTopic = @"Graph Wizard - Graph Style Tab" ; 
             this.Caption = rpLangString(4975) ; 

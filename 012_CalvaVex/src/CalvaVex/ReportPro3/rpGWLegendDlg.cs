@@ -22,6 +22,21 @@ namespace CalvaVex.ReportPro3
 		protected cPushButton oCCBorderColorBtn;
 		protected cPushButton oCCBkGndColorBtn;
 		protected cPushButton oCCLegendFontBtn;
+
+		public rpGWLegendDlg(params __Usual[] args) : base(args)
+		{
+			oDCVisibleBtn = new CalvaVex.Classmate.cCheckBox(rpDialog._CtlArgs(this, 100, 220, 10, 200, 20));
+			oDCSep1 = new CalvaVex.Classmate.cGroupBox(rpDialog._CtlArgs(this, 101, 220, 34, 300, 16));
+			oCCTopBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 102, 220, 54, 140, 20));
+			oCCLeftBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 103, 220, 78, 140, 20));
+			oCCBestBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 104, 220, 102, 140, 20));
+			oCCRightBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 105, 220, 126, 140, 20));
+			oCCBottomBtn = new CalvaVex.Classmate.cRadioButton(rpDialog._CtlArgs(this, 106, 220, 150, 140, 20));
+			oCCBorderColorBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 107, 220, 174, 120, 24));
+			oCCBkGndColorBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 108, 220, 202, 120, 24));
+			oCCLegendFontBtn = new CalvaVex.Classmate.cPushButton(rpDialog._CtlArgs(this, 109, 220, 230, 120, 24));
+			PostInit(oParent, __Usual._NIL);
+		}
 		public override cWindow PostInit(cWindow oParent, __Usual uExtra)
 		{
 			cHelpTopic = "Graph Wizard - Legend Tab";

@@ -28,6 +28,23 @@ namespace CalvaVex.ReportPro3
         public rpBaseSection oSection;
         public bool lInDesign;
 
+        /// <summary>(oOwner, oOrigin, oSize, uDS): a graph in a band (origin and size in TWIPS); its chart
+        /// lives in the chart engine, without columns until the graph wizard adds them.</summary>
+        [Vulcan.Internal.ClipperCallingConvention(new string[] { "oOwner", "oOrigin", "oSize", "uDS" })]
+        public rpGraph(params __Usual[] args) : base(args)
+        {
+            aCols = new __Array(new __Usual[0]);
+            oParentSection = Owner != null ? Owner.oSection : null;
+            InitLLGraph(0);
+        }
+
+        /// <summary>Shows the graph wizard for this graph (modal); true when it ended with OK.</summary>
+        public virtual bool GraphWizard(cWindow oOwner, rpDesigner oDesigner)
+        {
+            GraphWizardDialog oDlg = new GraphWizardDialog(oOwner);
+            return oDlg.InitParams(oDesigner, this);
+        }
+
         public virtual void TypeLine()
         {
             oAssign(hGraph, 33621168u, 20u, 0);//GQ_TYPE//GT_PURELINE
@@ -366,7 +383,7 @@ namespace CalvaVex.ReportPro3
                     for (nI = 0; nI <= (nStrips - 1); nI++)
                     {
                         nLen = oAccess(hLLGraph, (UInt32)0x040050, nI);
-                        cStrip = Mem2String(oAccess(hLLGraph, 0x040060, nI), nLen);
+                        cStrip = Mem2String((void*)oAccess(hLLGraph, 0x040060, nI), nLen);
                         oFileIO.WriteNoEncrypt(Str(nLen, 10, 0));
                         oFileIO.WriteNoEncrypt(cStrip);
                     }
@@ -422,7 +439,7 @@ namespace CalvaVex.ReportPro3
             oCol.PosInGraph = nPos;
             ASize(aCols, ALen(aCols) + 1);
             AIns(aCols, (UInt32)nPos);
-            aCols[nPos - 1] = oCol;
+            aCols[nPos - 1] = __Usual.op_Implicit((object)oCol);
 
             return oCol;
         }
@@ -719,7 +736,7 @@ namespace CalvaVex.ReportPro3
                     for (nI = 0; nI <= (nStrips - 1); nI++)
                     {
                         nLen = oAccess(hLLGraph, (UInt32)0x040050, nI);
-                        cStrip = Mem2String(oAccess(hLLGraph, 0x040060, nI), nLen);
+                        cStrip = Mem2String((void*)oAccess(hLLGraph, 0x040060, nI), nLen);
 
                         eStrips.Add(new XElement("Strip-B64", System.Convert.ToBase64String(System.Text.Encoding.Unicode.GetBytes(cStrip))));
 
@@ -748,6 +765,110 @@ namespace CalvaVex.ReportPro3
             }
 
             return ReportProUi;
+        }
+
+        /// <summary>Replaces the engine's chart by the one saved in cBlob (the strips that ExportCfg and
+        /// ExportCfg2Xml write): its axes, legend, fonts and columns come back from it.</summary>
+        protected virtual unsafe void RestoreLLGraph(string cBlob)
+        {
+            if (cBlob.Length == 0)
+            {
+                return;
+            }
+            UInt32 hBlob = oNew(0x040000u, hLL, 0, 0, 0);
+            oAssign(hBlob, 0x040050u, (UInt32)cBlob.Length, 0); // the strip's length
+            void* psz = (void*)StringAlloc(cBlob);
+            oAssign(hBlob, 0x040060u, (UInt32)psz, 0);          // the strip
+            MemFree(psz);
+            DestroyLLGraph();
+            if (graphHandle.IsAllocated)
+            {
+                graphHandle.Free();
+            }
+            InitLLGraph(hBlob);
+            oDel(hBlob);
+        }
+
+        /// <summary>The graph's nPos-th column as the restored chart holds it (a new one if it holds none).</summary>
+        protected virtual rpGraphColumn RestoredColumn(int nPos)
+        {
+            rpGraphColumn oCol = new rpGraphColumn(this, new __Array(new __Usual[0]), GetLLColumn(nPos));
+            AAdd(aCols, __Usual.op_Implicit((object)oCol));
+            return oCol;
+        }
+
+        /// <summary>Reads back what ExportCfg writes.</summary>
+        public override bool ImportCfg(rpFileIO oFileIO, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
+        {
+            if (!base.ImportCfg(oFileIO, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, nLoadState) || oFileIO.ReadNoDecrypt(2) != "01")
+            {
+                return false;
+            }
+            oParentSection = oSection;
+            int nStrips = (int)Val(oFileIO.ReadNoDecrypt(10));
+            oFileIO.ReadNoDecrypt(10); // strip size
+            oFileIO.ReadNoDecrypt(10); // blob size
+            StringBuilder cBlob = new StringBuilder();
+            for (int nI = 0; nI < nStrips; nI++)
+            {
+                cBlob.Append(oFileIO.ReadNoDecrypt((int)Val(oFileIO.ReadNoDecrypt(10))));
+            }
+            RestoreLLGraph(cBlob.ToString());
+            int nCols = (int)Val(oFileIO.Read(10));
+            for (int nI = 1; nI <= nCols; nI++)
+            {
+                RestoredColumn(nI).ImportCfg(oFileIO);
+            }
+            oAxisX.ImportCfg(oFileIO);
+            oAxisYLeft.ImportCfg(oFileIO);
+            if (oFileIO.ReadNoDecrypt(1) == "Y")
+            {
+                this.oSection = new rpBaseSection(oSection);
+                this.oSection.ImportCfg(oFileIO, nXScale, nYScale, cDfltPath, cRptPath, cDataDict);
+            }
+            return true;
+        }
+
+        /// <summary>Reads back what ExportCfg2Xml writes.</summary>
+        public override bool ImportCfgFromXml(XElement oXml, rpSection oSection, __VOFloat nXScale, __VOFloat nYScale, string cDfltPath, string cRptPath, string cDataDict, int nLoadState)
+        {
+            if (!base.ImportCfgFromXml(oXml, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, nLoadState))
+            {
+                return false;
+            }
+            oParentSection = oSection;
+            StringBuilder cBlob = new StringBuilder();
+            if (oXml.Element("Strips") != null)
+            {
+                foreach (XElement eStrip in oXml.Element("Strips").Elements("Strip-B64"))
+                {
+                    cBlob.Append(Encoding.Unicode.GetString(System.Convert.FromBase64String(eStrip.Value)));
+                }
+            }
+            RestoreLLGraph(cBlob.ToString());
+            if (oXml.Element("Columns") != null)
+            {
+                int nPos = 0;
+                foreach (XElement eCol in oXml.Element("Columns").Elements("GraphColumn"))
+                {
+                    RestoredColumn(++nPos).ImportCfgFromXml(eCol, oSection, nXScale, nYScale, cDfltPath, cRptPath, nLoadState);
+                }
+            }
+            if (oXml.Element("GraphAxisX") != null)
+            {
+                oAxisX.ImportCfgFromXml(oXml.Element("GraphAxisX"), oSection, nXScale, nYScale, cDfltPath, cRptPath, nLoadState);
+            }
+            if (oXml.Element("GraphAxisY") != null)
+            {
+                oAxisYLeft.ImportCfgFromXml(oXml.Element("GraphAxisY"), oSection, nXScale, nYScale, cDfltPath, cRptPath, nLoadState);
+            }
+            XElement eSection = oXml.Element("Section");
+            if (eSection != null && eSection.HasElements)
+            {
+                this.oSection = new rpBaseSection(oSection);
+                this.oSection.ImportCfgFromXml((XElement)eSection.FirstNode, nXScale, nYScale, cDfltPath, cRptPath, cDataDict);
+            }
+            return true;
         }
     }
 }

@@ -8,19 +8,9 @@ using System.Runtime.InteropServices;
 
 using Vulcan;
 using Vulcan.Internal;
-using Vulcan.IO;
-using Vulcan.Data;
-using Vulcan.Console;
-using Vulcan.Windows;
-using Vulcan.Win32;
 
 using CalvaVex.ReportPro3;
-using CalvaVex.ReportPro3.Interface;
-using CalvaVex.Classmate.Interface;
-using CalvaVex.Classmate.Gui;
 using CalvaVex.Classmate;
-using CalvaVex.Classmate.Ole;
-using CalvaVex.Classmate.Function;
 
 using QuanoTro.VoTools.PaintLib;
 using Functions = WelnoRix.Functions;
@@ -242,6 +232,17 @@ namespace CalvaVex.ReportPro3
 		{
 			var oXLabel = oXml.Attribute("Label");
 			cGetLabel = oXLabel.Value;
+			return true;
+		}
+
+		/// <summary>Reads back what ExportCfg writes.</summary>
+		public virtual bool ImportCfg(rpFileIO oFileIO)
+		{
+			if (oFileIO.Read(2) != "01")
+			{
+				return false;
+			}
+			cGetLabel = oFileIO.Read((int)VulcanRTFuncs.Functions.Val(oFileIO.Read(10))).Split('\x01')[0];
 			return true;
 		}
 	}

@@ -203,5 +203,58 @@ namespace CalvaVex.ReportPro3
                 }
             }
         }
+
+        // The scale of the axis: the engine takes and gives a REAL8 through its address.
+        protected virtual unsafe double GetReal8(uint nProperty)
+        {
+            double* pValue = (double*)(System.IntPtr)(long)WelnoRix.Functions.oAccess(this.hAxis, nProperty, 0);
+            return pValue == null ? 0.0 : *pValue;
+        }
+
+        protected virtual unsafe void SetReal8(uint nProperty, double nValue)
+        {
+            WelnoRix.Functions.oAssign(this.hAxis, nProperty, (uint)(ulong)&nValue, 0);
+        }
+
+        public virtual double Min // GQ_YMIN
+        {
+            get { return this.GetReal8(33816896u); }
+            set { this.SetReal8(33816896u, value); }
+        }
+
+        public virtual double Max // GQ_YMAX
+        {
+            get { return this.GetReal8(33816906u); }
+            set { this.SetReal8(33816906u, value); }
+        }
+
+        public virtual double Base // GQ_YBASE
+        {
+            get { return this.GetReal8(33816916u); }
+            set { this.SetReal8(33816916u, value); }
+        }
+
+        public virtual double StepMajor // GQ_YSTEPMAJOR
+        {
+            get { return this.GetReal8(33816996u); }
+            set { this.SetReal8(33816996u, value); }
+        }
+
+        public virtual double StepMinor // GQ_YSTEPMINOR
+        {
+            get { return this.GetReal8(33817026u); }
+            set { this.SetReal8(33817026u, value); }
+        }
+
+        /// <summary>Reads back what ExportCfg writes.</summary>
+        public virtual bool ImportCfg(rpFileIO oFileIO)
+        {
+            if (oFileIO.Read(2) != "01")
+            {
+                return false;
+            }
+            this.cPicture = oFileIO.Read((int)VulcanRTFuncs.Functions.Val(oFileIO.Read(10))).Split('\u0001')[0];
+            return true;
+        }
     }
 }

@@ -684,6 +684,27 @@ namespace CalvaVex.ReportPro3
             }
         }
 
+        /// <summary>The chart engine's value callback: the column's values (up to four) of the graph's
+        /// current record, as Fetch gathered them; a record not fetched or a value not numeric gives 0.</summary>
+        public virtual unsafe void SetQuadValue(QuadReal8* pValue)
+        {
+            double[] aValues = new double[4];
+            int nRec = this.oGraph.nRecord;
+            if (nRec >= 1 && nRec <= RTFunctions.ALen(this.aData))
+            {
+                __Array aRow = (__Array)this.aData.__GetElement(nRec - 1);
+                for (int i = 0; i < 4 && i < RTFunctions.ALen(aRow); i++)
+                {
+                    __Usual uValue = aRow.__GetElement(i);
+                    aValues[i] = RTFunctions.IsNumeric(uValue) ? (double)uValue : 0.0;
+                }
+            }
+            pValue->r8Value1 = aValues[0];
+            pValue->r8Value2 = aValues[1];
+            pValue->r8Value3 = aValues[2];
+            pValue->r8Value4 = aValues[3];
+        }
+
         public virtual void Zap()
         {
             RTFunctions.ASize(this.aData, 0u);
@@ -708,6 +729,22 @@ namespace CalvaVex.ReportPro3
             oXml.Add(new XAttribute("Value3", this.cGetValue3));
             oXml.Add(new XAttribute("Value4", this.cGetValue4));
             return oXml;
+        }
+
+        /// <summary>Reads back what ExportCfg writes.</summary>
+        public virtual bool ImportCfg(rpFileIO oFileIO)
+        {
+            if (oFileIO.Read(2) != "01")
+            {
+                return false;
+            }
+            string[] aBfr = oFileIO.Read((int)RTFunctions.Val(oFileIO.Read(10))).Split('\u0001');
+            this.Title = aBfr[0];
+            this.cGetValue1 = aBfr.Length > 1 ? aBfr[1] : "";
+            this.cGetValue2 = aBfr.Length > 2 ? aBfr[2] : "";
+            this.cGetValue3 = aBfr.Length > 3 ? aBfr[3] : "";
+            this.cGetValue4 = aBfr.Length > 4 ? aBfr[4] : "";
+            return true;
         }
     }
 }
