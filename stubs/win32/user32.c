@@ -24,7 +24,7 @@ typedef struct SHARED {
     HSLOT *tab; size_t ntab, captab; pthread_mutex_t lock;
     struct WCLASS *classes; int classes_done; HWND hfocus, hactive, hcapture, hdesktop;
     POINT cursorpos; int cursorcount; HANDLE curcursor; struct QUEUE *queues;
-    char *msgnames[256]; int nmsgnames; HGDIOBJ stock[20];
+    char *msgnames[256]; int nmsgnames; HGDIOBJ stock[20]; BYTE keys[256];   /* keys: down (0x80), toggled (1) */
 } SHARED;
 static SHARED *S;
 #define tab (S->tab)
@@ -780,6 +780,19 @@ static int matches(const MSG *m, HWND h, UINT lo, UINT hi)
     return (lo == 0 && hi == 0) || (m->message >= lo && m->message <= hi);
 }
 
+/* the keyboard's and mouse buttons' state follows the input messages as they are taken from the queue */
+static void key_state(const MSG *m)
+{
+    UINT msg = m->message, k = m->wParam & 0xFF;
+    if (msg == 0x100 || msg == 0x104) { if (!(S->keys[k] & 0x80)) S->keys[k] ^= 1; S->keys[k] |= 0x80; }   /* WM_(SYS)KEYDOWN */
+    else if (msg == 0x101 || msg == 0x105) S->keys[k] &= ~0x80;                                           /* WM_(SYS)KEYUP */
+    else if (msg >= 0x201 && msg <= 0x209) {                                                              /* mouse buttons */
+        static const BYTE vk[] = { 1, 2, 4 };                                                             /* VK_LBUTTON, RBUTTON, MBUTTON */
+        BYTE *b = &S->keys[vk[(msg - 0x201) / 3]];
+        if ((msg - 0x201) % 3 == 1) *b &= ~0x80; else *b |= 0x80;
+    }
+}
+
 /* takes the next message of this thread's queue; wait: block until one comes. Called locked. */
 static int take(QUEUE *q, MSG *out, HWND h, UINT lo, UINT hi, int remove, int wait)
 {
@@ -789,6 +802,7 @@ static int take(QUEUE *q, MSG *out, HWND h, UINT lo, UINT hi, int remove, int wa
             QMSG *e = *p;
             *out = e->m;
             if (remove) {
+                key_state(&e->m);
                 *p = e->next;
                 if (q->tail == e) q->tail = prev;
                 free(e);
@@ -845,14 +859,22 @@ BOOL WaitMessage(void)
     return 1;
 }
 
-/* a key that types a character also posts its WM_CHAR (no shift state here: letters come lower case) */
+/* a key that types a character also posts its WM_CHAR, as the US keyboard types it with the shift and
+   caps lock state of the moment; Ctrl with a letter types its control character */
 BOOL TranslateMessage(const MSG *m)
 {
     if (!m || m->message != 0x100) return 0;           /* WM_KEYDOWN */
     UINT k = m->wParam, c = 0;
-    if ((k >= '0' && k <= '9') || k == ' ' || k == 8 || k == 9 || k == 13 || k == 27) c = k;
-    else if (k >= 'A' && k <= 'Z') c = k + 32;
+    int shift = (S->keys[0x10] & 0x80) != 0, ctrl = (S->keys[0x11] & 0x80) != 0, caps = S->keys[0x14] & 1;
+    static const char digits[] = ")!@#$%^&*(", oem[] = ";=,-./`", oem_s[] = ":+<_>?~", oem2[] = "[\\]'", oem2_s[] = "{|}\"";
+    if (k >= 'A' && k <= 'Z') c = ctrl ? k - 'A' + 1 : (shift != caps) ? k : k + 32;
+    else if (ctrl) c = 0;
+    else if (k >= '0' && k <= '9') c = shift ? (UINT)digits[k - '0'] : k;
+    else if (k == ' ' || k == 8 || k == 9 || k == 13 || k == 27) c = k;
     else if (k >= 0x60 && k <= 0x69) c = '0' + k - 0x60;   /* numeric keypad */
+    else if (k >= 0x6A && k <= 0x6F && k != 0x6C) c = "*+ -./"[k - 0x6A];
+    else if (k >= 0xBA && k <= 0xC0) c = (UINT)(unsigned char)(shift ? oem_s : oem)[k - 0xBA];
+    else if (k >= 0xDB && k <= 0xDE) c = (UINT)(unsigned char)(shift ? oem2_s : oem2)[k - 0xDB];
     if (!c) return 0;
     WND *w = wnd(m->hwnd);
     if (!w) return 0;
@@ -1128,8 +1150,14 @@ DWORD GetSysColor(int i)
     return i >= 0 && i < 31 ? c[i] : 0;
 }
 
-short GetAsyncKeyState(int k) { return 0; }
-short GetKeyState(int k) { return 0; }
+short GetAsyncKeyState(int k) { return k >= 0 && k < 256 && (S->keys[k] & 0x80) ? (short)0x8000 : 0; }
+short GetKeyState(int k)
+{
+    if (k < 0 || k > 255) return 0;
+    BYTE v = S->keys[k];
+    if (k >= 0xA0 && k <= 0xA5) v |= S->keys[0x10 + (k - 0xA0) / 2] & 0x80;   /* VK_LSHIFT ... VK_RMENU */
+    return (short)((v & 0x80 ? 0xFF80 : 0) | (v & 1));
+}
 BOOL GetCursorPos(POINT *p) { if (p) *p = cursorpos; return 1; }
 BOOL SetCursorPos(int x, int y) { cursorpos.x = x; cursorpos.y = y; return 1; }
 

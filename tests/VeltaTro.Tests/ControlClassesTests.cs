@@ -270,8 +270,8 @@ public unsafe class ControlClassesTests : IDisposable
                 W.CreateWindowEx(0, new __Psz("BUTTON"), new __Psz("Check"), 0x50010003, 5, 30, 80, 20, hDlg, (void*)11, null, null);
                 W.CreateWindowEx(0, new __Psz("BUTTON"), new __Psz("OK"), 0x50010001, 5, 55, 80, 20, hDlg, (void*)12, null, null);
                 W.SetFocus(hEdit);
-                foreach (uint nKey in new uint[] { 'O', 'K', 0x09, 0x0D })   // typed: two letters, Tab, Enter
-                    W.PostMessage(hEdit, 0x0100, nKey, 0);
+                foreach (uint nKey in new uint[] { 0x10, 'O', 0x10 | 0x100, 'K', 0x09, 0x0D })   // Shift+O, K, Tab, Enter (0x100: released)
+                    W.PostMessage(hEdit, (nKey & 0x100) != 0 ? 0x0101u : 0x0100u, nKey & 0xFF, 0);
                 return 0;
             }
             if (uMsg == 0x0111 && (wParam & 0xFFFF) == 12)                // the default button's click
@@ -289,7 +289,7 @@ public unsafe class ControlClassesTests : IDisposable
         loop.Start();
         Assert.True(loop.Join(10000), "the dialog's loop did not end");
         Assert.Equal(7, nResult);
-        Assert.Equal("ok", cTyped);                                     // the keys became WM_CHAR (no shift key here) before Enter
+        Assert.Equal("Ok", cTyped);                                     // the keys became WM_CHAR before Enter
         Assert.Equal(11, nTabbedTo);
         GC.KeepAlive(dlgProc);
     }
