@@ -28,6 +28,11 @@ namespace WelnoRix
 		private static delbMove LLbMoveEntry;
 		private static delbStabilize LLbStabilizeEntry;
 
+		// The X axis label callback (LLBCallBackXAxisLabel) answers a PSZ, which Mono does not hand back
+		// to native code (an auto-layout struct); the engine is given this form of it, answering the address.
+		internal delegate System.IntPtr delLLBCallBackXAxisLabelNative(uint hAxisX);
+		internal static readonly delLLBCallBackXAxisLabelNative ptrLLBCallBackXAxisLabelNative = hAxisX => (System.IntPtr)LLBCallBackXAxisLabel(hAxisX);
+
 		/// <summary>Loads the chart engine (once): its entry points and its root object hLL.</summary>
 		public static unsafe void LLRegister()
 		{

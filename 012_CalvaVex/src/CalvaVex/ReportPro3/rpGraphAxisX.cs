@@ -54,7 +54,7 @@ namespace CalvaVex.ReportPro3
 			hAxis = Functions.oAccess((uint)VulcanRTFuncs.Functions.IVarGet(__Usual.ToObject(s), "hGraph"), (uint)33620468, 0);
 			Functions.oAssign(hAxis, (uint)66561, (uint)(int)GCHandle.ToIntPtr(gch), 0);
 			Functions.oAssign(hAxis, (uint)66305, (uint)(int)Marshal.GetFunctionPointerForDelegate(Functions.ptrLLBCallBackError), 0);
-			Functions.oAssign(hAxis, (uint)33751050, (uint)(int)Marshal.GetFunctionPointerForDelegate(Functions.ptrLLBCallBackXAxisLabel), 0);
+			Functions.oAssign(hAxis, (uint)33751050, (uint)(int)Marshal.GetFunctionPointerForDelegate(Functions.ptrLLBCallBackXAxisLabelNative), 0);
 			if (VulcanRTFuncs.Functions.IsNil(x) == true)
 			{
 				// Nothing
