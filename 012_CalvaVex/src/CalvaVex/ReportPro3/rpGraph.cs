@@ -38,6 +38,26 @@ namespace CalvaVex.ReportPro3
             InitLLGraph(0);
         }
 
+        /// <summary>Prints the graph's box, then its chart inside the box, drawn by the chart engine into
+        /// the printer's DC.</summary>
+        public override unsafe int Print(rpPrinter oDC, int nXOffset, int nYOffset, int nMaxPos, bool lRePrint, string cReserved)
+        {
+            int nBottom = base.Print(oDC, nXOffset, nYOffset, nMaxPos, lRePrint, cReserved);
+            if (!lRePrint)
+            {
+                Display(oDC.hDC, true, nPrintClientLeft + nXOffset, nPrintClientTop + nYOffset, nPrintClientRight + nXOffset, nPrintClientBottom + nYOffset);
+            }
+            return nBottom;
+        }
+
+        /// <summary>Paints the graph's box in the designer, then its chart inside the box.</summary>
+        public override unsafe bool Paint(cHDC oDC, int nYOffset, bool lFocused, bool lProof, bool lFakeBorder, string cReserved)
+        {
+            bool lRet = base.Paint(oDC, nYOffset, lFocused, lProof, lFakeBorder, cReserved);
+            Display(oDC.hDC, false, AbsLeft, AbsTop + nYOffset, AbsRight, AbsBottom + nYOffset);
+            return lRet;
+        }
+
         /// <summary>Shows the graph wizard for this graph (modal); true when it ended with OK.</summary>
         public virtual bool GraphWizard(cWindow oOwner, rpDesigner oDesigner)
         {
