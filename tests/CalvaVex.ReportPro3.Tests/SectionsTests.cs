@@ -106,7 +106,7 @@ public unsafe class SectionsTests : IDisposable
 	public void NewSectionsHaveTheirDefaultBands()
 	{
 		var oReport = new rpReport(new __Usual[0]);
-		var oMaster = new rpSection(oReport, 7, (rpSection)null);
+		var oMaster = new rpSection(new __Usual[] { oReport, 7 });
 		Assert.Equal(new[] { -1, 500, 1001, 1002 }, BandTypes(oMaster));        // header, body, footer, summary
 		Assert.True(oMaster.lHdrFtrBands);
 		Assert.Equal((int)oReport.oPrinter.PaperLength, oMaster.nPaperLength);
@@ -118,7 +118,7 @@ public unsafe class SectionsTests : IDisposable
 		Assert.Equal(1000, oTriggered.aMargins[1]);                            // the page set-up of the master
 
 		Assert.Equal(new[] { 500 }, BandTypes(new rpTitleSection(oReport, 7)));
-		Assert.Empty(BandTypes(new rpSection(oReport, 0, (rpSection)null)));    // a section being read brings its own
+		Assert.Empty(BandTypes(new rpSection(new __Usual[] { oReport, 0 })));    // a section being read brings its own
 	}
 
 	[Fact]
@@ -158,7 +158,7 @@ public unsafe class SectionsTests : IDisposable
 		int nTwips = WelnoRix.Functions.DeviceX2TWIPS(96);
 		Assert.Equal(96, WelnoRix.Functions.TWIPS2DeviceX(nTwips));
 		var oReport = new rpReport(new __Usual[0]);
-		var oSection = new rpSection(oReport, 7, (rpSection)null);
+		var oSection = new rpSection(new __Usual[] { oReport, 7 });
 		rpBand oBand = Band(oSection, 500);
 		oBand.nDevicePosition = 40;
 		cPoint oDevice = oSection.XlateObjPoint2Device(oBand, new cPoint(nTwips, nTwips));
@@ -171,7 +171,7 @@ public unsafe class SectionsTests : IDisposable
 	public void HitTestFindsTheTopObjectAndSendToBackChangesIt()
 	{
 		var oReport = new rpReport(new __Usual[0]);
-		var oSection = new rpSection(oReport, 7, (rpSection)null);
+		var oSection = new rpSection(new __Usual[] { oReport, 7 });
 		rpBand oBand = Band(oSection, 500);
 		var oLower = new rpRectangle(oBand, new cPoint(0, 0), new cDimension(1440, 1440));
 		var oUpper = new rpEllipse(oBand, new cPoint(720, 720), new cDimension(1440, 1440));

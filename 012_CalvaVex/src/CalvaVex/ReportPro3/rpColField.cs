@@ -17,7 +17,7 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public rpColField(rpBand oOwner, CalvaVex.Classmate.cPoint oOrigin, CalvaVex.Classmate.cDimension oSize, rpDataSource oDS)
+		internal rpColField(rpBand oOwner, CalvaVex.Classmate.cPoint oOrigin, CalvaVex.Classmate.cDimension oSize, rpDataSource oDS)
 			: this(new Vulcan.__Usual[] { Vulcan.__Usual.op_Implicit((object)oOwner), Vulcan.__Usual.op_Implicit((object)oOrigin), Vulcan.__Usual.op_Implicit((object)oSize), Vulcan.__Usual.op_Implicit((object)oDS) })
 		{
 		}

@@ -20,12 +20,12 @@ namespace CalvaVex.ReportPro3
 		{
 		}
 
-		public rpCrossTabSection(rpReport oReport, int nType, object oParent)
+		internal rpCrossTabSection(rpReport oReport, int nType, object oParent)
 			: this(new Usual[] { Usual.op_Implicit((object)oReport), nType, oParent == null ? Usual._NIL : Usual.op_Implicit(oParent) })
 		{
 		}
 
-		public rpCrossTabSection(rpReport oReport, int nType, rpSection oParent) : this(oReport, nType, (object)oParent)
+		internal rpCrossTabSection(rpReport oReport, int nType, rpSection oParent) : this(oReport, nType, (object)oParent)
 		{
 		}
 

@@ -26,7 +26,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public rpEmbeddedSection(rpReport oReport, int nType, rpEmbeddedSectionObj oOwnerObj, rpSection oParent)
+        internal rpEmbeddedSection(rpReport oReport, int nType, rpEmbeddedSectionObj oOwnerObj, rpSection oParent)
             : this(new __Usual[] { __Usual.op_Implicit((object)oReport), nType, __Usual.op_Implicit((object)oOwnerObj), __Usual.op_Implicit((object)oParent) })
         {
         }

@@ -20,7 +20,7 @@ public class rpLine : rpRectangle
     {
     }
 
-    public rpLine(rpBand oOwner, cPoint oOrigin, cDimension oSize) : base(oOwner, oOrigin, oSize)
+    internal rpLine(rpBand oOwner, cPoint oOrigin, cDimension oSize) : base(oOwner, oOrigin, oSize)
     {
     }
 

@@ -53,7 +53,7 @@ namespace CalvaVex.ReportPro3
             PrintWhenBlk = __Usual._NIL;
         }
 
-        public rpRectangle(rpBand oOwner, cPoint oOrigin, cDimension oSize) : this(new __Usual[] { __Usual.op_Implicit((object)oOwner), __Usual.op_Implicit((object)oOrigin), __Usual.op_Implicit((object)oSize) })
+        internal rpRectangle(rpBand oOwner, cPoint oOrigin, cDimension oSize) : this(new __Usual[] { __Usual.op_Implicit((object)oOwner), __Usual.op_Implicit((object)oOrigin), __Usual.op_Implicit((object)oSize) })
         {
         }
 

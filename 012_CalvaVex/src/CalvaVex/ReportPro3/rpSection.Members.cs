@@ -73,12 +73,14 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		public rpSection(rpReport oReport, int nType, object oParent)
+		// typed forms for the callers in this library; internal, since CreateInstance (reading a report) needs the
+		// class to have a single public constructor
+		internal rpSection(rpReport oReport, int nType, object oParent)
 			: this(new __Usual[] { __Usual.op_Implicit((object)oReport), nType, oParent == null ? __Usual._NIL : __Usual.op_Implicit(oParent) })
 		{
 		}
 
-		public rpSection(rpReport oReport, int nType, rpSection oParent) : this(oReport, nType, (object)oParent)
+		internal rpSection(rpReport oReport, int nType, rpSection oParent) : this(oReport, nType, (object)oParent)
 		{
 		}
 

@@ -558,7 +558,7 @@ public class rpSumField : rpFixedField
 			}
 		}
 
-		public rpSumField(rpBand oOwner, CalvaVex.Classmate.cPoint oOrigin, CalvaVex.Classmate.cDimension oSize, rpDataSource oDS)
+		internal rpSumField(rpBand oOwner, CalvaVex.Classmate.cPoint oOrigin, CalvaVex.Classmate.cDimension oSize, rpDataSource oDS)
 			: this(new Vulcan.__Usual[] { Vulcan.__Usual.op_Implicit((object)oOwner), Vulcan.__Usual.op_Implicit((object)oOrigin), Vulcan.__Usual.op_Implicit((object)oSize), Vulcan.__Usual.op_Implicit((object)oDS) })
 		{
 		}
@@ -662,7 +662,7 @@ public class rpSummarySection : rpSection
             _SingleBodyBand();
         }
 
-        public rpSummarySection(rpReport oReport, int nType, object oParent = null)
+        internal rpSummarySection(rpReport oReport, int nType, object oParent = null)
             : this(new __Usual[] { __Usual.op_Implicit((object)oReport), nType, oParent == null ? __Usual._NIL : __Usual.op_Implicit(oParent) })
         {
         }
@@ -856,7 +856,7 @@ public class rpTagField : rpFixedField
 			}
 		}
 
-		public rpTagField(rpBand oOwner, CalvaVex.Classmate.cPoint oOrigin, CalvaVex.Classmate.cDimension oSize, rpDataSource oDS)
+		internal rpTagField(rpBand oOwner, CalvaVex.Classmate.cPoint oOrigin, CalvaVex.Classmate.cDimension oSize, rpDataSource oDS)
 			: this(new Vulcan.__Usual[] { Vulcan.__Usual.op_Implicit((object)oOwner), Vulcan.__Usual.op_Implicit((object)oOrigin), Vulcan.__Usual.op_Implicit((object)oSize), Vulcan.__Usual.op_Implicit((object)oDS) })
 		{
 		}

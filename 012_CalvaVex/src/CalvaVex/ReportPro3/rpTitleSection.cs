@@ -19,7 +19,7 @@ namespace CalvaVex.ReportPro3
             _SingleBodyBand();
         }
 
-        public rpTitleSection(rpReport oReport, int nType, object oParent = null)
+        internal rpTitleSection(rpReport oReport, int nType, object oParent = null)
             : this(new __Usual[] { __Usual.op_Implicit((object)oReport), nType, oParent == null ? __Usual._NIL : __Usual.op_Implicit(oParent) })
         {
         }
