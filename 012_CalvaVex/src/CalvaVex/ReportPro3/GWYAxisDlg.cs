@@ -347,7 +347,7 @@ namespace CalvaVex.ReportPro3 {
 	}
 
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)] 
-	public class rpLabelWizard : rpBaseWizard
+	public partial class rpLabelWizard : rpBaseWizard
 	{
 		public virtual bool InitParams(string cDataDict)
 		{

@@ -21,6 +21,18 @@ public class rpBaseWizard : rpDialog
 	
     public rpDesigner oDesigner;
 
+	/// <summary>(oShell): a report wizard, a modal dialog: its pages in a tab control, Back, Next, Finish
+	/// and Cancel below; the wizard's InitParams adds the pages and runs it.</summary>
+	public rpBaseWizard(params __Usual[] args) : base(_ModalArgs(args, "rpBaseWizard"))
+	{
+	oDCTabControl  = new cTabControl(_CtlArgs(this, 100, 10, 10, 540, 380));
+	oCCPreviousBtn = new cSpeedButton(_CtlArgs(this, 101, 190, 400, 80, 24));
+	oCCNextBtn     = new cSpeedButton(_CtlArgs(this, 102, 280, 400, 80, 24));
+	oCCFinishBtn   = new cPushButton(_CtlArgs(this, 103, 370, 400, 80, 24));
+	oCCCancelBtn   = new cPushButton(_CtlArgs(this, 2, 460, 400, 80, 24));
+	PostInit(oParent, __Usual._NIL);
+	}
+
 	
 	
 	public virtual void EnableControls()

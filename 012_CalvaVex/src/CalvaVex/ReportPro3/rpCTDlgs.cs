@@ -82,6 +82,41 @@ namespace CalvaVex.ReportPro3
 		
 		protected bool lActive;
 		
+		/// <summary>(oOwner): the cross-tab section's settings: the column, row and function expressions
+		/// with their pictures, and the summaries; InitParams runs it on a section.</summary>
+		public rpCrossTabDlg(params __Usual[] args) : base(_ModalArgs(args, "rpCrossTabDlg"))
+		{
+			oDCColumnGroup = new cGroupBox(_CtlArgs(this, 100, 10, 10, 500, 100));
+			oDCColDataText = new cTextControl(_CtlArgs(this, 101, 20, 30, 100, 20));
+			oDCColDataExpEdit = new cSingleLineEdit(_CtlArgs(this, 102, 130, 30, 330, 20));
+			oCCColDataExpBtn = new cSpeedButton(_CtlArgs(this, 103, 470, 30, 30, 20));
+			oDCColDisplayText = new cTextControl(_CtlArgs(this, 104, 20, 55, 100, 20));
+			oDCColDisplayExpEdit = new cSingleLineEdit(_CtlArgs(this, 105, 130, 55, 330, 20));
+			oCCColDisplayExpBtn = new cSpeedButton(_CtlArgs(this, 106, 470, 55, 30, 20));
+			oDCColDisplayPictureText = new cTextControl(_CtlArgs(this, 107, 20, 80, 100, 20));
+			oDCColDisplayPictureEdit = new cSingleLineEdit(_CtlArgs(this, 108, 130, 80, 200, 20));
+			oDCRowGroup = new cGroupBox(_CtlArgs(this, 110, 10, 120, 500, 100));
+			oDCRowDataText = new cTextControl(_CtlArgs(this, 111, 20, 140, 100, 20));
+			oDCRowDataExpEdit = new cSingleLineEdit(_CtlArgs(this, 112, 130, 140, 330, 20));
+			oCCRowDataExpBtn = new cSpeedButton(_CtlArgs(this, 113, 470, 140, 30, 20));
+			oDCRowDisplayText = new cTextControl(_CtlArgs(this, 114, 20, 165, 100, 20));
+			oDCRowDisplayExpEdit = new cSingleLineEdit(_CtlArgs(this, 115, 130, 165, 330, 20));
+			oCCRowDisplayExpBtn = new cSpeedButton(_CtlArgs(this, 116, 470, 165, 30, 20));
+			oDCRowDisplayPictureText = new cTextControl(_CtlArgs(this, 117, 20, 190, 100, 20));
+			oDCRowDisplayPictureEdit = new cSingleLineEdit(_CtlArgs(this, 118, 130, 190, 200, 20));
+			oDCFunctionGroup = new cGroupBox(_CtlArgs(this, 120, 10, 230, 500, 100));
+			oDCFunctionText = new cTextControl(_CtlArgs(this, 121, 20, 250, 100, 20));
+			oDCFunctionCombo = new cComboBox(_CtlArgs(this, 122, 130, 250, 200, 120));
+			oDCFunctionDataText = new cTextControl(_CtlArgs(this, 123, 20, 275, 100, 20));
+			oDCFunctionExpEdit = new cSingleLineEdit(_CtlArgs(this, 124, 130, 275, 330, 20));
+			oCCFunctionExpBtn = new cSpeedButton(_CtlArgs(this, 125, 470, 275, 30, 20));
+			oDCFunctionPictureText = new cTextControl(_CtlArgs(this, 126, 20, 300, 100, 20));
+			oDCFunctionPictureEdit = new cSingleLineEdit(_CtlArgs(this, 127, 130, 300, 200, 20));
+			oDCColumnSummaryBtn = new cCheckBox(_CtlArgs(this, 130, 20, 340, 240, 20));
+			oDCRowSummaryBtn = new cCheckBox(_CtlArgs(this, 131, 270, 340, 240, 20));
+			_OkCancel(ref oCCOkBtn, ref oCCCancelBtn, 370);
+		}
+		
 		public virtual void EnableControls()
 		{
 			bool lEnabled=Convert.ToBoolean(oDCFunctionCombo.CurrentItemValue!=((int)(2)));
@@ -93,7 +128,7 @@ namespace CalvaVex.ReportPro3
 		public virtual void ColDisplayExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
-			if (oDlg.InitParams(rpLangString(5047),oSection,oDCColDisplayExpEdit.TextValue,true,false,(uint)(0),true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
+			if (oDlg.InitParams(rpLangString(5047),oSection,oDCColDisplayExpEdit.TextValue,true,false,0,true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
 			{
 				oDCColDisplayExpEdit.TextValue = oDlg.Expression;
 				var codeBlock=oSection.ExpBlk(null,0,null,0,oDlg.Expression);
@@ -123,7 +158,7 @@ namespace CalvaVex.ReportPro3
 		public virtual void ColDataExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
-			if (oDlg.InitParams(rpLangString(4545),oSection,oDCColDataExpEdit.TextValue,true,false,(uint)(0),true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
+			if (oDlg.InitParams(rpLangString(4545),oSection,oDCColDataExpEdit.TextValue,true,false,0,true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
 			{
 				oDCColDataExpEdit.TextValue = oDlg.Expression;
 				if (Empty(oDCColDisplayExpEdit.TextValue))
@@ -246,7 +281,7 @@ namespace CalvaVex.ReportPro3
 		public virtual __Usual RowDataExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
-			if (oDlg.InitParams(rpLangString(4549),oSection,oDCRowDataExpEdit.TextValue,true,false,(uint)(0),true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
+			if (oDlg.InitParams(rpLangString(4549),oSection,oDCRowDataExpEdit.TextValue,true,false,0,true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
 			{
 				oDCRowDataExpEdit.TextValue = oDlg.Expression;
 				if (Empty(oDCRowDisplayExpEdit.TextValue))
@@ -266,7 +301,7 @@ namespace CalvaVex.ReportPro3
 		public virtual __Usual RowDisplayExpBtn()
 		{
 			rpExpBuilderDlg oDlg=new rpExpBuilderDlg(new Vulcan.__Usual(this));
-			if (oDlg.InitParams(rpLangString(5046),oSection,oDCRowDisplayExpEdit.TextValue,true,false,(uint)(0),true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
+			if (oDlg.InitParams(rpLangString(5046),oSection,oDCRowDisplayExpEdit.TextValue,true,false,0,true,oSection.Tables,oSection.Fields,GenFunctions(),oSection.Variables,null,true))
 			{
 				oDCRowDisplayExpEdit.TextValue = oDlg.Expression;
 				var codeBlock=oSection.ExpBlk(null,0,null,0,oDlg.Expression);
@@ -351,6 +386,11 @@ namespace CalvaVex.ReportPro3
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
 	public class rpCrossTabWizard : rpBaseWizard
 	{
+		/// <summary>(oShell): the cross-tab report wizard; InitParams runs it.</summary>
+		public rpCrossTabWizard(params __Usual[] args) : base(args)
+		{
+		}
+
 		public virtual bool InitParams(string cDataDict)
 		{
 			cHelpTopic="Cross-Tab Report Wizard";

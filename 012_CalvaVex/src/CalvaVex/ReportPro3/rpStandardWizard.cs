@@ -1,10 +1,7 @@
 using System;
 using Vulcan;
-using Vulcan.ClipperRTL;
 using VulcanRTFuncs;
 using CalvaVex.Classmate;
-using CalvaVex.Classmate.Interface;
-using CalvaVex.ReportPro3.Rdd.VOX;
 
 namespace CalvaVex.ReportPro3
 {
@@ -13,6 +10,10 @@ namespace CalvaVex.ReportPro3
     ****************************************************************************/
     public class rpStandardWizard : rpBaseWizard
     {
+        /// <summary>(oShell): the standard report wizard; InitParams runs it.</summary>
+        public rpStandardWizard(params __Usual[] args) : base(args)
+        {
+        }
 
         public virtual Boolean InitParams(String cDataDict)
         {

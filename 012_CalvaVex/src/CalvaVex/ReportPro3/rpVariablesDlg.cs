@@ -422,7 +422,7 @@ namespace CalvaVex.ReportPro3
     }
 
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-    public class rpwBaseTab : rpBaseSectionCFGDlg
+    public partial class rpwBaseTab : rpBaseSectionCFGDlg
     {
         public virtual void EnableControls(){}
         public virtual rpDesigner Designer

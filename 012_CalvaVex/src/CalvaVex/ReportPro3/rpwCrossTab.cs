@@ -51,6 +51,38 @@ namespace CalvaVex.ReportPro3
 		protected cTextControl oDCFunctionPictureText;
 		protected cSingleLineEdit oDCFunctionPictureEdit;
 
+		/// <summary>(oWizard): the cross-tab wizard's page of the column, row and function expressions.</summary>
+		public rpwCrossTab(params __Usual[] args) : base(args)
+		{
+			oDCColumnGroup = new cGroupBox(_Ctl(100, 10, 10, 500, 100));
+			oDCColDataText = new cTextControl(_Ctl(101, 20, 30, 100, 20));
+			oDCColDataExpEdit = new cSingleLineEdit(_Ctl(102, 130, 30, 330, 20));
+			oCCColDataExpBtn = new cSpeedButton(_Ctl(103, 470, 30, 30, 20));
+			oDCColDisplayText = new cTextControl(_Ctl(104, 20, 55, 100, 20));
+			oDCColDisplayExpEdit = new cSingleLineEdit(_Ctl(105, 130, 55, 330, 20));
+			oCCColDisplayExpBtn = new cSpeedButton(_Ctl(106, 470, 55, 30, 20));
+			oDCColDisplayPictureText = new cTextControl(_Ctl(107, 20, 80, 100, 20));
+			oDCColDisplayPictureEdit = new cSingleLineEdit(_Ctl(108, 130, 80, 200, 20));
+			oDCRowGroup = new cGroupBox(_Ctl(110, 10, 120, 500, 100));
+			oDCRowDataText = new cTextControl(_Ctl(111, 20, 140, 100, 20));
+			oDCRowDataExpEdit = new cSingleLineEdit(_Ctl(112, 130, 140, 330, 20));
+			oCCRowDataExpBtn = new cSpeedButton(_Ctl(113, 470, 140, 30, 20));
+			oDCRowDisplayText = new cTextControl(_Ctl(114, 20, 165, 100, 20));
+			oDCRowDisplayExpEdit = new cSingleLineEdit(_Ctl(115, 130, 165, 330, 20));
+			oCCRowDisplayExpBtn = new cSpeedButton(_Ctl(116, 470, 165, 30, 20));
+			oDCRowDisplayPictureText = new cTextControl(_Ctl(117, 20, 190, 100, 20));
+			oDCRowDisplayPictureEdit = new cSingleLineEdit(_Ctl(118, 130, 190, 200, 20));
+			oDCFunctionGroup = new cGroupBox(_Ctl(120, 10, 230, 500, 100));
+			oDCFunctionText = new cTextControl(_Ctl(121, 20, 250, 100, 20));
+			oDCFunctionCombo = new cComboBox(_Ctl(122, 130, 250, 200, 120));
+			oDCFunctionDataText = new cTextControl(_Ctl(123, 20, 275, 100, 20));
+			oDCFunctionExpEdit = new cSingleLineEdit(_Ctl(124, 130, 275, 330, 20));
+			oCCFunctionExpBtn = new cSpeedButton(_Ctl(125, 470, 275, 30, 20));
+			oDCFunctionPictureText = new cTextControl(_Ctl(126, 20, 300, 100, 20));
+			oDCFunctionPictureEdit = new cSingleLineEdit(_Ctl(127, 130, 300, 200, 20));
+			PostInit(oParent, __Usual._NIL);
+		}
+
 		public override void EnableControls()
 		{
 			bool lEnable = oDCFunctionCombo.CurrentItemValue != 2;

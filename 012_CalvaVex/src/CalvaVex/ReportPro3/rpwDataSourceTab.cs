@@ -33,6 +33,16 @@ namespace CalvaVex.ReportPro3
 		protected rpSectionCfgItem oItem;
 		protected Array aMenuOptions;
 
+		/// <summary>(oWizard): the wizard's page of the section's data source (its tables and their
+		/// relations in a hierarchical list), the button that selects the primary table.</summary>
+		public rpwDataSourceTab(params Usual[] args) : base(args)
+		{
+			oCCSelectBtn = new cSpeedButton(_Ctl(100, 10, 10, 30, 24));
+			oDCDSListBox = new rpHierarchicalListBox(_Ctl(101, 50, 10, 460, 280));
+			oDCMessage = new cTextControl(_Ctl(102, 10, 300, 500, 40));
+			PostInit(oParent, Usual._NIL);
+		}
+
 		public override void EnableControls()
 		{
 			oCCSelectBtn.Enabled = (oDCDSListBox.ItemCount == 0);

@@ -24,6 +24,17 @@ public class rpwFilteringTab : rpwBaseTab
 
     protected __Array FieldNames;
 
+    /// <summary>(oWizard): the wizard's page of the filter: a grid of conditions (connector, brackets,
+    /// field, operator, value), the buttons that add and delete one.</summary>
+    public rpwFilteringTab(params __Usual[] args) : base(args)
+    {
+        FieldNames = new __Array(new __Usual[0]);
+        oDCFilterGrid = new cGrid(_Ctl(100, 10, 10, 460, 300));
+        oCCAddBtn = new cSpeedButton(_Ctl(101, 480, 10, 30, 24));
+        oCCDeleteBtn = new cSpeedButton(_Ctl(102, 480, 40, 30, 24));
+        PostInit(oParent, __Usual._NIL);
+    }
+
     public virtual void AddBtn()
     {
         cListViewItem oItem;
@@ -427,7 +438,7 @@ public class rpwFilteringTab : rpwBaseTab
         {
             if (UsualType(((cListView)oDCFilterGrid).GetItemValue((uint)oDCFilterGrid.RowNo)) != USUALTYPE_LOGIC)
             {
-                nKey = oEvent.KeyCode;
+                nKey = (int)oEvent.KeyCode;
                 // digits, letters, numeric keypad and backspace
                 if ((nKey >= 48 && nKey <= 90) || (nKey >= 96 && nKey <= 105) || nKey == 8)
                 {
@@ -435,7 +446,7 @@ public class rpwFilteringTab : rpwBaseTab
                     oEdit = ((cListView)oDCFilterGrid).Edit;
                     if (oEdit != null)
                     {
-                        oEdit.PostMessage(WM_KEYDOWN, oEvent.KeyCode, 0);
+                        oEdit.PostMessage(WM_KEYDOWN, (int)oEvent.KeyCode, 0);
                     }
                 }
                 // space and return

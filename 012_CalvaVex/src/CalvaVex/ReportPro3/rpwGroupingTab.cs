@@ -31,6 +31,22 @@ public class rpwGroupingTab : rpwBaseTab
     protected cSpeedButton oCCDefineBtn;
     protected cSpeedButton oCCEditBtn;
 
+    /// <summary>(oWizard): the wizard's page of the groups: the fields of a table on the left, the groups
+    /// (a field or an expression defined in the group dialog) on the right.</summary>
+    public rpwGroupingTab(params __Usual[] args) : base(args)
+    {
+        oDCTableList = new cComboBox(_Ctl(100, 10, 10, 200, 150));
+        oDCFieldText = new cTextControl(_Ctl(101, 10, 40, 200, 20));
+        oDCFieldList = new cDragDropListBox(_Ctl(102, 10, 60, 200, 220));
+        oCCAddBtn = new cSpeedButton(_Ctl(103, 220, 100, 30, 24));
+        oCCRemoveBtn = new cSpeedButton(_Ctl(104, 220, 140, 30, 24));
+        oDCGroupText = new cTextControl(_Ctl(105, 260, 40, 250, 20));
+        oDCGroupList = new cDragDropListBox(_Ctl(106, 260, 60, 250, 220));
+        oCCDefineBtn = new cSpeedButton(_Ctl(107, 260, 290, 30, 24));
+        oCCEditBtn = new cSpeedButton(_Ctl(108, 300, 290, 30, 24));
+        PostInit(oParent, __Usual._NIL);
+    }
+
     public virtual void RemoveBtn()
     {
         int nSel;

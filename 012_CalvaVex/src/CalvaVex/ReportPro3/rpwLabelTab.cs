@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using Vulcan;
 using CalvaVex.Classmate;
-using CalvaVex.Classmate.Interface;
 using CalvaVex.ReportPro3.Interface;
 
 namespace CalvaVex.ReportPro3 {
@@ -24,6 +23,27 @@ namespace CalvaVex.ReportPro3 {
 		protected cTextControl oDCVGapText;
 		protected cMaskedEdit oDCVGapEdit;
 		protected __Array aColInfo;
+
+		/// <summary>(oWizard): the label wizard's page of the label type (its columns, size and gaps).</summary>
+		public rpwLabelTab(params __Usual[] args) : base(args) {
+			oDCLabelNameList = new cComboBox(_Ctl(100, 10, 10, 300, 150));
+			oDCLabelInfoGroup = new cGroupBox(_Ctl(101, 10, 40, 500, 200));
+			oCCTop2BottomBtn = new cRadioButton(new __Usual[] { this, 102, new cPoint(20, 60), new cDimension(230, 20), "", RADIO_GROUP_STYLE });
+			oCCLeft2RightBtn = new cRadioButton(_Ctl(103, 260, 60, 230, 20));
+			oDCLabelsText = new cTextControl(_Ctl(104, 20, 90, 150, 20));
+			oDCColsPerRecEdit = new cMaskedEdit(_Ctl(105, 180, 90, 80, 20));
+			oDCColumnsText = new cTextControl(_Ctl(106, 20, 115, 150, 20));
+			oDCColsEdit = new cMaskedEdit(_Ctl(107, 180, 115, 80, 20));
+			oDCColWidthText = new cTextControl(_Ctl(108, 20, 140, 150, 20));
+			oDCWidthEdit = new cMaskedEdit(_Ctl(109, 180, 140, 80, 20));
+			oDCColHeightText = new cTextControl(_Ctl(110, 20, 165, 150, 20));
+			oDCHeightEdit = new cMaskedEdit(_Ctl(111, 180, 165, 80, 20));
+			oDCHGapText = new cTextControl(_Ctl(112, 20, 190, 150, 20));
+			oDCHGapEdit = new cMaskedEdit(_Ctl(113, 180, 190, 80, 20));
+			oDCVGapText = new cTextControl(_Ctl(114, 20, 215, 150, 20));
+			oDCVGapEdit = new cMaskedEdit(_Ctl(115, 180, 215, 80, 20));
+			PostInit(oParent, __Usual._NIL);
+		}
 		public override cWindow PostInit(cWindow oParent, __Usual uExtra) {
 			__Array aList = __Array.__ArrayNew(0);
 			__Array aInfo = __Array.__ArrayNew(0);

@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using Vulcan;
 using CalvaVex.Classmate;
-using CalvaVex.Classmate.Interface;
 using CalvaVex.ReportPro3.Interface;
 
 namespace CalvaVex.ReportPro3 {
@@ -31,6 +30,31 @@ namespace CalvaVex.ReportPro3 {
 		protected rpPrinter oPrinter;
 		protected bool lStable;
 		protected __Array aPapers;
+
+		/// <summary>(oWizard): the wizard's page of the paper (size, orientation, source) and margins.</summary>
+		public rpwPageTab(params __Usual[] args) : base(args) {
+			oDCPageSizeGroup = new cGroupBox(_Ctl(100, 10, 10, 250, 200));
+			oDCPaperSizes = new cComboBox(_Ctl(101, 20, 30, 230, 150));
+			oCCPortraitBtn = new cRadioButton(new __Usual[] { this, 102, new cPoint(20, 60), new cDimension(110, 20), "", RADIO_GROUP_STYLE });
+			oCCLandscapeBtn = new cRadioButton(_Ctl(103, 140, 60, 110, 20));
+			oDCCustomSizeBtn = new cCheckBox(_Ctl(104, 20, 90, 230, 20));
+			oDCPageWidthText = new cTextControl(_Ctl(105, 20, 120, 110, 20));
+			oDCPaperWidthEdit = new cMaskedEdit(_Ctl(106, 140, 120, 100, 20));
+			oDCPageLengthText = new cTextControl(_Ctl(107, 20, 150, 110, 20));
+			oDCPaperLengthEdit = new cMaskedEdit(_Ctl(108, 140, 150, 100, 20));
+			oDCPaperSourceGroup = new cGroupBox(_Ctl(109, 10, 220, 250, 60));
+			oDCPaperSource = new cComboBox(_Ctl(110, 20, 240, 230, 150));
+			oDCMarginsGroup = new cGroupBox(_Ctl(111, 270, 10, 240, 150));
+			oDCLeftMarginText = new cTextControl(_Ctl(112, 280, 30, 110, 20));
+			oDCLeftMarginEdit = new cMaskedEdit(_Ctl(113, 400, 30, 100, 20));
+			oDCTopMarginText = new cTextControl(_Ctl(114, 280, 60, 110, 20));
+			oDCTopMarginEdit = new cMaskedEdit(_Ctl(115, 400, 60, 100, 20));
+			oDCRightMarginText = new cTextControl(_Ctl(116, 280, 90, 110, 20));
+			oDCRightMarginEdit = new cMaskedEdit(_Ctl(117, 400, 90, 100, 20));
+			oDCBottomMarginText = new cTextControl(_Ctl(118, 280, 120, 110, 20));
+			oDCBottomMarginEdit = new cMaskedEdit(_Ctl(119, 400, 120, 100, 20));
+			PostInit(oParent, __Usual._NIL);
+		}
 		public override void EnableControls() {
 			if (oDCCustomSizeBtn.Checked) {
 				oDCPaperSizes.Enabled = false;

@@ -16,6 +16,22 @@ namespace CalvaVex.ReportPro3
         protected cComboBox oDCDirectionList;
         protected cCheckBox oDCUnique;
 
+        /// <summary>(oWizard): the wizard's page of the sort order: the fields of a table on the left, the
+        /// sort fields (each ascending or descending) on the right.</summary>
+        public rpwSortingTab(params Vulcan.__Usual[] args) : base(args)
+        {
+            oDCTableList = new cComboBox(_Ctl(100, 10, 10, 200, 150));
+            oDCFieldText = new cTextControl(_Ctl(101, 10, 40, 200, 20));
+            oDCFieldList = new cDragDropListBox(_Ctl(102, 10, 60, 200, 220));
+            oCCAddBtn = new cSpeedButton(_Ctl(103, 220, 100, 30, 24));
+            oCCRemoveBtn = new cSpeedButton(_Ctl(104, 220, 140, 30, 24));
+            oDCOrderText = new cTextControl(_Ctl(105, 260, 40, 250, 20));
+            oDCOrderList = new cDragDropListBox(_Ctl(106, 260, 60, 250, 220));
+            oDCDirectionList = new cComboBox(_Ctl(107, 260, 10, 250, 100));
+            oDCUnique = new cCheckBox(_Ctl(108, 10, 290, 300, 20));
+            PostInit(oParent, Vulcan.__Usual._NIL);
+        }
+
         public virtual void RemoveBtn()
         {
             int nCurr;

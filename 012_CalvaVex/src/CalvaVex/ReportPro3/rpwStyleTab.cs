@@ -34,6 +34,33 @@ namespace CalvaVex.ReportPro3
         protected cFont oLabelFont;
         protected uint nLabelColor;
 
+        /// <summary>(oWizard): the wizard's page of the report's style: table or form view, title and
+        /// summary sections, the title text, the date and page number fields and the fonts.</summary>
+        public rpwStyleTab(params Vulcan.__Usual[] args) : base(args)
+        {
+            oDCOptionsGroup = new cGroupBox(_Ctl(100, 10, 10, 500, 150));
+            oCCTableViewBtn = new cRadioButton(new Vulcan.__Usual[] { this, 101, new cPoint(20, 30), new cDimension(230, 20), "", RADIO_GROUP_STYLE });
+            oCCFormViewBtn = new cRadioButton(_Ctl(102, 260, 30, 230, 20));
+            oDCTitleSectionBtn = new cCheckBox(_Ctl(103, 20, 55, 230, 20));
+            oDCSummarySectionBtn = new cCheckBox(_Ctl(104, 260, 55, 230, 20));
+            oDCTitleTextBtn = new cCheckBox(_Ctl(105, 20, 80, 230, 20));
+            oDCDateFieldText = new cTextControl(_Ctl(106, 20, 105, 110, 20));
+            oDCDateFieldCombo = new cComboBox(_Ctl(107, 140, 105, 110, 150));
+            PageNoFieldText = new cTextControl(_Ctl(108, 260, 105, 110, 20));
+            oDCPageNoCombo = new cComboBox(_Ctl(109, 380, 105, 110, 150));
+            oDCFontGroupBox = new cGroupBox(_Ctl(110, 10, 170, 500, 110));
+            oDCTitleFontText = new cTextControl(_Ctl(111, 20, 190, 110, 20));
+            oDCTitleFontEdit = new cSingleLineEdit(_Ctl(112, 140, 190, 320, 20));
+            oCCTitleFontBtn = new cSpeedButton(_Ctl(113, 470, 190, 30, 20));
+            oDCFieldFontText = new cTextControl(_Ctl(114, 20, 220, 110, 20));
+            oDCFieldFontEdit = new cSingleLineEdit(_Ctl(115, 140, 220, 320, 20));
+            oCCFieldFontBtn = new cSpeedButton(_Ctl(116, 470, 220, 30, 20));
+            oDCLabelFontText = new cTextControl(_Ctl(117, 20, 250, 110, 20));
+            oDCLabelFontEdit = new cSingleLineEdit(_Ctl(118, 140, 250, 320, 20));
+            oCCLabelFontBtn = new cSpeedButton(_Ctl(119, 470, 250, 30, 20));
+            PostInit(oParent, Vulcan.__Usual._NIL);
+        }
+
         public override unsafe void BuildReport(rpDesigner oDesigner, rpReport oReport, rpSection oSection, Vulcan.__Array aFlds, uint nFlds, Vulcan.__Array aVars, uint nVars)
         {
             rpSection oTitle, oCmnt;

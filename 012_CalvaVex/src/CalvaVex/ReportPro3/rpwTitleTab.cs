@@ -14,6 +14,18 @@ namespace CalvaVex.ReportPro3
 		protected cMultiLineEdit oDCReportComment;
 		protected cBitmapControl BitmapControl;
 
+		/// <summary>(oWizard, oBitmap): the wizard's page of the report's title and description, its
+		/// picture on the left.</summary>
+		public rpwTitleTab(params __Usual[] args) : base(args)
+		{
+			BitmapControl = new cBitmapControl(_Ctl(100, 10, 10, 150, 300));
+			oDCTitleText = new cTextControl(_Ctl(101, 170, 10, 340, 20));
+			oDCReportTitle = new cSingleLineEdit(_Ctl(102, 170, 32, 340, 22));
+			oDCDescText = new cTextControl(_Ctl(103, 170, 64, 340, 20));
+			oDCReportComment = new cMultiLineEdit(_Ctl(104, 170, 86, 340, 200));
+			PostInit(oParent, _Extra(args));
+		}
+
 		public override cWindow PostInit(cWindow oParent, __Usual uExtra)
 		{
 			cHelpTopic = "Report Wizard - Title Tab";

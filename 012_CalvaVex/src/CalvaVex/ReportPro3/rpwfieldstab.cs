@@ -39,6 +39,25 @@ namespace CalvaVex.ReportPro3
 		protected cSingleLineEdit oDCHeadingEdit;
 		protected cComboBox oDCTableList;
 
+		/// <summary>(oWizard): the wizard's page of the fields that the report shows: the available fields
+		/// of a table on the left, the selected ones (with their headings) on the right.</summary>
+		public rpwFieldsTab(params Usual[] args) : base(args)
+		{
+			oDCTableList = new cComboBox(_Ctl(100, 10, 10, 200, 150));
+			oDCAvailableText = new cTextControl(_Ctl(101, 10, 40, 200, 20));
+			oDCFieldList = new cDragDropListBox(new Usual[] { this, 102, new cPoint(10, 60), new cDimension(200, 220), "", 0x50A10801u });   // the list box style with LBS_EXTENDEDSEL
+			oCCSelectBtn = new cSpeedButton(_Ctl(103, 220, 80, 30, 24));
+			oCCSelectAllBtn = new cSpeedButton(_Ctl(104, 220, 110, 30, 24));
+			oCCRemoveBtn = new cSpeedButton(_Ctl(105, 220, 150, 30, 24));
+			oCCRemoveAllBtn = new cSpeedButton(_Ctl(106, 220, 180, 30, 24));
+			oCCBrowseBtn = new cSpeedButton(_Ctl(107, 220, 230, 30, 24));
+			oDCSelectedText = new cTextControl(_Ctl(108, 260, 40, 250, 20));
+			oDCSelectedList = new cDragDropListBox(_Ctl(109, 260, 60, 250, 220));
+			oDCHeadingText = new cTextControl(_Ctl(110, 10, 290, 200, 20));
+			oDCHeadingEdit = new cSingleLineEdit(_Ctl(111, 220, 290, 290, 22));
+			PostInit(oParent, Usual._NIL);
+		}
+
 		public virtual void RemoveBtn()
 		{
 			int nCurrentItemNo;
