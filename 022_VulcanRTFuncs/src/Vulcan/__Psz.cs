@@ -31,7 +31,7 @@ namespace Vulcan
 		public override bool Equals( object o ) {
 			bool res;
 			if (o != null && o.GetType() == typeof( Vulcan.__Psz ))
-				res = Equals( (Vulcan.__Psz) o );
+				res = m_value == ((Vulcan.__Psz) o).m_value;
 			else
 				res = false;
 			return res;

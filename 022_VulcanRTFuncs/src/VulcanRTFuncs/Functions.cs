@@ -45,7 +45,7 @@ namespace VulcanRTFuncs
         internal static bool _StaticLocal_VulcanRTFuncs_Functions_OleDateTimeAsDate_5_12_lAsDate;
         internal static StaticLocalInitFlag AsDateInitFlag;
         internal static Hashtable _StaticLocal_VulcanRTFuncs_Functions___FindClass_321_17_TypeCache;
-        internal static StaticLocalInitFlag PictureInitFlag;
+        internal static StaticLocalInitFlag PictureInitFlag = new StaticLocalInitFlag();   // __FindClass (CreateInstance) makes its type cache under this lock
         internal static Hashtable TypeCache;
         internal static StaticLocalInitFlag SecondaryCacheInitFlag = new StaticLocalInitFlag();   // IVarGet/IVarPut's type cache is made under its lock
         internal static Hashtable MethodCache;
