@@ -9,7 +9,6 @@ namespace Codeblocks
 	using System.Runtime.CompilerServices;
 
 	using Vulcan;
-	using Vulcan.Rdd;
 	using CalvaVex.ReportPro3;
 	using PririZa;
 
@@ -234,12 +233,11 @@ namespace CalvaVex.ReportPro3
 	using System.Runtime.CompilerServices;
 
 	using Vulcan;
-	using Vulcan.Rdd;
 	using PririZa;
 
 	/// <summary>rpBaseSectionCFGDlg</summary>
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
-	public class rpBaseSectionCFGDlg : global::CalvaVex.ReportPro3.rpDialog
+	public partial class rpBaseSectionCFGDlg : global::CalvaVex.ReportPro3.rpDialog
 	{
 		/// <exclude />
 		public virtual bool AddChild(global::CalvaVex.ReportPro3.rpBaseDataSourceItem oParent, global::CalvaVex.ReportPro3.rpBaseDataSourceItem oChild, int nPosition, bool lAttribute)
@@ -261,7 +259,7 @@ namespace CalvaVex.ReportPro3
 
 	/// <summary>rpDatePicker</summary>
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
-	public class rpDatePicker : global::CalvaVex.ReportPro3.rpDialog
+	public partial class rpDatePicker : global::CalvaVex.ReportPro3.rpDialog
 	{
 		/// <exclude />
 		public virtual bool InitParams(Vulcan.__VODate dDate)

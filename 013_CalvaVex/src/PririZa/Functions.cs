@@ -572,7 +572,7 @@ namespace PririZa
 				return true;
 			}
 			else if ((nEnforceType & 1) == 1 &&
-					UsualType(xValue) == 7u)
+					UsualType(xValue) == 8u)		// logical (filter, while, print when: 1)
 			{
 				return true;
 			}
@@ -587,7 +587,7 @@ namespace PririZa
 				return true;
 			}
 			else if ((nEnforceType & 8) == 8 &&
-					UsualType(xValue) == 8u)
+					UsualType(xValue) == 7u)		// string
 			{
 				return true;
 			}
@@ -1732,7 +1732,7 @@ namespace PririZa
 						if (pInitMethod != null)
 						{
 							pInitMethod.Invoke(null, null);
-							AAdd(DataSourceDlls, (__Usual)new __Array(new __Usual[] { (__Usual)oContext.DllName, (__Usual)pVOBAssembly }));
+							AAdd(DataSourceDlls, (__Usual)new __Array(new __Usual[] { (__Usual)oContext.DllName, __Usual.op_Implicit((object)pVOBAssembly) }));
 						}
 					}
 				}

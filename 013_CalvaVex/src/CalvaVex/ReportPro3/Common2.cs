@@ -15,7 +15,7 @@ namespace CalvaVex.ReportPro3
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 
-	public class rpExpBldrVariablesTab : rpExpBldrBaseTab
+	public partial class rpExpBldrVariablesTab : rpExpBldrBaseTab
 	{
 		protected cDragDropListBox oDCVariableListBox;
 
@@ -75,7 +75,7 @@ namespace CalvaVex.ReportPro3
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 
-	public class rpIndexChangeDlg : rpDialog
+	public partial class rpIndexChangeDlg : rpDialog
 	{
 		protected cGroupBox oDCIndexGroupBox;
 
@@ -273,7 +273,7 @@ namespace CalvaVex.ReportPro3
 
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 
-	public class rpOpenTableDlg : cOpenFileDialog
+	public partial class rpOpenTableDlg : cOpenFileDialog
 	{
 		protected string cDriver;
 
@@ -316,7 +316,7 @@ namespace CalvaVex.ReportPro3
 
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 
-	public class rpFldBrowseDlg : rpDialog
+	public partial class rpFldBrowseDlg : rpDialog
 	{
 		protected cTextControl oDCInfo;
 

@@ -8,7 +8,7 @@ using static PririZa.Functions;
 
 namespace CalvaVex.ReportPro3
 {
-    public class rpBaseDataSourceItem
+    public partial class rpBaseDataSourceItem
     {
         public rpBaseDataSourceItem()
         {
@@ -57,7 +57,7 @@ namespace CalvaVex.ReportPro3
         #endregion
     }
 
-    public class rpBaseSection : rpBaseDataSourceItem
+    public partial class rpBaseSection : rpBaseDataSourceItem
     {
         private const uint SEC_REPORT_SECTION = 4933;
         private const uint SEC_ERROR_DS_OBJECT = 4022;

@@ -14,7 +14,7 @@ using cDate = global::System.DateTime;
 
 namespace CalvaVex.ReportPro3
 {
-public class rpDBDriverDlg : rpDialog
+public partial class rpDBDriverDlg : rpDialog
 { 
     protected cListBox oDCRddListBox;
     protected cPushButton oCCOkBtn, oCCCancelBtn;
@@ -24,7 +24,7 @@ public class rpDBDriverDlg : rpDialog
         get
         {
             DataSourceItem oDS;
-            oDS = (DataSourceItem)__Usual.ToObject(oDCRddListBox.CurrentItemValue);
+            oDS = (DataSourceItem)__Usual.ToObject(uSelected);
             if (oDS != null)
             {
                 return oDS.ClassName;
@@ -37,7 +37,7 @@ public class rpDBDriverDlg : rpDialog
         get
         {
             DataSourceItem oDS;
-            oDS = (DataSourceItem)__Usual.ToObject(oDCRddListBox.CurrentItemValue);
+            oDS = (DataSourceItem)__Usual.ToObject(uSelected);
             if (oDS != null)
             {
                 return oDS.Driver;
@@ -61,7 +61,7 @@ public class rpDBDriverDlg : rpDialog
 
         for (var nFld = 0; nFld <= oDS.Count - 1; nFld++)
         {
-            oDCRddListBox.AddItem(oDS[nFld].Name, (__Usual)(object)oDS[nFld]);
+            oDCRddListBox.AddItem(oDS[nFld].Name, __Usual.op_Implicit((object)oDS[nFld]));
             if (cSelDriver.Length > 0)
             {
                 if (cSelDriver == oDS[nFld].Driver)

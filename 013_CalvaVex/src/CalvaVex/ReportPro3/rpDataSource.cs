@@ -5,7 +5,7 @@ using CalvaVex.Classmate;
 
 namespace CalvaVex.ReportPro3
 {
-    public class rpDataSource : rpBaseDataSourceItem
+    public partial class rpDataSource : rpBaseDataSourceItem
      {
         public rpBaseSection oSection;
 
@@ -194,6 +194,24 @@ namespace CalvaVex.ReportPro3
                 }
                 return cRetVal;
             }
+            set
+            {
+                // "Table.Field ASC, Table.Field DESC", as the getter gives it
+                VulcanRTFuncs.Functions.@ASize(this.@aSortOrder, 0);
+                foreach (string cPart in value.Split(','))
+                {
+                    string cKey = cPart.Trim();
+                    bool lDesc = cKey.ToUpper().EndsWith(" DESC");
+                    if (lDesc || cKey.ToUpper().EndsWith(" ASC"))
+                    {
+                        cKey = cKey.Substring(0, cKey.LastIndexOf(' ')).Trim();
+                    }
+                    if (cKey != "")
+                    {
+                        VulcanRTFuncs.Functions.@AAdd(this.@aSortOrder, new rpSortOrder(cKey, lDesc));
+                    }
+                }
+            }
         }
 
         public override Vulcan.__Array Children
@@ -326,7 +344,7 @@ namespace CalvaVex.ReportPro3
                 throw oError;
             }
             nSelect = (int)VulcanRTFuncs.Functions.@VODBGetSelect();
-            oForeign = new rpRDDTable(this, "DBFCDX", PririZa.Functions.@TempFile("DBF"), (object)null);
+            oForeign = new rpRDDTable(this, "DBFCDX", PririZa.Functions.@TempFile("DBF"), Vulcan.__Usual._NIL);
             VulcanRTFuncs.Functions.@DBCreate(oForeign.cTable, aFlds, "DBFCDX");
             oForeign.Use(Vulcan.__Usual._NIL, Vulcan.__Usual._NIL, false, false, false);
             VulcanRTFuncs.Functions.@VODBSetSelect(oForeign.nArea);
@@ -954,7 +972,7 @@ namespace CalvaVex.ReportPro3
                 PririZa.Functions.LoadDataSourceClassDLL(cClassName);
                 try
                 {
-                    oChildTable = (rpRDDTable)VulcanRTFuncs.Functions.CreateInstance(VulcanRTFuncs.Functions.String2Symbol("CalvaVex.ReportPro3." + cClassName), this, "", "", (object)null);
+                    oChildTable = (rpRDDTable)VulcanRTFuncs.Functions.CreateInstance(VulcanRTFuncs.Functions.String2Symbol("CalvaVex.ReportPro3." + cClassName), this, "", "", Vulcan.__Usual._NIL);
                 }
                 catch 
                 {

@@ -5,7 +5,6 @@ using static CalvaVex_Classmate_Function.Functions;
 
 using System;
 using System.Linq;
-using Vulcan.Input;
 using CalvaVex.Classmate;
 using CalvaVex.ReportPro3;
 using Vulcan.Internal;
@@ -767,7 +766,7 @@ namespace CalvaVex.ReportPro3
 		// Skips to the next row object. This can be Column or Row contents.
 		// Returns TRUE if able to skip. Sets EOF() to TRUE if
 		// unable to skip.
-		public override bool SkipNext()
+		public override bool SkipNext(cPrinter oPrinter)
 		{
 			string cRowTitle;
 			SetReportProState(4112u);

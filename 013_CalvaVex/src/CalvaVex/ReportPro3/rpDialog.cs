@@ -15,7 +15,7 @@ using cDate = global::System.DateTime;
 namespace CalvaVex.ReportPro3
 {
 #region Class Declaration
-public class rpDialog : cDialog
+public partial class rpDialog : cDialog
 {   
     protected int
         nCBFormat;

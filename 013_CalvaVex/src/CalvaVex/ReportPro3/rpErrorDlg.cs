@@ -13,7 +13,7 @@ using cDate = global::System.DateTime;
 
 namespace CalvaVex.ReportPro3
 {
-public class rpErrorDlg : rpDialog
+public partial class rpErrorDlg : rpDialog
 { 
     protected cIconControl oDCWarningIcon;
     protected cTextControl oDCErrorMsgText;

@@ -11,7 +11,7 @@ namespace CalvaVex.ReportPro3
 
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 
-	public class rpExpBldrFieldTab : rpExpBldrBaseTab
+	public partial class rpExpBldrFieldTab : rpExpBldrBaseTab
 	{
 		protected cDragDropListBox oDCFieldListBox;
 

@@ -13,7 +13,7 @@ using cDate = global::System.DateTime;
 
 namespace CalvaVex.ReportPro3
 {
-public class rpExpBuilderDlg : rpDialog
+public partial class rpExpBuilderDlg : rpDialog
 {
     // Control declarations
     protected cTabControl oDCTabControl;
@@ -118,25 +118,25 @@ public class rpExpBuilderDlg : rpDialog
         {
             oExpBldrFieldTab = new rpExpBldrFieldTab(this);
             oExpBldrFieldTab.InitParams(aTables, aFlds);
-            oDCTabControl.AddTab(rpLangString((uint)4049), oExpBldrFieldTab);
+            oDCTabControl.AddTab(rpLangString((uint)4049), oExpBldrFieldTab, 0);
         }
         if (aFunctions != null)
         {
             oExpBldrFunctionTab = new rpExpBldrFunctionTab(this);
             oExpBldrFunctionTab.InitParams(aFunctions);
-            oDCTabControl.AddTab(rpLangString((uint)4050), oExpBldrFunctionTab);
+            oDCTabControl.AddTab(rpLangString((uint)4050), oExpBldrFunctionTab, 0);
         }
         if (aVariables != null)
         {
             oExpBldrVariablesTab = new rpExpBldrVariablesTab(this);
             oExpBldrVariablesTab.InitParams(aVariables);
-            oDCTabControl.AddTab(rpLangString((uint)4052), oExpBldrVariablesTab);
+            oDCTabControl.AddTab(rpLangString((uint)4052), oExpBldrVariablesTab, 0);
         }
         if (aParams != null)
         {
             oExpBldrParamsTab = new rpExpBldrParamsTab(this);
             oExpBldrParamsTab.InitParams(aParams);
-            oDCTabControl.AddTab(rpLangString((uint)4278), oExpBldrParamsTab);
+            oDCTabControl.AddTab(rpLangString((uint)4278), oExpBldrParamsTab, 0);
         }
 
 
@@ -298,7 +298,7 @@ public class rpExpBuilderDlg : rpDialog
 }
 
 #region Tab Class Declarations
-public class rpExpBldrFunctionTab : rpExpBldrBaseTab
+public partial class rpExpBldrFunctionTab : rpExpBldrBaseTab
 { 
     protected cDragDropListBox oDCFunctionListBox;
     public virtual void InitParams(__Array aFunctions)
@@ -318,7 +318,7 @@ public class rpExpBldrFunctionTab : rpExpBldrBaseTab
 }
 
 
-public class rpExpBldrParamsTab : rpExpBldrBaseTab
+public partial class rpExpBldrParamsTab : rpExpBldrBaseTab
 {  
     protected cDragDropListBox oDCParamListBox;
 

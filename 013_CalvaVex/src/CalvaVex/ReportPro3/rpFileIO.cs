@@ -43,6 +43,14 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
+		/// <summary>Closes the file that FileCreate or FileOpen opened.</summary>
+		public virtual unsafe bool FileClose()
+		{
+			bool lOk = hFile != null && VulcanRTFuncs.Functions.FClose(hFile);
+			hFile = null;
+			return lOk;
+		}
+
 		/// <exclude />
 		public virtual unsafe void* FileHandle
 		{

@@ -8,6 +8,9 @@ namespace CalvaVex.ReportPro3
 		public string cName;
 		public string cAbsName;
 
+		public static implicit operator Vulcan.__Usual(rpRDDField o) { return Vulcan.__Usual.op_Implicit((object)o); }
+		public static explicit operator rpRDDField(Vulcan.__Usual u) { return (rpRDDField)Vulcan.__Usual.ToObject(u); }
+
 		/// <exclude />
 		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oTable", "nPosition", "cName", "cAbsName" })]
 		public rpRDDField(params Vulcan.__Usual[] args)

@@ -2,32 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Vulcan;
-using static Vulcan.Functions;
-using static Vulcan.VO.__VODateFunctions;
 using ERROR = Vulcan.__WinError; //VO SDK - don't remove
 using MONTH = Vulcan.__WinBeginMonth; //VO SDK - don't remove
 using WEEKDAY = Vulcan.__WinBeginWeekDay; //VO SDK - don't remove
-using IIF = Vulcan.VO.Functions;
 using static VulcanRTFuncs.Functions;
-using static VulcanRTFuncs.VO.VODBFunctions;
-using static VulcanRTFuncs.VO.VODateFunctions;
-using static VulcanRTFuncs.Conversions;
-using static dbWindow.DBWindowFunctions;
-using static CalvaVex.CalvaVexFunctions;
-using static CalvaVex.Classmate.ClassmateFunctions;
-using static DMFuncs.Functions;
 using static CalvaVex_Classmate_Function.Functions;
 using static PririZa.Functions;
-using static Vulcan.VO.Functions;
 using VulcanRTFuncs;
-using DMFuncs;
-using dbWindow;
 using CalvaVex;
 using CalvaVex.Classmate;
 
 namespace CalvaVex.ReportPro3
 {
-    public class rpRDDRelationshipDlg : rpDialog
+    public partial class rpRDDRelationshipDlg : rpDialog
     {
         protected cGroupBox oDCParentGroup;
         protected cTextControl oDCParentRelText;
