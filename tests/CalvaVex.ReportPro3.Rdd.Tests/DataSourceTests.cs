@@ -164,6 +164,66 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 		}
 
 		[Fact]
+		public void SortOrderDialogSetsTheReportsOrder()
+		{
+			var oSection = new rpBaseSection();
+			var oDS = new rpDataSource(oSection, "");
+			oSection.oDataSource = oDS;
+			oDS.oPrimary = Open(oDS, people, null, new __Array());
+			oDS.RebuildTableList();
+			var oOwner = new CalvaVex.Classmate.cSDI();
+
+			// the user picks People.Age, descending, adds it and clicks OK
+			TimerProc fAnswer = (h, m, id, t) =>
+			{
+				for (void* hTop = W.GetWindow(oOwner.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, 2))
+				{
+					if (!(CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is rpSortOrderDlg oDlg)) continue;
+					((CalvaVex.Classmate.cListBox)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 102))).CurrentItemNo = 2;
+					((CalvaVex.Classmate.cComboBox)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 107))).CurrentItemNo = 1;
+					oDlg.AddBtn();
+					oDlg.OkBtn();
+					return;
+				}
+			};
+			UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fAnswer));
+			bool lOk = oDS.SetSortOrder(oOwner);
+			W.KillTimer(null, nTimer);
+			GC.KeepAlive(fAnswer);
+
+			Assert.True(lOk);
+			Assert.Equal("People.Age DESC", oDS.SortOrderText);
+			Assert.Equal(new[] { "dora", "Anna", "Bert", "carl" }, Read(oDS, () => Value(oSection, "People.Name")));
+		}
+
+		[Fact]
+		public void SeekAndWhileOnTheChosenIndex()
+		{
+			string cdx = Path.Combine(dir, "names.cdx");
+			Assert.True(DBUseArea(true, "DBFCDX", people));
+			Assert.True(OrdCreate(cdx, "NAME", "Upper(NAME)"));
+			Assert.True(OrdCreate(cdx, "AGE", "AGE"));
+			DBCloseArea();
+			var oSection = new rpBaseSection();
+			var oDS = new rpDataSource(oSection, "");
+			oSection.oDataSource = oDS;
+			oDS.oPrimary = Open(oDS, people, null, new __Array());
+			oDS.RebuildTableList();
+
+			// the index and tag chosen for the table (Menu_SetPrimaryIndex), then the seek value and while condition
+			rpRDDTable oTable = oDS.oPrimary;
+			oTable.cNtx = cdx;
+			oTable.cNtxTag = "Name";
+			Assert.True(oTable.UseIndex(__Usual._NIL, false));
+			Assert.True(oTable.SetIndexTag(__Usual._NIL, __Usual._NIL));
+			oTable.SeekExpression = "'BERT'";
+			oTable.WhileExpression = "People.Age > 30";
+			Assert.Equal(new[] { "Bert" }, Read(oDS, () => Value(oSection, "People.Name")));
+			oTable.WhileExpression = "";
+			Assert.Equal(new[] { "Bert", "carl", "dora" }, Read(oDS, () => Value(oSection, "People.Name")));
+		}
+
+		[Fact]
 		public void ChildTableFollowsItsParent()
 		{
 			var oSection = new rpBaseSection();

@@ -732,7 +732,7 @@ namespace CalvaVex.ReportPro3 {
                 if(this.bSeekBlk!=__Usual._NIL){VulcanRTFuncs.Functions.__pushWorkarea((__Usual)this.nArea);
                     __Usual uIndexKey=VulcanRTFuncs.Functions.IndexKey(new __Usual[]{(__Usual)1});
                     VulcanRTFuncs.Functions.__popWorkarea();
-                    lSeek=uIndexKey!=(__Usual)"";
+                    lSeek=!VulcanRTFuncs.Functions.Empty(uIndexKey);
                 }else lSeek=false;
                 if(lSeek){VulcanRTFuncs.Functions.__pushWorkarea((__Usual)this.nArea);VulcanRTFuncs.Functions.VODBSeek(PririZa.Functions.ExecuteCodeBlock(this.bSeekBlk),true);
                     VulcanRTFuncs.Functions.__popWorkarea();
