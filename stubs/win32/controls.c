@@ -545,6 +545,7 @@ LRESULT w32_edit_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
         n = (int)(LOWORD(SendMessageA(h, 0xD7, 0, lp)));
         if (msg == 0x201) e->start = e->end = n;
         return 0;
+    case 0x7B: return 0;                                         /* WM_CONTEXTMENU: the edit's own menu (not shown here) */
     case WM_SETFOCUS: w32_command(h, 0x100); return 0;           /* EN_SETFOCUS */
     case WM_KILLFOCUS:
         w32_command(h, 0x200);                                   /* EN_KILLFOCUS */

@@ -279,7 +279,7 @@ LRESULT w32_header_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
         else if (k >= 0) hd_notify(h, HDN_ITEMDBLCLICK, k, 0, NULL);
         return 0;
     }
-    case 0x205: w32_notify(h, -5, &(NMHDR){ 0 }, sizeof(NMHDR)); return 0;    /* WM_RBUTTONUP: NM_RCLICK */
+    case 0x205: if (!w32_notify(h, -5, &(NMHDR){ 0 }, sizeof(NMHDR))) DefWindowProcA(h, msg, wp, lp); return 0;   /* WM_RBUTTONUP: NM_RCLICK, WM_CONTEXTMENU */
     case WM_NCDESTROY:
         while (d->n) hd_delete(d, d->n - 1);
         free(d->items); free(d); w32_set_ctl(h, NULL);
@@ -563,7 +563,7 @@ static void lv_pick(HWND h, LV *v, int i)
     lv_visible(h, v, i);
 }
 
-static void lv_click(HWND h, LV *v, int code, LPARAM lp)
+static LRESULT lv_click(HWND h, LV *v, int code, LPARAM lp)
 {
     NMLISTVIEW nm;
     memset(&nm, 0, sizeof nm);
@@ -571,7 +571,7 @@ static void lv_click(HWND h, LV *v, int code, LPARAM lp)
     if (nm.iSubItem < 0) nm.iSubItem = 0;
     nm.ptAction.x = XPOS(lp); nm.ptAction.y = YPOS(lp);
     if (nm.iItem >= 0) nm.lParam = v->items[nm.iItem].param;
-    w32_notify(h, code, &nm, sizeof nm);
+    return w32_notify(h, code, &nm, sizeof nm);
 }
 
 static int lv_sort_cb(HWND h, LV *v, int (*cmp)(LPARAM, LPARAM, void *), void *arg)
@@ -837,7 +837,7 @@ LRESULT w32_listview_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
         int was = msg == 0x202 ? v->pressed : v->rpressed;
         if (msg == 0x202) v->pressed = -2; else v->rpressed = -2;
         if (was == -2 || v->dragged) return 0;
-        lv_click(h, v, msg == 0x202 ? NM_CLICK : NM_RCLICK, lp);
+        if (!lv_click(h, v, msg == 0x202 ? NM_CLICK : NM_RCLICK, lp) && msg == 0x205) DefWindowProcA(h, msg, wp, lp);   /* WM_CONTEXTMENU */
         return 0;
     }
     case 0x203: case 0x206: {                                           /* WM_LBUTTONDBLCLK, WM_RBUTTONDBLCLK */
@@ -1314,7 +1314,8 @@ LRESULT w32_treeview_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
     case 0x202: case 0x205: {                                           /* WM_LBUTTONUP, WM_RBUTTONUP */
         int clicked = !t->dragged && (msg == 0x205) == t->rdown;
         t->pressed = NULL; t->dragged = 0;
-        if (clicked) w32_notify(h, msg == 0x202 ? NM_CLICK : NM_RCLICK, &(NMHDR){ 0 }, sizeof(NMHDR));
+        if (clicked && !w32_notify(h, msg == 0x202 ? NM_CLICK : NM_RCLICK, &(NMHDR){ 0 }, sizeof(NMHDR)) && msg == 0x205)
+            DefWindowProcA(h, msg, wp, lp);                             /* WM_CONTEXTMENU */
         return 0;
     }
     case 0x203:                                                         /* WM_LBUTTONDBLCLK */
@@ -1517,7 +1518,8 @@ LRESULT w32_tab_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
         if (msg == 0x201) tab_pick(h, b, b->pressed);
         return 0;
     case 0x202: case 0x205:                                             /* WM_LBUTTONUP, WM_RBUTTONUP */
-        if (b->pressed >= 0) { b->pressed = -1; w32_notify(h, msg == 0x202 ? NM_CLICK : NM_RCLICK, &(NMHDR){ 0 }, sizeof(NMHDR)); }
+        if (b->pressed >= 0) { b->pressed = -1; if (w32_notify(h, msg == 0x202 ? NM_CLICK : NM_RCLICK, &(NMHDR){ 0 }, sizeof(NMHDR)) || msg == 0x202) return 0; }
+        if (msg == 0x205) DefWindowProcA(h, msg, wp, lp);               /* WM_CONTEXTMENU */
         return 0;
     case 0x203: w32_notify(h, NM_DBLCLK, &(NMHDR){ 0 }, sizeof(NMHDR)); return 0;
     case 0x100: {                                                       /* WM_KEYDOWN */

@@ -269,7 +269,7 @@ LRESULT w32_toolbar_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
     }
     case 0x205: {                                                              /* WM_RBUTTONUP: NM_RCLICK */
         i = tb_at(t, XPOS(lp), YPOS(lp));
-        mouse_notify(t->notify, h, -5, i >= 0 ? (uintptr_t)t->b[i].cmd : (uintptr_t)-1, i >= 0 ? t->b[i].data : 0, lp);
+        if (!mouse_notify(t->notify, h, -5, i >= 0 ? (uintptr_t)t->b[i].cmd : (uintptr_t)-1, i >= 0 ? t->b[i].data : 0, lp)) DefWindowProcA(h, msg, wp, lp);
         return 0;
     }
     case WM_NCDESTROY:
@@ -355,7 +355,7 @@ LRESULT w32_statusbar_proc(HWND h, UINT msg, WPARAM wp, LPARAM lp)
         int k = 0, x = XPOS(lp);
         while (k + 1 < s->nparts && s->right[k] >= 0 && x >= s->right[k]) k++;
         int code = msg == 0x202 ? -2 : msg == 0x203 ? -3 : msg == 0x205 ? -5 : -6;   /* NM_CLICK, NM_DBLCLK, NM_RCLICK, NM_RDBLCLK */
-        mouse_notify(GetParent(h), h, code, s->simple ? 255 : (uintptr_t)k, 0, lp);
+        if (!mouse_notify(GetParent(h), h, code, s->simple ? 255 : (uintptr_t)k, 0, lp) && msg == 0x205) DefWindowProcA(h, msg, wp, lp);
         return 0;
     }
     case WM_NCDESTROY:

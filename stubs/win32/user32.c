@@ -137,6 +137,8 @@ typedef struct WND {
 static LRESULT dlg_wndproc(HWND, UINT, WPARAM, LPARAM);
 LRESULT DefWindowProcA(HWND, UINT, WPARAM, LPARAM);
 BOOL DestroyWindow(HWND);
+BOOL ClientToScreen(HWND, POINT *);
+short GetKeyState(int);
 static BOOL post(int tid, HWND h, UINT msg, WPARAM wp, LPARAM lp);
 
 static WND *wnd(HWND h) { return w32_handle_get(h, H_WND); }
@@ -302,6 +304,18 @@ LRESULT DefWindowProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp)
         return w->text ? (LRESULT)strlen(w->text) : 0;
     case WM_CLOSE:
         DestroyWindow(h);
+        return 0;
+    case 0x0205: {                                 /* WM_RBUTTONUP: WM_CONTEXTMENU at the screen point */
+        POINT p = { (short)(lp & 0xFFFF), (short)((DWORD)lp >> 16) };
+        ClientToScreen(h, &p);
+        call_proc(h, 0x007B, (WPARAM)PTR2LP(h), (LPARAM)((p.x & 0xFFFF) | (p.y << 16)));
+        return 0;
+    }
+    case 0x0101: case 0x0105:                      /* the menu key, Shift+F10: WM_CONTEXTMENU from the keyboard */
+        if (wp == 0x5D || (wp == 0x79 && (GetKeyState(0x10) & 0x8000))) call_proc(h, 0x007B, (WPARAM)PTR2LP(h), -1);
+        return 0;
+    case 0x007B:                                   /* WM_CONTEXTMENU: a child's goes on to its parent */
+        if ((w->style & 0x40000000) && w->parent && w->parent != hdesktop) return call_proc(w->parent, msg, wp, lp);
         return 0;
     }
     return 0;

@@ -53,6 +53,8 @@ public unsafe class ControlClassesTests : IDisposable
         }
         else if (uMsg == 0x0114 || uMsg == 0x0115)                     // WM_HSCROLL, WM_VSCROLL
             told.Add((uMsg, (int)(wParam & 0xFFFF), 0, (int)(wParam >> 16)));
+        else if (uMsg == 0x007B)                                       // WM_CONTEXTMENU: from which control
+            told.Add((uMsg, 0, W.GetWindowLong((void*)wParam, -12), 0));
         return W.DefWindowProc(hWnd, uMsg, wParam, lParam);
     }
 
@@ -195,6 +197,10 @@ public unsafe class ControlClassesTests : IDisposable
         Click(hTree, 60, 16 + 4);                                      // the second row: the leaf
         Assert.Equal((long)hLeaf, (long)W.TreeView_GetSelection(hTree));
         Assert.Contains((0x004Eu, -402, 60, 2), told);                 // TVN_SELCHANGED, itemNew.lParam 2
+        told.Clear();
+        Send(hTree, 0x0204, 2, Point(60, 4));                          // a right click
+        Send(hTree, 0x0205, 0, Point(60, 4));
+        Assert.Equal(new[] { (0x004Eu, -5, 60, 0), (0x007Bu, 0, 60, 0) }, told);   // NM_RCLICK, then WM_CONTEXTMENU
     }
 
     [Fact]
