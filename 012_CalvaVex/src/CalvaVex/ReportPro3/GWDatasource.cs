@@ -255,7 +255,7 @@ public class rpGWDatasourceDlg : rpGWBaseTab
 	/// (rpGWDatasourceDlg) Context (RIGHT) Mouse click event.   [SDK internal]
 	/// </summary>
 	/// <param name="oEvent">Control</param>
-	public override System.Int32 OnContextMenu(cEvent oEvent)
+	public override unsafe System.Int32 OnContextMenu(cEvent oEvent)
 	{
 		rpGWSectionCfgItem oWhat;
 		System.UInt32 nCount;
@@ -263,7 +263,7 @@ public class rpGWDatasourceDlg : rpGWBaseTab
 		cPopupMenu oMenu;
 		cMenuItem oMenuItem;
 		System.Int32 iRetVal;
-		if (new System.IntPtr((int)oEvent.wParam) == this.oDCDSListBox.Handle(0)) // mouse? : in listbox?
+		if (new System.IntPtr((int)oEvent.wParam) == (System.IntPtr)this.oDCDSListBox.Handle(0)) // mouse? : in listbox?
 		{
 			oWhat = (rpGWSectionCfgItem)(object)this.oDCDSListBox.CurrentObject;
 			this.oItem = oWhat;
