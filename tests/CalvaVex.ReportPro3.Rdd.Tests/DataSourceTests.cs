@@ -210,12 +210,34 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 			oDS.oPrimary = Open(oDS, people, null, new __Array());
 			oDS.RebuildTableList();
 
-			// the index and tag chosen for the table (Menu_SetPrimaryIndex), then the seek value and while condition
+			// the index dialog (Menu_SetPrimaryIndex): the user names the index file, picks the tag NAME
+			// in the tag dialog and clicks OK
 			rpRDDTable oTable = oDS.oPrimary;
-			oTable.cNtx = cdx;
-			oTable.cNtxTag = "Name";
-			Assert.True(oTable.UseIndex(__Usual._NIL, false));
-			Assert.True(oTable.SetIndexTag(__Usual._NIL, __Usual._NIL));
+			var oOwner = new CalvaVex.Classmate.cSDI();
+			bool lAsked = false;
+			TimerProc fAnswer = (h, m, id, t) =>
+			{
+				for (void* hTop = W.GetWindow(oOwner.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, 2))
+				{
+					if (!(CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is rpRDDTagDlg oTagDlg)) continue;
+					((CalvaVex.Classmate.cListView)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 2009))).Seek(-1, "Name", true);
+					oTagDlg.OkBtn();
+					return;
+				}
+				for (void* hTop = W.GetWindow(oOwner.Handle(), 0); hTop != null && !lAsked; hTop = W.GetWindow(hTop, 2))
+				{
+					if (!(CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is rpIndexChangeDlg oDlg)) continue;
+					lAsked = true;
+					((CalvaVex.Classmate.cSingleLineEdit)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 101))).TextValue = cdx;
+					oDlg.TagNameBtn();
+					oDlg.OkBtn();
+				}
+			};
+			UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fAnswer));
+			oTable.Menu_SetPrimaryIndex(oOwner, new __Array());
+			W.KillTimer(null, nTimer);
+			GC.KeepAlive(fAnswer);
+			Assert.Equal(new[] { cdx, "NAME" }, new[] { oTable.cNtx, oTable.cNtxTag });
 			oTable.SeekExpression = "'BERT'";
 			oTable.WhileExpression = "People.Age > 30";
 			Assert.Equal(new[] { "Bert" }, Read(oDS, () => Value(oSection, "People.Name")));
@@ -224,7 +246,7 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 		}
 
 		[Fact]
-		public void ChildTableFollowsItsParent()
+		public void ChildTableFollowsItsParentAsTheRelationDialogSetsIt()
 		{
 			var oSection = new rpBaseSection();
 			var oDS = new rpDataSource(oSection, "");
@@ -235,8 +257,26 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 			AAdd(oDS.oPrimary.aChildTables, oChild);
 			oDS.RebuildTableList();
 			Assert.False(oChild.AutoSelectRelation());   // no field of the same name: the first fields
-			oChild.cRelationExp = "People.Id";
-			oChild.cParentExp = "Orders.Custid";
+
+			// the relationship dialog (Menu_SetRelationship): the user sets both sides and clicks OK
+			var oOwner = new CalvaVex.Classmate.cSDI();
+			TimerProc fAnswer = (h, m, id, t) =>
+			{
+				for (void* hTop = W.GetWindow(oOwner.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, 2))
+				{
+					if (!(CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is rpRDDRelationshipDlg oDlg)) continue;
+					CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 101)).Caption = "Orders.Custid";
+					CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 104)).Caption = "People.Id";
+					oDlg.OkBtn();
+					return;
+				}
+			};
+			UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fAnswer));
+			oChild.Menu_SetRelationship(oOwner, aNames);
+			W.KillTimer(null, nTimer);
+			GC.KeepAlive(fAnswer);
+			Assert.Equal(new[] { "People.Id", "Orders.Custid", "0" }, new[] { oChild.cRelationExp, oChild.cParentExp, oChild.cJoinType });
+
 			oSection.InitExpressions(oSection.Fields, ALen(oSection.Fields), oSection.Variables, 0);
 
 			Assert.Equal(new[] { "lamp Bert", "chair Anna", "desk dora" },
@@ -286,6 +326,39 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 			Assert.Equal(5, (int)ALen(oRead.Fields));
 		}
 	
+		[Fact]
+		public void TableAddedThroughTheDriverAndOpenTableDialogs()
+		{
+			PririZa.Functions.InitDataSourceList();       // as the designer's start does: the drivers of RpWin.INI, else DBF
+			var oSection = new rpBaseSection();
+			var oDS = new rpDataSource(oSection, "");
+			oSection.oDataSource = oDS;
+			var oOwner = new CalvaVex.Classmate.cSDI();
+
+			// the user takes the first driver; the file dialog (the stand-in's setting) gives the table
+			TimerProc fAnswer = (h, m, id, t) =>
+			{
+				for (void* hTop = W.GetWindow(oOwner.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, 2))
+				{
+					if (!(CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is rpDBDriverDlg oDlg)) continue;
+					((CalvaVex.Classmate.cListBox)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 100))).CurrentItemNo = 0;
+					oDlg.OkBtn();
+					return;
+				}
+			};
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", orders);
+			UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fAnswer));
+			var aNames = new __Array();
+			rpRDDTable oTable = oDS.AddTable(oOwner, "", null, aNames);
+			W.KillTimer(null, nTimer);
+			GC.KeepAlive(fAnswer);
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+
+			Assert.Same(oTable, oDS.oPrimary);
+			Assert.Equal(new[] { orders, "Orders", "DBFCDX" }, new[] { oTable.cTable, oTable.cAbsName, oTable.cDriver });
+			Assert.Equal(new[] { "Orders.Custid", "Orders.Item" }, new[] { ((rpRDDField)oSection.Fields[0]).cAbsName, ((rpRDDField)oSection.Fields[1]).cAbsName });
+		}
+
 		[Fact]
 		public void DataDictionaryOffersItsTablesAndTheChosenOneOpens()
 		{

@@ -131,7 +131,7 @@ namespace CalvaVex.ReportPro3
 				if (!Empty(cTagNeu))
 				{
 					__pushWorkarea(nArea);
-					string cOrder = OrdName(1);
+					string cOrder = OrdName(cTagNeu);   // the tag typed or chosen, if the index holds it
 					__popWorkarea();
 
 					if (Empty(cOrder))
@@ -141,7 +141,7 @@ namespace CalvaVex.ReportPro3
 					else
 					{
 						__pushWorkarea(nArea);
-						cOrder = OrdName(1);
+						cOrder = OrdName(cTagNeu);
 						__popWorkarea();
 						oDCTagNameEdit.TextValue = cOrder;
 					}

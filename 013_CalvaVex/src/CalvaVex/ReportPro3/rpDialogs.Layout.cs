@@ -110,7 +110,8 @@ namespace CalvaVex.ReportPro3
 	{
 		public rpRDDTagDlg(params __Usual[] args) : base(_ModalArgs(args, "rpRDDTagDlg"))
 		{
-			oDCTagList = new cListView(_CtlArgs(this, 2009, 10, 10, 300, 150));
+			// one tag is chosen: WS_CHILD | WS_VISIBLE | WS_BORDER | LVS_REPORT | LVS_SINGLESEL | LVS_SHOWSELALWAYS
+			oDCTagList = new cListView(this, 2009, new cPoint(10, 10), new cDimension(300, 150), "", (__Usual)0x5080000Du);
 			_OkCancel(ref oCCOkBtn, ref oCCCancelBtn, 170);
 		}
 	}
@@ -148,6 +149,14 @@ namespace CalvaVex.ReportPro3
 	public partial class rpRDDRelationshipDlg
 	{
 		private const int DBOI_EXPRESSION = 2;   // DBOrderInfo: the key expression of an order
+		protected __Usual uRelationType = __Usual._NIL;
+
+		/// <summary>The relation type chosen is kept as the dialog closes (its list goes with its window).</summary>
+		public override int OnClose(cEvent oEvent)
+		{
+			uRelationType = oDCRelTypeCombo.CurrentItemValue;
+			return base.OnClose(oEvent);
+		}
 
 		public rpRDDRelationshipDlg(params __Usual[] args) : base(_ModalArgs(args, "rpRDDRelationshipDlg"))
 		{

@@ -388,7 +388,7 @@ namespace CalvaVex.ReportPro3
 
         public virtual string RelationType
         {
-            get { return (string)oDCRelTypeCombo.CurrentItemValue; }
+            get { return (string)uRelationType; }
         }
 
         public virtual string Tag
