@@ -33,7 +33,8 @@ namespace CalvaVex.ReportPro3
 			oCancel = new cPushButton(_CtlArgs(this, 2, 100, nY, 80, 24));
 		}
 
-		private bool lEnding;
+		private bool lEnding;    // EndDialog sent the close
+		private bool lInClose;   // a close is being handled (its default handling ends the dialog)
 
 		/// <summary>The dialogs read their controls when they close (OnClose, with Result set, as the sort
 		/// order and tag dialogs do): ending one (OK, Cancel) closes it while its controls still exist.</summary>
@@ -41,16 +42,34 @@ namespace CalvaVex.ReportPro3
 		{
 			if (lEnding)
 			{
-				return true;     // the close's own handling ends the dialog: the result given stays
+				return true;     // the close sent below: the result given to EndDialog stays
+			}
+			if (lInClose || this.hWnd == IntPtr.Zero)
+			{
+				return base.EndDialog(nResult);
 			}
 			lEnding = true;
 			this.nResult = nResult;
-			if (this.hWnd != IntPtr.Zero)
-			{
-				this.SendMessage(0x0010u, 0, 0);     // WM_CLOSE
-			}
+			this.SendMessage(0x0010u, 0, 0);     // WM_CLOSE
 			lEnding = false;
 			return base.EndDialog(nResult);
+		}
+
+		public override int _Default(cEvent oEvent)
+		{
+			if (oEvent.uMsg != 0x0010u)
+			{
+				return base._Default(oEvent);
+			}
+			lInClose = true;
+			try
+			{
+				return base._Default(oEvent);
+			}
+			finally
+			{
+				lInClose = false;
+			}
 		}
 
 		/// <summary>The controls are made with their IDs in the constructors (there are no templates).</summary>
