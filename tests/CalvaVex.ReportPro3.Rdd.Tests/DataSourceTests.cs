@@ -125,9 +125,28 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 			Assert.Equal(158, (int)oVar.uValue);
 			Assert.Equal(158, (int)Eval(oSection.ExpBlk(null, 0, null, 0, "Total")));
 
-			// an expression that does not compile gives NIL, the compiler's error kept
+			// an expression that does not compile gives NIL, the compiler's error kept; as a filter the
+			// error dialog names it and the report reads every record
 			Assert.True(IsNil(oSection.ExpBlk(null, 0, null, 0, "People.Age >")));
 			Assert.NotNull(PririZa.Functions.ExpBlkGetLastError());
+			var oAnchor = new CalvaVex.Classmate.cSDI();
+			string shown = null;
+			TimerProc fAnswer = (h, m, id, t) =>
+			{
+				for (void* hTop = W.GetWindow(oAnchor.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, 2))
+				{
+					if (!(CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is rpErrorDlg oDlg)) continue;
+					shown = CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 101)).Caption;
+					oDlg.CancelBtn();
+					return;
+				}
+			};
+			UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fAnswer));
+			oDS.FilterExpression = "People.Age >";
+			W.KillTimer(null, nTimer);
+			GC.KeepAlive(fAnswer);
+			Assert.Contains("People.Age >", shown);
+			Assert.Equal(4, Read(oDS, () => "").Count);
 		}
 
 		[Fact]
