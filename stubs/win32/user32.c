@@ -139,6 +139,7 @@ LRESULT DefWindowProcA(HWND, UINT, WPARAM, LPARAM);
 BOOL DestroyWindow(HWND);
 BOOL ClientToScreen(HWND, POINT *);
 short GetKeyState(int);
+BOOL ShowWindow(HWND, int);
 static BOOL post(int tid, HWND h, UINT msg, WPARAM wp, LPARAM lp);
 
 static WND *wnd(HWND h) { return w32_handle_get(h, H_WND); }
@@ -313,6 +314,17 @@ LRESULT DefWindowProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp)
     }
     case 0x0101: case 0x0105:                      /* the menu key, Shift+F10: WM_CONTEXTMENU from the keyboard */
         if (wp == 0x5D || (wp == 0x79 && (GetKeyState(0x10) & 0x8000))) call_proc(h, 0x007B, (WPARAM)PTR2LP(h), -1);
+        return 0;
+    case 0x0112:                                   /* WM_SYSCOMMAND: close, minimize, maximize, restore */
+        switch (wp & 0xFFF0) {
+        case 0xF060: call_proc(h, WM_CLOSE, 0, 0); break;
+        case 0xF020: ShowWindow(h, 6); break;
+        case 0xF030: ShowWindow(h, 3); break;
+        case 0xF120: ShowWindow(h, 9); break;
+        }
+        return 0;
+    case 0x0104:                                   /* WM_SYSKEYDOWN: Alt+F4 closes the top-level window */
+        if (wp == 0x73) { HWND t = h; while (wnd(t) && (wnd(t)->style & 0x40000000)) t = wnd(t)->parent; call_proc(t, 0x0112, 0xF060, 0); }
         return 0;
     case 0x007B:                                   /* WM_CONTEXTMENU: a child's goes on to its parent */
         if ((w->style & 0x40000000) && w->parent && w->parent != hdesktop) return call_proc(w->parent, msg, wp, lp);
