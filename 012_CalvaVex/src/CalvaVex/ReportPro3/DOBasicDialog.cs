@@ -4,7 +4,6 @@ namespace CalvaVex.ReportPro3
 
     using CalvaVex.Classmate;
 
-    using CalvaVex.ReportPro3.Rdd;
 
     using Vulcan;
     using Vulcan.Internal;
@@ -17,6 +16,34 @@ namespace CalvaVex.ReportPro3
     /// </summary>
     public class rpDOShadowDlg : rpDialog
     {
+        public rpDOShadowDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDOShadowDlg", true))
+        {
+            oDCDOExample = new rpDOExampleControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 100));
+            oDCFillStyleListBox = new cListBox(rpDlgLayout.Ctl(this, 101, 10, 116, 300, 120));
+            oCCMoveUpLeftBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 102, 10, 242, 300, 24));
+            oCCMoveUpBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 103, 10, 270, 300, 24));
+            oCCMoveUpRightBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 104, 10, 298, 300, 24));
+            oCCMoveRightBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 105, 10, 326, 300, 24));
+            oCCMoveDownRightBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 106, 10, 354, 300, 24));
+            oCCMoveDownBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 107, 10, 382, 300, 24));
+            oCCMoveDownLeftBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 108, 10, 410, 300, 24));
+            oCCMoveLeftBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 109, 10, 438, 300, 24));
+            oDCColorGroup = new cGroupBox(rpDlgLayout.Ctl(this, 110, 10, 466, 300, 22));
+            oDCRedText = new cTextControl(rpDlgLayout.Ctl(this, 111, 10, 492, 300, 22));
+            oDCRedSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 112, 10, 518, 300, 22));
+            oDCRedEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 113, 10, 544, 300, 22));
+            oDCGreenText = new cTextControl(rpDlgLayout.Ctl(this, 114, 10, 570, 300, 22));
+            oDCGreenSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 115, 10, 596, 300, 22));
+            oDCGreenEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 116, 10, 622, 300, 22));
+            oDCBlueText = new cTextControl(rpDlgLayout.Ctl(this, 117, 10, 648, 300, 22));
+            oDCBlueSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 118, 10, 674, 300, 22));
+            oDCBlueEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 119, 10, 700, 300, 22));
+            oCCSyncBorderBtn = new cPushButton(rpDlgLayout.Ctl(this, 120, 10, 726, 300, 24));
+            oCCApplyAllBtn = new cPushButton(rpDlgLayout.Ctl(this, 121, 10, 754, 300, 24));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 782, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 782, 80, 24));
+        }
+
         protected rpDOExampleControl oDCDOExample;
 
         protected cListBox oDCFillStyleListBox;
@@ -112,9 +139,9 @@ namespace CalvaVex.ReportPro3
             get
             {
                 return CalvaVex_Classmate_Gui.Functions.RGB(
-                    (uint)((byte)oDCRedSlider.@Position), 
-                    (uint)((byte)oDCGreenSlider.@Position), 
-                    (uint)((byte)oDCBlueSlider.@Position));
+                    (byte)oDCRedSlider.@Position, 
+                    (byte)oDCGreenSlider.@Position, 
+                    (byte)oDCBlueSlider.@Position);
             }
         }
 
@@ -337,6 +364,16 @@ namespace CalvaVex.ReportPro3
     /// </summary>
     public class rpDOTextAlignDlg : rpDialog
     {
+        public rpDOTextAlignDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDOTextAlignDlg", true))
+        {
+            oCCLeftAlignmentBtn = new cRadioButton(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22, 0x50030009u));
+            oCCCenterAlignmentBtn = new cRadioButton(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+            oCCRightAlignmentBtn = new cRadioButton(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 22));
+            oCCFullJustifyBtn = new cRadioButton(rpDlgLayout.Ctl(this, 103, 10, 88, 300, 22));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 114, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 114, 80, 24));
+        }
+
         protected cGroupBox oDCGroupBox;
 
         protected cRadioButton oCCLeftAlignmentBtn;
@@ -410,6 +447,18 @@ namespace CalvaVex.ReportPro3
     /// </summary>
     public class rpDriversCfgDlg : rpDialog
     {
+        public rpDriversCfgDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDriversCfgDlg", true))
+        {
+            oDCDescriptionText = new cTextControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+            oDCDescription = new cSingleLineEdit(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+            oDCDriverText = new cTextControl(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 22));
+            oDCDriver = new cSingleLineEdit(rpDlgLayout.Ctl(this, 103, 10, 88, 300, 22));
+            oDCClassNameText = new cTextControl(rpDlgLayout.Ctl(this, 104, 10, 114, 300, 22));
+            oDCClassName = new cSingleLineEdit(rpDlgLayout.Ctl(this, 105, 10, 140, 300, 22));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 166, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 166, 80, 24));
+        }
+
         protected cTextControl oDCDescriptionText;
 
         protected cSingleLineEdit oDCDescription;
@@ -484,6 +533,14 @@ namespace CalvaVex.ReportPro3
     /// </summary>
     public class rpExportDlg : rpDialog
     {
+        public rpExportDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpExportDlg", false))
+        {
+            oDCUserText = new cTextControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+            oDCPageNo = new cTextControl(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+            oCCAbortBtn = new cPushButton(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 24));
+            PostInit(oParent, args != null && args.Length > 1 ? args[1] : __Usual._NIL);
+        }
+
         protected cTextControl oDCUserText;
 
         protected cTextControl oDCPageNo;
@@ -552,6 +609,15 @@ namespace CalvaVex.ReportPro3
     /// </summary>
     public class rpExportTypeDlg : rpDialog
     {
+        public rpExportTypeDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpExportTypeDlg", true))
+        {
+            oDCMessage = new cTextControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+            oDCExportType = new cComboBox(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 150));
+            oCCAdvancedBtn = new cPushButton(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 24));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 90, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 90, 80, 24));
+        }
+
         protected cTextControl oDCMessage;
 
         protected cComboBox oDCExportType;

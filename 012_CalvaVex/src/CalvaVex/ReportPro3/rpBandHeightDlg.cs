@@ -16,6 +16,14 @@ using static WelnoRix.Functions;
 [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]                                 
 public class rpBandHeightDlg : rpDialog
 {
+	public rpBandHeightDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpBandHeightDlg", true))
+	{
+		oDCSizeText = new cTextControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+		oDCSizeEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+		oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 62, 80, 24));
+		oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 62, 80, 24));
+	}
+
 	protected cTextControl         oDCSizeText;
 	protected cMaskedEdit          oDCSizeEdit;
 	protected cPushButton          oCCOkBtn;

@@ -16,6 +16,14 @@ using static WelnoRix.Functions;
 [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 public class rpBandPaddingDlg : rpDialog
 {
+	public rpBandPaddingDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpBandPaddingDlg", true))
+	{
+		oDCSizeEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+		oDCSizeText = new cTextControl(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+		oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 62, 80, 24));
+		oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 62, 80, 24));
+	}
+
 	protected cMaskedEdit          oDCSizeEdit;
 	protected cTextControl         oDCSizeText;
 	protected cPushButton          oCCOkBtn;

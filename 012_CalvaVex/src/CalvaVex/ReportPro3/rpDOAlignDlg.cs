@@ -5,6 +5,33 @@ namespace CalvaVex.ReportPro3
 {
     public class rpDOAlignDlg : rpDialog
     {
+        public rpDOAlignDlg(params Vulcan.__Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDOAlignDlg", true))
+        {
+            oDCGroupBox1 = new cGroupBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+            oDCGroupBox2 = new cGroupBox(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+            oDCGroupBox3 = new cGroupBox(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 22));
+            oDCGroupBox4 = new cGroupBox(rpDlgLayout.Ctl(this, 103, 10, 88, 300, 22));
+            oDCGroupBox5 = new cGroupBox(rpDlgLayout.Ctl(this, 104, 10, 114, 300, 22));
+            oDCBandLeft = new cCheckBox(rpDlgLayout.Ctl(this, 105, 10, 140, 300, 24));
+            oDCBandRight = new cCheckBox(rpDlgLayout.Ctl(this, 106, 10, 168, 300, 24));
+            oDCBandTop = new cCheckBox(rpDlgLayout.Ctl(this, 107, 10, 196, 300, 24));
+            oDCBandBottom = new cCheckBox(rpDlgLayout.Ctl(this, 108, 10, 224, 300, 24));
+            oDCLeft = new cCheckBox(rpDlgLayout.Ctl(this, 109, 10, 252, 300, 24));
+            oDCRight = new cCheckBox(rpDlgLayout.Ctl(this, 110, 10, 280, 300, 24));
+            oDCTop = new cCheckBox(rpDlgLayout.Ctl(this, 111, 10, 308, 300, 24));
+            oDCBottom = new cCheckBox(rpDlgLayout.Ctl(this, 112, 10, 336, 300, 24));
+            oDCHorizontalCenter = new cCheckBox(rpDlgLayout.Ctl(this, 113, 10, 364, 300, 24));
+            oDCVerticalCenter = new cCheckBox(rpDlgLayout.Ctl(this, 114, 10, 392, 300, 24));
+            oDCSameSize = new cCheckBox(rpDlgLayout.Ctl(this, 115, 10, 420, 300, 24));
+            oDCSameVSize = new cCheckBox(rpDlgLayout.Ctl(this, 116, 10, 448, 300, 24));
+            oDCSameHSize = new cCheckBox(rpDlgLayout.Ctl(this, 117, 10, 476, 300, 24));
+            oDCBandCenterVertical = new cCheckBox(rpDlgLayout.Ctl(this, 118, 10, 504, 300, 24));
+            oDCBandCenterHorizontal = new cCheckBox(rpDlgLayout.Ctl(this, 119, 10, 532, 300, 24));
+            oDCEvenHorizontal = new cCheckBox(rpDlgLayout.Ctl(this, 120, 10, 560, 300, 24));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 588, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 588, 80, 24));
+        }
+
         #region Fields
 
         protected cGroupBox oDCGroupBox1;

@@ -14,6 +14,25 @@ namespace CalvaVex.ReportPro3
     [StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
     public class rpDOBackgroundDlg : rpDialog
     {
+        public rpDOBackgroundDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDOBackgroundDlg", true))
+        {
+            oDCDOExample = new rpDOExampleControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 100));
+            oDCFillStyleListBox = new cListBox(rpDlgLayout.Ctl(this, 101, 10, 116, 300, 120));
+            oDCColorGroupBox = new cGroupBox(rpDlgLayout.Ctl(this, 102, 10, 242, 300, 22));
+            oDCRedText = new cTextControl(rpDlgLayout.Ctl(this, 103, 10, 268, 300, 22));
+            oDCRedSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 104, 10, 294, 300, 22));
+            oDCRedEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 105, 10, 320, 300, 22));
+            oDCGreenText = new cTextControl(rpDlgLayout.Ctl(this, 106, 10, 346, 300, 22));
+            oDCGreenSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 107, 10, 372, 300, 22));
+            oDCGreenEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 108, 10, 398, 300, 22));
+            oDCBlueText = new cTextControl(rpDlgLayout.Ctl(this, 109, 10, 424, 300, 22));
+            oDCBlueSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 110, 10, 450, 300, 22));
+            oDCBlueEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 111, 10, 476, 300, 22));
+            oCCApplyAllBtn = new cPushButton(rpDlgLayout.Ctl(this, 112, 10, 502, 300, 24));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 530, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 530, 80, 24));
+        }
+
         private const int DialogOK = 1;
         private const int DialogModal = 1;
 
@@ -56,7 +75,7 @@ namespace CalvaVex.ReportPro3
 
         public virtual void GetBackGroundColor()
         {
-            BackColor = RGB((byte)oDCRedSlider.Position,
+            BackColor = CalvaVex_Classmate_Gui.Functions.RGB((byte)oDCRedSlider.Position,
                 (byte)oDCGreenSlider.Position,
                 (byte)oDCBlueSlider.Position);
         }

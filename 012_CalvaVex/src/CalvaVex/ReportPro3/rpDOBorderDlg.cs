@@ -9,6 +9,40 @@ namespace CalvaVex.ReportPro3
 	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
 	public class rpDOBorderDlg : rpDialog
 	{
+		public rpDOBorderDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDOBorderDlg", true))
+		{
+			oDCDOExample = new rpDOExampleControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 100));
+			oCCTopBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 101, 10, 116, 300, 24));
+			oCCBottomBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 102, 10, 144, 300, 24));
+			oCCLeftBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 103, 10, 172, 300, 24));
+			oCCRightBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 104, 10, 200, 300, 24));
+			oCCAllBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 105, 10, 228, 300, 24));
+			oCCNoneBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 106, 10, 256, 300, 24));
+			oDCLinesListBox = new rpDOLineListBox(rpDlgLayout.Ctl(this, 107, 10, 284, 300, 120));
+			oDCColorGroupBox = new cGroupBox(rpDlgLayout.Ctl(this, 108, 10, 410, 300, 22));
+			oDCRedText = new cTextControl(rpDlgLayout.Ctl(this, 109, 10, 436, 300, 22));
+			oDCRedSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 110, 10, 462, 300, 22));
+			oDCRedEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 111, 10, 488, 300, 22));
+			oDCGreenText = new cTextControl(rpDlgLayout.Ctl(this, 112, 10, 514, 300, 22));
+			oDCGreenSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 113, 10, 540, 300, 22));
+			oDCGreenEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 114, 10, 566, 300, 22));
+			oDCBlueText = new cTextControl(rpDlgLayout.Ctl(this, 115, 10, 592, 300, 22));
+			oDCBlueSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 116, 10, 618, 300, 22));
+			oDCBlueEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 117, 10, 644, 300, 22));
+			oDCRoundedBtn = new cCheckBox(rpDlgLayout.Ctl(this, 118, 10, 670, 300, 24));
+			oDCEllipseGroup = new cGroupBox(rpDlgLayout.Ctl(this, 119, 10, 698, 300, 22));
+			oDCEllipseWidthText = new cTextControl(rpDlgLayout.Ctl(this, 120, 10, 724, 300, 22));
+			oDCEllipseWidthSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 121, 10, 750, 300, 22));
+			oDCEllipseWidthEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 122, 10, 776, 300, 22));
+			oDCEllipseHeightText = new cTextControl(rpDlgLayout.Ctl(this, 123, 10, 802, 300, 22));
+			oDCEllipseHeightSlider = new cHorizontalSlider(rpDlgLayout.Ctl(this, 124, 10, 828, 300, 22));
+			oDCEllipseHeightEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 125, 10, 854, 300, 22));
+			oDCHideShadowBtn = new cCheckBox(rpDlgLayout.Ctl(this, 126, 10, 880, 300, 24));
+			oCCApplyAllBtn = new cPushButton(rpDlgLayout.Ctl(this, 127, 10, 908, 300, 24));
+			oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 936, 80, 24));
+			oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 936, 80, 24));
+		}
+
 		protected rpDOExampleControl oDCDOExample;
 		protected cSpeedButton oCCTopBtn;
 		protected cSpeedButton oCCBottomBtn;

@@ -14,6 +14,11 @@ namespace CalvaVex.ReportPro3
     [StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
     public class rpDOExampleControl : cCustomControl
     {
+        /// <summary>oOwner, nID, oPoint, oDimension: the example of a drawn object in the style dialogs.</summary>
+        public rpDOExampleControl(params __Usual[] args) : base(args)
+        {
+        }
+
         private const int UnitPixel = 3;
 
         protected rpRectangle oExample;

@@ -10,6 +10,27 @@ namespace CalvaVex.ReportPro3
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     public class rpDOFieldStyleDlg : rpDialog
     {
+        public rpDOFieldStyleDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDOFieldStyleDlg", true))
+        {
+            oDCDOExample = new rpDOExampleControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 100));
+            oDCExpressionText = new cTextControl(rpDlgLayout.Ctl(this, 101, 10, 116, 300, 22));
+            oDCExpressionEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 102, 10, 142, 300, 22));
+            oCCExpressionBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 103, 10, 168, 300, 24));
+            oDCPictureText = new cTextControl(rpDlgLayout.Ctl(this, 104, 10, 196, 300, 22));
+            oDCPictureEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 105, 10, 222, 300, 22));
+            oDCRadioBox = new cGroupBox(rpDlgLayout.Ctl(this, 106, 10, 248, 300, 22));
+            oCCLeftAlignmentBtn = new cRadioButton(rpDlgLayout.Ctl(this, 107, 10, 274, 300, 22, 0x50030009u));
+            oCCCenterAlignmentBtn = new cRadioButton(rpDlgLayout.Ctl(this, 108, 10, 300, 300, 22));
+            oCCRightAlignmentBtn = new cRadioButton(rpDlgLayout.Ctl(this, 109, 10, 326, 300, 22));
+            oCCFullJustifyBtn = new cRadioButton(rpDlgLayout.Ctl(this, 110, 10, 352, 300, 22));
+            oDCPrintDuplicatesBtn = new cCheckBox(rpDlgLayout.Ctl(this, 111, 10, 378, 300, 24));
+            oDCVerticalShrinkBtn = new cCheckBox(rpDlgLayout.Ctl(this, 112, 10, 406, 300, 24));
+            oDCRTFStreamBtn = new cCheckBox(rpDlgLayout.Ctl(this, 113, 10, 434, 300, 24));
+            oCCApplyAllBtn = new cPushButton(rpDlgLayout.Ctl(this, 114, 10, 462, 300, 24));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 490, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 490, 80, 24));
+        }
+
         protected rpDOExampleControl oDCDOExample;
         protected cTextControl oDCExpressionText;
         protected cSingleLineEdit oDCExpressionEdit;
@@ -193,7 +214,7 @@ namespace CalvaVex.ReportPro3
             return 0;
         }
 
-        public override bool InitParams(rpField oObject, rpBaseSection oSection, bool lPoly)
+        public virtual bool InitParams(rpField oObject, rpBaseSection oSection, bool lPoly)
         {
 
             this.cHelpTopic = "Field Style";

@@ -11,6 +11,11 @@ namespace CalvaVex.ReportPro3
     [StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
     public class rpDOLineListBox : cListBox
     {
+        /// <summary>oOwner, nID, oPoint, oDimension: the list of line styles in the border and line dialogs.</summary>
+        public rpDOLineListBox(params __Usual[] args) : base(args)
+        {
+        }
+
         private const uint OwnerDrawItemHeight = 20;
 
         protected uint nColor;

@@ -9,6 +9,23 @@ namespace CalvaVex.ReportPro3
 {
 public class rpDOPictureStyleDlg : rpDialog
 {
+	public rpDOPictureStyleDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDOPictureStyleDlg", true))
+	{
+		oDCDOExample = new rpDOExampleControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 100));
+		oDCSourceGroup = new cGroupBox(rpDlgLayout.Ctl(this, 101, 10, 116, 300, 22));
+		oCCFileBtn = new cRadioButton(rpDlgLayout.Ctl(this, 102, 10, 142, 300, 22, 0x50030009u));
+		oCCExpFileBtn = new cRadioButton(rpDlgLayout.Ctl(this, 103, 10, 168, 300, 22));
+		oCCExpBMPBtn = new cRadioButton(rpDlgLayout.Ctl(this, 104, 10, 194, 300, 22));
+		oCCFileNameBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 105, 10, 220, 300, 24));
+		oCCExpressionBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 106, 10, 248, 300, 24));
+		oDCSourceEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 107, 10, 276, 300, 22));
+		oDCRetainAspectBtn = new cCheckBox(rpDlgLayout.Ctl(this, 108, 10, 302, 300, 24));
+		oDCEmbedPictureBtn = new cCheckBox(rpDlgLayout.Ctl(this, 109, 10, 330, 300, 24));
+		oCCApplyAllBtn = new cPushButton(rpDlgLayout.Ctl(this, 110, 10, 358, 300, 24));
+		oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 386, 80, 24));
+		oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 386, 80, 24));
+	}
+
 protected rpDOExampleControl oDCDOExample;
 protected cGroupBox oDCSourceGroup;
 protected cRadioButton oCCFileBtn;

@@ -11,6 +11,24 @@ namespace CalvaVex.ReportPro3
 {
 public class rpDOPositionDlg : rpDialog
 {
+	public rpDOPositionDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDOPositionDlg", true))
+	{
+		oDCLeftText = new cTextControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+		oDCLeftEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+		oDCTopText = new cTextControl(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 22));
+		oDCTopEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 103, 10, 88, 300, 22));
+		oDCWidthText = new cTextControl(rpDlgLayout.Ctl(this, 104, 10, 114, 300, 22));
+		oDCWidthEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 105, 10, 140, 300, 22));
+		oDCHeightText = new cTextControl(rpDlgLayout.Ctl(this, 106, 10, 166, 300, 22));
+		oDCHeightEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 107, 10, 192, 300, 22));
+		oCCObjectCoords = new cRadioButton(rpDlgLayout.Ctl(this, 108, 10, 218, 300, 22, 0x50030009u));
+		oCCHumanCoords = new cRadioButton(rpDlgLayout.Ctl(this, 109, 10, 244, 300, 22));
+		oDCGroupBox1 = new cGroupBox(rpDlgLayout.Ctl(this, 110, 10, 270, 300, 22));
+		oDCGroupBox2 = new cGroupBox(rpDlgLayout.Ctl(this, 111, 10, 296, 300, 22));
+		oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 322, 80, 24));
+		oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 322, 80, 24));
+	}
+
 protected cTextControl oDCLeftText;
 protected cMaskedEdit oDCLeftEdit;
 protected cTextControl oDCTopText;

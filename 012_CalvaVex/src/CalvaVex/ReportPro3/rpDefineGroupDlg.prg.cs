@@ -13,6 +13,17 @@ namespace CalvaVex.ReportPro3
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 	public class rpDefineGroupDlg : rpDialog
 	{
+		public rpDefineGroupDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpDefineGroupDlg", true))
+		{
+			oDCGroupNameText = new cTextControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+			oDCNameEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+			oDCGroupExpText = new cTextControl(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 22));
+			oDCExpEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 103, 10, 88, 300, 22));
+			oCCExpBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 104, 10, 114, 300, 24));
+			oCCOKBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 142, 80, 24));
+			oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 142, 80, 24));
+		}
+
 		protected cTextControl oDCGroupNameText = default!;
 		protected cSingleLineEdit oDCNameEdit = default!;
 		protected cTextControl oDCGroupExpText= default!;
@@ -27,13 +38,13 @@ namespace CalvaVex.ReportPro3
 		public virtual bool ValidateExp() {
 			var lRetval = default(bool);
 			if( Empty(this.oDCExpEdit.TextValue ) ) {
-				ErrorMsg((object)this, rpLangString(4664),rpLangString(4666));
+				ErrorMsg(this, rpLangString(4664),rpLangString(4666));
 				this.oDCExpEdit.SetFocus();
 				lRetval = false;
 			}
 			else 
 			if( (this.bBlk = this.oSection.ExpBlk(null,0, null,0, AllTrim(this.oDCExpEdit.TextValue))) == Usual._NIL ) {
-				ErrorMsg((object)this, rpLangString(4664),rpLangString(4667));
+				ErrorMsg(this, rpLangString(4664),rpLangString(4667));
 				this.oDCExpEdit.SetFocus();
 				lRetval = false;
 			} else {
@@ -84,7 +95,7 @@ namespace CalvaVex.ReportPro3
 			var cUpperNewName = "";
 			// Check New Name
 			if( Empty(this.oDCNameEdit.TextValue) ) {
-				ErrorMsg((object)this, rpLangString(4664),rpLangString(4671));
+				ErrorMsg(this, rpLangString(4664),rpLangString(4671));
 				this.oDCNameEdit.SetFocus();
 				lRetval = false;
 			} else {
@@ -93,7 +104,7 @@ namespace CalvaVex.ReportPro3
 				for (var i = 1u; i <= nGroup ; i++) {
 					var oGroup = (rpGroup)Usual.ToObject(this.aGroup.__GetElement((int)i - 1));
 					if( oGroup != this.oGroup && cUpperNewName == Upper(oGroup.cName)  ) {
-						ErrorMsg((object)this, rpLangString(4664),rpLangString(4672));
+						ErrorMsg(this, rpLangString(4664),rpLangString(4672));
 						this.oDCNameEdit.SetFocus();
 						return false;
 					}

@@ -8,6 +8,15 @@ namespace CalvaVex.ReportPro3
 {
     public class rpFieldWizardDlg : rpDialog
     {
+        public rpFieldWizardDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpFieldWizardDlg", false))
+        {
+            oDCTableText = new cTextControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+            oDCTableList = new cComboBox(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 150));
+            oDCFieldList = new cDragDropListBox(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 120));
+            oCCBrowseBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 103, 10, 188, 300, 24));
+            oCCCloseBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 10, 216, 80, 24));
+        }
+
         private const int IDC_ARROW = 32512;
         private const int IDC_WAIT = 32514;
         private const uint WS_EX_TOOLWINDOW = 0x00000080;

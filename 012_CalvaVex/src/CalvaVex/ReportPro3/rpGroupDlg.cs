@@ -7,6 +7,21 @@ namespace CalvaVex.ReportPro3
 {
     public class rpGroupDlg : rpDialog
     {
+        public rpGroupDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpGroupDlg", true))
+        {
+            oDCFieldText = new cTextControl(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+            oDCFieldListBox = new cDragDropListBox(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 120));
+            oDCTables = new cComboBox(rpDlgLayout.Ctl(this, 102, 10, 162, 300, 150));
+            oCCAddBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 103, 10, 188, 300, 24));
+            oCCRemoveBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 104, 10, 216, 300, 24));
+            oDCGroupText = new cTextControl(rpDlgLayout.Ctl(this, 105, 10, 244, 300, 22));
+            oDCGroupListBox = new cDragDropListBox(rpDlgLayout.Ctl(this, 106, 10, 270, 300, 120));
+            oCCDefineBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 107, 10, 396, 300, 24));
+            oCCEditBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 108, 10, 424, 300, 24));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 452, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 452, 80, 24));
+        }
+
         private const uint DROPEFFECT_NONE = 0;
         private const uint DROPEFFECT_COPY = 1;
         private const uint DROPEFFECT_MOVE = 2;

@@ -5,12 +5,18 @@ using PririZa;
 using System;
 using System.Xml.Serialization;
 using Vulcan;
-using Win32APILibrary;
 
 namespace CalvaVex.ReportPro3
 {
     public class rpLabelListDlg : rpDialog
     {
+        public rpLabelListDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpLabelListDlg", true))
+        {
+            oDCLabelListBox = new cListBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 120));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 136, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 136, 80, 24));
+        }
+
         protected cListBox oDCLabelListBox;
         protected cPushButton oCCOkBtn;
         protected cPushButton oCCCancelBtn;

@@ -6,16 +6,21 @@ using System;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using Vulcan;
-using Win32APILibrary;
 
 namespace CalvaVex.ReportPro3
 {
     public class rpObjInspectDlg : rpDialog
     {
+        public rpObjInspectDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpObjInspectDlg", true))
+        {
+            oDCObjList = new rpHierarchicalListBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 120));
+            oCCCloseBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 10, 136, 80, 24));
+        }
+
         protected rpHierarchicalListBox oDCObjList;
         protected cPushButton oCCCloseBtn;
 
-        public override void _AddAttributes(rpObjInspItem oItem, rpRectangle oObj)
+        public virtual void _AddAttributes(rpObjInspItem oItem, rpRectangle oObj)
         {
             // str_local: aAttribs : Array
             __Array aAttribs;
@@ -56,7 +61,7 @@ namespace CalvaVex.ReportPro3
             {
                 if (VulcanRTFuncs.Functions.IsInstanceOf(oObj.Obj, "RPRECTANGLE"))
                 {
-                    if (new rpDOMenu(this, oParent, new __Array(new __Usual[] { oObj.Obj }), false).Show())
+                    if (new rpDOMenu(this, oParent, new __Array(new __Usual[] { __Usual.op_Implicit(oObj.Obj) }), false).Show())
                     {
                         this.Refresh();
                     }
@@ -65,7 +70,7 @@ namespace CalvaVex.ReportPro3
             return RetVal__;
         }
 
-        public override void _AddSubItems(rpObjInspItem oItem, __Array aAttribs)
+        public virtual void _AddSubItems(rpObjInspItem oItem, __Array aAttribs)
         {
             // str_local: oSub : rpObjInspItem
             rpObjInspItem oSub;

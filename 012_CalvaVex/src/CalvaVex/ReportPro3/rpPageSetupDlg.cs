@@ -5,12 +5,36 @@ using PririZa;
 using System;
 using System.Xml.Serialization;
 using Vulcan;
-using Win32APILibrary;
 
 namespace CalvaVex.ReportPro3
 {
     public class rpPageSetupDlg : rpDialog
     {
+        public rpPageSetupDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpPageSetupDlg", true))
+        {
+            oDCMarginsGroup = new cGroupBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 22));
+            oDCLeftMarginText = new cTextControl(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22));
+            oDCLeftMarginEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 22));
+            oDCTopMarginText = new cTextControl(rpDlgLayout.Ctl(this, 103, 10, 88, 300, 22));
+            oDCTopMarginEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 104, 10, 114, 300, 22));
+            oDCRightMarginText = new cTextControl(rpDlgLayout.Ctl(this, 105, 10, 140, 300, 22));
+            oDCRightMarginEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 106, 10, 166, 300, 22));
+            oDCBottomMarginText = new cTextControl(rpDlgLayout.Ctl(this, 107, 10, 192, 300, 22));
+            oDCBottomMarginEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 108, 10, 218, 300, 22));
+            oDCPageSizeGroup = new cGroupBox(rpDlgLayout.Ctl(this, 109, 10, 244, 300, 22));
+            oDCPaperSizes = new cComboBox(rpDlgLayout.Ctl(this, 110, 10, 270, 300, 150));
+            oDCPaperSource = new cComboBox(rpDlgLayout.Ctl(this, 111, 10, 296, 300, 150));
+            oCCPortraitBtn = new cRadioButton(rpDlgLayout.Ctl(this, 112, 10, 322, 300, 22, 0x50030009u));
+            oCCLandscapeBtn = new cRadioButton(rpDlgLayout.Ctl(this, 113, 10, 348, 300, 22));
+            oDCCustomSizeBtn = new cCheckBox(rpDlgLayout.Ctl(this, 114, 10, 374, 300, 24));
+            oDCPageWidthText = new cTextControl(rpDlgLayout.Ctl(this, 115, 10, 402, 300, 22));
+            oDCPaperWidthEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 116, 10, 428, 300, 22));
+            oDCPageLengthText = new cTextControl(rpDlgLayout.Ctl(this, 117, 10, 454, 300, 22));
+            oDCPaperLengthEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 118, 10, 480, 300, 22));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 506, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 506, 80, 24));
+        }
+
         protected cGroupBox oDCMarginsGroup;
         protected cTextControl oDCLeftMarginText;
         protected cMaskedEdit oDCLeftMarginEdit;

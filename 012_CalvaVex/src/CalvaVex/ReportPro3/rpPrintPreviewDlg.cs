@@ -6,6 +6,11 @@ namespace CalvaVex.ReportPro3
 //===============================================================================
 public class rpPrintPreviewDlg : cPrintPreviewDialog
 {
+    /// <summary>(oOwner, oPrinter): the preview of a report in a dialog.</summary>
+    public rpPrintPreviewDlg(params __Usual[] args) : base(args)
+    {
+    }
+
     //-------------------------------------------------------------------------
     public override int OnInitDialog(cEvent oEvent)
     {
@@ -13,13 +18,13 @@ public class rpPrintPreviewDlg : cPrintPreviewDialog
         nRetVal = 0;
 
         //=========================================================================
-        this.SetIcon(IMAGE.IMAGE_ICON_BIG,   new cPreviewIcon());
-        this.SetIcon(IMAGE.IMAGE_ICON_SMALL, new cPreviewIcon());
+        this.SetIcon(1 /* ICON_BIG */, new cPreviewIcon());
+        this.SetIcon(0 /* ICON_SMALL */, new cPreviewIcon());
 
         //=========================================================================
         this.Caption = this.oPrinter.PreviewCaption;
 
-        this.oPreviewControl = new rpPreviewControl(this, 1000, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual._NIL, this.oPrinter, new __Symbol("RPPREVIEWTOOLBAR"));
+        this.oPreviewControl = new rpPreviewControl(this, 1000, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual._NIL, new __Usual((object)this.oPrinter), new __Symbol("RPPREVIEWTOOLBAR"));
 
         //=========================================================================
         // REPOSITION

@@ -1,6 +1,5 @@
 using System;
 using Vulcan;
-using Vulcan.ClipperRTL;
 using VulcanRTFuncs;
 using CalvaVex.Classmate;
 
@@ -8,6 +7,13 @@ namespace CalvaVex.ReportPro3
 {
     public class rpSectionCfgDlg : rpBaseSectionCFGDlg
     {
+        public rpSectionCfgDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpSectionCfgDlg", true))
+        {
+            oDCDSListBox = new rpHierarchicalListBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 120));
+            oDCStatusText = new cTextControl(rpDlgLayout.Ctl(this, 101, 10, 136, 300, 22));
+            oCCCloseBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 10, 162, 80, 24));
+        }
+
         protected rpHierarchicalListBox oDCDSListBox = null;
         protected cTextControl oDCStatusText = null;
         protected cPushButton oCCCloseBtn = null;
@@ -21,6 +27,9 @@ namespace CalvaVex.ReportPro3
         protected Vulcan.__Array aMenuOptions = null;
 
         protected rpSection oParSection = null;
+
+        private const uint MF_ENABLED = 0x0000, MF_STRING = 0x0000, MF_CHECKED = 0x0008, MF_SEPARATOR = 0x0800;
+        private const uint DROPEFFECT_NONE = 0, DROPEFFECT_MOVE = 2;
 
         /*
          *
@@ -203,7 +212,7 @@ namespace CalvaVex.ReportPro3
         }
 
 
-        public override Int32 OnContextMenu(cEvent oEvent)
+        public override unsafe Int32 OnContextMenu(cEvent oEvent)
         {
             Int32 nReturn;
 
@@ -240,7 +249,7 @@ namespace CalvaVex.ReportPro3
                             {
                                 oMenuItem.Type = MF_STRING;
                                 oMenuItem.Caption = (String)aMenuOptions[(int)s - 1, 0];
-                                if (Functions.ALen((__Array)aMenuOptions[(int)s - 1]) > 3 && aMenuOptions[(int)s - 1, 3])
+                                if (Functions.ALen((__Array)aMenuOptions[(int)s - 1]) > 3 && (bool)aMenuOptions[(int)s - 1, 3])
                                 {
                                     oMenuItem.State = MF_CHECKED;
                                 }

@@ -1,6 +1,5 @@
 using System;
 using Vulcan;
-using Vulcan.ClipperRTL;
 using CalvaVex.Classmate;
 
 namespace CalvaVex.ReportPro3
@@ -10,6 +9,14 @@ namespace CalvaVex.ReportPro3
     *****************************************************************/
     public class rpSectionTypeDlg : rpDialog
     {
+        public rpSectionTypeDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpSectionTypeDlg", true))
+        {
+            oDCSectionListBox = new cListBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 120));
+            oDCTriggeredCheckBox = new cCheckBox(rpDlgLayout.Ctl(this, 101, 10, 136, 300, 24));
+            oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 164, 80, 24));
+            oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 164, 80, 24));
+        }
+
 
         protected cListBox oDCSectionListBox = null;
 

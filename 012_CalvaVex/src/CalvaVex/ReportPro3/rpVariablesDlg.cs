@@ -12,6 +12,27 @@ namespace CalvaVex.ReportPro3
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
 	public class rpVariablesDlg : rpDialog
 	{
+		public rpVariablesDlg(params __Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpVariablesDlg", true))
+		{
+			oDCVariableList = new cDragDropListBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 120));
+			oDCNameText = new cTextControl(rpDlgLayout.Ctl(this, 101, 10, 136, 300, 22));
+			oDCNameEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 102, 10, 162, 300, 22));
+			oDCResetText = new cTextControl(rpDlgLayout.Ctl(this, 103, 10, 188, 300, 22));
+			oDCResetLevel = new cComboBox(rpDlgLayout.Ctl(this, 104, 10, 214, 300, 150));
+			oDCInitText = new cTextControl(rpDlgLayout.Ctl(this, 105, 10, 240, 300, 22));
+			oDCInitialValueEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 106, 10, 266, 300, 22));
+			oCCIniExpBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 107, 10, 292, 300, 24));
+			oDCUpdateText = new cTextControl(rpDlgLayout.Ctl(this, 108, 10, 320, 300, 22));
+			oDCUpdateLevel = new cComboBox(rpDlgLayout.Ctl(this, 109, 10, 346, 300, 150));
+			oDCExpText = new cTextControl(rpDlgLayout.Ctl(this, 110, 10, 372, 300, 22));
+			oDCExpressionEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 111, 10, 398, 300, 22));
+			oCCExpBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 112, 10, 424, 300, 24));
+			oCCNewBtn = new cPushButton(rpDlgLayout.Ctl(this, 113, 10, 452, 300, 24));
+			oCCDeleteBtn = new cPushButton(rpDlgLayout.Ctl(this, 114, 10, 480, 300, 24));
+			oCCOKBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 508, 80, 24));
+			oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 508, 80, 24));
+		}
+
 		protected cDragDropListBox oDCVariableList;
 		protected cTextControl oDCNameText;
 		protected cSingleLineEdit oDCNameEdit;

@@ -11,6 +11,33 @@ namespace CalvaVex.ReportPro3
 {
 	public class DriverConfigDialog : rpDialog
 	{
+		public DriverConfigDialog(params Vulcan.__Usual[] args) : base(rpDlgLayout.DlgArgs(args, "DriverConfigDialog", true))
+		{
+			oDCSetAnsiBtn = new cCheckBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 24));
+			oDCSetDeletedBtn = new cCheckBox(rpDlgLayout.Ctl(this, 101, 10, 38, 300, 24));
+			oDCSetCenturyBtn = new cCheckBox(rpDlgLayout.Ctl(this, 102, 10, 66, 300, 24));
+			oDCMetricBtn = new cCheckBox(rpDlgLayout.Ctl(this, 103, 10, 94, 300, 24));
+			oDCWarnOnExitBtn = new cCheckBox(rpDlgLayout.Ctl(this, 104, 10, 122, 300, 24));
+			oDCCollationText = new cTextControl(rpDlgLayout.Ctl(this, 105, 10, 150, 300, 22));
+			oDCCollationBox = new cComboBox(rpDlgLayout.Ctl(this, 106, 10, 176, 300, 150));
+			oDCEpochText = new cTextControl(rpDlgLayout.Ctl(this, 107, 10, 202, 300, 22));
+			oDCSetEpochEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 108, 10, 228, 300, 22));
+			oDCDefRptDirText = new cTextControl(rpDlgLayout.Ctl(this, 109, 10, 254, 300, 22));
+			oDCDefRptDirEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 110, 10, 280, 300, 22));
+			oDCDbasePathText = new cTextControl(rpDlgLayout.Ctl(this, 111, 10, 306, 300, 22));
+			oDCDbasePathEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 112, 10, 332, 300, 22));
+			oDCTempPathText = new cTextControl(rpDlgLayout.Ctl(this, 113, 10, 358, 300, 22));
+			oDCTempPathEdit = new cSingleLineEdit(rpDlgLayout.Ctl(this, 114, 10, 384, 300, 22));
+			oDCRDDGroup = new cGroupBox(rpDlgLayout.Ctl(this, 115, 10, 410, 300, 22));
+			oDCRDDSListBox = new cListBox(rpDlgLayout.Ctl(this, 116, 10, 436, 300, 120));
+			oCCAddBtn = new cPushButton(rpDlgLayout.Ctl(this, 117, 10, 562, 300, 24));
+			oCCEditBtn = new cPushButton(rpDlgLayout.Ctl(this, 118, 10, 590, 300, 24));
+			oCCDeleteBtn = new cPushButton(rpDlgLayout.Ctl(this, 119, 10, 618, 300, 24));
+			oCCFontBtn = new cPushButton(rpDlgLayout.Ctl(this, 120, 10, 646, 300, 24));
+			oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 674, 80, 24));
+			oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 674, 80, 24));
+		}
+
 		private const int DialogOk = 1;
 
 		private const uint CF_PRINTERFONTS = 0x00000002;
@@ -277,6 +304,27 @@ namespace CalvaVex.ReportPro3
 
 	public class rpColSetupDlg : rpDialog
 	{
+		public rpColSetupDlg(params Vulcan.__Usual[] args) : base(rpDlgLayout.DlgArgs(args, "rpColSetupDlg", true))
+		{
+			oDCLabelNameList = new cComboBox(rpDlgLayout.Ctl(this, 100, 10, 10, 300, 150));
+			oCCLeft2RightBtn = new cRadioButton(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 22, 0x50030009u));
+			oCCTop2BottomBtn = new cRadioButton(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 22));
+			oDCLabelsText = new cTextControl(rpDlgLayout.Ctl(this, 103, 10, 88, 300, 22));
+			oDCColsPerRecEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 104, 10, 114, 300, 22));
+			oDCColumnsText = new cTextControl(rpDlgLayout.Ctl(this, 105, 10, 140, 300, 22));
+			oDCColsEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 106, 10, 166, 300, 22));
+			oDCColWidthText = new cTextControl(rpDlgLayout.Ctl(this, 107, 10, 192, 300, 22));
+			oDCWidthEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 108, 10, 218, 300, 22));
+			oDCColHeightText = new cTextControl(rpDlgLayout.Ctl(this, 109, 10, 244, 300, 22));
+			oDCHeightEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 110, 10, 270, 300, 22));
+			oDCHGapText = new cTextControl(rpDlgLayout.Ctl(this, 111, 10, 296, 300, 22));
+			oDCHGapEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 112, 10, 322, 300, 22));
+			oDCVGapText = new cTextControl(rpDlgLayout.Ctl(this, 113, 10, 348, 300, 22));
+			oDCVGapEdit = new cMaskedEdit(rpDlgLayout.Ctl(this, 114, 10, 374, 300, 22));
+			oCCOkBtn = new cPushButton(rpDlgLayout.Ctl(this, 1, 10, 400, 80, 24));
+			oCCCancelBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 100, 400, 80, 24));
+		}
+
 		private const int DialogOk = 1;
 
 		protected cComboBox oDCLabelNameList;
