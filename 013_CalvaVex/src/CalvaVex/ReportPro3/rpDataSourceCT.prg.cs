@@ -14,7 +14,7 @@ namespace CalvaVex.ReportPro3
 {
 	// This class displays the data in 2 dimensions, based on the values
 	// in bColDataBlk and bRowDataBlk.
-	public class rpDataSourceCT : rpDataSource
+	public partial class rpDataSourceCT : rpDataSource
 	{
 		protected string cColTableName; // Name of the temporary table
 		protected string cColIndexName; // Name of the index on temporary table
