@@ -125,6 +125,7 @@ public unsafe class SectionsTests : IDisposable
 	public void ObjectsOfEachKindPrintOntoThePage()
 	{
 		var oReport = new rpReport(new __Usual[0]);
+		oReport.cRptFile = Path.Combine(cDir, "Sales.rpt");                    // a report to print has a name
 		var oTitle = new rpTitleSection(oReport, 7);
 		RT.AAdd(oReport.aSections, oTitle);
 		rpBand oBand = Band(oTitle, 500);
@@ -134,8 +135,10 @@ public unsafe class SectionsTests : IDisposable
 		oFixed.TextValue = "Total";
 		var oPicture = new rpPicture(oBand, new cPoint(3000, 1200), new cDimension(720, 720));
 		oPicture.SetPictureStyle(SmallBmp(), __Usual._NIL, false, false, false, false);
+		var oRect = new rpRectangle(oBand, new cPoint(0, 1200), new cDimension(1440, 720));
+		oRect.SetBackground(0xC0C0C0u, -1);                                    // filled (solid)
 		foreach (rpRectangle oObj in new rpRectangle[] { oText, oFixed, new rpLine(oBand, new cPoint(0, 1000), new cDimension(4320, 0)),
-			new rpRectangle(oBand, new cPoint(0, 1200), new cDimension(1440, 720)), new rpEllipse(oBand, new cPoint(1500, 1200), new cDimension(1440, 720)), oPicture })
+			oRect, new rpEllipse(oBand, new cPoint(1500, 1200), new cDimension(1440, 720)), oPicture })
 		{
 			oBand.AddDrawObject(oObj);
 		}
