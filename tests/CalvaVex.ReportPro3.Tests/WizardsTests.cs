@@ -18,7 +18,7 @@ using W = VeltaTro.Functions;
 public unsafe class WizardsTests : IDisposable
 {
 	delegate void TimerProc(void* hWnd, uint uMsg, UIntPtr nID, uint nTime);
-	const uint BM_CLICK = 0xF5, WM_SETTEXT = 0x0C, LB_SETCURSEL = 0x186, LB_FINDSTRINGEXACT = 0x1A2, CB_SETCURSEL = 0x14E;
+	const uint BM_CLICK = 0xF5;
 	const int ID_FINISH = 103;
 
 	readonly string cDir = Path.Combine(Path.GetTempPath(), "wizards-tests-" + Guid.NewGuid().ToString("N"));
@@ -56,14 +56,28 @@ public unsafe class WizardsTests : IDisposable
 	}
 
 	// Starts the wizard (fStart: the shell's menu command); once its window is up, fDrive makes the user's
-	// choices in it and Finish is clicked. The open-table dialog of the data source page picks the table.
-	bool RunWizard<T>(Func<bool> fStart, Action<T> fDrive) where T : rpBaseWizard
+	// choices in it (the wizard is found among the shell's sibling windows) and Finish is clicked. Selecting
+	// the data source asks for the driver (DBF (CDX) is chosen) and the table (the open-file dialog's choice).
+	bool RunWizard<T>(rpBaseMDIShell oShell, Func<bool> fStart, Action<T> fDrive) where T : rpBaseWizard
 	{
 		ExceptionDispatchInfo oError = null;
 		bool lDriven = false;
 		TimerProc fTimer = (h, m, id, t) =>
 		{
-			var oWizard = CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetActiveWindow()) as T;
+			T oWizard = null;
+			for (void* hWnd = W.GetWindow(oShell.Handle(), 0u /* GW_HWNDFIRST: the shell's first sibling */); hWnd != null; hWnd = W.GetWindow(hWnd, 2u /* GW_HWNDNEXT */))
+			{
+				object oWindow = CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hWnd);
+				if (oWindow is rpDBDriverDlg oDriverDlg && W.IsWindowVisible(hWnd))
+				{
+					// the table's driver: DBF (CDX), OK
+					var oList = Ctl<cListBox>(oDriverDlg, 100);
+					oList.CurrentItemNo = oList.FindStringExact("DBF (CDX)", -1);
+					Click(oDriverDlg, 1);
+					return;
+				}
+				oWizard = oWizard ?? oWindow as T;
+			}
 			if (lDriven || oWizard == null)
 			{
 				return;
@@ -101,22 +115,24 @@ public unsafe class WizardsTests : IDisposable
 		W.SendMessage(W.GetDlgItem(oOwner.Handle(), nID), BM_CLICK, 0, 0);
 	}
 
+	// the control nID of a wizard's page, through its own class
+	static T Ctl<T>(cWindow oOwner, int nID) where T : cControl
+	{
+		return (T)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(oOwner.Handle(), nID));
+	}
+
 	static void Type(cWindow oOwner, int nID, string cText)
 	{
-		IntPtr p = Marshal.StringToHGlobalAnsi(cText);
-		W.SendMessage(W.GetDlgItem(oOwner.Handle(), nID), WM_SETTEXT, 0, (int)p);
-		Marshal.FreeHGlobal(p);
+		Ctl<cSingleLineEdit>(oOwner, nID).TextValue = cText;
 	}
 
 	// selects the item of the list box nID whose text is cText
 	static void Pick(cWindow oOwner, int nID, string cText)
 	{
-		void* hList = W.GetDlgItem(oOwner.Handle(), nID);
-		IntPtr p = Marshal.StringToHGlobalAnsi(cText);
-		int nItem = W.SendMessage(hList, LB_FINDSTRINGEXACT, unchecked((uint)-1), (int)p);
-		Marshal.FreeHGlobal(p);
+		var oList = Ctl<cListBox>(oOwner, nID);
+		int nItem = oList.FindStringExact(cText, -1);
 		Assert.True(nItem >= 0, cText);
-		W.SendMessage(hList, LB_SETCURSEL, (uint)nItem, 0);
+		oList.CurrentItemNo = nItem;
 	}
 
 	static T Page<T>(rpBaseWizard oWizard) where T : cWindow
@@ -144,7 +160,7 @@ public unsafe class WizardsTests : IDisposable
 	public void StandardWizardBuildsAGroupedSortedFilteredTableReportWithTitleAndSummaryPages()
 	{
 		var oShell = new rpBaseMDIShell();
-		bool lOk = RunWizard<rpStandardWizard>(() => oShell.StandardReportWizard(""), oWizard =>
+		bool lOk = RunWizard<rpStandardWizard>(oShell, () => oShell.StandardReportWizard(""), oWizard =>
 		{
 			var oTitle = Page<rpwTitleTab>(oWizard);
 			Type(oTitle, 102, "Sales by region");
@@ -152,7 +168,7 @@ public unsafe class WizardsTests : IDisposable
 			var oFields = Page<rpwFieldsTab>(oWizard);
 			oFields.SelectAllBtn();
 			var oSorting = Page<rpwSortingTab>(oWizard);
-			W.SendMessage(W.GetDlgItem(oSorting.Handle(), 107), CB_SETCURSEL, 1, 0);     // descending
+			Ctl<cComboBox>(oSorting, 107).CurrentItemNo = 1;        // descending
 			Pick(oSorting, 102, "Sales.Qty");
 			oSorting.AddBtn();
 			var oGrouping = Page<rpwGroupingTab>(oWizard);
@@ -216,7 +232,7 @@ public unsafe class WizardsTests : IDisposable
 		var oShell = new rpBaseMDIShell();
 		try
 		{
-			Assert.True(RunWizard<rpLabelWizard>(() => oShell.LabelReportWizard(""), oWizard =>
+			Assert.True(RunWizard<rpLabelWizard>(oShell, () => oShell.LabelReportWizard(""), oWizard =>
 			{
 				Click(Page<rpwDataSourceTab>(oWizard), 100);
 				Page<rpwLabelFieldsTab>(oWizard).SelectAllBtn();
@@ -251,7 +267,7 @@ public unsafe class WizardsTests : IDisposable
 	public void CrossTabWizardBuildsTheCrossTabOfTheExpressionsEntered()
 	{
 		var oShell = new rpBaseMDIShell();
-		Assert.True(RunWizard<rpCrossTabWizard>(() => oShell.CrossTabReportWizard(""), oWizard =>
+		Assert.True(RunWizard<rpCrossTabWizard>(oShell, () => oShell.CrossTabReportWizard(""), oWizard =>
 		{
 			Click(Page<rpwDataSourceTab>(oWizard), 100);
 			var oCrossTab = Page<rpwCrossTab>(oWizard);
@@ -259,7 +275,7 @@ public unsafe class WizardsTests : IDisposable
 			Type(oCrossTab, 105, "Sales.Region");
 			Type(oCrossTab, 112, "Sales.Product");                 // rows
 			Type(oCrossTab, 115, "Sales.Product");
-			W.SendMessage(W.GetDlgItem(oCrossTab.Handle(), 122), CB_SETCURSEL, 0, 0);    // the sum
+			Ctl<cComboBox>(oCrossTab, 122).CurrentItemNo = 0;      // the sum
 			Type(oCrossTab, 124, "Sales.Qty");
 		}));
 

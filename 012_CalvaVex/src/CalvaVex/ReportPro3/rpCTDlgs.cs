@@ -399,7 +399,7 @@ namespace CalvaVex.ReportPro3
 			var oReport=oDesigner.oRpReport;
 			oReport.cDataDict = cDataDict;
 			var aSections=oDesigner.Sections;
-			var oSection=new rpCrossTabSection(new Vulcan.__Usual(oDesigner.oRpReport),7,(Vulcan.__Usual)(object)null);
+			var oSection=new rpCrossTabSection(new Vulcan.__Usual(oDesigner.oRpReport),7,Vulcan.__Usual._NIL);
 			AAdd(aSections,oSection);
 			oDesigner.nSection = 1;
 			oDCTabControl.AddTab(rpLangString(4828),new rpwTitleTab(new Vulcan.__Usual(this),new Vulcan.__Usual(new rpTitle3BMP())),0);

@@ -232,7 +232,7 @@ namespace CalvaVex.ReportPro3
 			Send(aMenuOptions.__GetElement(new int[] { nMenuItemID - 1, 1 }), aMenuOptions.__GetElement(new int[] { nMenuItemID - 1, 2 }), this, Designer.Names);
 		}
 
-		public override int OnContextMenu(cEvent oEvent)
+		public override unsafe int OnContextMenu(cEvent oEvent)
 		{
 			if ((int)oEvent.wParam == (int)oDCDSListBox.Handle(0))
 			{

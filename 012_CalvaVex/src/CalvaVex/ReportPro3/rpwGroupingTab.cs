@@ -286,7 +286,7 @@ public class rpwGroupingTab : rpwBaseTab
     public override int OnIDropTarget_DragLeave()
     {
         // remove the item image from the control
-        if (((dynamic)lGoodDrag))
+        if (lGoodDrag)
         {
             ((cListBox)oDCGroupList).DrawInsertArrow(-1);
         }
@@ -296,10 +296,10 @@ public class rpwGroupingTab : rpwBaseTab
 
     public override int OnIDropTarget_DragOver(cDropTargetEvent oEvent)
     {
-        if (((dynamic)lGoodDrag))
+        if (lGoodDrag)
         {
             // move the item image
-            ((dynamic)oIDropTarget.DragImage).DragShow(false);
+            oIDropTarget.DragImage.DragShow(false);
             if (oEvent.WindowUnderMouse == oDCGroupList)
             {
                 cPoint oPoint;
@@ -320,7 +320,7 @@ public class rpwGroupingTab : rpwBaseTab
                 this.DragScrollListBox(this.oDCGroupList, oEvent.Position);
                 oEvent.Effect = DROPEFFECT_NONE;
             }
-            ((dynamic)oIDropTarget.DragImage).DragShow(true);
+            oIDropTarget.DragImage.DragShow(true);
         }
         else
         {
