@@ -19,7 +19,7 @@ public unsafe class WizardsTests : IDisposable
 {
 	delegate void TimerProc(void* hWnd, uint uMsg, UIntPtr nID, uint nTime);
 	const uint BM_CLICK = 0xF5;
-	const int ID_FINISH = 103;
+	const int ID_NEXT = 102, ID_FINISH = 103;
 
 	readonly string cDir = Path.Combine(Path.GetTempPath(), "wizards-tests-" + Guid.NewGuid().ToString("N"));
 	readonly string cTable;
@@ -164,6 +164,9 @@ public unsafe class WizardsTests : IDisposable
 		{
 			var oTitle = Page<rpwTitleTab>(oWizard);
 			Type(oTitle, 102, "Sales by region");
+			Click(oWizard, ID_NEXT);                                // the data source page comes up
+			Assert.True(W.IsWindowVisible(Page<rpwDataSourceTab>(oWizard).Handle()));
+			Assert.False(W.IsWindowVisible(oTitle.Handle()));
 			Click(Page<rpwDataSourceTab>(oWizard), 100);            // select the table
 			var oFields = Page<rpwFieldsTab>(oWizard);
 			oFields.SelectAllBtn();
