@@ -59,6 +59,15 @@ namespace CalvaVex.ReportPro3 {
             }
         }
 
+        /// <summary>A copy with its own text buffer and font (copy and paste), as rpText copies itself.</summary>
+        public override unsafe object Clone() {
+            rpFixedField oRet = (rpFixedField)base.Clone();
+            oRet.SetFont(oFont, nFontColor);
+            oRet.pBuffer = null;
+            oRet.TextValue = TextValue;
+            return oRet;
+        }
+
         /// <summary>Prints the box (base) and the text inside its borders; the fields derived from this one
         /// pass their value (column title, summary, ...) as cReserved, which is printed in place of the text.</summary>
         public override unsafe int Print(rpPrinter oDC, int nXOffset, int nYOffset, int nMaxPos, bool lRePrint, string cReserved) {
