@@ -1,5 +1,5 @@
-/* Stand-in for comctl32.dll: the common control classes are registered by user32.c as plain windows
-   (their messages reach the window procedures the code installs); image lists count their images. */
+/* Stand-in for comctl32.dll: image lists count their images; the common control classes are the window
+   procedures of controls2.c and controls3.c, which user32.c registers. */
 #include "win32gui.h"
 #include <stdlib.h>
 #include <string.h>
