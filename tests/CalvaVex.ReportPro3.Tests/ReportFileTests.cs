@@ -42,6 +42,8 @@ public class ReportFileTests : IDisposable
 		oReport.cReportComments = "by region";
 		oReport.lSnapOn = true;
 		oReport.nHGrid = 720;
+		oReport.oPrinter.Copies = 3;       // the printer's settings are saved with the report
+		oReport.oPrinter.LandScape = true;
 		var oSection = new rpSection(new __Usual[] { oReport, 1 });
 		RT.AAdd(oReport.aSections, oSection);
 		rpBand oBand = Body(oSection);
@@ -73,20 +75,23 @@ public class ReportFileTests : IDisposable
 		return RT.ALen(oSection.aBands) > 1 ? (rpBand)__Usual.ToObject(oSection.aBands[1]) : (rpBand)__Usual.ToObject(oSection.aBands[0]);
 	}
 
+	static System.Collections.Generic.IEnumerable<T> Items<T>(__Array a)
+	{
+		return Enumerable.Range(0, (int)RT.ALen(a)).Select(i => (T)__Usual.ToObject(a[i]));
+	}
+
 	static string Describe(rpReport oReport)
 	{
 		var aLines = new System.Collections.Generic.List<string>();
-		aLines.Add(string.Join("|", oReport.cReportTitle, oReport.cReportComments, oReport.lSnapOn, oReport.lGridOn, oReport.nHGrid));
-		foreach (__Usual uSection in oReport.aSections)
+		aLines.Add(string.Join("|", oReport.cReportTitle, oReport.cReportComments, oReport.lSnapOn, oReport.lGridOn, oReport.nHGrid,
+			oReport.oPrinter.Copies, oReport.oPrinter.LandScape));
+		foreach (rpSection oSection in Items<rpSection>(oReport.aSections))
 		{
-			var oSection = (rpSection)__Usual.ToObject(uSection);
 			aLines.Add(oSection.GetType().Name + " bands " + RT.ALen(oSection.aBands));
-			foreach (__Usual uBand in oSection.aBands)
+			foreach (rpBand oBand in Items<rpBand>(oSection.aBands))
 			{
-				var oBand = (rpBand)__Usual.ToObject(uBand);
-				foreach (__Usual uObj in oBand.aObjList)
+				foreach (rpRectangle oObj in Items<rpRectangle>(oBand.aObjList))
 				{
-					var oObj = (rpRectangle)__Usual.ToObject(uObj);
 					string cExtra = oObj is rpField f ? f.Expression + "/" + f.Picture + "/" + f.TextAlignment + "/" + f.VertShrink + "/" + f.PrintDups
 						: oObj is rpText t ? t.TextValue : oObj is rpFixedField x ? x.TextValue : "";
 					aLines.Add(string.Join(" ", oObj.ObjType, oObj.GetType().Name, oObj.Left, oObj.Top, oObj.Width, oObj.Height, oObj.PrintWhenExp, cExtra));
@@ -110,7 +115,7 @@ public class ReportFileTests : IDisposable
 		rpReport oLoaded = new rpReport(new __Usual[0]);
 		Assert.True(oLoaded._LoadReport(cFile, ""));
 		Assert.Equal(cSaved, Describe(oLoaded));
-		Assert.Equal(aKinds.Length, cSaved.Split('\n').Length - 3);
+		Assert.Equal(aKinds.Length, cSaved.Split('\n').Length - 2);
 		Assert.Equal(cFile, oLoaded.cRptFile);
 		oLoaded.Close();
 	}

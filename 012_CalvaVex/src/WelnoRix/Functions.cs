@@ -346,7 +346,7 @@ namespace WelnoRix
 		}
 
 		[ClipperCallingConvention(new string[] { "nType" })]
-		internal static string TypeDescription(params __Usual[] o)
+		public static string TypeDescription(params __Usual[] o)
 		{
 			__Usual nType = __Usual._NIL;
 			int nParamCount = (o != null) ? o.Length : 0;
@@ -798,7 +798,7 @@ namespace WelnoRix
 			oFont.Bold=oGraphFont.Bold;
 			oFont.Italic=oGraphFont.Italic;
 			oFont.Underline=oGraphFont.Underline;
-			cFontDialog oDlg=new cFontDialog((__Usual)(object)oWindow);
+			cFontDialog oDlg=new cFontDialog(__Usual.op_Implicit((object)oWindow));
 			oDlg.Font=oFont;
 			oDlg.Color=oGraphFont.Color;
 			oDlg.Flags=805372226u;
@@ -862,7 +862,7 @@ namespace WelnoRix
 			}
 			if (!lReturn && lShowErrorMsg)
 			{
-				ErrorMsg((__Usual)(object)null, rpLangString(4056), rpLangString(4057));
+				ErrorMsg(__Usual._NIL, rpLangString(4056), rpLangString(4057));
 			}
 			return lReturn;
 		}
@@ -1165,7 +1165,7 @@ namespace WelnoRix
 					oObj=(rpRectangle)oObj.Clone();
 					if ((object)oObj != null)
 					{
-						AAdd(aClipboard, (__Usual)(object)oObj);
+						AAdd(aClipboard, __Usual.op_Implicit((object)oObj));
 					}
 				}
 			}
@@ -1302,7 +1302,7 @@ namespace WelnoRix
 			{
 				oState.oChildSection=(rpSection)__Usual.ToObject(aChildSections.__GetElement((int)liIndex-1));
 				uint nPos=AScan((__Usual)aMainSection, (__Usual)(Codeblock)new Codeblocks.ChildSectionMatchBlock(oState));
-				AAdd(aMove, (__Usual)new __Array(new __Usual[] { (__Usual)(object)oState.oChildSection, (__Usual)nPos }));
+				AAdd(aMove, (__Usual)new __Array(new __Usual[] { __Usual.op_Implicit((object)oState.oChildSection), (__Usual)nPos }));
 				CollectSectionMoves(aMove, oState.oChildSection, aMainSection);
 			}
 		}
@@ -1317,7 +1317,7 @@ namespace WelnoRix
 			{
 				aReports=new __Array(new __Usual[0]);
 			}
-			AAdd(aReports, (__Usual)(object)oDesigner);
+			AAdd(aReports, __Usual.op_Implicit((object)oDesigner));
 		}
 
 		/// <summary>
@@ -1569,7 +1569,7 @@ namespace WelnoRix
 		/// <param name="oDesigner">The oDesigner parameter.</param>
 		public static void UnRegisterReport(cWindow oDesigner)
 		{
-			uint liPos=AScan((__Usual)aReports, (__Usual)(object)oDesigner);
+			uint liPos=AScan((__Usual)aReports, __Usual.op_Implicit((object)oDesigner));
 			if (liPos != 0u)
 			{
 				ADel(aReports, liPos);
@@ -1821,7 +1821,7 @@ namespace WelnoRix
 			}
 			if (IsFileError(hFile))
 			{
-				ErrorMsg((__Usual)(object)null, rpLangString(4055), rpLangString(4540)+" "+cFile+"\r"+"["+DosErrString(DOSError())+"]");
+				ErrorMsg(__Usual._NIL, rpLangString(4055), rpLangString(4540)+" "+cFile+"\r"+"["+DosErrString(DOSError())+"]");
 			}
 			return hFile;
 		}
@@ -1839,8 +1839,8 @@ namespace WelnoRix
 		{
 			object oObj=null;
 			rpRectangle oObject=null;
-			__Usual uOwner=(__Usual)(object)oOwner;
-			__Usual uDS=(__Usual)(object)oDS;
+			__Usual uOwner=__Usual.op_Implicit((object)oOwner);
+			__Usual uDS=__Usual.op_Implicit((object)oDS);
 			if (nObjType==5)
 			{
 				oObject=new rpRectangle(uOwner, oOrigin, oSize);
@@ -2190,7 +2190,7 @@ namespace WelnoRix
 			}
 			if (!lReturn && lShowErrorMsg)
 			{
-				ErrorMsg((__Usual)(object)null, rpLangString(4056), rpLangString(4057));
+				ErrorMsg(__Usual._NIL, rpLangString(4056), rpLangString(4057));
 			}
 			return lReturn;
 		}
@@ -2906,7 +2906,7 @@ namespace WelnoRix
 				for (uint i=1u; i <= nFlds; i++)
 				{
 					rpRDDField oReturnTable=(rpRDDField)__Usual.ToObject(aFlds.__GetElement((int)i-1));
-					oLB.AddItem(oReturnTable.cAbsName, (__Usual)(object)oReturnTable);
+					oLB.AddItem(oReturnTable.cAbsName, __Usual.op_Implicit((object)oReturnTable));
 				}
 			}
 			else

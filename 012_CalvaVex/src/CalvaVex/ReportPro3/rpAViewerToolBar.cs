@@ -108,7 +108,7 @@ namespace CalvaVex.ReportPro3
             AddItem(item);
             item.ButtonStyle = 1;
             AddItem(item);
-            oPgText = new cTextControl((__Usual)(object)this, 100, __Usual._NIL, __Usual._NIL, __Usual._NIL, 1409286412, 131072u);
+            oPgText = new cTextControl(__Usual.op_Implicit((object)this), 100, __Usual._NIL, __Usual._NIL, __Usual._NIL, 1409286412, 131072u);
             cTextControl pageText = oPgText;
             pageText.Font = new cFont(12);
             return;

@@ -231,9 +231,9 @@ namespace CalvaVex.ReportPro3
                 oldSplitBar.EndWindow();
             }
             VulcanRTFuncs.Functions.ASize(aSplitBars, 0u);
-            rpAViewerPage page = new rpAViewerPage((__Usual)(object)this);
-            VulcanRTFuncs.Functions.AAdd(aPages, (__Usual)(object)page);
-            cVerticalSplitBar splitBar = new cVerticalSplitBar((__Usual)(object)this, 100);
+            rpAViewerPage page = new rpAViewerPage(__Usual.op_Implicit((object)this));
+            VulcanRTFuncs.Functions.AAdd(aPages, __Usual.op_Implicit((object)page));
+            cVerticalSplitBar splitBar = new cVerticalSplitBar(__Usual.op_Implicit((object)this), 100);
             int hasToolbar;
             if (oRPAToolbar != null)
             {
@@ -260,7 +260,7 @@ namespace CalvaVex.ReportPro3
                 enableBar = 0;
             }
             splitBar.Enabled = enableBar != 0;
-            VulcanRTFuncs.Functions.AAdd(aSplitBars, (__Usual)(object)splitBar);
+            VulcanRTFuncs.Functions.AAdd(aSplitBars, __Usual.op_Implicit((object)splitBar));
             page = (rpAViewerPage)aPages.__GetElement(0).ToObject();
             this.GetMetaPages(page.nPageNo);
             this.CalcPageSizes();
@@ -279,7 +279,7 @@ namespace CalvaVex.ReportPro3
 
         public virtual void OnToolbarGotoPage()
         {
-            rpPrintGoPageDlg dialog = new rpPrintGoPageDlg((__Usual)(object)this);
+            rpPrintGoPageDlg dialog = new rpPrintGoPageDlg(__Usual.op_Implicit((object)this));
             dialog.Show(1);
             if (dialog.Result == 1)
             {

@@ -213,12 +213,12 @@ namespace CalvaVex.ReportPro3
             int nReturn = 0;
             SetIcon(1, new cPreviewIcon());
             Caption = PririZa.Functions.rpLangString(4326u);
-            Menu = new rpPreviewMenu((__Usual)(object)this);
+            Menu = new rpPreviewMenu(__Usual.op_Implicit((object)this));
             oMenu.AutoUpdateToolbar = false;
             Accelerator = new rpPreviewMenuAccelerator();
-            ToolBar = new rpAViewerToolBar((__Usual)(object)this);
+            ToolBar = new rpAViewerToolBar(__Usual.op_Implicit((object)this));
             oToolBar.DeleteItem(0u);
-            oViewerControl = new rpArchiveViewerControl((__Usual)(object)this, 1000, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual._NIL, (__Usual)(object)oToolBar);
+            oViewerControl = new rpArchiveViewerControl(__Usual.op_Implicit((object)this), 1000, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual._NIL, __Usual.op_Implicit((object)oToolBar));
             oViewerControl.AlignMode = 6;
             ToolBar.EventHandler = oViewerControl;
             return nReturn;

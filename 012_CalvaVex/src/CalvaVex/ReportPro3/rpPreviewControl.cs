@@ -58,7 +58,7 @@ namespace CalvaVex.ReportPro3
         public override void OnToolbarGotoPage()
         {
             rpPrintGoPageDlg oDlg;
-            oDlg = new rpPrintGoPageDlg(new __Usual[] { (__Usual)(object)this, (__Usual)(object)oPrinter });
+            oDlg = new rpPrintGoPageDlg(new __Usual[] { __Usual.op_Implicit((object)this), __Usual.op_Implicit((object)oPrinter) });
             ((cDialog)oDlg).Show(1);
             if (((cBaseDialog)oDlg).Result == 1)
             {

@@ -88,7 +88,7 @@ namespace ValleVan.Tools.Report
 		public virtual bool LoadReport(int pParent, string sReportFilename, string sDataDictionary)
 		{
 			this.Close();
-			__report = new rpReport(new __Usual[] { (__Usual)(object)new WindowFromHandle((IntPtr)pParent) });
+			__report = new rpReport(new __Usual[] { __Usual.op_Implicit((object)new WindowFromHandle((IntPtr)pParent)) });
 			__report.cDataDict = sDataDictionary;
 			bool bRes = __report.LoadReport(sReportFilename);
 
