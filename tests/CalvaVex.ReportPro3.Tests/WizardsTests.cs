@@ -178,9 +178,10 @@ public unsafe class WizardsTests : IDisposable
 			Pick(oGrouping, 102, "Sales.Region");
 			oGrouping.AddBtn();
 			var oFiltering = Page<rpwFilteringTab>(oWizard);
-			oFiltering.AddBtn();                                    // Sales.Region == ...
+			oFiltering.AddBtn();                                    // Sales.Region == ...: the operator and value
 			var oGrid = (cGrid)typeof(rpwFilteringTab).GetField("oDCFilterGrid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oFiltering);
 			cListViewItem oRow = oGrid.GetItem(0);
+			oRow.aText[3] = "=";
 			oRow.Value = "North";
 			oGrid.SetItemAttributes(oRow);
 			var oStyle = Page<rpwStyleTab>(oWizard);
@@ -199,8 +200,15 @@ public unsafe class WizardsTests : IDisposable
 		rpDataSource oDS = oMain.oDataSource;
 		Assert.Equal(cTable, oDS.oPrimary.cTable);
 		Assert.Equal("Sales.Qty DESC", oDS.SortOrderText);
-		Assert.Equal("Sales.Region == \"North\"", oDS.FilterExpression.Trim());
+		Assert.Equal("Sales.Region = \"North\"", oDS.FilterExpression.Trim());
 		Assert.Equal(new[] { "Sales.Region" }, Enumerable.Range(0, (int)RT.ALen(oMain.aGroups)).Select(i => ((rpGroup)__Usual.ToObject(oMain.aGroups[i])).cExp));
+		var oProduct = Enumerable.Range(0, (int)RT.ALen(oMain.Fields)).Select(i => (rpRDDField)__Usual.ToObject(oMain.Fields[i])).Single(f => f.cAbsName == "Sales.Product");
+		var aRows = new System.Collections.Generic.List<string>();
+		for (bool lRead = oDS.PrepareData(false, null); lRead && !oDS.EOF; lRead = oDS.SkipNext(null))
+		{
+			aRows.Add(RT.AllTrim((string)oProduct.Value));
+		}
+		Assert.Equal(new[] { "Lamp", "Chair" }, aRows);                 // the North records, the larger quantity first
 
 		rpBand[] aBands = Bands(oMain);
 		rpBand oHeading = aBands.Last(b => b.IsGroupHeaderType);
