@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text;
 using CalvaVex.Classmate;
 using CalvaVex.ReportPro3;
@@ -153,6 +154,77 @@ public unsafe class SectionsTests : IDisposable
 		Assert.Contains(43u, aTypes);       // Rectangle: the rectangle's fill
 		Assert.Contains(42u, aTypes);       // Ellipse
 		Assert.Contains(81u, aTypes);       // StretchDIBits: the picture
+	}
+
+
+	// a table for the report's data source (the open-table dialog takes the file WIN32STUB_FILEDIALOG names)
+	string Table()
+	{
+		string cTable = Path.Combine(cDir, "people.dbf");
+		Assert.True(RT.DBCreate(cTable, new __Array(new __Array("NAME", "C", 10, 0), new __Array("AGE", "N", 3, 0)), "DBFCDX"));
+		return cTable;
+	}
+
+	delegate void TimerProc(void* hWnd, uint uMsg, UIntPtr nID, uint nTime);
+
+	static int MakeLParam(int x, int y) { return (y << 16) | (x & 0xFFFF); }
+
+	[Fact]
+	public void ObjectsAreDrawnIntoASectionWithTheMouseAndSelected()
+	{
+		const uint WM_LBUTTONDOWN = 0x0201, WM_LBUTTONUP = 0x0202, WM_MOUSEMOVE = 0x0200, MK_LBUTTON = 1;
+		var oShell = new rpBaseMDIShell();
+		// File, New report: the data source's driver (DBF (CDX), answered in its dialog) and table (the file dialog's)
+		TimerProc fTimer = (h, m, id, t) =>
+		{
+			for (void* hWnd = W.GetWindow(oShell.Handle(), 0u); hWnd != null; hWnd = W.GetWindow(hWnd, 2u))
+			{
+				if (CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hWnd) is rpDBDriverDlg oDlg && W.IsWindowVisible(hWnd))
+				{
+					var oList = (cListBox)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(oDlg.Handle(), 100));
+					oList.CurrentItemNo = oList.FindStringExact("DBF (CDX)", -1);
+					W.SendMessage(W.GetDlgItem(oDlg.Handle(), 1), 0x00F5 /* BM_CLICK */, 0, 0);
+				}
+			}
+		};
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", Table());
+		UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fTimer));
+		try
+		{
+			Assert.True(oShell.NewReport(""));
+		}
+		finally
+		{
+			W.KillTimer(null, nTimer);
+			GC.KeepAlive(fTimer);
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+		}
+		var oDesigner = (rpDesigner)oShell.GetActiveMDIChild();
+		rpSection oSection = oDesigner.Section;
+		Assert.Equal(new[] { -1, 500, 1001, 1002 }, BandTypes(oSection));
+		rpBand oBody = Band(oSection, 500);
+		int x = oDesigner.WorkArea.Left + 40, y = oBody.nDevicePosition + 10;
+
+		foreach (var (cTool, oType) in new[] { ("Menu_SelectToolRectangle", typeof(rpRectangle)), ("Menu_SelectToolEllipse", typeof(rpEllipse)), ("Menu_SelectToolLine", typeof(rpLine)) })
+		{
+			typeof(rpSection).GetMethod(cTool).Invoke(oSection, null);
+			W.SendMessage(oDesigner.Handle(), WM_LBUTTONDOWN, MK_LBUTTON, MakeLParam(x, y));
+			W.SendMessage(oDesigner.Handle(), WM_MOUSEMOVE, MK_LBUTTON, MakeLParam(x + 60, y + 30));
+			W.SendMessage(oDesigner.Handle(), WM_LBUTTONUP, 0, MakeLParam(x + 60, y + 30));
+			var oObj = (rpRectangle)__Usual.ToObject(RT.ATail(oBody.aObjList));
+			Assert.Equal(oType, oObj.GetType());
+			Assert.InRange(oObj.AbsWidth, WelnoRix.Functions.DeviceX2TWIPS(60) - 30, WelnoRix.Functions.DeviceX2TWIPS(60) + 30);
+			x += 100;
+		}
+		Assert.Equal(3u, RT.ALen(oBody.aObjList));
+
+		oSection.Menu_SelectToolPointer();
+		W.SendMessage(oDesigner.Handle(), WM_LBUTTONDOWN, MK_LBUTTON, MakeLParam(x - 100 + 30, y + 15));   // on the line drawn last
+		W.SendMessage(oDesigner.Handle(), WM_LBUTTONUP, 0, MakeLParam(x - 100 + 30, y + 15));
+		Assert.IsType<rpLine>(oSection.oLastSelected);
+		Assert.Equal(1u, RT.ALen(oSection.aSelected));
+		W.SendMessage(oDesigner.Handle(), 0x000F /* WM_PAINT */, 0, 0);       // paints the section's objects
+		oShell.EndWindow();
 	}
 
 	[Fact]
