@@ -46,6 +46,10 @@ public class ReportFileTests : IDisposable
 		oReport.oPrinter.LandScape = true;
 		var oSection = new rpSection(new __Usual[] { oReport, 1 });
 		RT.AAdd(oReport.aSections, oSection);
+		var oGroup = new rpGroup();
+		oGroup.cName = "Region";
+		oGroup.cExp = "Upper(Region)";
+		RT.AAdd(oSection.aGroups, oGroup);
 		rpBand oBand = Body(oSection);
 		int nLeft = 0;
 		foreach (int nKind in aKinds)
@@ -87,7 +91,8 @@ public class ReportFileTests : IDisposable
 			oReport.oPrinter.Copies, oReport.oPrinter.LandScape));
 		foreach (rpSection oSection in Items<rpSection>(oReport.aSections))
 		{
-			aLines.Add(oSection.GetType().Name + " bands " + RT.ALen(oSection.aBands));
+			aLines.Add(oSection.GetType().Name + " bands " + RT.ALen(oSection.aBands) + " groups "
+				+ string.Join(",", Items<rpGroup>(oSection.aGroups).Select(g => g.cName + "=" + g.cExp)));
 			foreach (rpBand oBand in Items<rpBand>(oSection.aBands))
 			{
 				foreach (rpRectangle oObj in Items<rpRectangle>(oBand.aObjList))
