@@ -383,6 +383,6 @@ namespace VeltaTro
         public static extern short SQLFetch(void* hstmt);
 
         [DllImport("odbc32.dll")]
-        public static extern short SQLBindParameter(void* hstmt, ushort ipar, short fParamType, short fCType, short fSqlType, uint cbColDef, short ibScale, void* rgbValue, int cbValueMax, int* pcbValue);
+        public static extern short SQLBindParameter(void* hstmt, ushort ipar, short fParamType, short fCType, short fSqlType, ulong cbColDef, short ibScale, void* rgbValue, long cbValueMax, long* pcbValue);
     }
 }

@@ -125,7 +125,7 @@ namespace CalvaVex.ReportPro3
 
         #region Menu_AddSQLTable
         [ClipperCallingConvention(new string[] { "oWindow", "aNames" })]
-        public override __Usual Menu_AddSQLTable( params __Usual[] __params )
+        public virtual __Usual Menu_AddSQLTable( params __Usual[] __params )
         {
             __Usual oWindow = (__params != null && __params.Length > 0 ? __params[0] : __Usual._NIL);
             __Usual aNames = (__params != null && __params.Length > 1 ? __params[1] : __Usual._NIL);
@@ -135,7 +135,7 @@ namespace CalvaVex.ReportPro3
         #endregion
 
         #region AddSQLTable
-        public override rpSQLTable AddSQLTable(cWindow oWindow, rpSQLTable oParent, string cTable, string cName, __Array aNames)
+        public virtual rpSQLTable AddSQLTable(cWindow oWindow, rpSQLTable oParent, string cTable, string cName, __Array aNames)
         {
             rpSQLTable oTable = new rpSQLTable(this, oParent);
 
@@ -395,7 +395,7 @@ namespace CalvaVex.ReportPro3
 
         #region Menu_ChangeDataSource
         [ClipperCallingConvention(new string[] { "oWindow", "aNames" })]
-        public unsafe override __Usual Menu_ChangeDataSource( params __Usual[] __params )
+        public unsafe virtual __Usual Menu_ChangeDataSource( params __Usual[] __params )
         {
             __Usual oWindow = (__params != null && __params.Length > 0 ? __params[0] : __Usual._NIL);
             __Usual aNames = (__params != null && __params.Length > 1 ? __params[1] : __Usual._NIL);
@@ -646,7 +646,7 @@ namespace CalvaVex.ReportPro3
         }
         #endregion
 
-        public override __Array DBFBufferStruct
+        public virtual __Array DBFBufferStruct
         {
             get
             {
@@ -695,7 +695,7 @@ namespace CalvaVex.ReportPro3
         }
 
         #region DeleteSQLTable
-        public override void DeleteSQLTable(cWindow oWindow, rpSQLTable oTable, __Array aNames)
+        public virtual void DeleteSQLTable(cWindow oWindow, rpSQLTable oTable, __Array aNames)
         {
             rpSQLTable oParent;
             __Array aTables = new __Array();
@@ -745,7 +745,7 @@ namespace CalvaVex.ReportPro3
         #endregion
 
         #region ExecuteSQLStatement
-        public unsafe override bool ExecuteSQLStatement(string cSort, bool lUnique)
+        public unsafe virtual bool ExecuteSQLStatement(string cSort, bool lUnique)
         {
             bool lResult;
             var cStmt = "";
@@ -945,7 +945,7 @@ namespace CalvaVex.ReportPro3
         #endregion
 
         #region ForceFillBuffer
-        public unsafe override bool ForceFillBuffer()
+        public unsafe virtual bool ForceFillBuffer()
         {
             while (true)
             {
@@ -966,7 +966,7 @@ namespace CalvaVex.ReportPro3
         }
         #endregion
 
-        public override bool SQLErrorShow()
+        public virtual bool SQLErrorShow()
         {
             ShowErrorDlg( oStmt.Error, true );
             return true;
@@ -1019,7 +1019,7 @@ namespace CalvaVex.ReportPro3
 
         #region Menu_SetLogin
         [ClipperCallingConvention(new string[] { "oWindow", "aNames" })]
-        public override void Menu_SetLogin( params __Usual[] __params )
+        public virtual void Menu_SetLogin( params __Usual[] __params )
         {
             __Usual oWindow = (__params != null && __params.Length > 0 ? __params[0] : __Usual._NIL);
             __Usual aNames = (__params != null && __params.Length > 1 ? __params[1] : __Usual._NIL);
@@ -1035,7 +1035,7 @@ namespace CalvaVex.ReportPro3
 
         #region Menu_SetSQL
         [ClipperCallingConvention(new string[] { "oWindow", "aNames" })]
-        public override void Menu_SetSQL( params __Usual[] __params )
+        public virtual void Menu_SetSQL( params __Usual[] __params )
         {
             __Usual oWindow = (__params != null && __params.Length > 0 ? __params[0] : __Usual._NIL);
             __Usual aNames = (__params != null && __params.Length > 1 ? __params[1] : __Usual._NIL);
@@ -1117,7 +1117,7 @@ namespace CalvaVex.ReportPro3
         }
 
         #region RecNo
-        public override int RecNo()
+        public virtual int RecNo()
         {
             if (nBufferType == 1)
             {
@@ -1187,7 +1187,7 @@ namespace CalvaVex.ReportPro3
         }
         #endregion
 
-        public override bool UpdateSQLStatement()
+        public virtual bool UpdateSQLStatement()
         {
             bool lResult;
             var cNewClause = "";

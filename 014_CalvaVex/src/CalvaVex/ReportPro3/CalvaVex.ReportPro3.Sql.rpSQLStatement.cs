@@ -67,7 +67,7 @@ namespace CalvaVex.ReportPro3
 					oParam = new rpSQLParameter(Vulcan.__Usual._NIL, Vulcan.__Usual._NIL, aParams.__GetElement((int)n - 1), (Vulcan.__Usual)0);
 					oParam.InternalParam = true;
 				}
-				RT.AAdd(this.aParams, (Vulcan.__Usual)(object)oParam);
+				RT.AAdd(this.aParams, Vulcan.__Usual.op_Implicit((object)oParam));
 				if (!oParam.Bind(this, n))
 				{
 					return false;

@@ -9,7 +9,7 @@ using SqlFuncs = BrariRo.Functions;
 namespace CalvaVex.ReportPro3
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-	public class rpSQLTable : rpRDDTable
+	public partial class rpSQLTable : rpRDDTable
 	{
 		private const uint AI_CLASSNAME = 1011;
 		private const uint TI_TABLE = 3000;
@@ -29,7 +29,7 @@ namespace CalvaVex.ReportPro3
 
 		#region Methods
 		[ClipperCallingConvention(new string[] { "oWindow", "aNames" })]
-		public override void Menu_AddSQLTable(params Vulcan.__Usual[] args)
+		public virtual void Menu_AddSQLTable(params Vulcan.__Usual[] args)
 		{
 			Vulcan.__Usual oWindow = default(Vulcan.__Usual);
 			Vulcan.__Usual aNames = default(Vulcan.__Usual);
@@ -45,7 +45,7 @@ namespace CalvaVex.ReportPro3
 			this.oSQLQuery.AddSQLTable((cWindow)Vulcan.__Usual.ToObject(oWindow), this, "", "", (Vulcan.__Array)aNames);
 		}
 
-		public override bool AllAddName2List(Vulcan.__Array aNames)
+		public virtual bool AllAddName2List(Vulcan.__Array aNames)
 		{
 			uint uLen;
 			uint uOrd;
@@ -64,7 +64,7 @@ namespace CalvaVex.ReportPro3
 		{
 			uint i;
 			uint i2;
-			RT.AAdd(aList, (Vulcan.__Usual)(object)this);
+			RT.AAdd(aList, Vulcan.__Usual.op_Implicit((object)this));
 			i2 = RT.ALen(this.aChildTables);
 			for (i = 1; i <= i2; i++)
 			{
@@ -111,7 +111,7 @@ namespace CalvaVex.ReportPro3
 		}
 
 		[ClipperCallingConvention(new string[] { "oWindow", "aNames" })]
-		public override void Menu_DeleteSQLTable(params Vulcan.__Usual[] args)
+		public virtual void Menu_DeleteSQLTable(params Vulcan.__Usual[] args)
 		{
 			Vulcan.__Usual oWindow = default(Vulcan.__Usual);
 			Vulcan.__Usual aNames = default(Vulcan.__Usual);
@@ -135,7 +135,7 @@ namespace CalvaVex.ReportPro3
 				if (cDataDictName == "")
 				{
 					rpSQLTablesDlg oWin;
-					oWin = new rpSQLTablesDlg((Vulcan.__Usual)(object)oWindow);
+					oWin = new rpSQLTablesDlg(Vulcan.__Usual.op_Implicit((object)oWindow));
 					if (!oWin.InitParams(this.oSQLQuery.oConnection))
 					{
 						return false;
@@ -146,7 +146,7 @@ namespace CalvaVex.ReportPro3
 				else
 				{
 					rpDDTableSelectDlg oWin;
-					oWin = new rpDDTableSelectDlg((Vulcan.__Usual)(object)oWindow);
+					oWin = new rpDDTableSelectDlg(Vulcan.__Usual.op_Implicit((object)oWindow));
 					if (!oWin.InitParams(cDataDictName, cDriver, "SQL"))
 					{
 						return false;
@@ -304,13 +304,13 @@ namespace CalvaVex.ReportPro3
 			{
 				Vulcan.__Array aResult;
 				aResult = Vulcan.__Array.__ArrayNew(0);
-				RT.AAdd(aResult, (Vulcan.__Usual)new Vulcan.__Array(new Vulcan.__Usual[] { (Vulcan.__Usual)RddFuncs.rpLangString(GR_SQLTABLE_ADD), (Vulcan.__Usual)(object)this, (Vulcan.__Usual)new Vulcan.__Symbol("MENU_ADDSQLTABLE"), (Vulcan.__Usual)false }));
+				RT.AAdd(aResult, (Vulcan.__Usual)new Vulcan.__Array(new Vulcan.__Usual[] { (Vulcan.__Usual)RddFuncs.rpLangString(GR_SQLTABLE_ADD), Vulcan.__Usual.op_Implicit((object)this), (Vulcan.__Usual)new Vulcan.__Symbol("MENU_ADDSQLTABLE"), (Vulcan.__Usual)false }));
 				RT.AAdd(aResult, Vulcan.__Usual._NIL);
-				RT.AAdd(aResult, (Vulcan.__Usual)new Vulcan.__Array(new Vulcan.__Usual[] { (Vulcan.__Usual)RddFuncs.rpLangString(GR_SQLTABLE_DELETE), (Vulcan.__Usual)(object)this, (Vulcan.__Usual)new Vulcan.__Symbol("MENU_DELETESQLTABLE"), (Vulcan.__Usual)false }));
+				RT.AAdd(aResult, (Vulcan.__Usual)new Vulcan.__Array(new Vulcan.__Usual[] { (Vulcan.__Usual)RddFuncs.rpLangString(GR_SQLTABLE_DELETE), Vulcan.__Usual.op_Implicit((object)this), (Vulcan.__Usual)new Vulcan.__Symbol("MENU_DELETESQLTABLE"), (Vulcan.__Usual)false }));
 				if (this.oParent != null)
 				{
 					RT.AAdd(aResult, Vulcan.__Usual._NIL);
-					RT.AAdd(aResult, (Vulcan.__Usual)new Vulcan.__Array(new Vulcan.__Usual[] { (Vulcan.__Usual)RddFuncs.rpLangString(GR_EDIT_RELATION), (Vulcan.__Usual)(object)this, (Vulcan.__Usual)new Vulcan.__Symbol("MENU_SETRELATIONSHIP"), (Vulcan.__Usual)false }));
+					RT.AAdd(aResult, (Vulcan.__Usual)new Vulcan.__Array(new Vulcan.__Usual[] { (Vulcan.__Usual)RddFuncs.rpLangString(GR_EDIT_RELATION), Vulcan.__Usual.op_Implicit((object)this), (Vulcan.__Usual)new Vulcan.__Symbol("MENU_SETRELATIONSHIP"), (Vulcan.__Usual)false }));
 				}
 				return aResult;
 			}

@@ -6,7 +6,7 @@ using Vulcan;
 namespace CalvaVex.ReportPro3 {
 	/// <summary> SQL Query "SQL Select Statement" Tab </summary>
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
-		public class rpSQLSelectTab : rpDialog {
+		public partial class rpSQLSelectTab : rpDialog {
 		#region Fields
 		/// <summary> Class rpSQLSelectTab member variable: oCCSelectBtn  </summary>
 		public cPushButton oCCSelectBtn;
@@ -77,7 +77,7 @@ namespace CalvaVex.ReportPro3 {
 		#region Methods
 		/// <summary> Event method for filter button</summary>
 		/// <remarks>opens the filter expresssion builder</remarks>
-		public override void FilterBtn() {
+		public virtual void FilterBtn() {
 			__Array aParams;
 			rpSQLSelectDlg oParent = (rpSQLSelectDlg) this.oParent;
 			aParams = oParent.SQLParams;
@@ -89,7 +89,7 @@ namespace CalvaVex.ReportPro3 {
 				   true,
 				   0,
 				   true,
-				   new __Array(new __Usual[] { SQLQuery }),
+				   new __Array(new __Usual[] { __Usual.op_Implicit(SQLQuery) }),
 				   SQLQueryFields,
 				   (__Array)null,
 				   (__Array)null,
@@ -100,7 +100,7 @@ namespace CalvaVex.ReportPro3 {
 		}
 		
 		/// <summary> Returns the section that currently has the focus </summary>
-		public override object Section {
+		public virtual object Section {
 			get {
 				rpSQLQuery oSQLQuery = (rpSQLQuery) SQLQuery;
 				rpDataSource oDataSource = (rpDataSource) oSQLQuery.oDataSource;
@@ -110,7 +110,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Event method for Having button</summary>
 		/// <remarks>opens the Having expresssion builder</remarks>
-		public override void HavingBtn() {
+		public virtual void HavingBtn() {
 			rpExpBuilderDlg oExpBuilderDlg = new rpExpBuilderDlg(this);
 			if(oExpBuilderDlg.InitParams(PririZa.Functions.rpLangString(4881),
 				   (rpBaseSection) Section,
@@ -119,7 +119,7 @@ namespace CalvaVex.ReportPro3 {
 				   true,
 				   0,
 				   true,
-				   new __Array(new __Usual[] { SQLQuery }),
+				   new __Array(new __Usual[] { __Usual.op_Implicit(SQLQuery) }),
 				   SQLQueryFields,
 				   (__Array)null,
 				   (__Array)null,
@@ -131,7 +131,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Event method for Group button</summary>
 		/// <remarks>opens the Group expresssion builder</remarks>
-		public override void GroupBtn() {
+		public virtual void GroupBtn() {
 			rpExpBuilderDlg oExpBuilderDlg = new rpExpBuilderDlg(this);
 			if(oExpBuilderDlg.InitParams(PririZa.Functions.rpLangString(4880),
 				   (rpBaseSection) Section,
@@ -140,7 +140,7 @@ namespace CalvaVex.ReportPro3 {
 				   true,
 				   0,
 				   true,
-				   new __Array(new __Usual[] { SQLQuery }),
+				   new __Array(new __Usual[] { __Usual.op_Implicit(SQLQuery) }),
 				   SQLQueryFields,
 				   (__Array)null,
 				   (__Array)null,
@@ -152,7 +152,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Method to initialize dialog (set parameters and data ref.s)</summary>
 		/// <param name="oSQLQuery"> SQL Query reference object</param>
-		public override bool InitParams(rpSQLQuery oSQLQuery) {
+		public virtual bool InitParams(rpSQLQuery oSQLQuery) {
 			cHelpTopic = "SQL Select Statement - Query Tab";
 			oCCSelectBtn.Caption = PririZa.Functions.rpLangString(4888);
 			oDCFromText.Caption = PririZa.Functions.rpLangString(4878);
@@ -198,7 +198,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Event method for Select button</summary>
 		/// <remarks>opens the selection columns expresssion builder</remarks>
-		public override void SelectBtn() {
+		public virtual void SelectBtn() {
 			rpExpBuilderDlg oExpBuilderDlg = new rpExpBuilderDlg(this);
 			if(oExpBuilderDlg.InitParams(PririZa.Functions.rpLangString(4888),
 				   (rpBaseSection) Section,
@@ -207,7 +207,7 @@ namespace CalvaVex.ReportPro3 {
 				   true,
 				   0,
 				   true,
-				   new __Array(new __Usual[] { SQLQuery }),
+				   new __Array(new __Usual[] { __Usual.op_Implicit(SQLQuery) }),
 				   SQLQueryFields,
 				   (__Array)null,
 				   (__Array)null,
@@ -219,7 +219,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Event method for Sort button</summary>
 		/// <remarks>opens the Sort expresssion builder</remarks>
-		public override void SortBtn() {
+		public virtual void SortBtn() {
 			rpExpBuilderDlg oExpBuilderDlg = new rpExpBuilderDlg(this);
 			if(oExpBuilderDlg.InitParams(PririZa.Functions.rpLangString(4709),
 				   (rpBaseSection) Section,
@@ -228,7 +228,7 @@ namespace CalvaVex.ReportPro3 {
 				   true,
 				   0,
 				   true,
-				   new __Array(new __Usual[] { SQLQuery }),
+				   new __Array(new __Usual[] { __Usual.op_Implicit(SQLQuery) }),
 				   SQLQueryFields,
 				   (__Array)null,
 				   (__Array)null,
@@ -239,7 +239,7 @@ namespace CalvaVex.ReportPro3 {
 		}
 		
 		/// <summary> Returns a pointer to the source SQL Query object</summary>
-		public override object SQLQuery {
+		public virtual object SQLQuery {
 			get {
 				rpSQLSelectDlg oParent = (rpSQLSelectDlg) this.oParent;
 				return oParent.SQLQuery;
@@ -247,7 +247,7 @@ namespace CalvaVex.ReportPro3 {
 		}
 		
 		/// <summary> Returns an array of fields for the current document</summary>
-		public override __Array SQLQueryFields {
+		public virtual __Array SQLQueryFields {
 			get {
 				rpSQLQuery oSQLQuery;
 				string cColDelimiter = "";
@@ -290,7 +290,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Event method for Union button</summary>
 		/// <remarks>opens the Union expresssion builder</remarks>
-		public override void UnionBtn() {
+		public virtual void UnionBtn() {
 			rpExpBuilderDlg oExpBuilderDlg = new rpExpBuilderDlg(this);
 			if(oExpBuilderDlg.InitParams(PririZa.Functions.rpLangString(4891),
 				   (rpBaseSection) Section,
@@ -299,7 +299,7 @@ namespace CalvaVex.ReportPro3 {
 				   true,
 				   0,
 				   true,
-				   new __Array(new __Usual[] { SQLQuery }),
+				   new __Array(new __Usual[] { __Usual.op_Implicit(SQLQuery) }),
 				   SQLQueryFields,
 				   (__Array)null,
 				   (__Array)null,
@@ -313,7 +313,7 @@ namespace CalvaVex.ReportPro3 {
 	
 	/// <summary> SQL Query "Show SQL Statement" Tab </summary>
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
-		public class rpSQLShowSQLTab : rpDialog {
+		public partial class rpSQLShowSQLTab : rpDialog {
 		#region Fields
 		/// <summary> Class rpSQLShowSQLTab member variable: oDCSQLEdit  </summary>
 		public cMultiLineEdit oDCSQLEdit;
@@ -331,7 +331,7 @@ namespace CalvaVex.ReportPro3 {
 	
 	/// <summary> Wait dialog </summary>
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
-		public class rpSQLExecWaitDlg : rpDialog {
+		public partial class rpSQLExecWaitDlg : rpDialog {
 		#region Fields
 		/// <summary> Class rpSQLExecWaitDlg member variable: oDCMessage  </summary>
 		protected cTextControl oDCMessage;
@@ -368,7 +368,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Method to initialize dialog (set parameters and data ref.s)</summary>
 		/// <param name="oSQLStatement"> SQL statement object</param>
-		public override bool InitParams(rpSQLStatement oSQLStatement) {
+		public virtual bool InitParams(rpSQLStatement oSQLStatement) {
 			oStmt = oSQLStatement;
 			oDCMessage.Caption = PririZa.Functions.rpLangString(4164);
 			oCCCancelBtn.Caption = PririZa.Functions.rpLangString(4002);
@@ -413,7 +413,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Login dialog </summary>
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
-		public class rpSQLLoginDlg : rpDialog {
+		public partial class rpSQLLoginDlg : rpDialog {
 		#region Fields
 		/// <summary> Class rpSQLLoginDlg member variable: oDCUserID  </summary>
 		protected cSingleLineEdit oDCUserID;
@@ -443,7 +443,7 @@ namespace CalvaVex.ReportPro3 {
 		/// <summary> Method to initialize dialog (set parameters and data ref.s)</summary>
 		/// <param name="oSQLQuery">Reference to SQLQuery Object</param>
 		/// <param name="lConnect">Dialog for connection (or disconnection)?</param>
-		public override bool InitParams(rpSQLQuery oSQLQuery, bool lConnect) {
+		public virtual bool InitParams(rpSQLQuery oSQLQuery, bool lConnect) {
 			this.oSQLQuery = oSQLQuery;
 			this.lConnect = lConnect;
 			if (lConnect) {
@@ -482,7 +482,7 @@ namespace CalvaVex.ReportPro3 {
 		}
 		
 		/// <summary> Returns password encrypted (external value)</summary>
-		public override string Password {
+		public virtual string Password {
 			get {
 				return PririZa.Functions.Encrypt(oDCPassword.TextValue,
 						   "ENCRYPTION_KEY_PLACEHOLDER");
@@ -490,7 +490,7 @@ namespace CalvaVex.ReportPro3 {
 		}
 		
 		/// <summary> Returns userid encrypted (external value)</summary>
-		public override string UserID {
+		public virtual string UserID {
 			get {
 				return PririZa.Functions.Encrypt(oDCUserID.TextValue,
 						   "ENCRYPTION_KEY_PLACEHOLDER");

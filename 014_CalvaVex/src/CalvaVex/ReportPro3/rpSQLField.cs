@@ -10,7 +10,7 @@ using CalvaVex.ReportPro3;
 namespace CalvaVex.ReportPro3
 {
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]  
-	public class rpSQLField : rpRDDField
+	public partial class rpSQLField : rpRDDField
 	{	
 		/// <summary>
 		/// Standard ODBC SQL data type codes compared against nODBCType; any other code is treated
@@ -33,7 +33,7 @@ namespace CalvaVex.ReportPro3
 		public int nDecimals;
 		public bool lUsed;
 		public unsafe void* ptrValue;
-		public unsafe int* ptrUsed;
+		public unsafe long* ptrUsed;
 
 		public override rpRDDFieldBrowser Browser
 		{
@@ -53,7 +53,7 @@ namespace CalvaVex.ReportPro3
 		/// MemberwiseClone is shallow, so the copy shares oSQLTable and the same ptrValue and
 		/// ptrUsed targets.
 		/// </summary>
-		public override object Clone()
+		public virtual object Clone()
 		{
 			return this.MemberwiseClone();
 		}
@@ -64,7 +64,7 @@ namespace CalvaVex.ReportPro3
 				return nDecimals;
 			}
 		}
-		public override __Usual DefaultValue
+		public virtual __Usual DefaultValue
 		{
 			get
 			{

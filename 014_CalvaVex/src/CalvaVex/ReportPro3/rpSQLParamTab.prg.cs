@@ -7,7 +7,7 @@ namespace CalvaVex.ReportPro3 {
 
 	
 	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet=System.Runtime.InteropServices.CharSet.Auto)]
-	public class rpSQLParamTab : rpDialog{
+	public partial class rpSQLParamTab : rpDialog{
 		protected cGrid oDCParamGrid;
 		protected cSpeedButton oCCAddBtn;
 		protected cSpeedButton oCCDeleteBtn;
@@ -61,14 +61,14 @@ namespace CalvaVex.ReportPro3 {
 		}
 		
 		public override int OnListViewKeyDown(cListViewKeyEvent oEvent) {
-			int nKeyCode = oEvent.KeyCode;
+			int nKeyCode = (int)oEvent.KeyCode;
 			if (nKeyCode == 32 || nKeyCode == 13) {
 				this.oDCParamGrid.EditCell();
 			} else if (nKeyCode > 31) {
 				this.oDCParamGrid.EditCell();
 				cGridEdit oEdit = (cGridEdit)((cListView)this.oDCParamGrid).Edit;
 				if (oEdit != null) {
-					((cWindow)oEdit).PostMessage(256U, oEvent.KeyCode, 0);
+					((cWindow)oEdit).PostMessage(256U, (int)oEvent.KeyCode, 0);
 				}
 			}
 			return 1;

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 namespace CalvaVex.ReportPro3
 {
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-    public class rpSQLParameter : rpRDDParameter
+    public partial class rpSQLParameter : rpRDDParameter
     {
 
         public short IO;
@@ -25,16 +25,16 @@ namespace CalvaVex.ReportPro3
         }
 
 
-        public override unsafe bool Bind(rpSQLStatement oStatement, uint nPos)
+        public virtual unsafe bool Bind(rpSQLStatement oStatement, uint nPos)
         {
-            return BrariRo.Functions.SQLSuccess(VeltaTro.Functions.SQLBindParameter(oStatement.HStatement, (ushort)nPos, IO, CType, ODBCType, (uint)Precision, Scale, pData, Precision, (int*)pBytes));
+            return BrariRo.Functions.SQLSuccess(VeltaTro.Functions.SQLBindParameter(oStatement.HStatement, (ushort)nPos, IO, CType, ODBCType, (uint)Precision, Scale, pData, Precision, (long*)pBytes));
         }
-        public override void InitValue()
+        public virtual void InitValue()
         {
             SetValue(PririZa.Functions.ExecuteCodeBlock(this.bBlk), 0);
         }
 
-        public override unsafe Vulcan.__Usual Value
+        public virtual unsafe Vulcan.__Usual Value
         {
             
             get
@@ -63,7 +63,7 @@ namespace CalvaVex.ReportPro3
 
         }
 
-        public override bool ValueChanged 
+        public virtual bool ValueChanged 
         {
             
             get

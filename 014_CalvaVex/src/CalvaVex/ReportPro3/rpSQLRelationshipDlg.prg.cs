@@ -7,7 +7,7 @@ namespace CalvaVex.ReportPro3 {
 
 	
 	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet=System.Runtime.InteropServices.CharSet.Auto)]
-	public class rpSQLRelationshipDlg : rpDialog{
+	public partial class rpSQLRelationshipDlg : rpDialog{
 		protected cGroupBox oDCJoinGroup;
 		protected cTextControl oDCParentText;
 		protected cTextControl oDCChildText;

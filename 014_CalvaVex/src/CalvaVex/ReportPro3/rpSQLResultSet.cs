@@ -6,7 +6,7 @@ using Vulcan.Internal;
 
 namespace CalvaVex.ReportPro3 {
 	[StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
-		public class rpSQLResultSet : CalvaVex.Classmate.IDataServer {
+		public partial class rpSQLResultSet : CalvaVex.Classmate.IDataServer {
 		
 		// *** Class variables ***
 		
@@ -59,7 +59,7 @@ namespace CalvaVex.ReportPro3 {
 		#endregion
 		#region Methods
 		/// <summary> Destroy all column objects </summary>
-		public override void _DestroyCols() {
+		public virtual void _DestroyCols() {
 			uint i = 0;
 			
 			for(i = 1; i <= nCols; i++) {
@@ -69,7 +69,7 @@ namespace CalvaVex.ReportPro3 {
 		}
 		
 		/// <summary> Fetch data on all columns </summary>
-		public override bool _FetchData() {
+		public virtual bool _FetchData() {
 			uint i = 0;
 			
 			for(i = 1; i <= nCols; i++) {
@@ -87,7 +87,7 @@ namespace CalvaVex.ReportPro3 {
 		}
 		
 		/// <summary> Create and initialize the GhostRecord. </summary>
-		public override bool _GotoGhostRecord() {
+		public virtual bool _GotoGhostRecord() {
 			uint i = 0;
 			for(i = 1; i <= nCols; i++) {
 				rpSQLResultCol oCol = (rpSQLResultCol) __Usual.ToObject(aCols.__GetElement((int) i - 1));
@@ -130,7 +130,7 @@ namespace CalvaVex.ReportPro3 {
 		}
 		#region Methods
 		/// <summary> Clipper error object </summary>
-		public override Error Error {
+		public virtual Error Error {
 			get {
 				return oStatement.Error;
 			}
@@ -162,7 +162,7 @@ namespace CalvaVex.ReportPro3 {
 		
 		/// <summary> Retrieves the data of a specific column </summary>
 		/// <param name="cName"> Parameter description for cName goes here</param>
-		public override __Usual FieldGetByName(string cName) {
+		public virtual __Usual FieldGetByName(string cName) {
 			cName = VulcanRTFuncs.Functions.Upper(VulcanRTFuncs.Functions.AllTrim(cName));
 			
 			

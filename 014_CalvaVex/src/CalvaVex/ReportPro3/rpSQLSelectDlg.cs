@@ -12,7 +12,7 @@ using static BrariRo.Functions;
 namespace CalvaVex.ReportPro3
 {
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)] 
-    public class rpSQLSelectDlg : rpDialog 
+    public partial class rpSQLSelectDlg : rpDialog 
     {
 
         protected CalvaVex.Classmate.cTabControl oDCTabControl;
@@ -24,8 +24,9 @@ namespace CalvaVex.ReportPro3
         protected CalvaVex.Classmate.cPushButton oCCCancelBtn;
         protected rpSQLQuery oSQLQuery; // Datasource which calls dialog
         protected __Array aSQLParams; // copy a pointer when OK is pressed
+        protected bool lKeptDistinct, lKeptNullAsDefault;
 
-        public override string Delimiter 
+        public virtual string Delimiter 
         {
             get
             {
@@ -36,18 +37,18 @@ namespace CalvaVex.ReportPro3
         /// <summary>
         /// Check DISTINCT button
         /// </summary>
-        public override bool Distinct 
+        public virtual bool Distinct 
         {
             get
             {
-                return oTPRPSQLSELECTTAB.oDCDistinctBtn.Checked;
+                return hWnd == IntPtr.Zero ? lKeptDistinct : oTPRPSQLSELECTTAB.oDCDistinctBtn.Checked;
             }
         }
 
         /// <summary>
         /// Filter statement
         /// </summary>
-        public override string Filter
+        public virtual string Filter
         {
             get
             {
@@ -55,7 +56,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool InitParams(rpSQLQuery oSQLQuery)
+        public virtual bool InitParams(rpSQLQuery oSQLQuery)
         {
             cHelpTopic               = "SQL Select Statement";
             this.Caption             = rpLangString(4873);             // SQL Select Statement
@@ -72,7 +73,7 @@ namespace CalvaVex.ReportPro3
             return this.Result == 1;
         }
 
-        public override string From
+        public virtual string From
         {
             get
             {
@@ -80,7 +81,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override string GroupBy
+        public virtual string GroupBy
         {
             get
             {
@@ -88,7 +89,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override string Having
+        public virtual string Having
         {
             get
             {
@@ -96,11 +97,11 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override bool NullAsDefault
+        public virtual bool NullAsDefault
         {
             get
             {
-                return oTPRPSQLSELECTTAB.oDCNullAsDefault.Checked;
+                return hWnd == IntPtr.Zero ? lKeptNullAsDefault : oTPRPSQLSELECTTAB.oDCNullAsDefault.Checked;
             }
         }
 
@@ -113,6 +114,8 @@ namespace CalvaVex.ReportPro3
             {
                 // Parameters may have been changed so we must copy the pointer before the child dlg is destroyed
                 aSQLParams = oTPRPSQLPARAMTAB.SQLParams;
+                lKeptDistinct = Distinct;               // the check boxes go with the window
+                lKeptNullAsDefault = NullAsDefault;
             }
             else
             {
@@ -164,7 +167,7 @@ namespace CalvaVex.ReportPro3
             return base.OnTabControlSelectionChange(oEvent);
         }
 
-        public override string OrderBy
+        public virtual string OrderBy
         {
             get
             {
@@ -175,7 +178,7 @@ namespace CalvaVex.ReportPro3
         /// <summary>
         /// Return array of SQL parameters
         /// </summary>
-        public override __Array SQLParams 
+        public virtual __Array SQLParams 
         {
             get
             {
@@ -190,7 +193,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override rpSQLQuery SQLQuery
+        public virtual rpSQLQuery SQLQuery
         {
             get
             {
@@ -198,7 +201,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override string SQLUnion
+        public virtual string SQLUnion
         {
             get
             {
@@ -209,7 +212,7 @@ namespace CalvaVex.ReportPro3
         /// <summary>
         /// Execute user's statement and inform user
         /// </summary>
-        public override void TestBtn()
+        public virtual void TestBtn()
         {
             __Array aParams = __Array.__ArrayNew(0);
             __Array aCodeBlocks = __Array.__ArrayNew(0);
@@ -278,7 +281,7 @@ namespace CalvaVex.ReportPro3
             this.Pointer = oOldPointer;
         }
 
-        public override string UserCols
+        public virtual string UserCols
         {
             get
             {
@@ -286,7 +289,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override string Where
+        public virtual string Where
         {
             get
             {

@@ -12,7 +12,7 @@ using static PririZa.Functions;
 namespace CalvaVex.ReportPro3
 {
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)] 
-    public class rpSQLTablesDlg : rpDialog 
+    public partial class rpSQLTablesDlg : rpDialog 
     {
 
         protected CalvaVex.Classmate.cTextControl oDCConnectionText;
@@ -27,7 +27,7 @@ namespace CalvaVex.ReportPro3
         /// <summary>
         /// Fill the list box with tables where Table is the possibly qualified name and TableName is the unqualified name
         /// </summary>
-        public override void GetTables()
+        public virtual void GetTables()
         {
             // Get list of tables
             cPointer oOldPointer = this.Pointer;
@@ -54,7 +54,7 @@ namespace CalvaVex.ReportPro3
             this.Pointer = oOldPointer;
         }
 
-        public override bool InitParams(rpSQLConnection oConnection)
+        public virtual bool InitParams(rpSQLConnection oConnection)
         {
             this.oConnection             = oConnection;
             this.Caption                 = rpLangString(4067); // Choose table from SQL Database
@@ -78,10 +78,14 @@ namespace CalvaVex.ReportPro3
             return base.OnControlClick(oEvent);
         }
 
-        public override string Table
+        public virtual string Table
         {
             get
             {
+                if (hWnd == IntPtr.Zero)
+                {
+                    return cChosenTable;     // kept as the dialog closed (its list goes with its window)
+                }
                 if (oDCTablesListBox.CurrentItemNo < 0)
                 {
                     return "";
@@ -93,10 +97,14 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public override string TableName
+        public virtual string TableName
         {
             get
             {
+                if (hWnd == IntPtr.Zero)
+                {
+                    return cChosenName;     // kept as the dialog closed (its list goes with its window)
+                }
                 if (oDCTablesListBox.CurrentItemNo < 0)
                 {
                     return "";
