@@ -180,6 +180,7 @@ public unsafe class RuntimeTests
         Assert.True(__Usual._NIL == __Usual._NIL);
         Assert.False((__Usual)0 == __Usual._NIL);
         Assert.True(__Usual._NIL == __Usual.op_Implicit(null));      // NIL equals the null object
+        Assert.True(F.Empty((string)null));                           // a string never assigned is empty
         Assert.True(F.CToD("01/02/2020") < F.CToD("01/03/2020"));
         Assert.Throws<Error>(() => (__Usual)"a" == (__Usual)1);
         Assert.Throws<Error>(() => (__Usual)"a" < (__Usual)1);

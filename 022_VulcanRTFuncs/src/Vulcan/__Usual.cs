@@ -1047,7 +1047,7 @@ namespace Vulcan
                     case UsualType.NIL:
                         return true;
                     case UsualType.STRING:
-                        return ((string)_value).Trim(' ', '\t', '\r', '\n').Length == 0;
+                        return _value == null || ((string)_value).Trim(' ', '\t', '\r', '\n').Length == 0;
                     case UsualType.INT:
                         return _valueNoGC.IntValue == 0;
                     case UsualType.INT64:
