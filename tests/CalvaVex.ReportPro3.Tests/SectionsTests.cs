@@ -170,7 +170,7 @@ public unsafe class SectionsTests : IDisposable
 	static int MakeLParam(int x, int y) { return (y << 16) | (x & 0xFFFF); }
 
 	[Fact]
-	public void ObjectsAreDrawnIntoASectionWithTheMouseAndSelected()
+	public void ObjectsAreDrawnMovedAndSelectedWithTheMouse()
 	{
 		const uint WM_LBUTTONDOWN = 0x0201, WM_LBUTTONUP = 0x0202, WM_MOUSEMOVE = 0x0200, MK_LBUTTON = 1;
 		var oShell = new rpBaseMDIShell();
@@ -223,6 +223,22 @@ public unsafe class SectionsTests : IDisposable
 		W.SendMessage(oDesigner.Handle(), WM_LBUTTONUP, 0, MakeLParam(x - 100 + 30, y + 15));
 		Assert.IsType<rpLine>(oSection.oLastSelected);
 		Assert.Equal(1u, RT.ALen(oSection.aSelected));
+
+		// the rectangle drawn first, dragged 48 pixels to the right
+		var oRect = (rpRectangle)__Usual.ToObject(oBody.aObjList[0]);
+		int nLeft = oRect.AbsLeft, x0 = oDesigner.WorkArea.Left + 40;
+		W.SendMessage(oDesigner.Handle(), WM_LBUTTONDOWN, MK_LBUTTON, MakeLParam(x0 + 30, y + 15));
+		W.SendMessage(oDesigner.Handle(), WM_MOUSEMOVE, MK_LBUTTON, MakeLParam(x0 + 54, y + 15));
+		W.SendMessage(oDesigner.Handle(), WM_MOUSEMOVE, MK_LBUTTON, MakeLParam(x0 + 78, y + 15));
+		W.SendMessage(oDesigner.Handle(), WM_LBUTTONUP, 0, MakeLParam(x0 + 78, y + 15));
+		Assert.Same(oRect, oSection.oLastSelected);
+		Assert.InRange(oRect.AbsLeft - nLeft, WelnoRix.Functions.DeviceX2TWIPS(48) - 30, WelnoRix.Functions.DeviceX2TWIPS(48) + 30);
+
+		// a lasso around all three from an empty place of the band selects them
+		W.SendMessage(oDesigner.Handle(), WM_LBUTTONDOWN, MK_LBUTTON, MakeLParam(x0 - 20, y + 50));
+		W.SendMessage(oDesigner.Handle(), WM_MOUSEMOVE, MK_LBUTTON, MakeLParam(x, y - 5));
+		W.SendMessage(oDesigner.Handle(), WM_LBUTTONUP, 0, MakeLParam(x, y - 5));
+		Assert.Equal(3u, RT.ALen(oSection.aSelected));
 		W.SendMessage(oDesigner.Handle(), 0x000F /* WM_PAINT */, 0, 0);       // paints the section's objects
 		oShell.EndWindow();
 	}
