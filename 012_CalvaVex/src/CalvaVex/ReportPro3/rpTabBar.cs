@@ -88,6 +88,46 @@ namespace CalvaVex.ReportPro3
         
     }
     
+    /// <summary>Draws a tab for each section (its name), from the first one shown (nLeftTab) on, between the
+    /// scroll buttons; the current section's tab is raised. aPoints keeps where each tab ends, counted from
+    /// where the first begins, as a click on the bar reads them.</summary>
+    public override unsafe int OnPaint(cEvent oEvent)
+    {
+        cHDC oHDC = new cHDC(new __Usual[0]);
+        oHDC.BeginPaint(this);
+        void* hDC = oHDC.hDC;
+        __Array aSections = (oDesigner == null || oDesigner.oRpReport == null) ? null : oDesigner.Sections;
+        uint nSections = ALen(aSections);
+        int nLeft = this.oLeftBtn.WindowArea.Right, nRight = this.oRightBtn.WindowArea.Left, nHeight = this.CanvasArea.Bottom;
+        int nShift = 0, nEnd = 0;
+        this.aPoints = new __Array(new __Usual[0]);
+        for (uint i = 1u; i <= nSections; i++)
+        {
+            rpSection oSection = (rpSection)__Usual.ToObject(aSections.__GetElement((int)i - 1));
+            string cTitle = WelnoRix.Functions.DataSourceObjectTitle(oSection);
+            IntPtr pTitle = Marshal.StringToHGlobalAnsi(cTitle);
+            Vulcan.VO._winSIZE sSize;
+            sSize.cx = 8 * cTitle.Length;
+            VeltaTro.Functions.GetTextExtentPoint32(hDC, pTitle, cTitle.Length, &sSize);
+            int nStart = nEnd;
+            nEnd = nStart + sSize.cx + 12;
+            AAdd(aPoints, nEnd);
+            if ((int)i < nLeftTab)
+            {
+                nShift = nEnd;
+            }
+            else if (nLeft + nStart - nShift < nRight)
+            {
+                int nX = nLeft + nStart - nShift, nTop = (int)i == oDesigner.SectionNo ? 0 : 2;
+                VeltaTro.Functions.Rectangle(hDC, nX, nTop, Math.Min(nLeft + nEnd - nShift, nRight), nHeight);
+                VeltaTro.Functions.TextOut(hDC, nX + 6, nTop + 1, pTitle, cTitle.Length);
+            }
+            Marshal.FreeHGlobal(pTitle);
+        }
+        oHDC.EndPaint(this);
+        return 0;
+    }
+
     public virtual void DisplayMenu(rpSection oSection) 
     {
         cPopupMenu oMenu;
