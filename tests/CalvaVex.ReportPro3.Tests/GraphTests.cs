@@ -1,18 +1,23 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using CalvaVex.Classmate;
 using CalvaVex.ReportPro3;
 using Vulcan;
 using Xunit;
 using RT = VulcanRTFuncs.Functions;
 using W = VeltaTro.Functions;
 
-// The graph object: its chart lives in the chart engine (stubs/win32/chartengine.c), which keeps what the
+// The graph wizard, driven through its own buttons, builds a graph on a new report's fields. The graph
+// object: its chart lives in the chart engine (stubs/win32/chartengine.c), which keeps what the
 // graph sets and hands it back, also after the graph is saved (.rptx) and read back; drawn into a metafile
 // DC, the chart has a bar per value, as high as the values the graph's columns fetched, or a line per column.
 public unsafe class GraphTests
 {
+	delegate void TimerProc(void* hWnd, uint uMsg, UIntPtr nID, uint nTime);
+	const uint BM_CLICK = 0xF5;
 	static bool lInit;
 
 	[DllImport("libwin32.so")]
@@ -127,5 +132,88 @@ public unsafe class GraphTests
 		var aLines = Draw(oGraph);
 		Assert.Equal(aRects.Count - 6, aLines.Count(r => r.nType == EMR_RECTANGLE));
 		Assert.Equal(2 + 2 * 2, aLines.Count(r => r.nType == EMR_LINETO));
+	}
+
+	static T Window<T>(void* hWnd) where T : class
+	{
+		return CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hWnd) as T;
+	}
+
+	[Fact]
+	public void The_graph_wizard_builds_a_graph_of_the_reports_fields()
+	{
+		string cDir = Path.Combine(Path.GetTempPath(), "graph-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(cDir);
+		string cTable = Path.Combine(cDir, "sales.dbf");
+		Assert.True(RT.DBCreate(cTable, new __Array(new __Array("MONTH", "C", 10, 0), new __Array("AMOUNT", "N", 10, 2)), "DBFCDX"));
+		rpBaseMDIShell oShell = null;
+		Exception oError = null;
+		bool lDriven = false;
+		// the user: OK on the data driver of the new report; in the wizard, Next, the field Amount added from
+		// the field list, Next, a line chart, Finish
+		TimerProc fUser = (h, m, id, t) =>
+		{
+			for (void* hTop = oShell == null ? null : W.GetWindow(oShell.Handle(), 0u); hTop != null; hTop = W.GetWindow(hTop, 2u /* GW_HWNDNEXT */))
+			{
+				Window<rpDBDriverDlg>(hTop)?.OkBtn();
+				var oWizard = Window<GraphWizardDialog>(hTop);
+				if (oWizard == null || lDriven || !W.IsWindowVisible(hTop))
+				{
+					continue;
+				}
+				lDriven = true;
+				try
+				{
+					var oTabs = Window<cTabControl>(W.GetDlgItem(hTop, 100));
+					W.SendMessage(W.GetDlgItem(hTop, 102), BM_CLICK, 0, 0);
+					rpGWFieldListDlg oFields = null;
+					for (void* h2 = W.GetWindow(oShell.Handle(), 0u); h2 != null; h2 = W.GetWindow(h2, 2u))
+					{
+						oFields = oFields ?? Window<rpGWFieldListDlg>(h2);
+					}
+					var oList = Window<cListBox>(W.GetDlgItem(oFields.Handle(), 100));
+					int nAmount = Enumerable.Range(0, oList.ItemCount).First(i => { oList.CurrentItemNo = i; return oList.CurrentItem.EndsWith("Amount"); });
+					oList.CurrentItemNo = nAmount;
+					Window<cSingleLineEdit>(W.GetDlgItem(oFields.Handle(), 102)).TextValue = "Amount";
+					W.SendMessage(W.GetDlgItem(oFields.Handle(), 103), BM_CLICK, 0, 0);
+					W.SendMessage(W.GetDlgItem(hTop, 102), BM_CLICK, 0, 0);
+					W.SendMessage(W.GetDlgItem(oTabs.GetPageFromIndex(2).Handle(), 101), BM_CLICK, 0, 0);
+					W.SendMessage(W.GetDlgItem(hTop, 103), BM_CLICK, 0, 0);
+				}
+				catch (Exception e)
+				{
+					oError = e;
+					oWizard.EndDialog(0);
+				}
+				return;
+			}
+		};
+		UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fUser));
+		try
+		{
+			oShell = new rpBaseMDIShell();
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cTable);
+			Assert.True(oShell.NewReport(""));
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+			var oDesigner = (rpDesigner)oShell.GetActiveMDIChild();
+			rpSection oSection = oDesigner.Section;
+			rpBand oBody = Enumerable.Range(0, (int)RT.ALen(oSection.aBands)).Select(i => (rpBand)__Usual.ToObject(oSection.aBands[i])).First(b => b.nBandType == 500);
+			var oGraph = (rpGraph)WelnoRix.Functions.CreateRpDrawObject(14, oBody, new cPoint(0, 0), new cDimension(2880, 1440), null);
+
+			Assert.True(oGraph.GraphWizard(oDesigner, oDesigner));
+			Assert.Null(oError);
+			Assert.Equal(1u, RT.ALen(oGraph.aCols));
+			Assert.Equal("Amount", Column(oGraph, 0).Title);
+			Assert.EndsWith("Amount", Column(oGraph, 0).cGetValue1);
+			Assert.True(oGraph.IsTypeLine());
+		}
+		finally
+		{
+			W.KillTimer(null, nTimer);
+			GC.KeepAlive(fUser);
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+			RT.DBCloseAll();
+			Directory.Delete(cDir, true);
+		}
 	}
 }
