@@ -39,7 +39,7 @@ namespace VulcanRTFuncs
         protected internal static uint ErrorLevelSetting;
         protected internal static uint gDOSErrorCode;
         protected internal static bool HasPendingError;
-        protected internal static char[] TrimChars = new char[] { '$', '.', ',', ' ', ')', '\t' };
+        protected internal static char[] TrimChars = new char[] { ' ', '\t' };     // blanks only: '$', '.', ',' and ')' are text ("upper(name)", "1.")
         protected internal static Regex _ValRegex;
 
         internal static bool _StaticLocal_VulcanRTFuncs_Functions_OleDateTimeAsDate_5_12_lAsDate;
