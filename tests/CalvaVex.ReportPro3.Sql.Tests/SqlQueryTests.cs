@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using CalvaVex.ReportPro3;
 using Vulcan;
@@ -26,7 +27,8 @@ namespace CalvaVex.ReportPro3.Sql.Tests
 			Process.Start(new ProcessStartInfo("bash", "\"" + root + "/stubs/Advantage/start-postgres.sh\"") { UseShellExecute = false }).WaitForExit();
 			System.IO.Directory.CreateDirectory(Dir);
 			System.IO.File.WriteAllText(Path.Combine(Dir, "odbc.ini"),
-				"[rptest]\nDriver=PostgreSQL ANSI\nServername=127.0.0.1\nPort=54320\nDatabase=postgres\nBoolsAsChar=0\n");
+				"[rptest]\nDriver=PostgreSQL ANSI\nServername=127.0.0.1\nPort=54320\nDatabase=postgres\nBoolsAsChar=0\n" +
+				"[rptest2]\nDriver=PostgreSQL ANSI\nServername=127.0.0.1\nPort=54320\nDatabase=postgres\n");
 			Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(Dir, "odbc.ini"));
 
 			var oConn = new rpSQLConnection();
@@ -216,6 +218,62 @@ namespace CalvaVex.ReportPro3.Sql.Tests
 		}
 
 		[Fact]
+		public void ClausesOfOuterJoinsAndParameterMarkers()
+		{
+			var oQuery = NewQuery(out var oSection, "postgres");
+			var oA = new rpSQLTable(oQuery, null) { cTable = "s.a", cAlias = "A" };
+			var oB = new rpSQLTable(oQuery, oA) { cTable = "s.b", cAlias = "B", cRelationExp = "x,y;X, Y", cParentExp = "p,q;P, Q", cRelOp = "=,<", cJoinType = "4" };
+			AAdd(oA.aChildTables, oB);
+			Assert.Equal("\"s\".\"a\" \"A\" LEFT OUTER JOIN \"s\".\"b\" \"B\" ON (\"A\".\"p\" = \"B\".\"x\" and \"A\".\"q\" < \"B\".\"y\")", BrariRo.Functions.CreateFromClause(oA, "\""));
+			Assert.Equal("", BrariRo.Functions.CreateTableWhereClause(oA, "\""));
+			oB.cJoinType = "1";
+			Assert.Equal("s.a A, s.b B", BrariRo.Functions.CreateFromClause(oA, ""));
+			Assert.Equal("A.p = B.x and A.q < B.y", BrariRo.Functions.CreateTableWhereClause(oA, ""));
+
+			var aIn = new __Array(Param("P1", ""), Param("When", ""));
+			var aOut = new __Array();
+			Assert.Equal("a = ? and b = 'P1 when' or c >= ? or P10 = ?", BrariRo.Functions.CreateSQLFilter("a = p1 and b = 'P1 when' or c >= WHEN or P10 = P1", aIn, aOut));
+			Assert.Equal(new[] { "P1", "When", "P1" }, new[] { ((rpSQLParameter)__Usual.ToObject(aOut[0])).cName, ((rpSQLParameter)__Usual.ToObject(aOut[1])).cName, ((rpSQLParameter)__Usual.ToObject(aOut[2])).cName });
+		}
+
+		[Fact]
+		public void ParameterValuesAndTheBufferOfNullsDatesTimestampsAndLogicals()
+		{
+			// a date, a string, a logical and a number as parameters (values with their 64-bit lengths)
+			var oConn = new rpSQLConnection();
+			Assert.True(oConn.Connect(Dsn, "postgres", ""));
+			var oStmt = new rpSQLStatement(oConn);
+			Assert.True(oStmt.Execute("SELECT name FROM rpsql.customers WHERE born < ? AND name <> ? AND vip = ? AND id < ?",
+				new __Array(SToD("19800101"), "Bert", true, 10)), oStmt.Error.Description);
+			var oCol = new rpSQLResultCol();
+			Assert.True(oCol.Bind(oStmt, 1));
+			Assert.Equal(0, (int)W.SQLFetch(oStmt.HStatement));
+			Assert.Equal("Anna", (string)oCol.GetValue(false));
+			Assert.Equal(100, (int)W.SQLFetch(oStmt.HStatement));
+			oCol.Destroy();
+			oStmt.Close();
+			oConn.Close();
+
+			// a user column (described by the driver) and the columns of each kind in the DBF buffer
+			var aNames = new __Array();
+			var oQuery = NewQuery(out var oSection, "postgres");
+			Assert.True(oQuery.SelectSource(null, Dsn, "rpsql.customers", "customers", aNames));
+			oQuery.cSQLUserCols = "upper(\"Customers\".\"name\")";
+			oQuery.cSQLOrderBy = "\"Customers\".\"id\"";
+			Assert.Equal(3, Report(oSection, "DToS(Customers.Born) + Left(Customers.Joined, 10) + IIf(Customers.Vip, 'T', 'F') + Customers.Note").Count);
+			var aStruct = oQuery.DBFBufferStruct;
+			Assert.Equal("_u1a M 10 _u1b C 4 _3a C 11 _3b C 4 _4a C 2 _4b C 4 _5a C 27 _5b C 4 _6a M 10 _6b C 4",
+				string.Join(" ", System.Linq.Enumerable.Range(0, (int)ALen(aStruct)).Select(i => { var a = (__Array)aStruct[i]; return (string)a[0] + " " + (string)a[1] + " " + ((int)a[2]).ToString(); })));
+			__Usual nArea = oQuery.nArea;
+			__pushWorkarea(nArea); VODBGoTop(); __popWorkarea();
+			Assert.Equal("ANNA", AllTrim((string)BrariRo.Functions.SQLC(nArea, 1, 255)));
+			Assert.Equal(new object[] { "19710305", "20200102", true, "" }, new object[] { DToS((__VODate)BrariRo.Functions.SQLD(nArea, 3, 10)), DToS((__VODate)BrariRo.Functions.SQLTS(nArea, 7, 26)), (bool)BrariRo.Functions.SQLBIT(nArea, 5, 1), AllTrim((string)BrariRo.Functions.SQLC(nArea, 9, 300)) });
+			__pushWorkarea(nArea); VODBSkip(1); __popWorkarea();
+			Assert.Equal(new object[] { "        ", 0, false, "x" }, new object[] { DToS((__VODate)BrariRo.Functions.SQLD(nArea, 3, 10)), (int)BrariRo.Functions.SQLTS(nArea, 7, 26), (bool)BrariRo.Functions.SQLBIT(nArea, 5, 1), AllTrim((string)BrariRo.Functions.SQLC(nArea, 9, 300)) });
+			oSection.Destroy(aNames);
+		}
+
+		[Fact]
 		public void ConnectAndAWrongLoginShowsTheOdbcError()
 		{
 			var oQuery = NewQuery(out var oSection, "postgres");
@@ -226,9 +284,10 @@ namespace CalvaVex.ReportPro3.Sql.Tests
 			oQuery.Close(new __Array(), true);
 
 			// the server trusts local logins (start-postgres.sh: --auth=trust), so it is the user that is wrong
+			// (on a DSN of its own: a connection open to a data source is shared by the queries on it)
 			var oWrong = NewQuery(out oSection, "nobody");
 			string shown = null;
-			Answer<rpErrorDlg>(() => Assert.False(oWrong.SelectSource(null, Dsn, "rpsql.customers", "", new __Array())),
+			Answer<rpErrorDlg>(() => Assert.False(oWrong.SelectSource(null, "rptest2", "rpsql.customers", "", new __Array())),
 				oDlg => { shown = CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem((void*)oDlg.Handle(), 101)).Caption; oDlg.CancelBtn(); });
 			Assert.Contains("role \"nobody\" does not exist", shown);
 		}

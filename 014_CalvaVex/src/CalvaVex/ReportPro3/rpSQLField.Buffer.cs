@@ -52,7 +52,8 @@ namespace CalvaVex.ReportPro3
 			}
 		}
 
-		/// <summary>The value of the current row, read from the query's DBF buffer by the column's type.</summary>
+		/// <summary>The value of the current row, read from the query's DBF buffer by the column's type (the
+		/// accessors of MacroExpression: a timestamp is text).</summary>
 		public override __Usual Value
 		{
 			get
@@ -68,8 +69,6 @@ namespace CalvaVex.ReportPro3
 				{
 					case SQL_DATE:
 						return SqlFuncs.SQLD(nArea, nFld, nLen);
-					case 11:
-						return SqlFuncs.SQLTS(nArea, nFld, nLen);
 					case SQL_BIT:
 						return SqlFuncs.SQLBIT(nArea, nFld, nLen);
 					case SQL_SMALLINT: case SQL_INTEGER: case SQL_REAL: case SQL_FLOAT: case SQL_DOUBLE: case SQL_DECIMAL: case SQL_NUMERIC:
