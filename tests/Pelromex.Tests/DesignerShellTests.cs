@@ -118,8 +118,11 @@ public unsafe class DesignerShellTests : IDisposable
 	[Fact]
 	public void ShellOpensWithItsMenuAndToolbarAndOffersTheDataDictionaryOfReportIni()
 	{
-		string cIni = Path.Combine(Environment.CurrentDirectory, "Report.ini");
-		File.WriteAllText(cIni, "[General]\r\nDataDict=Sales.dd\r\n");
+		// Report.ini in the current directory, where the program is started
+		string cCurrent = Environment.CurrentDirectory;
+		Directory.CreateDirectory(cDir);
+		Environment.CurrentDirectory = cDir;
+		File.WriteAllText("Report.ini", "[General]\r\nDataDict=Sales.dd\r\n");
 		rpShellWindow oShell = StartShell();
 		try
 		{
@@ -133,7 +136,7 @@ public unsafe class DesignerShellTests : IDisposable
 		}
 		finally
 		{
-			File.Delete(cIni);
+			Environment.CurrentDirectory = cCurrent;
 			Exit(oShell);
 		}
 		Assert.False(W.IsWindow(oShell.Handle()));
