@@ -314,4 +314,47 @@ public unsafe class DesignerShellTests : IDisposable
 			Exit(oShell);
 		}
 	}
+
+	static void WithFile(string cFile, Action fAction)
+	{
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cFile);
+		try
+		{
+			fAction();
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+		}
+	}
+
+	[Fact]
+	public void SaveAsWritesRptAndRptxAndFileOpenReadsEachBack()
+	{
+		rpShellWindow oShell = StartShell();
+		try
+		{
+			rpDesigner oDesign = NewReport(oShell);
+			oDesign.oRpReport.cReportTitle = "Staff";
+			WithFile(Path.Combine(cDir, "staff"), () => Command(oShell, ID_SAVEAS));          // the default extension: .rpt
+			WithFile(Path.Combine(cDir, "staff.rptx"), () => Command(oShell, ID_SAVEAS));
+			oDesign.EndWindow();
+			foreach (string cName in new[] { "staff.rpt", "staff.rptx" })
+			{
+				string cFile = Path.Combine(cDir, cName);
+				Assert.True(WelnoRix.Functions.ValidReportFile(cFile, false));
+				WithFile(cFile, () => Command(oShell, ID_OPENREPORT));
+				rpDesigner oOpened = (rpDesigner)oShell.GetActiveMDIChild();
+				Assert.Equal(cFile, oOpened.oRpReport.cRptFile);
+				Assert.Equal("Staff", oOpened.oRpReport.cReportTitle);
+				Assert.Equal(1u, VulcanRTFuncs.Functions.ALen(oOpened.Sections));
+				Assert.False(oOpened.lReportUpdated);
+				oOpened.EndWindow();
+			}
+		}
+		finally
+		{
+			Exit(oShell);
+		}
+	}
 }
