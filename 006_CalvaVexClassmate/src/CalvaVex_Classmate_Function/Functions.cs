@@ -112,12 +112,12 @@ namespace CalvaVex_Classmate_Function
 			return cFile;
 		}
 
-		/// <summary>The extension of a path's file name, without the dot.</summary>
+		/// <summary>The extension of a path's file name, with its dot (callers compare it with ".rpt", ".CDX").</summary>
 		public static string cmParseExt(string cPath)
 		{
 			cPath = cPath ?? "";
 			int nDot = cPath.LastIndexOf('.');
-			return nDot > __LastSeparator(cPath) ? cPath.Substring(nDot + 1) : "";
+			return nDot > __LastSeparator(cPath) ? cPath.Substring(nDot) : "";
 		}
 
 		/// <summary>The path without the extension of its file name.</summary>
