@@ -494,7 +494,7 @@ namespace CalvaVex.ReportPro3
             WriteStream("\r\n");
             WriteStream("\r\n"); // two new lines at the end of the page
             aText = null;
-            return false;
+            return true;
         }
 
         public override __Array FileExtensionFilter

@@ -28,6 +28,30 @@ namespace CalvaVex.ReportPro3
             return true;
         }
 
+        /// <summary>Page nPageNo is printed when the archive holds it.</summary>
+        public override int PrintSetPage(int nPageNo)
+        {
+            if (oViewerControl == null || nPageNo > oViewerControl.LastPageNo)
+            {
+                return PS_END;
+            }
+            this.nPageNo = nPageNo;
+            return PS_CONTINUE;
+        }
+
+        /// <summary>The archive's page, its metafile played onto the printer's page.</summary>
+        public override unsafe int PrintPageBody()
+        {
+            void* hMF = rpExportRPA.ReadPage(oViewerControl.cFileName, nPageNo, null);
+            if (hMF == null)
+            {
+                return PS_ERROR;
+            }
+            VeltaTro.Functions.PlayEnhMetaFile(oPrinter.hDC, hMF, null);
+            VeltaTro.Functions.DeleteEnhMetaFile(hMF);
+            return nPageNo >= oViewerControl.LastPageNo ? PS_END : PS_CONTINUE;
+        }
+
         public virtual bool Destroy()
         {
             this.oViewerControl = null;

@@ -39,19 +39,85 @@ public class rpAViewerPage : cCustomControl
 	protected unsafe RPAPageExportData* sPED;
 	public int nPageNo;
 
-	/// <summary>rpAViewerPage(oViewer): one page view of the archive viewer.</summary>
+	protected unsafe void* hMetaFile;
+
+	/// <summary>rpAViewerPage(oViewer): one page view of the archive viewer, with its scroll bars (shown when
+	/// the page is zoomed) and its pointers (the zoom pointer over the page).</summary>
 	[Vulcan.Internal.ClipperCallingConvention(new string[] { "oViewer" })]
-	public rpAViewerPage(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL, (__Usual)100 })
+	public unsafe rpAViewerPage(params __Usual[] args) : base(new __Usual[] { args != null && args.Length > 0 ? args[0] : __Usual._NIL, (__Usual)100 })
 	{
 		oViewer = args != null && args.Length > 0 ? __Usual.ToObject(args[0]) as rpArchiveViewerControl : null;
 		oPgBdr = new cBoundingBox(new __Usual[0]);
 		nPageNo = 1;
+		oVScrollBar = new cVerticalScrollBar(__Usual.op_Implicit((object)this), 101, new cPoint(0, 0), new cDimension(16, 100));
+		oHScrollBar = new cHorizontalScrollBar(__Usual.op_Implicit((object)this), 102, new cPoint(0, 0), new cDimension(100, 16));
+		oNormalPointer = new cPointer((IntPtr)32512);      // IDC_ARROW
+		oZoomPointer = new cPointer((IntPtr)32515);        // IDC_CROSS
+		void* hDC = Win32.GetDC(null);
+		nHPixelsPerInch = Math.Max(4, Win32.GetDeviceCaps(hDC, 88));      // LOGPIXELSX
+		nVPixelsPerInch = Math.Max(4, Win32.GetDeviceCaps(hDC, 90));      // LOGPIXELSY
+		Win32.ReleaseDC(null, hDC);
+		sPED = (RPAPageExportData*)Marshal.AllocHGlobal(sizeof(RPAPageExportData));
+		*sPED = default(RPAPageExportData);
 	}
 
-	/// <summary>Shows page nPage of the archive (its metafile is read from the archive: issue 23's part).</summary>
-	public virtual void GetMetaPage(int nPage)
+	/// <summary>Shows page nPage of the archive: its metafile is read from the archive and the page's size on
+	/// the screen taken from the metafile's size in millimetres.</summary>
+	public virtual unsafe void GetMetaPage(int nPage)
 	{
 		nPageNo = nPage;
+		if (hMetaFile != null)
+		{
+			Win32.DeleteEnhMetaFile(hMetaFile);
+			hMetaFile = null;
+		}
+		if (oViewer == null || string.IsNullOrEmpty(oViewer.cFileName))
+		{
+			return;
+		}
+		hMetaFile = rpExportRPA.ReadPage(oViewer.cFileName, nPage, sPED);
+		sPED->hMetaFile = hMetaFile;
+		if (hMetaFile != null)
+		{
+			byte* pHeader = stackalloc byte[108];
+			Win32.GetEnhMetaFileBits(hMetaFile, 108, pHeader);
+			int nMMWidth = ((int*)pHeader)[20], nMMLength = ((int*)pHeader)[21];     // szlMillimeters
+			nPageWidth = (int)(nMMWidth * nHPixelsPerInch / 25.4);
+			nPageLength = (int)(nMMLength * nVPixelsPerInch / 25.4);
+		}
+	}
+
+	/// <summary>The page's metafile played into the page's frame.</summary>
+	public override unsafe int OnPaint(cEvent oEvent)
+	{
+		int nResult = base.OnPaint(oEvent);
+		if (hMetaFile != null && oPgBdr.Width > 1)
+		{
+			void* hDC = Win32.GetDC((void*)Handle());
+			Vulcan.VO._winRECT sRect;
+			sRect.left = oPgBdr.Left - nPixels2Left;
+			sRect.top = oPgBdr.Top - nPixels2Top;
+			sRect.right = sRect.left + Math.Max(oPgBdr.Width, nZoomMode == rpAViewPage_nZOOM_FIT_WHOLE ? 0 : nPageWidth);
+			sRect.bottom = sRect.top + Math.Max(oPgBdr.Height, nZoomMode == rpAViewPage_nZOOM_FIT_WHOLE ? 0 : nPageLength);
+			Win32.PlayEnhMetaFile(hDC, hMetaFile, &sRect);
+			Win32.ReleaseDC((void*)Handle(), hDC);
+		}
+		return nResult;
+	}
+
+	public override unsafe bool Destroy()
+	{
+		if (hMetaFile != null)
+		{
+			Win32.DeleteEnhMetaFile(hMetaFile);
+			hMetaFile = null;
+		}
+		if (sPED != null)
+		{
+			Marshal.FreeHGlobal((IntPtr)sPED);
+			sPED = null;
+		}
+		return base.Destroy();
 	}
 
 	public virtual void CalcPageSize()

@@ -31,11 +31,33 @@ namespace CalvaVex.ReportPro3
             return aArgs;
         }
 
-        /// <summary>Opens a report archive (.RPA) and shows its first page; an empty name asks for the file.
-        /// Reading the archive is issue 23's part: until then no archive opens.</summary>
+        /// <summary>Opens a report archive (.RPA, see rpExportRPA) and shows its first page; an empty name asks
+        /// for the file.</summary>
         public virtual bool LoadRPA(string cFile)
         {
-            return false;
+            if (VulcanRTFuncs.Functions.Empty((__Usual)cFile))
+            {
+                cOpenFileDialog oOD = new cOpenFileDialog(__Usual.op_Implicit((object)this));
+                oOD.Filters = new __Array(new __Usual[] { new __Array(new __Usual[] { PririZa.Functions.rpLangString(4324U), "*.RPA" }) });
+                if (!oOD.Show(1) || VulcanRTFuncs.Functions.Empty((__Usual)oOD.File))
+                {
+                    return false;
+                }
+                cFile = oOD.File;
+            }
+            int nPages;
+            string cTitle;
+            if (!WelnoRix.Functions.ValidReportArchiveFile(cFile, true) || !rpExportRPA.ReadInfo(cFile, out nPages, out cTitle))
+            {
+                return false;
+            }
+            cFileName = cFile;
+            cRptTitle = cTitle;
+            nLastPageNo = nPages;
+            nCompression = 0;
+            this.GetMetaPages(1);
+            this.CalcPageSizes();
+            return true;
         }
 
         protected cToolbar oRPAToolbar;

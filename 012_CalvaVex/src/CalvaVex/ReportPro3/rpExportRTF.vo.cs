@@ -58,6 +58,81 @@ namespace CalvaVex.ReportPro3
 
         public rpExportRTF()
         {
+            aColors = new __Array(new __Usual[0]);
+            aFonts = new __Array(new __Usual[0]);
+            sLogFont = (_winLOGFONT*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(_winLOGFONT));
+            sLogPen = (_winLOGPEN*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(_winLOGPEN));
+            sLogBrush = (_winLOGBRUSH*)System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeof(_winLOGBRUSH));
+            *sLogFont = default(_winLOGFONT);
+            sLogFont->lfHeight = -200;
+            sLogFont->lfWeight = FW_NORMAL;
+            *sLogPen = default(_winLOGPEN);
+            *sLogBrush = default(_winLOGBRUSH);
+            sLogBrush->lbStyle = BS_HOLLOW;
+            oBB = new cBoundingBox(new __Usual[0]);
+        }
+
+        /// <summary>The font of the text that follows: its face goes into the document's font table.</summary>
+        public override bool SetFont(void* hFont)
+        {
+            GetObject(hFont, sizeof(_winLOGFONT), sLogFont);
+            string cFace = System.Runtime.InteropServices.Marshal.PtrToStringAnsi((System.IntPtr)sLogFont->lfFaceName);
+            if ((nCurrentFont = AScan(aFonts, cFace)) == 0)
+            {
+                AAdd(aFonts, cFace);
+                nCurrentFont = ALen(aFonts);
+            }
+            return true;
+        }
+
+        /// <summary>Ends the document: its header (font and colour tables, which the pages filled) and the pages
+        /// written so far go into the file chosen.</summary>
+        public override bool EndDoc()
+        {
+            if (hFile != null)
+            {
+                FClose(hFile);
+                hFile = null;
+            }
+            string cHead = @"{\rtf1\ansi\deff3{\fonttbl";
+            for (int i = 1; i <= (int)ALen(aFonts); i++)
+            {
+                cHead += @"{\f" + Int2Str(i + 3) + @"\fnil " + (string)aFonts.__GetElement(i - 1) + ";}";
+            }
+            cHead += @"}{\colortbl;";
+            for (int i = 1; i <= (int)ALen(aColors); i++)
+            {
+                uint nRGB = (uint)aColors.__GetElement(i - 1);
+                cHead += @"\red" + Int2Str((int)(nRGB & 0xFF)) + @"\green" + Int2Str((int)((nRGB >> 8) & 0xFF)) + @"\blue" + Int2Str((int)((nRGB >> 16) & 0xFF)) + ";";
+            }
+            cHead += "}";
+            if (!string.IsNullOrEmpty(cOutputFile) && System.IO.File.Exists(cOutputFile + ".tmp"))
+            {
+                using (var oOut = System.IO.File.Create(cOutputFile))
+                {
+                    byte[] aHead = System.Text.Encoding.Default.GetBytes(cHead);
+                    oOut.Write(aHead, 0, aHead.Length);
+                    byte[] aBody = System.IO.File.ReadAllBytes(cOutputFile + ".tmp");
+                    oOut.Write(aBody, 0, aBody.Length);
+                    oOut.WriteByte((byte)'}');
+                }
+                System.IO.File.Delete(cOutputFile + ".tmp");
+            }
+            return base.EndDoc();
+        }
+
+        public override bool Destroy()
+        {
+            if (sLogFont != null)
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)sLogFont);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)sLogPen);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)sLogBrush);
+                sLogFont = null;
+                sLogPen = null;
+                sLogBrush = null;
+            }
+            return base.Destroy();
         }
 
         public virtual bool _Rectangle(int nLeft, int nTop, int nRight, int nBottom, int nEllipseWidth,
@@ -483,6 +558,12 @@ namespace CalvaVex.ReportPro3
             cTextBuffer = "";
             lInTextBlock = false;
             bool lBreakSection = false;
+            if (hFile == null)
+            {
+                // the pages go into a file of their own until EndDoc puts the header (font and colour tables) before them
+                cOutputFile = cFilename;
+                hFile = FCreate(cOutputFile + ".tmp", 0);
+            }
             if (nPageNo == 1)
             {
                 nPaperWidth = sPED->nPaperWidth;
