@@ -5,8 +5,9 @@
    and reads back, saves a graph as text strips and rebuilds it from them, fetches the values through
    the callbacks the code registers, and draws the chart as plain lines, rectangles and texts into the
    device context it is given (GDI of this library, so a metafile DC records it).
-   Values travel as 32-bit numbers: strings and REAL8s are passed by their address (widened with
-   w32_ptr), and the addresses handed back lie below 4 GB (w32_lowalloc). */
+   Values travel as 32-bit numbers: strings and REAL8s are passed by the low half of their address
+   (widened by the header of VulcanRT's memory block before a string, or w32_ptr), and the addresses
+   handed back lie below 4 GB (w32_lowalloc). */
 #define _GNU_SOURCE
 #include "win32gui.h"
 #include <stdlib.h>
@@ -149,6 +150,31 @@ static char *lowdup(const void *src, size_t n)
 }
 static void lowfree(char *p) { if (p) { size_t *m = (size_t *)p - 1; w32_lowfree(m, m[0]); } }
 
+/* A string the code passes by the low half of its address. It comes from VulcanRT's StringAlloc, whose
+   block starts with a header (magic "BMEM", cargo, group, size) just before the string: of the places
+   in memory with that low half, the one behind such a header is it (w32_ptr's guess otherwise). */
+static const char *string_arg(uint32_t lo)
+{
+    if (!lo) return NULL;
+    FILE *f = fopen("/proc/self/maps", "r");
+    char line[512];
+    const char *found = NULL;
+    while (f && !found && fgets(line, sizeof line, f)) {
+        unsigned long long a, b;
+        char perm[8] = "";
+        if (sscanf(line, "%llx-%llx %7s", &a, &b, perm) != 3 || perm[0] != 'r' || perm[1] != 'w') continue;
+        for (unsigned long long hi = a >> 32; hi <= (b - 1) >> 32 && !found; hi++) {
+            unsigned long long p = hi << 32 | lo;
+            if (p < a + 16 || p >= b) continue;
+            const uint32_t *h = (const uint32_t *)(uintptr_t)(p - 16);
+            if (h[0] == 0x4D454D42u && h[3] >= 1 && p + h[3] <= b && ((const char *)(uintptr_t)p)[h[3] - 1] == 0)
+                found = (const char *)(uintptr_t)p;
+        }
+    }
+    if (f) fclose(f);
+    return found ? found : w32_ptr((LPARAM)lo);
+}
+
 static uint32_t new_obj(uint32_t cls, uint32_t owner)
 {
     OBJ *o = calloc(1, sizeof *o);
@@ -278,7 +304,7 @@ uint32_t LLoAssign(uint32_t h, uint32_t id, uint32_t value, uint32_t extra)
     if (!o) return 0;
     if (id == B_STRIPLEN) { set_num(o, id, value); return 1; }
     if (id == B_STRIP) {                       /* a strip of a blob being read back, in order */
-        const char *src = w32_ptr((LPARAM)value);
+        const char *src = string_arg(value);
         size_t n = num(o, B_STRIPLEN);
         char *t = lowdup(NULL, o->ntext + n);
         if (o->text) memcpy(t, o->text, o->ntext);
@@ -288,7 +314,7 @@ uint32_t LLoAssign(uint32_t h, uint32_t id, uint32_t value, uint32_t extra)
         return 1;
     }
     switch (kind_of(id)) {
-    case K_STR: { const char *s = w32_ptr((LPARAM)value); set_str(o, id, s ? s : ""); return 1; }
+    case K_STR: { const char *s = string_arg(value); set_str(o, id, s ? s : ""); return 1; }
     case K_R8: { const double *d = w32_ptr((LPARAM)value); set_r8(o, id, d ? *d : 0.0); return 1; }
     }
     if (id == COL_POS) {                        /* a column moves to that place among its graph's columns */
