@@ -227,6 +227,16 @@ namespace CalvaVex.ReportPro3
         //----------------------------------------------------------------------------------//
         public virtual void AddUndo()
         {
+            // a change reported more than once (a cut deletes and is reported by the section and the menu)
+            // is one step of undo: a report the same as the last one kept is not kept again
+            string cNew = TempFile( "UND" );
+            oRpReport.WriteRpt2File(cNew);
+            if (!VulcanRTFuncs.Functions.IsNil(aUndo.__GetElement(10)) && System.IO.File.Exists(cNew) &&
+                System.Linq.Enumerable.SequenceEqual(System.IO.File.ReadAllBytes(cNew), System.IO.File.ReadAllBytes((string)aUndo.__GetElement(10))))
+            {
+                cmDeleteFile(cNew);
+                return;
+            }
             // Delete the eleventh report
             if (!VulcanRTFuncs.Functions.IsNil(aUndo.__GetElement(0)))
                 cmDeleteFile((string)aUndo.__GetElement(0));
@@ -235,8 +245,7 @@ namespace CalvaVex.ReportPro3
             VulcanRTFuncs.Functions.ADel( aUndo, 1 );
 
             // Place the new report
-            aUndo.__SetElement(TempFile( "UND" ), 10 );
-            oRpReport.WriteRpt2File((String)aUndo.__GetElement(10));
+            aUndo.__SetElement(cNew, 10 );
         }
 
         //--------------------------------------------------------------------------------//
