@@ -76,14 +76,14 @@ namespace CalvaVex.ReportPro3
             for (int i = 0; i <= (oDCVariableList.ItemCount - 1); i++)
 			{
                 rpVariable aVariable = (rpVariable)__Usual.ToObject(oDCVariableList.GetItemValue((uint)i));
-                RTFuncs.AAdd(oCurrentVariableArray, (__Usual)(object)aVariable);
+                RTFuncs.AAdd(oCurrentVariableArray, __Usual.op_Implicit((object)aVariable));
                 aVariable.nIniPos = (uint)RTFuncs.ALen(oCurrentVariableArray);
 			}
             return oCurrentVariableArray;
         }
         public virtual void AddBlankVar()
 		{
-            oDCVariableList.AddItem("", (__Usual)(object)new rpVariable((__Usual)oSection.nID));
+            oDCVariableList.AddItem("", __Usual.op_Implicit((object)new rpVariable((__Usual)oSection.nID)));
             oSection.aVars = _GetVars();
             nCurrentEle = oDCVariableList.ItemCount - 1;
             oDCVariableList.CurrentItemNo = nCurrentEle;
@@ -149,7 +149,7 @@ namespace CalvaVex.ReportPro3
             {
                 rpVariable rpvar = (rpVariable)__Usual.ToObject(aVar.__GetElement((int)i - 1));
                 rpvar = (rpVariable)rpvar.Clone();
-                oDCVariableList.AddItem(rpvar.cName, (__Usual)(object)rpvar);
+                oDCVariableList.AddItem(rpvar.cName, __Usual.op_Implicit((object)rpvar));
                 i++;
             }
 
@@ -251,7 +251,7 @@ namespace CalvaVex.ReportPro3
                 oVariable.cName = oDCNameEdit.TextValue;
                 int nCurRec = oDCVariableList.CurrentItemNo;
                 oDCVariableList.DeleteItem((uint)nCurRec);
-                oDCVariableList.InsertItem(oVariable.cName, nCurRec, (__Usual)(object)oVariable);
+                oDCVariableList.InsertItem(oVariable.cName, nCurRec, __Usual.op_Implicit((object)oVariable));
                 oDCVariableList.CurrentItemNo = nCurRec;
 			}
             int nResult = base.OnControlFocusChange(oEvent);
@@ -272,7 +272,7 @@ namespace CalvaVex.ReportPro3
                 oIDropTarget.DragImage.DragShow(false);
                 if (oEvent.WindowUnderMouse == oDCVariableList)
 				{
-                    Vulcan.__Usual ptWhere = (__Usual)(object)oDCVariableList.Screen2Client(Client2Screen(oEvent.Position));
+                    Vulcan.__Usual ptWhere = __Usual.op_Implicit((object)oDCVariableList.Screen2Client(Client2Screen(oEvent.Position)));
                     RTFuncs.IVarPut(__Usual.ToObject(ptWhere), "Y", RTFuncs.IVarGet(__Usual.ToObject(ptWhere), "Y") + (__Usual)(oDCVariableList.GetItemHeight() / 2));
                     oDCVariableList.DrawInsertArrow(oDCVariableList.GetItemFromPoint((cPoint)__Usual.ToObject(ptWhere)));
                     oEvent.Effect = 2u;
@@ -401,7 +401,7 @@ namespace CalvaVex.ReportPro3
                 iVar.cName = cName;
                 int nTemp = oDCVariableList.CurrentItemNo;
                 oDCVariableList.DeleteItem((uint)nCurrentEle);
-                oDCVariableList.InsertItem(iVar.cName, nCurrentEle, (__Usual)(object)iVar);
+                oDCVariableList.InsertItem(iVar.cName, nCurrentEle, __Usual.op_Implicit((object)iVar));
                 oDCVariableList.CurrentItemNo = nTemp;
 			}
             return true;
