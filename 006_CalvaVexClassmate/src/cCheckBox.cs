@@ -26,10 +26,19 @@ namespace CalvaVex.Classmate
 			get { return 0x50010003u; }   // WS_CHILD | WS_VISIBLE | WS_TABSTOP | BS_AUTOCHECKBOX
 		}
 
-		public virtual bool Checked
+		// the state kept when the window is gone (a dialog's values are read after its modal loop destroyed it)
+		protected bool lKeptCheck;
+
+		public virtual unsafe bool Checked
 		{
-			get { return SendMessage(BM_GETCHECK, 0, 0) == BST_CHECKED; }
-			set { SendMessage(BM_SETCHECK, value ? BST_CHECKED : 0, 0); }
+			get { return VeltaTro.Functions.IsWindow((void*)hWnd) ? (lKeptCheck = SendMessage(BM_GETCHECK, 0, 0) == BST_CHECKED) : lKeptCheck; }
+			set { lKeptCheck = value; SendMessage(BM_SETCHECK, value ? BST_CHECKED : 0, 0); }
+		}
+
+		public override int OnDestroy(cEvent oEvent)
+		{
+			bool l = Checked;
+			return base.OnDestroy(oEvent);
 		}
 	}
 }

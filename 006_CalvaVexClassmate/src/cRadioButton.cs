@@ -27,10 +27,19 @@ namespace CalvaVex.Classmate
 			get { return 0x50010009u; }   // WS_CHILD | WS_VISIBLE | WS_TABSTOP | BS_AUTORADIOBUTTON
 		}
 
-		public virtual bool Pressed
+		// the state kept when the window is gone (a dialog's values are read after its modal loop destroyed it)
+		protected bool lKeptCheck;
+
+		public virtual unsafe bool Pressed
 		{
-			get { return SendMessage(BM_GETCHECK, 0, 0) == BST_CHECKED; }
-			set { SendMessage(BM_SETCHECK, value ? BST_CHECKED : 0, 0); }
+			get { return VeltaTro.Functions.IsWindow((void*)hWnd) ? (lKeptCheck = SendMessage(BM_GETCHECK, 0, 0) == BST_CHECKED) : lKeptCheck; }
+			set { lKeptCheck = value; SendMessage(BM_SETCHECK, value ? BST_CHECKED : 0, 0); }
+		}
+
+		public override int OnDestroy(cEvent oEvent)
+		{
+			bool l = Pressed;
+			return base.OnDestroy(oEvent);
 		}
 	}
 }
