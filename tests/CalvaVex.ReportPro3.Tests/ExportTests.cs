@@ -71,6 +71,31 @@ public unsafe class ExportTests : IDisposable
 		return sText.ToString();
 	}
 
+	// the page contents of a PDF: its FlateDecode streams inflated
+	static string PdfContents(byte[] b)
+	{
+		string cPdf = Encoding.GetEncoding(1252).GetString(b), cText = "";
+		for (int nAt = cPdf.IndexOf("/FlateDecode"); nAt >= 0; nAt = cPdf.IndexOf("/FlateDecode", nAt + 1))
+		{
+			int nStart = cPdf.IndexOf("stream", nAt) + 6;
+			nStart += cPdf[nStart] == '\r' ? 2 : 1;
+			int nEnd = cPdf.IndexOf("endstream", nStart);
+			try
+			{
+				using (var oIn = new System.IO.Compression.DeflateStream(new MemoryStream(b, nStart + 2, nEnd - nStart - 2), System.IO.Compression.CompressionMode.Decompress))
+				using (var oOut = new MemoryStream())
+				{
+					oIn.CopyTo(oOut);
+					cText += Encoding.GetEncoding(1252).GetString(oOut.ToArray());
+				}
+			}
+			catch (InvalidDataException)
+			{
+			}
+		}
+		return cText;
+	}
+
 	static rpBand Band(rpSection oSection, int nType)
 	{
 		return Enumerable.Range(0, (int)RT.ALen(oSection.aBands)).Select(i => (rpBand)__Usual.ToObject(oSection.aBands[i])).First(b => b.nBandType == nType);
@@ -122,6 +147,12 @@ public unsafe class ExportTests : IDisposable
 		Assert.Contains("fill=\"#c0c0c0\"", cHtml);
 		string cRpa = Export(oReport, "RPEXPORTRPA", "simple.rpa");
 		Assert.True(WelnoRix.Functions.ValidReportArchiveFile(cRpa, false));
+		byte[] aPdf = File.ReadAllBytes(Export(oReport, "RPEXPORTPDF", "simple.pdf"));
+		Assert.Equal("%PDF", Encoding.ASCII.GetString(aPdf, 0, 4));
+		string cPdf = PdfContents(aPdf);
+		Assert.Contains("(Sales & more) Tj", cPdf);
+		Assert.Contains(" l\nS", cPdf);             // the lines
+		Assert.Contains(" re\nf", cPdf);            // the rectangle's fill
 		oReport.Close();
 	}
 }
