@@ -189,7 +189,7 @@ public partial class rpExpBuilderDlg : rpDialog
                 {
                     if (lDeferCheck) // Prompt them, but allow expression to save if OK
                     {
-                        if ( !YesNo(this, rpLangString((uint)4043), rpLangString((uint)4046)) )
+                        if ( YesNo(this, rpLangString((uint)4043), rpLangString((uint)4046)) )
                         {
                             EndDialog(1);
                         

@@ -1,0 +1,377 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using CalvaVex.Classmate;
+using CalvaVex.ReportPro3;
+using Vulcan;
+using Xunit;
+using RT = VulcanRTFuncs.Functions;
+using W = VeltaTro.Functions;
+
+// The data jobs of a report as the report window runs them: File, New report (the driver dialog and the file
+// dialog's table), then Report, Sections...: the data source tree of the sections dialog, whose items' context
+// menus (the stand-in's WIN32STUB_POPUPMENU picks the item) add a table, change its driver, relate a child table,
+// choose the index and tag and a seek value; the section's sort order and filter; the data dictionary's pick
+// dialogs; the expression checks (the report's error dialog for a wrong field); configuring ReportPro's drivers.
+// The users' answers come from a timer inside the modal loops, one step per dialog, in their order.
+public unsafe class DataJobsTests : IDisposable
+{
+	delegate void TimerProc(void* hWnd, uint uMsg, UIntPtr nID, uint nTime);
+	const uint BM_CLICK = 0xF5, WM_CONTEXTMENU = 0x7B;
+
+	readonly string cDir = Path.Combine(Path.GetTempPath(), "datajobs-tests-" + Guid.NewGuid().ToString("N"));
+	readonly string cPeople, cOrders;
+	static bool lInit;
+
+	public DataJobsTests()
+	{
+		Directory.CreateDirectory(cDir);
+		if (!lInit)
+		{
+			lInit = true;
+			WelnoRix.Functions.__n9f7b49565799606c48825301();
+			CalvaVex_Classmate_Gui.Functions.cmGUIDLLInit();
+			WelnoRix.Functions.ReportProInit();
+		}
+		cPeople = Path.Combine(cDir, "people.dbf");
+		cOrders = Path.Combine(cDir, "orders.dbf");
+		Create(cPeople, new __Array(new __Array("ID", "N", 3, 0), new __Array("NAME", "C", 10, 0), new __Array("AGE", "N", 3, 0)),
+			new object[] { 1, "dora", 52 }, new object[] { 2, "Anna", 45 }, new object[] { 3, "carl", 28 }, new object[] { 4, "Bert", 33 });
+		Create(cOrders, new __Array(new __Array("CUSTID", "N", 3, 0), new __Array("ITEM", "C", 10, 0)),
+			new object[] { 4, "lamp" }, new object[] { 2, "chair" }, new object[] { 1, "desk" });
+	}
+
+	public void Dispose()
+	{
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+		Environment.SetEnvironmentVariable("WIN32STUB_POPUPMENU", null);
+		RT.DBCloseAll();
+		Directory.Delete(cDir, true);
+	}
+
+	static void Create(string cFile, __Array aStruct, params object[][] aRows)
+	{
+		Assert.True(RT.DBCreate(cFile, aStruct, "DBFCDX"));
+		Assert.True(RT.DBUseArea(true, "DBFCDX", cFile));
+		foreach (object[] aRow in aRows)
+		{
+			RT.DBAppend();
+			for (int i = 0; i < aRow.Length; i++)
+			{
+				RT.VODBFieldPut((uint)i + 1, aRow[i] is int n ? (__Usual)n : (__Usual)(string)aRow[i]);
+			}
+		}
+		RT.DBCloseArea();
+	}
+
+	// Runs fStart; each step answers the first visible top-level window of its type, in turn. A step may open
+	// further dialogs (answered by the next steps while it waits). A failed step ends every dialog left.
+	static void Run(Action fStart, params (Type oType, Action<cWindow> fAnswer)[] aSteps)
+	{
+		var oSteps = new Queue<(Type oType, Action<cWindow> fAnswer)>(aSteps);
+		ExceptionDispatchInfo oError = null;
+		TimerProc fTimer = (h, m, id, t) =>
+		{
+			foreach (cWindow oWindow in TopWindows())
+			{
+				if (oError != null)
+				{
+					(oWindow as cBaseDialog)?.EndDialog(0);
+				}
+				else if (oSteps.Count > 0 && oSteps.Peek().oType.IsInstanceOfType(oWindow))
+				{
+					var fAnswer = oSteps.Dequeue().fAnswer;
+					try
+					{
+						fAnswer(oWindow);
+					}
+					catch (Exception e)
+					{
+						oError = oError ?? ExceptionDispatchInfo.Capture(e);
+					}
+					return;
+				}
+			}
+		};
+		UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 30, (void*)Marshal.GetFunctionPointerForDelegate(fTimer));
+		try
+		{
+			fStart();
+		}
+		finally
+		{
+			W.KillTimer(null, nTimer);
+			GC.KeepAlive(fTimer);
+		}
+		oError?.Throw();
+		Assert.Empty(oSteps);
+	}
+
+	static cWindow oShellWindow;
+
+	static IEnumerable<cWindow> TopWindows()
+	{
+		var aWindows = new List<cWindow>();
+		for (void* hWnd = W.GetWindow(oShellWindow.Handle(), 0u /* GW_HWNDFIRST */); hWnd != null; hWnd = W.GetWindow(hWnd, 2u /* GW_HWNDNEXT */))
+		{
+			if (W.IsWindowVisible(hWnd) && CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hWnd) is cWindow oWindow)
+			{
+				aWindows.Add(oWindow);
+			}
+		}
+		return aWindows;
+	}
+
+	static T Ctl<T>(cWindow oOwner, int nID) where T : cControl
+	{
+		return (T)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(oOwner.Handle(), nID));
+	}
+
+	static void Click(cWindow oOwner, int nID)
+	{
+		W.SendMessage(W.GetDlgItem(oOwner.Handle(), nID), BM_CLICK, 0, 0);
+	}
+
+	// the driver dialog: the driver of the description given, OK
+	static (Type, Action<cWindow>) Driver(string cDescription)
+	{
+		return (typeof(rpDBDriverDlg), w =>
+		{
+			var oList = Ctl<cListBox>(w, 100);
+			oList.CurrentItemNo = oList.FindStringExact(cDescription, -1);
+			Assert.True(oList.CurrentItemNo >= 0, cDescription);
+			Click(w, 1);
+		});
+	}
+
+	// the sections dialog: the row of the data source item given is selected, its context menu opened and the
+	// item of the command chosen (its menu IDs are the options' positions)
+	static (Type, Action<cWindow>) Command(Func<rpBaseDataSourceItem> fItem, string cCommand)
+	{
+		return (typeof(rpSectionCfgDlg), w =>
+		{
+			var oList = Ctl<rpHierarchicalListBox>(w, 100);
+			rpBaseDataSourceItem oItem = fItem();
+			int nRow = Enumerable.Range(0, (int)oList.ItemCount).First(i => ((rpSectionCfgItem)oList.GetObject((uint)i)).oChild == oItem);
+			oList.CurrentItemNo = nRow;
+			__Array aOptions = oItem.MenuOptions;
+			int nOption = Enumerable.Range(0, (int)RT.ALen(aOptions)).First(i => aOptions[i] != __Usual._NIL && ((__Symbol)aOptions[i, 2]).ToString() == cCommand) + 1;
+			Environment.SetEnvironmentVariable("WIN32STUB_POPUPMENU", nOption.ToString());
+			try
+			{
+				W.SendMessage(w.Handle(), WM_CONTEXTMENU, (uint)(IntPtr)oList.Handle(), 0);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("WIN32STUB_POPUPMENU", null);
+			}
+		});
+	}
+
+	static (Type, Action<cWindow>) CloseDialog = (typeof(rpSectionCfgDlg), w => Click(w, 2));
+
+	// File, New report on the table given (DBF (CDX))
+	rpDesigner NewReport(rpBaseMDIShell oShell, string cTable)
+	{
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cTable);
+		Run(() => Assert.True(oShell.NewReport("")), Driver("DBF (CDX)"));
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+		return (rpDesigner)oShell.GetActiveMDIChild();
+	}
+
+	// closes the report window (its changes not saved: the report and its tables close) and the shell (without
+	// ending the thread's message loop, which a closed shell does)
+	static void End(rpBaseMDIShell oShell)
+	{
+		if (oShell.GetActiveMDIChild() is rpDesigner oDesigner)
+		{
+			oDesigner.lReportUpdated = false;
+			oDesigner.EndWindow();
+		}
+		oShell.Destroy();
+	}
+
+	static string[] FieldNames(rpSection oSection)
+	{
+		return Enumerable.Range(0, (int)RT.ALen(oSection.Fields)).Select(i => ((rpRDDField)__Usual.ToObject(oSection.Fields[i])).cAbsName).ToArray();
+	}
+
+	// the records as the report reads them: the values of the fields named, joined
+	static List<string> Read(rpSection oSection, params string[] aNames)
+	{
+		rpDataSource oDS = oSection.oDataSource;
+		var aFields = Enumerable.Range(0, (int)RT.ALen(oSection.Fields)).Select(i => (rpRDDField)__Usual.ToObject(oSection.Fields[i])).ToArray();
+		var aRows = new List<string>();
+		for (bool lRead = oDS.PrepareData(false, null); lRead && !oDS.EOF; lRead = oDS.SkipNext(null))
+		{
+			aRows.Add(string.Join(" ", aNames.Select(c => RT.AllTrim(RT.AsString(aFields.Single(f => f.cAbsName == c).Value)))));
+		}
+		return aRows;
+	}
+
+	[Fact]
+	public void ATableAddedToTheReportFollowsItsParentThroughTheRelationChosen()
+	{
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		try
+		{
+			rpDesigner oDesigner = NewReport(oShell, cOrders);
+			rpSection oSection = oDesigner.Section;
+			rpDataSource oDS = oSection.oDataSource;
+			Assert.Equal(new[] { "Orders.Custid", "Orders.Item" }, FieldNames(oSection));
+
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cPeople);    // the table added
+			Run(() => oDesigner.Menu_SectionCFG(),
+				Command(() => oDS.oPrimary, "MENU_SETRDD"), Driver("DBF (CDX)"),
+				Command(() => oDS.oPrimary, "MENU_ADDTABLE"), Driver("DBF (CDX)"),
+				Command(() => (rpRDDTable)__Usual.ToObject(oDS.oPrimary.aChildTables[0]), "MENU_SETRELATIONSHIP"),
+				(typeof(rpRDDRelationshipDlg), w =>
+				{
+					Ctl<cTextControl>(w, 101).Caption = "Orders.Custid";
+					Ctl<cTextControl>(w, 104).Caption = "People.Id";
+					Click(w, 1);
+				}),
+				CloseDialog);
+			var oChild = (rpRDDTable)__Usual.ToObject(oDS.oPrimary.aChildTables[0]);
+			Assert.Equal(new[] { cPeople, "DBFCDX", "People.Id", "Orders.Custid" }, new[] { oChild.cTable, oChild.cDriver, oChild.cRelationExp, oChild.cParentExp });
+			Assert.Equal(new[] { "Orders.Custid", "Orders.Item", "People.Id", "People.Name", "People.Age" }, FieldNames(oSection));
+			Assert.Equal(new[] { "lamp Bert", "chair Anna", "desk dora" }, Read(oSection, "Orders.Item", "People.Name"));
+		}
+		finally
+		{
+			End(oShell);
+		}
+	}
+
+	// the expression builder: the text typed, OK
+	static (Type, Action<cWindow>) Expression(string cText)
+	{
+		return (typeof(rpExpBuilderDlg), w =>
+		{
+			var oBuilder = (rpExpBuilderDlg)w;
+			oBuilder.ExpEdit.TextValue = cText;
+			oBuilder.OkBtn();
+		});
+	}
+
+	[Fact]
+	public void TheIndexTagAndSeekChosenForTheReportsTableStartItsRecords()
+	{
+		string cCdx = Path.Combine(cDir, "people.cdx");
+		Assert.True(RT.DBUseArea(true, "DBFCDX", cPeople));
+		Assert.True(RT.OrdCreate(cCdx, "NAME", "Upper(NAME)"));
+		Assert.True(RT.OrdCreate(cCdx, "AGE", "AGE"));
+		RT.DBCloseArea();
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		try
+		{
+			rpDesigner oDesigner = NewReport(oShell, cPeople);
+			rpSection oSection = oDesigner.Section;
+			rpRDDTable oTable = oSection.oDataSource.oPrimary;
+			Run(() => oDesigner.Menu_SectionCFG(),
+				Command(() => oTable, "MENU_SETPRIMARYINDEX"),
+				(typeof(rpIndexChangeDlg), w =>
+				{
+					Ctl<cSingleLineEdit>(w, 101).TextValue = cCdx;
+					((rpIndexChangeDlg)w).TagNameBtn();                // the tag dialog lists the index's tags
+					((rpIndexChangeDlg)w).OkBtn();
+				}),
+				(typeof(rpRDDTagDlg), w =>
+				{
+					Ctl<cListView>(w, 2009).Seek(-1, "Name", true);
+					((rpRDDTagDlg)w).OkBtn();
+				}),
+				Command(() => oTable, "MENU_SETSEEK"), Expression("'BERT'"),
+				CloseDialog);
+			Assert.Equal(new[] { cCdx, "NAME", "'BERT'" }, new[] { oTable.cNtx, oTable.cNtxTag, oTable.cSeekExp });
+			Assert.Equal(new[] { "Bert", "carl", "dora" }, Read(oSection, "People.Name"));
+		}
+		finally
+		{
+			End(oShell);
+		}
+	}
+
+	[Fact]
+	public void TheSortOrderAndFilterOfTheSectionChooseTheRecordsAWrongFilterIsShownInTheErrorDialog()
+	{
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		try
+		{
+			rpDesigner oDesigner = NewReport(oShell, cPeople);
+			rpSection oSection = oDesigner.Section;
+			Run(() => oSection.Menu_SetSortOrder(), (typeof(rpSortOrderDlg), w =>
+			{
+				var oFields = Ctl<cListBox>(w, 102);
+				oFields.CurrentItemNo = oFields.FindStringExact("People.Age", -1);
+				Assert.True(oFields.CurrentItemNo >= 0);
+				Ctl<cComboBox>(w, 107).CurrentItemNo = 1;               // descending
+				((rpSortOrderDlg)w).AddBtn();
+				((rpSortOrderDlg)w).OkBtn();
+			}));
+			Assert.Equal("People.Age DESC", oSection.oDataSource.SortOrderText);
+
+			// a filter that does not compile, kept anyway (the message box's Yes): the report's error dialog tells
+			// of it and the filter passes every record
+			string cError = null;
+			Run(() => oSection.Menu_SetFilter(), Expression("People.Age > "), (typeof(rpErrorDlg), w =>
+			{
+				cError = Ctl<cTextControl>(w, 101).Caption;
+				Click(w, 2);
+			}));
+			Assert.Contains("Invalid filter expression: People.Age >", cError);
+			Assert.Equal(new[] { "dora", "Anna", "Bert", "carl" }, Read(oSection, "People.Name"));
+			Run(() => oSection.Menu_SetFilter(), Expression("People.Age > 30"));
+			Assert.Equal("People.Age > 30", oSection.oDataSource.FilterExpression);
+			Assert.Equal(new[] { "dora", "Anna", "Bert" }, Read(oSection, "People.Name"));
+		}
+		finally
+		{
+			End(oShell);
+		}
+	}
+
+	[Fact]
+	public void TheDataDictionaryOffersItsTablesAndIndexesAndTheChosenOnesOpen()
+	{
+		string cCdx = Path.Combine(cDir, "people.cdx");
+		Assert.True(RT.DBUseArea(true, "DBFCDX", cPeople));
+		Assert.True(RT.OrdCreate(cCdx, "AGE", "AGE"));
+		RT.DBCloseArea();
+		string cDD = Path.Combine(cDir, "report.dd");
+		File.WriteAllText(cDD, "[Tables]\r\nCustomers=Our customers,people.dbf,DBFCDX\r\nOrders=Open orders,orders.dbf,DBFCDX,RDD\r\n"
+			+ "[Indexes Customers]\r\nBy age=people.cdx,AGE\r\n");
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		var aOffered = new List<string>();
+		Func<int, string, (Type, Action<cWindow>)> fPick = (nItem, cType) => (cType == "T" ? typeof(rpDDTableSelectDlg) : typeof(rpDDIndexSelectDlg), w =>
+		{
+			var oList = Ctl<cListBox>(w, 100);
+			aOffered.AddRange(Enumerable.Range(0, (int)oList.ItemCount).Select(i => oList.GetItemText(i)));
+			oList.CurrentItemNo = nItem;
+			Click(w, 1);
+		});
+		try
+		{
+			Run(() => Assert.True(oShell.NewReport(cDD)), fPick(0, "T"));
+			var oDesigner = (rpDesigner)oShell.GetActiveMDIChild();
+			rpSection oSection = oDesigner.Section;
+			rpRDDTable oTable = oSection.oDataSource.oPrimary;
+			Assert.Equal(new[] { cPeople, "DBFCDX" }, new[] { oTable.cTable, oTable.cDriver });
+			Run(() => oDesigner.Menu_SectionCFG(), Command(() => oTable, "MENU_SETPRIMARYINDEX"), fPick(0, "I"), CloseDialog);
+			Assert.Equal(new[] { "Customers", "Orders", "By age" }, aOffered);
+			Assert.Equal(new[] { cCdx, "AGE" }, new[] { oTable.cNtx, oTable.cNtxTag });
+			Assert.Equal(new[] { "carl", "Bert", "Anna", "dora" }, Read(oSection, "Customers.Name"));   // the dictionary's name
+		}
+		finally
+		{
+			End(oShell);
+		}
+	}
+}
