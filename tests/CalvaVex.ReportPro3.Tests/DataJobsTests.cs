@@ -240,6 +240,23 @@ public unsafe class DataJobsTests : IDisposable
 			Assert.Equal(new[] { cPeople, "DBFCDX", "People.Id", "Orders.Custid" }, new[] { oChild.cTable, oChild.cDriver, oChild.cRelationExp, oChild.cParentExp });
 			Assert.Equal(new[] { "Orders.Custid", "Orders.Item", "People.Id", "People.Name", "People.Age" }, FieldNames(oSection));
 			Assert.Equal(new[] { "lamp Bert", "chair Anna", "desk dora" }, Read(oSection, "Orders.Item", "People.Name"));
+
+			// the field list offers the new table's fields (chosen in its table list) and browses a field's data
+			rpFieldWizardDlg oFieldList = oDesigner.oFieldWizard;
+			var oTables = Ctl<cComboBox>(oFieldList, 101);
+			oTables.CurrentItemNo = oTables.FindStringExact("People", -1);
+			W.SendMessage(oFieldList.Handle(), 0x0111 /* WM_COMMAND */, (1u << 16) /* CBN_SELCHANGE */ | 101u, (int)(IntPtr)oTables.Handle());
+			var oFields = Ctl<cListBox>(oFieldList, 102);
+			Assert.Equal(new[] { "People.Id", "People.Name", "People.Age" }, Enumerable.Range(0, (int)oFields.ItemCount).Select(i => oFields.GetItemText(i)));
+			oFields.CurrentItemNo = 1;
+			var aData = new List<string>();
+			Run(() => oFieldList.BrowseBtn(), (typeof(rpFldBrowseDlg), w =>
+			{
+				var oData = Ctl<cListBox>(w, 101);
+				aData.AddRange(Enumerable.Range(0, (int)oData.ItemCount).Select(i => oData.GetItemText(i).Trim()));
+				Click(w, 2);
+			}));
+			Assert.Equal(new[] { "dora", "Anna", "carl", "Bert" }, aData);
 		}
 		finally
 		{
