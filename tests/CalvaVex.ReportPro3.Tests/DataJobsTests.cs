@@ -391,4 +391,44 @@ public unsafe class DataJobsTests : IDisposable
 			End(oShell);
 		}
 	}
+
+	// the expression builder's tabs and buttons build the expression (a double click on a list's item puts it in
+	// at the caret); the report functions are called in the expression as the report reads its records
+	[Fact]
+	public void TheExpressionBuilderBuildsAFilterFromItsTabsAndCallsTheReportFunctions()
+	{
+		const uint WM_COMMAND = 0x0111, LBN_DBLCLK = 2;
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		try
+		{
+			rpDesigner oDesigner = NewReport(oShell, cPeople);
+			rpSection oSection = oDesigner.Section;
+			Action<cWindow, int, string> fDoubleClick = (oTab, nID, cItem) =>
+			{
+				var oList = Ctl<cListBox>(oTab, nID);
+				oList.CurrentItemNo = oList.FindStringExact(cItem, -1);
+				Assert.True(oList.CurrentItemNo >= 0, cItem);
+				W.SendMessage(oTab.Handle(), WM_COMMAND, (LBN_DBLCLK << 16) | (uint)nID, (int)(IntPtr)oList.Handle());
+			};
+			Run(() => oSection.Menu_SetFilter(), (typeof(rpExpBuilderDlg), w =>
+			{
+				var oBuilder = (rpExpBuilderDlg)w;
+				var oTabs = Ctl<cTabControl>(w, 100);
+				fDoubleClick(oTabs.GetPageFromIndex(0), 101, "People.Age");
+				Click(w, 112);                                          // >
+				oBuilder.ExpEdit.SelectedText = "30 ";
+				Click(w, 119);                                          // .AND.
+				fDoubleClick(oTabs.GetPageFromIndex(1), 100, "IsBetween( nValue , nMin , nMax )");
+				Assert.Equal("People.Age>30 .AND.IsBetween( nValue , nMin , nMax )", oBuilder.ExpEdit.TextValue);
+				oBuilder.ExpEdit.TextValue = "People.Age > 30 .AND. IsBetween( People.Age , 40 , 50 ) .AND. OccursIn( 'n', People.Name ) = 2";
+				oBuilder.OkBtn();
+			}));
+			Assert.Equal(new[] { "Anna" }, Read(oSection, "People.Name"));
+		}
+		finally
+		{
+			End(oShell);
+		}
+	}
 }
