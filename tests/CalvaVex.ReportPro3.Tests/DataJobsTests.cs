@@ -276,7 +276,7 @@ public unsafe class DataJobsTests : IDisposable
 	}
 
 	[Fact]
-	public void TheIndexTagAndSeekChosenForTheReportsTableStartItsRecords()
+	public void TheTableIndexTagAndSeekChosenForTheReportsTableGiveItsRecords()
 	{
 		string cCdx = Path.Combine(cDir, "people.cdx");
 		Assert.True(RT.DBUseArea(true, "DBFCDX", cPeople));
@@ -287,10 +287,12 @@ public unsafe class DataJobsTests : IDisposable
 		oShellWindow = oShell;
 		try
 		{
-			rpDesigner oDesigner = NewReport(oShell, cPeople);
+			rpDesigner oDesigner = NewReport(oShell, cOrders);
 			rpSection oSection = oDesigner.Section;
 			rpRDDTable oTable = oSection.oDataSource.oPrimary;
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cPeople);    // the open-table dialog's table
 			Run(() => oDesigner.Menu_SectionCFG(),
+				Command(() => oTable, "MENU_SETTABLE"),
 				Command(() => oTable, "MENU_SETPRIMARYINDEX"),
 				(typeof(rpIndexChangeDlg), w =>
 				{
@@ -305,8 +307,10 @@ public unsafe class DataJobsTests : IDisposable
 				}),
 				Command(() => oTable, "MENU_SETSEEK"), Expression("'BERT'"),
 				CloseDialog);
-			Assert.Equal(new[] { cCdx, "NAME", "'BERT'" }, new[] { oTable.cNtx, oTable.cNtxTag, oTable.cSeekExp });
-			Assert.Equal(new[] { "Bert", "carl", "dora" }, Read(oSection, "People.Name"));
+			Assert.Same(oTable, oSection.oDataSource.oPrimary);
+			// the table keeps its name in the report (the report's expressions name it)
+			Assert.Equal(new[] { cPeople, "people", "Orders", cCdx, "NAME", "'BERT'" }, new[] { oTable.cTable, oTable.cOrgName, oTable.cAbsName, oTable.cNtx, oTable.cNtxTag, oTable.cSeekExp });
+			Assert.Equal(new[] { "Bert", "carl", "dora" }, Read(oSection, "Orders.Name"));
 		}
 		finally
 		{
@@ -429,6 +433,61 @@ public unsafe class DataJobsTests : IDisposable
 		finally
 		{
 			End(oShell);
+		}
+	}
+
+	// Configure ReportPro lists the drivers and data-source plug-ins of RpWin.INI (beside the library) and keeps
+	// them on OK: the driver dialog of a table offers them, its table's driver chosen; the report's properties
+	// leave them as they are
+	[Fact]
+	public void ConfiguringReportProListsAndKeepsTheDriversOfRpWinIni()
+	{
+		string cIni = Path.Combine(Path.GetDirectoryName(typeof(rpDesigner).Assembly.Location), "RpWin.INI");
+		string[] aDrivers = { "DBF (NTX), DBFNTX", "DBF (CDX), DBFCDX", "SQL tables, ODBC, rpSQLTable" };
+		File.WriteAllText(cIni, "[DataDrivers]\r\n" + string.Concat(aDrivers.Select((c, i) => "RDD" + (i + 1) + "=" + c + "\r\n")));
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		try
+		{
+			rpDesigner oDesigner = NewReport(oShell, cPeople);
+			var aListed = new List<string>();
+			Run(() => oDesigner.Menu_ConfigureReportPro(), (typeof(DriverConfigDialog), w =>
+			{
+				var oList = Ctl<cListBox>(w, 116);
+				aListed.AddRange(Enumerable.Range(0, (int)oList.ItemCount).Select(i => oList.GetItemText(i)));
+				Click(w, 1);
+			}));
+			Assert.Equal(aDrivers, aListed);
+			var oIni = new cIniFile(cIni);
+			Assert.Equal(aDrivers, Enumerable.Range(1, 3).Select(i => oIni.GetString("DataDrivers", "RDD" + i, "")));
+
+			rpRDDTable oTable = oDesigner.Section.oDataSource.oPrimary;
+			string cSelected = null;
+			aListed.Clear();
+			Run(() => oDesigner.Menu_SectionCFG(), Command(() => oTable, "MENU_SETRDD"), (typeof(rpDBDriverDlg), w =>
+			{
+				var oList = Ctl<cListBox>(w, 100);
+				aListed.AddRange(Enumerable.Range(0, (int)oList.ItemCount).Select(i => oList.GetItemText(i)));
+				cSelected = oList.CurrentItem;
+				Click(w, 2);
+			}), CloseDialog);
+			Assert.Equal(new[] { "DBF (NTX)", "DBF (CDX)", "SQL tables" }, aListed);
+			Assert.Equal("DBF (CDX)", cSelected);                           // the table's driver
+
+			Run(() => oDesigner.Menu_ConfigureReport(), (typeof(rpReportCfgDlg), w =>
+			{
+				Ctl<cSingleLineEdit>(w, 101).TextValue = "People";
+				Click(w, 1);
+			}));
+			Assert.Equal("People", oDesigner.oRpReport.cReportTitle);
+			oIni = new cIniFile(cIni);
+			Assert.Equal(aDrivers, Enumerable.Range(1, 3).Select(i => oIni.GetString("DataDrivers", "RDD" + i, "")));
+		}
+		finally
+		{
+			End(oShell);
+			File.Delete(cIni);
+			PririZa.Functions.InitDataSourceList();
 		}
 	}
 }

@@ -67,7 +67,7 @@ public partial class rpDBDriverDlg : rpDialog
                 if (cSelDriver == oDS[nFld].Driver)
                 { 
     // Found the calling datasource, so select it
-                    oDCRddListBox.CurrentItem = cSelDriver;
+                    oDCRddListBox.CurrentItem = oDS[nFld].Name;
                 }
             }
         }
