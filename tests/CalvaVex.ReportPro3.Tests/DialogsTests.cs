@@ -205,4 +205,39 @@ public unsafe class DialogsTests : IDisposable
 		oDesigner.EndWindow();
 		oShell.Destroy();
 	}
+	[Fact]
+	public void GroupDialogDefinesAGroupOfTheSection()
+	{
+		var (oShell, oDesigner, oRect) = NewReportWithRectangle();
+		rpSection oSection = oDesigner.Section;
+		var aDrivers = new Dictionary<Type, Func<rpDialog, bool>>
+		{
+			[typeof(rpGroupDlg)] = oDialog =>
+			{
+				var oGroups = Ctl<cListBox>(oDialog, 106);
+				if (oGroups.ItemCount == 0)
+				{
+					W.PostMessage(W.GetDlgItem(oDialog.Handle(), 107), BM_CLICK, 0, 0);   // Define...
+					return false;
+				}
+				Click(oDialog, IDOK);
+				return true;
+			},
+			[typeof(rpDefineGroupDlg)] = oDialog =>
+			{
+				Ctl<cSingleLineEdit>(oDialog, 101).TextValue = "ByName";
+				Ctl<cSingleLineEdit>(oDialog, 103).TextValue = "Items.Name";
+				Click(oDialog, IDOK);
+				return true;
+			},
+		};
+		Drive(oShell, () => oSection.Menu_SelectGrouping(), aDrivers);
+
+		Assert.Equal(1u, RT.ALen(oSection.aGroups));
+		var oGroup = (rpGroup)__Usual.ToObject(oSection.aGroups[0]);
+		Assert.Equal("ByName", oGroup.cName);
+		Assert.Equal("Items.Name", oGroup.cExp);
+		oDesigner.EndWindow();
+		oShell.Destroy();
+	}
 }
