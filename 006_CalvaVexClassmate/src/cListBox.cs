@@ -251,10 +251,24 @@ namespace CalvaVex.Classmate
 			}
 		}
 
-		public virtual __Usual CurrentItemValue
+		// the value of the selected item kept when the window is destroyed (a dialog's values are read after its
+		// modal loop destroyed it)
+		protected __Usual uKeptValue;
+
+		public override int OnDestroy(cEvent oEvent)
+		{
+			uKeptValue = CurrentItemValue;
+			return base.OnDestroy(oEvent);
+		}
+
+		public virtual unsafe __Usual CurrentItemValue
 		{
 			get
 			{
+				if (!VeltaTro.Functions.IsWindow((void*)hWnd))
+				{
+					return uKeptValue;
+				}
 				int nItem = CurrentItemNo;
 				return nItem < 0 ? __Usual._NIL : GetItemValue((uint)nItem);
 			}

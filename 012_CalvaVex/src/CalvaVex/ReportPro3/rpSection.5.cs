@@ -479,6 +479,7 @@ namespace CalvaVex.ReportPro3
 			get { return nPaperWidth - aMargins[1] - aMargins[3]; }
 		}
 
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oWindow" })]
 		public virtual __Usual Menu_AddSection(params __Usual[] aNames)
 		{
 			__Usual oWindow = default(__Usual);
@@ -508,6 +509,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oWindow" })]
 		public virtual __Usual Menu_DeleteSection(params __Usual[] aNames)
 		{
 			__Usual oWindow = default(__Usual);
@@ -688,6 +690,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oWindow" })]
 		public virtual __Usual Menu_SetPrintWhen(params __Usual[] aNames)
 		{
 			__Usual oWindow = default(__Usual);
@@ -726,6 +729,7 @@ namespace CalvaVex.ReportPro3
 			return __Usual._NIL;
 		}
 
+		[Vulcan.Internal.ClipperCallingConvention(new string[] { "oWindow" })]
 		public virtual __Usual Menu_SetTrigger(params __Usual[] aNames)
 		{
 			__Usual oWindow = default(__Usual);

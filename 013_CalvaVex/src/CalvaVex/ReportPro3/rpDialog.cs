@@ -106,7 +106,7 @@ public partial class rpDialog : cDialog
 
     public override int OnCommand(cEvent oEvent)
     {
-        if (oEvent.wParam == 0 + 2)
+        if (oEvent.wParam == 0 + 2 && ActiveContextMenu == null)     // item 2 of a context menu is no Cancel
         {
             CancelBtn();
         }
