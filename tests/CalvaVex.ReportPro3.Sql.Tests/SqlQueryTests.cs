@@ -23,6 +23,17 @@ namespace CalvaVex.ReportPro3.Sql.Tests
 
 		static SqlQueryTests()
 		{
+			Setup();
+		}
+
+		static bool lSetup;
+
+		/// <summary>The server started, the odbc.ini written and named (ODBCINI), the tables made anew (once).</summary>
+		internal static void Setup()
+		{
+			if (lSetup)
+				return;
+			lSetup = true;
 			string root = Path.Combine(Path.GetDirectoryName(typeof(SqlQueryTests).Assembly.Location), "../../..");
 			Process.Start(new ProcessStartInfo("bash", "\"" + root + "/stubs/Advantage/start-postgres.sh\"") { UseShellExecute = false }).WaitForExit();
 			System.IO.Directory.CreateDirectory(Dir);
@@ -66,7 +77,7 @@ namespace CalvaVex.ReportPro3.Sql.Tests
 		}
 
 		/// <summary>Runs fAnswer on the first top-level window of type T while fAction runs (a modal dialog).</summary>
-		static void Answer<T>(Action fAction, Action<T> fAnswer) where T : class
+		internal static void Answer<T>(Action fAction, Action<T> fAnswer) where T : class
 		{
 			var oAnchor = new CalvaVex.Classmate.cSDI();
 			bool done = false;
@@ -91,7 +102,7 @@ namespace CalvaVex.ReportPro3.Sql.Tests
 		static T Field<T>(object o, string name) =>
 			(T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(o);
 
-		static rpSQLParameter Param(string name, string exp)
+		internal static rpSQLParameter Param(string name, string exp)
 		{
 			var oParam = new rpSQLParameter();
 			oParam.cName = name;
@@ -150,7 +161,7 @@ namespace CalvaVex.ReportPro3.Sql.Tests
 		}
 
 		/// <summary>The rows a report over the section reads: the fields of its expression, as the report evaluates them.</summary>
-		static System.Collections.Generic.List<string> Report(rpBaseSection oSection, string exp)
+		internal static System.Collections.Generic.List<string> Report(rpBaseSection oSection, string exp)
 		{
 			rpDataSource oDS = oSection.oDataSource;
 			oDS.RebuildTableList();
@@ -185,36 +196,6 @@ namespace CalvaVex.ReportPro3.Sql.Tests
 			__Usual u = FieldGet(FieldPos(name));
 			__popWorkarea();
 			return u;
-		}
-
-		[Fact]
-		public void ReportWithAnSqlQuerySavedAndOpenedAgain()
-		{
-			var aNames = new __Array();
-			OrdersQuery(out var oSection, aNames);
-			string rpt = Path.Combine(Dir, "sql.rpt");
-			var oOut = new rpFileIO();
-			Assert.True(oOut.FileCreate(rpt));
-			Assert.True(oSection.ExportCfg(oOut));
-			Assert.True(oOut.FileClose());
-			oSection.Destroy(aNames);
-
-			var oRead = new rpBaseSection();
-			var oIn = new rpFileIO();
-			Assert.True(oIn.FileOpen(rpt, 0u));
-			Assert.True(oRead.ImportCfg(oIn, new __VOFloat(1.0, 0, 0), new __VOFloat(1.0, 0, 0), Dir, Dir, ""));
-			oIn.FileClose();
-			var oQuery = (rpSQLQuery)oRead.oDataSource.oPrimary;
-			var oParam = (rpSQLParameter)__Usual.ToObject(oQuery.aSQLParams[0]);
-			var oOrders = (rpSQLTable)__Usual.ToObject(oQuery.oPrimary.aChildTables[0]);
-			Assert.Equal(new[] { Dsn, "\"Orders\".\"qty\" >= minqty", "\"Orders\".\"qty\"", "MINQTY", "1 + 1", "rpsql.customers", "rpsql.orders", "custid;Custid", "id;Id", "=" },
-				new[] { oQuery.cDriver, oQuery.cSQLFilter, oQuery.cSQLOrderBy, oParam.cName, oParam.cExp, oQuery.oPrimary.cTable, oOrders.cTable, oOrders.cRelationExp, oOrders.cParentExp, oOrders.cRelOp });
-			Assert.Equal("\"Customers\".\"id\" = \"Orders\".\"custid\"", oQuery.cSQLWhere);
-
-			// connecting logs in again with the login kept in the report; the report reads the same rows
-			Assert.True(oRead.Connect2Source(null, Dir, Dir, new __Array()));
-			Assert.Equal(3, Report(oRead, RowExp).Count);
-			oRead.Destroy(new __Array());
 		}
 
 		[Fact]

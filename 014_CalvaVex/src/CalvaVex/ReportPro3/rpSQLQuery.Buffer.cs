@@ -44,8 +44,16 @@ namespace CalvaVex.ReportPro3
 			{
 				throw oStmt.Error;
 			}
+			__Array aStruct = DBFBufferStruct;
+			if (ALen(aStruct) == 0)
+			{
+				// no column is used (the report's fields not tagged yet): nothing to buffer, no rows to read
+				nBufferType = 1;
+				lEOF = true;
+				return true;
+			}
 			cTable = PririZa.Functions.TempFile("DBF");
-			DBCreate(cTable, DBFBufferStruct, "DBFNTX");
+			DBCreate(cTable, aStruct, "DBFNTX");
 			nArea = (int)PririZa.Functions.OpenRDDTable(true, "DBFNTX", cTable, "", false, false, false);
 			nBufferType = 2;
 			ForceFillBuffer();
