@@ -14,7 +14,7 @@ namespace CalvaVex.ReportPro3
             oDCTableList = new cComboBox(rpDlgLayout.Ctl(this, 101, 10, 36, 300, 150));
             oDCFieldList = new cDragDropListBox(rpDlgLayout.Ctl(this, 102, 10, 62, 300, 120));
             oCCBrowseBtn = new cSpeedButton(rpDlgLayout.Ctl(this, 103, 10, 188, 300, 24));
-            oCCCloseBtn = new cPushButton(rpDlgLayout.Ctl(this, 2, 10, 216, 80, 24));
+            oCCCloseBtn = new cPushButton(rpDlgLayout.Ctl(this, 104, 10, 216, 80, 24));
         }
 
         private const int IDC_ARROW = 32512;
@@ -51,7 +51,7 @@ namespace CalvaVex.ReportPro3
             }
         }
 
-        public virtual void CloseBtn()
+        public override void CloseBtn()
         {
             rpDesigner designer = (rpDesigner)oParent;
             designer.FieldWizardShow(false);
