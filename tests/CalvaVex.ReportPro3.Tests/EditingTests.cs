@@ -10,6 +10,7 @@ using Vulcan;
 using Xunit;
 using RT = VulcanRTFuncs.Functions;
 using W = VeltaTro.Functions;
+using Rdd = PririZa.Functions;
 
 // Editing a new report's objects and sections from its window: the objects' context menu (right button, the item
 // chosen through WIN32STUB_POPUPMENU) cuts, copies, pastes, deletes, orders, aligns and sizes them, Edit Undo
@@ -308,5 +309,117 @@ public unsafe class EditingTests : IDisposable
 		SectionCommand(oDesigner, oMaster, "MENU_TOGGLEHDRFTRBANDS");
 		Assert.False(oMaster.lHdrFtrBands);
 		Assert.Equal(new[] { 500, 1002 }, Enumerable.Range(0, (int)RT.ALen(oMaster.aBands)).Select(i => ((rpBand)__Usual.ToObject(oMaster.aBands[i])).nBandType).ToArray());
+	}
+
+	// the band bar's menu at the handle of the band oBand (or, with lOff, below it, where the units' menu shows),
+	// its item nID chosen
+	static void BandBarMenu(rpDesigner oDesigner, rpBand oBand, bool lOff, int nID)
+	{
+		int y = oBand.nDevicePosition + oBand.nDeviceHeight - oDesigner.oBandBar.WindowArea.Top + (lOff ? 40 : 5);
+		Environment.SetEnvironmentVariable("WIN32STUB_POPUPMENU", nID.ToString());
+		W.SendMessage(oDesigner.oBandBar.Handle(), WM_RBUTTONDOWN, 2, MakeLParam(5, y));
+		Environment.SetEnvironmentVariable("WIN32STUB_POPUPMENU", null);
+	}
+
+	[Fact]
+	public void ViewTogglesUnitsAndTheBandsHeightAndPadding()
+	{
+		rpDesigner oDesigner = NewReport();
+		rpReport oReport = oDesigner.Section.oRpReport;
+		bool lGrid = oReport.lGridOn, lSnap = oReport.lSnapOn, lProof = oReport.lProofOn;
+		W.SendMessage(oDesigner.Handle(), WM_COMMAND, 10048, 0);           // View: Grid, Snap to Grid, Proof Mode
+		W.SendMessage(oDesigner.Handle(), WM_COMMAND, 10049, 0);
+		W.SendMessage(oDesigner.Handle(), WM_COMMAND, 10050, 0);
+		Assert.Equal(new[] { !lGrid, !lSnap, !lProof }, new[] { oReport.lGridOn, oReport.lSnapOn, oReport.lProofOn });
+		W.SendMessage(oDesigner.Handle(), WM_COMMAND, 10050, 0);
+		Assert.Equal(lProof, oReport.lProofOn);
+
+		// the band bar's menu: centimetres, then the body band 2.54 cm high (one inch); padding 0.5 inches
+		rpBand oBody = Band(oDesigner.Section, 500);
+		BandBarMenu(oDesigner, Band(oDesigner.Section, 1002), true, 799);
+		try
+		{
+			Assert.Equal(2.54, (double)WelnoRix.Functions.TWIPS2User(1440), 2);
+			Assert.Equal(1440, WelnoRix.Functions.User2TWIPS(new __VOFloat(2.54, 0, 2)));
+			Drive(() => BandBarMenu(oDesigner, oBody, false, 809), new Dictionary<Type, Func<rpDialog, bool>>
+			{
+				[typeof(rpBandHeightDlg)] = oDialog => { Ctl<cMaskedEdit>(oDialog, 101).Value = 2.54; Click(oDialog, IDOK); return true; },
+			});
+			Assert.Equal(1440, oBody.nBandHeight);
+		}
+		finally
+		{
+			BandBarMenu(oDesigner, Band(oDesigner.Section, 1002), true, 800);   // inches again
+		}
+		Assert.Equal(1.0, (double)WelnoRix.Functions.TWIPS2User(1440), 2);
+		Drive(() => BandBarMenu(oDesigner, oBody, false, 810), new Dictionary<Type, Func<rpDialog, bool>>
+		{
+			[typeof(rpBandPaddingDlg)] = oDialog => { Ctl<cMaskedEdit>(oDialog, 100).Value = 0.5; Click(oDialog, IDOK); return true; },
+		});
+		Assert.Equal(720, oBody.nBandPadding);
+	}
+
+	// the expression builder: the expression typed, OK
+	static Func<rpDialog, bool> Expression(string cText)
+	{
+		return oDialog =>
+		{
+			var oBuilder = (rpExpBuilderDlg)oDialog;
+			oBuilder.ExpEdit.TextValue = cText;
+			oBuilder.OkBtn();
+			return true;
+		};
+	}
+
+	[Fact]
+	public void PrintWhenExpressionsAndAVariableUsedInAField()
+	{
+		rpDesigner oDesigner = NewReport();
+		rpSection oSection = oDesigner.Section;
+		rpBand oBody = Band(oSection, 500);
+		// the section's print-when, from its menu in the section dialog, entered in the expression builder
+		int nStep = 0;
+		Drive(() => oDesigner.Menu_SectionCFG(), new Dictionary<Type, Func<rpDialog, bool>>
+		{
+			[typeof(rpSectionCfgDlg)] = oDialog =>
+			{
+				if (nStep++ == 0)
+				{
+					SectionMenu(oDialog, oSection, "MENU_SETPRINTWHEN");
+					return false;
+				}
+				Environment.SetEnvironmentVariable("WIN32STUB_POPUPMENU", null);
+				Click(oDialog, IDCANCEL);
+				return true;
+			},
+			[typeof(rpExpBuilderDlg)] = Expression("Items.Qty > 3"),
+		});
+		Assert.Equal("Items.Qty > 3", oSection.cPrintWhen);
+		Assert.Equal(false, (bool)Rdd.ExecuteCodeBlock(oSection.bPrintWhen));      // the table's phantom record: 0
+
+		// an object's print-when from its menu
+		rpRectangle oRect = Draw(oDesigner, "Menu_SelectToolRectangle", oDesigner.WorkArea.Left + 40, oBody.nDevicePosition + 10);
+		Drive(() => Execute(oDesigner, "MENU_SETPRINTWHEN", oRect), new Dictionary<Type, Func<rpDialog, bool>> { [typeof(rpExpBuilderDlg)] = Expression("Items.Qty = 0") });
+		Assert.Equal("Items.Qty = 0", oRect.PrintWhenExp);
+		Assert.Equal(true, (bool)Rdd.ExecuteCodeBlock(oRect.PrintWhenBlk));
+
+		// a variable of the report, defined in the variables dialog, used by a field's expression
+		Drive(() => oSection.Menu_SpecifyVariables(), new Dictionary<Type, Func<rpDialog, bool>>
+		{
+			[typeof(rpVariablesDlg)] = oDialog =>
+			{
+				Ctl<cSingleLineEdit>(oDialog, 102).TextValue = "Greeting";
+				Ctl<cSingleLineEdit>(oDialog, 106).TextValue = "'Hello'";
+				Ctl<cSingleLineEdit>(oDialog, 111).TextValue = "'Hello'";            // updated (constant)
+				Click(oDialog, IDOK);
+				return true;
+			},
+		});
+		Assert.Equal(1u, RT.ALen(oSection.aVars));
+		var oField = new rpField(oBody, new cPoint(0, 0), new cDimension(1440, 300));
+		oField.SetFieldSpecs("Greeting", oSection.ExpBlk(null, 0, null, 0, "Greeting"), false, 0, "", false, true);
+		oBody.AddDrawObject(oField);
+		Rdd.VariablesReset(oSection.aVars, new __Symbol("REPORT"));
+		Assert.Equal("Hello", (string)Rdd.ExecuteCodeBlock(oField.ExpBlk));
 	}
 }
