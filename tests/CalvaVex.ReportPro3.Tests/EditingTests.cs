@@ -422,4 +422,51 @@ public unsafe class EditingTests : IDisposable
 		Rdd.VariablesReset(oSection.aVars, new __Symbol("REPORT"));
 		Assert.Equal("Hello", (string)Rdd.ExecuteCodeBlock(oField.ExpBlk));
 	}
+
+	[Fact]
+	public void ATriggeredSectionIsAddedWithItsTriggerFromTheExpressionBuilder()
+	{
+		rpDesigner oDesigner = NewReport();
+		rpSection oMaster = oDesigner.Section;
+		string cOrders = Path.Combine(cDir, "orders.dbf");
+		Assert.True(RT.DBCreate(cOrders, new __Array(new __Array("NAME", "C", 10, 0), new __Array("AMOUNT", "N", 8, 2)), "DBFCDX"));
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cOrders);
+		int nStep = 0;
+		// Add Section: a standard section, triggered, its table orders.dbf, its trigger typed in the builder
+		Drive(() => oDesigner.Menu_SectionCFG(), new Dictionary<Type, Func<rpDialog, bool>>
+		{
+			[typeof(rpSectionCfgDlg)] = oDialog =>
+			{
+				if (nStep++ == 0)
+				{
+					SectionMenu(oDialog, oMaster, "MENU_ADDSECTION");
+					return false;
+				}
+				Environment.SetEnvironmentVariable("WIN32STUB_POPUPMENU", null);
+				Click(oDialog, IDCANCEL);
+				return true;
+			},
+			[typeof(rpSectionTypeDlg)] = oDialog =>
+			{
+				Ctl<cListBox>(oDialog, 100).CurrentItemValue = 4859;              // standard section
+				Ctl<cCheckBox>(oDialog, 101).Checked = true;                      // triggered
+				Click(oDialog, IDOK);
+				return true;
+			},
+			[typeof(rpDBDriverDlg)] = oDialog =>
+			{
+				var oList = Ctl<cListBox>(oDialog, 100);
+				oList.CurrentItemNo = oList.FindStringExact("DBF (CDX)", -1);
+				Click(oDialog, IDOK);
+				return true;
+			},
+			[typeof(rpExpBuilderDlg)] = Expression("Items.Qty > 0"),
+		});
+		Assert.Equal(2u, RT.ALen(oDesigner.Sections));
+		var oChild = (rpSection)__Usual.ToObject(oDesigner.Sections[1]);
+		Assert.Same(oMaster, oChild.oParSection);
+		Assert.Equal(1u, RT.ALen(oMaster.aSections));
+		Assert.Equal("Items.Qty > 0", oChild.cTriggerExp);
+		Assert.Equal(false, (bool)Rdd.ExecuteCodeBlock(oChild.bTriggerBlk));
+	}
 }

@@ -39,7 +39,7 @@ namespace CalvaVex.ReportPro3
 
 			if (oCrossTabSection.SelectSource(oWindow, oRpReport.cDataDict, oDesigner.Names, true))
 			{
-				if (lTriggered || ((rpSection)oCrossTabSection).SetTrigger(oWindow))
+				if (!lTriggered || ((rpSection)oCrossTabSection).SetTrigger(oWindow))
 				{
 					aSections = oDesigner.Sections;
 					rpGroup oGroup;
@@ -182,7 +182,7 @@ namespace CalvaVex.ReportPro3
 
 			if (oLabelSection.SelectSource(oWindow, oRpReport.cDataDict, oDesigner.Names, true))
 			{
-				if (lTriggered || oLabelSection.SetTrigger(oWindow))
+				if (!lTriggered || oLabelSection.SetTrigger(oWindow))
 				{
 					if (oLabelSection.SelectLabelType(oWindow))
 					{
@@ -311,7 +311,7 @@ namespace CalvaVex.ReportPro3
 
 			if (oStandardSection.SelectSource(oWindow, oRpReport.cDataDict, oDesigner.Names, true))
 			{
-				if (lTriggered || oStandardSection.SetTrigger(oWindow))
+				if (!lTriggered || oStandardSection.SetTrigger(oWindow))
 				{
 					aSections = oDesigner.Sections;
 					uint dwCnt = ALen(aSections);
