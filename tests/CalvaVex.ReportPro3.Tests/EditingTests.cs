@@ -196,6 +196,11 @@ public unsafe class EditingTests : IDisposable
 		Assert.Equal(new[] { typeof(rpRectangle), typeof(rpEllipse) }, Objects(oBody).Select(o => o.GetType()).ToArray());
 		W.SendMessage(oDesigner.Handle(), WM_COMMAND, 10023, 0);    // and the delete before it: one step each
 		Assert.Equal(4, Objects(Band(oDesigner.Section, 500)).Length);
+
+		oDesigner.Section.Menu_SelectAll();                           // Select All and the Delete key
+		W.SendMessage(oDesigner.Handle(), 0x0100 /* WM_KEYDOWN */, 0x2E /* VK_DELETE */, 0);
+		W.SendMessage(oDesigner.Handle(), 0x0101 /* WM_KEYUP */, 0x2E, 0);
+		Assert.Empty(Objects(Band(oDesigner.Section, 500)));
 	}
 
 	// the context menu's command symMethod (an item of the objects' own part of it) on the objects aObjects
@@ -357,6 +362,9 @@ public unsafe class EditingTests : IDisposable
 			[typeof(rpBandPaddingDlg)] = oDialog => { Ctl<cMaskedEdit>(oDialog, 100).Value = 0.5; Click(oDialog, IDOK); return true; },
 		});
 		Assert.Equal(720, oBody.nBandPadding);
+		W.SendMessage(oDesigner.Handle(), WM_COMMAND, 10023, 0);           // Undo: the padding, not the height
+		Assert.Equal(0, Band(oDesigner.Section, 500).nBandPadding);
+		Assert.Equal(1440, Band(oDesigner.Section, 500).nBandHeight);
 	}
 
 	// the expression builder: the expression typed, OK
