@@ -154,5 +154,138 @@ public unsafe class ExportTests : IDisposable
 		Assert.Contains(" l\nS", cPdf);             // the lines
 		Assert.Contains(" re\nf", cPdf);            // the rectangle's fill
 		oReport.Close();
+	
+	}
+
+	// sales.dbf: 30 records over three regions (10 each), quantities 1..30
+	string Table()
+	{
+		string cTable = Path.Combine(cDir, "sales.dbf");
+		Assert.True(RT.DBCreate(cTable, new __Array(new __Array("REGION", "C", 8, 0), new __Array("ITEM", "C", 10, 0), new __Array("QTY", "N", 5, 0)), "DBFCDX"));
+		Assert.True(RT.DBUseArea(true, "DBFCDX", cTable, "SALES", false, false));
+		string[] aRegions = { "East", "North", "West" };
+		for (int i = 1; i <= 30; i++)
+		{
+			RT.DBAppend();
+			RT.VODBFieldPut(1u, aRegions[(i - 1) / 10]);
+			RT.VODBFieldPut(2u, "Item" + i.ToString("00"));
+			RT.VODBFieldPut(3u, i);
+		}
+		RT.DBCloseArea();
+		return cTable;
+	}
+
+	static rpField Field(rpBand oBand, string cExp, int nLeft, int nTop)
+	{
+		var oField = new rpField(oBand, new cPoint(nLeft, nTop), new cDimension(1440, 240));
+		oField.SetFieldSpecs(cExp, __Usual._NIL, false, 0u, "", false, true);
+		oBand.AddDrawObject(oField);
+		return oField;
+	}
+
+	// the report: a section over sales.dbf grouped by region; the body shows each item and quantity, the group's
+	// footer the region's total (a variable reset with the group)
+	rpReport SalesReport()
+	{
+		string cTable = Table();
+		var oReport = new rpReport(new __Usual[0]);
+		oReport.cRptFile = Path.Combine(cDir, "Sales.rpt");
+		var oSection = new rpSection(new __Usual[] { oReport, 1 });
+		RT.AAdd(oReport.aSections, oSection);
+		var oDS = new rpDataSource(oSection, "");
+		oSection.oDataSource = oDS;
+		var oTable = new rpRDDTable(oDS, "DBFCDX", "", __Usual._NIL);
+		Assert.True(oTable.SelectSource(null, "DBFCDX", cTable, "", new __Array()));
+		oDS.oPrimary = oTable;
+		oDS.RebuildTableList();
+		var oGroup = new rpGroup();
+		oGroup.cName = "Region";
+		oGroup.cExp = "Sales.Region";
+		RT.AAdd(oSection.aGroups, oGroup);
+		// the group's header and footer bands where ConfigureGrouping puts them (it also sizes a designer's scroll bar)
+		var aBands = Enumerable.Range(0, (int)RT.ALen(oSection.aBands)).Select(i => (rpBand)__Usual.ToObject(oSection.aBands[i])).ToList();
+		aBands.Insert(aBands.FindIndex(b => b.nBandType == 500), new rpBand(new __Usual[] { oSection, 0u, "Group Header Region", 0 }));
+		aBands.Insert(aBands.FindIndex(b => b.nBandType == 500) + 1, new rpBand(new __Usual[] { oSection, 1000u, "Group Footer Region", 0 }));
+		oSection.aBands = new __Array(aBands.Select(b => __Usual.op_Implicit((object)b)).ToArray());
+		oSection.CalcBandPosition();
+		Field(Band(oSection, 0), "Sales.Region", 0, 0);
+		Field(Band(oSection, 500), "Sales.Item", 0, 0);
+		Field(Band(oSection, 500), "Sales.Qty", 2000, 0);
+		return oReport;
+	}
+
+	static string[] Pages(string cDir)
+	{
+		return Directory.GetFiles(cDir, "*.emf").OrderBy(f => f.Length).ThenBy(f => f).Select(f => EmfText(File.ReadAllBytes(f))).ToArray();
+	}
+
+	[Fact]
+	public void ARunReportPrintsItsRecordsOnPagesWithTheirGroups()
+	{
+		rpReport oReport = SalesReport();
+		Assert.True(oReport.Print());
+		Pump(() => oReport.oPrinter.Mode == cPrinter.PM_IDLE);
+		string[] aPages = Pages(cDir);
+		Assert.Equal(2, aPages.Length);                                         // the body bands go on to a second page
+		Assert.StartsWith("East    |Item01    |1|Item02    |2|", aPages[0]);
+		string cAll = string.Join("", aPages);
+		// every record once, in order, a group's header before its first record
+		Assert.Equal(string.Join("", Enumerable.Range(1, 30).Select(i => (i == 1 ? "East    |" : i == 11 ? "North   |" : i == 21 ? "West    |" : "") + "Item" + i.ToString("00") + "    |" + i + "|")), cAll);
+		oReport.Close();
+	}
+
+	[Fact]
+	public void TheReportExportsToEachFormatAndItsArchiveOpensInTheViewerAndRpa2Pdf()
+	{
+		rpReport oReport = SalesReport();
+		foreach (string cName in new[] { "sales.txt", "sales.rtf", "sales.html" })
+		{
+			string cText = File.ReadAllText(Export(oReport, "RPEXPORT" + (cName.EndsWith("txt") ? "ASCII" : Path.GetExtension(cName).Substring(1).ToUpper()), cName));
+			Assert.True(cText.Contains("Item01") && cText.Contains("West") && cText.Contains("Item30"), cName);
+		}
+		string cPdf = PdfContents(File.ReadAllBytes(Export(oReport, "RPEXPORTPDF", "sales.pdf")));
+		Assert.Contains("(Item01    ) Tj", cPdf);
+		Assert.Contains("(Item30    ) Tj", cPdf);
+		string cRpa = Export(oReport, "RPEXPORTRPA", "sales.rpa");
+		oReport.Close();
+
+		// the archive: its pages in their order
+		Assert.True(rpExportRPA.ReadPage(cRpa, 3, null) == null);
+		void* hPage = rpExportRPA.ReadPage(cRpa, 2, null);
+		byte[] aPage = new byte[W.GetEnhMetaFileBits(hPage, 0, null)];
+		fixed (byte* p = aPage)
+		{
+			W.GetEnhMetaFileBits(hPage, (uint)aPage.Length, p);
+		}
+		W.DeleteEnhMetaFile(hPage);
+		Assert.EndsWith("Item30    |30|", EmfText(aPage));
+
+		// the designer's shell opens it in the archive viewer, which pages through it
+		var oShell = new rpBaseMDIShell();
+		Assert.True(oShell.OpenReportArchive(cRpa));
+		var oViewer = (rpArchiveViewerMDIChild)oShell.GetActiveMDIChild();
+		var oControl = (rpArchiveViewerControl)typeof(rpArchiveViewerMDIChild).GetField("oViewerControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oViewer);
+		var aViewPages = (__Array)typeof(rpArchiveViewerControl).GetField("aPages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oControl);
+		Func<int> nShown = () => ((rpAViewerPage)__Usual.ToObject(aViewPages[0])).nPageNo;
+		Assert.Equal(2, oControl.LastPageNo);
+		Assert.Equal(1, nShown());
+		oControl.OnToolbarNextPage();
+		Assert.Equal(2, nShown());
+		oControl.OnToolbarNextPage();
+		Assert.Equal(2, nShown());                                                   // no page after the last
+		oControl.OnToolbarFirstPage();
+		Assert.Equal(1, nShown());
+		oControl.OnToolbarLastPage();
+		Assert.Equal(2, nShown());
+		oViewer.EndWindow();
+		oShell.Destroy();
+
+		// Rpa2Pdf: the archive to a PDF without a window, logged
+		string cExe = Path.Combine(Path.GetDirectoryName(typeof(ExportTests).Assembly.Location), "Rpa2Pdf.exe");
+		string cOut = Path.Combine(cDir, "rpa2pdf.pdf");
+		var oRun = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + cExe + "\" -RPA:" + cRpa + " -PDF:" + cOut) { UseShellExecute = false });
+		Assert.True(oRun.WaitForExit(60000));
+		Assert.Contains("(Item30    ) Tj", PdfContents(File.ReadAllBytes(cOut)));
+		Assert.Contains("RPA loaded", File.ReadAllText(Path.Combine(Path.GetDirectoryName(cExe), "Rpa2Pdf.log")));
 	}
 }

@@ -13,7 +13,7 @@ namespace CalvaVex.ReportPro3
 		}
 
 		//
-		public override void InitParams(string cFileName)
+		public virtual void InitParams(string cFileName)
 		{
 			this.Caption = "ReportPro Archive Viewer";
 

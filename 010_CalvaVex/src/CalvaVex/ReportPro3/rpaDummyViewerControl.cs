@@ -66,11 +66,11 @@ namespace CalvaVex.ReportPro3
 		//******************************************************************************
 		// DoExport()
 		//******************************************************************************
-		public override void DoExport(string sPDF)
+		public virtual void DoExport(string sPDF)
 		{
 			rpAPrintServer oServer;
 
-			AppendLineToFile(LogFile, "   start export");
+			cAppEx.AppendLineToFile(LogFile, "   start export");
 			try
 			{
 				oServer = new rpaDummyPrintServer();
@@ -83,10 +83,16 @@ namespace CalvaVex.ReportPro3
 				if (oServer.InitParams(this, oPrinter, cRptTitle))
 				{
 					oPrinter.PrintExport();
+					// the export runs from its modeless dialog's timer: its messages are handled until it ends
+					while (oPrinter.PrintWindow != null)
+					{
+						CalvaVex_Classmate_Gui.Functions.GetAppObject().ExecWhileEvents();
+						System.Threading.Thread.Sleep(10);
+					}
 				}
 				else
 				{
-					AppendLineToFile(LogFile, "   DoExport   oServer:InitParams  failed");
+					cAppEx.AppendLineToFile(LogFile, "   DoExport   oServer:InitParams  failed");
 				}
 
 				oServer.Destroy();
@@ -95,10 +101,10 @@ namespace CalvaVex.ReportPro3
 			}
 			catch (Exception e)
 			{
-				AppendLineToFile(LogFile, "   DoExport '" + sPDF + "'  exception: " + e.ToString());
+				cAppEx.AppendLineToFile(LogFile, "   DoExport '" + sPDF + "'  exception: " + e.ToString());
 			}
 
-			AppendLineToFile(LogFile, "   finished export");
+			cAppEx.AppendLineToFile(LogFile, "   finished export");
 		}
 	}
 }

@@ -45,9 +45,9 @@ public class cAppEx : cApp
 		assem = Assembly.GetExecutingAssembly();
 		info = new FileInfo(assem.ManifestModule.FullyQualifiedName);
 		cFile = info.DirectoryName;
-		if (VulcanRTFuncs.Functions.Right(cFile, 1u) != "\\")
+		if (VulcanRTFuncs.Functions.Right(cFile, 1u) != Path.DirectorySeparatorChar.ToString())
 		{
-			cFile += "\\";
+			cFile += Path.DirectorySeparatorChar.ToString();
 		}
 		cFile += "Rpa2Pdf.log";
 
@@ -115,7 +115,7 @@ public class cAppEx : cApp
 	//******************************************************************************
 	// AppendLineToFile()
 	//******************************************************************************
-	public override void AppendLineToFile(string cFile, string cData)
+	public static void AppendLineToFile(string cFile, string cData)
 	{
 		try
 		{

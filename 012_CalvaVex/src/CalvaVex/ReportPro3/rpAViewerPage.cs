@@ -496,7 +496,10 @@ public class rpAViewerPage : cCustomControl
 
 	public override int OnSize(cSizeEvent oEvent)
 	{
-		CalcPageSize();
+		if (oVScrollBar != null)    // not while the page's window is being made (its scroll bars come after it)
+		{
+			CalcPageSize();
+		}
 
 		return base.OnSize(oEvent);
 	}
