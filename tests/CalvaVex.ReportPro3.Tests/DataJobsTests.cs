@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using CalvaVex.Classmate;
 using CalvaVex.ReportPro3;
 using Vulcan;
+using Vulcan.VO;
 using Xunit;
 using RT = VulcanRTFuncs.Functions;
 using W = VeltaTro.Functions;
@@ -488,6 +489,91 @@ public unsafe class DataJobsTests : IDisposable
 			End(oShell);
 			File.Delete(cIni);
 			PririZa.Functions.InitDataSourceList();
+		}
+	}
+
+	// the texts the report prints (the stand-in printer's .emf pages), each ended by '|'
+	string Printed(rpReport oReport)
+	{
+		Environment.SetEnvironmentVariable("WIN32STUB_PRINTER_DIR", cDir);
+		try
+		{
+			Assert.True(oReport.Print());
+			_winMSG sMsg;
+			for (DateTime dEnd = DateTime.Now.AddSeconds(10); oReport.oPrinter.Mode != cPrinter.PM_IDLE && DateTime.Now < dEnd; System.Threading.Thread.Sleep(10))
+			{
+				while (W.PeekMessage(&sMsg, null, 0, 0, 1))
+				{
+					W.TranslateMessage(&sMsg);
+					W.DispatchMessage(&sMsg);
+				}
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("WIN32STUB_PRINTER_DIR", null);
+		}
+		var sText = new System.Text.StringBuilder();
+		foreach (string cFile in Directory.GetFiles(cDir, "*.emf").OrderBy(f => f))
+		{
+			byte[] b = File.ReadAllBytes(cFile);
+			for (int nOff = 0; nOff + 8 <= b.Length;)
+			{
+				uint nType = BitConverter.ToUInt32(b, nOff), nSize = BitConverter.ToUInt32(b, nOff + 4);
+				if (nType == 84 /* EMR_EXTTEXTOUTW */)
+				{
+					sText.Append(System.Text.Encoding.Unicode.GetString(b, nOff + BitConverter.ToInt32(b, nOff + 48), 2 * BitConverter.ToInt32(b, nOff + 44)).Trim()).Append('|');
+				}
+				if (nType == 14 || nSize < 8) break;
+				nOff += (int)nSize;
+			}
+			File.Delete(cFile);
+		}
+		return sText.ToString();
+	}
+
+	// The rule the jobs rest on: the report, as it prints, reads its primary table from the seek value on in the
+	// order of the index tag, and for each record the child table's record of the relation
+	[Fact]
+	public void TheReportPrintsFromTheSeekOnEachRecordWithItsRelatedChildRecord()
+	{
+		string cCdx = Path.Combine(cDir, "orders.cdx");
+		Assert.True(RT.DBUseArea(true, "DBFCDX", cOrders));
+		Assert.True(RT.OrdCreate(cCdx, "ITEM", "ITEM"));
+		RT.DBCloseArea();
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		try
+		{
+			rpDesigner oDesigner = NewReport(oShell, cOrders);
+			rpSection oSection = oDesigner.Section;
+			rpRDDTable oTable = oSection.oDataSource.oPrimary;
+			oTable.cNtx = cCdx;
+			oTable.cNtxTag = "ITEM";
+			oTable.UseIndex(__Usual._NIL, false);
+			oTable.SeekExpression = "'d'";
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cPeople);
+			Run(() => oDesigner.Menu_SectionCFG(),
+				Command(() => oTable, "MENU_ADDTABLE"), Driver("DBF (CDX)"),
+				Command(() => (rpRDDTable)__Usual.ToObject(oTable.aChildTables[0]), "MENU_SETRELATIONSHIP"),
+				(typeof(rpRDDRelationshipDlg), w =>
+				{
+					Ctl<cTextControl>(w, 101).Caption = "Orders.Custid";
+					Ctl<cTextControl>(w, 104).Caption = "People.Id";
+					Click(w, 1);
+				}),
+				CloseDialog);
+			rpBand oBody = Enumerable.Range(0, (int)RT.ALen(oSection.aBands)).Select(i => (rpBand)__Usual.ToObject(oSection.aBands[i])).Single(b => b.nBandType == 500);
+			var oField = new rpField(oBody, new cPoint(0, 0), new cDimension(4320, 300));
+			oField.Expression = "Trim(Orders.Item) + ' ' + Trim(People.Name)";
+			oBody.AddDrawObject(oField);
+			oDesigner.oRpReport.ValidateExpressions();                 // as the designer does after a change
+			oDesigner.oRpReport.cRptFile = Path.Combine(cDir, "Orders.rpt");
+			Assert.Equal("desk dora|lamp Bert|", Printed(oDesigner.oRpReport));
+		}
+		finally
+		{
+			End(oShell);
 		}
 	}
 }

@@ -173,6 +173,7 @@ namespace CalvaVex.ReportPro3
 				this.lSnapOn = false;
 				this.lProofOn = true;
 				this.oPrinter = new rpPrinter(parent, __Usual.op_Implicit(this));
+				((cHDC)this.oPrinter).UnitOfMeasure = 5;   // TWIPS, as the sections read the paper and margins
 				if (!(this.oPrinter.IsValid))
 				{
 					PririZa.Functions.ErrorMsg((__Usual)this.oParent, PririZa.Functions.rpLangString(4203U), PririZa.Functions.rpLangString(4317U));
