@@ -235,6 +235,37 @@ public unsafe class ExportTests : IDisposable
 	}
 
 	[Fact]
+	public void ThePreviewPagesThroughTheReportAndZooms()
+	{
+		rpReport oReport = SalesReport();
+		var oShell = new rpBaseMDIShell();
+		oReport.oParent = oShell;
+		oReport.oPrinter.PreviewWindowClass = RT.String2Symbol("CalvaVex.ReportPro3.rpPrintPreviewMDIChild");     // as the designer sets it
+		Assert.True(oReport.Preview());
+		var oPreview = (rpPrintPreviewMDIChild)oReport.oPrinter.PrintWindow;
+		var oControl = (cPreviewControl)typeof(rpPrintPreviewMDIChild).BaseType.GetField("oPreviewControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oPreview);
+		Pump(() => oControl.FirstPageNo == 1);
+		Assert.Equal(1, oControl.FirstPageNo);
+		oPreview.Menu_PageNext();
+		Pump(() => oControl.FirstPageNo == 2);
+		Assert.Equal(2, oControl.FirstPageNo);
+		oPreview.Menu_PagePrior();
+		Assert.Equal(1, oControl.FirstPageNo);
+		oPreview.Menu_PageLast();
+		Pump(() => oControl.FirstPageNo == 2);
+		Assert.Equal(2, oControl.FirstPageNo);
+		oPreview.Menu_PageFirst();
+		Assert.Equal(1, oControl.FirstPageNo);
+		var aPages = (System.Collections.Generic.List<cPreviewPage>)typeof(cPreviewControl).GetField("aPages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oControl);
+		uint nZoom = aPages[0].ZoomMode;
+		Assert.True(aPages[0].ZoomIn(true));
+		Assert.Equal(nZoom + 1, aPages[0].ZoomMode);
+		oPreview.EndWindow();
+		oShell.Destroy();
+		oReport.Close();
+	}
+
+	[Fact]
 	public void TheReportExportsToEachFormatAndItsArchiveOpensInTheViewerAndRpa2Pdf()
 	{
 		rpReport oReport = SalesReport();
