@@ -308,6 +308,16 @@ public unsafe class ExportTests : IDisposable
 		Assert.Equal(1, nShown());
 		oControl.OnToolbarLastPage();
 		Assert.Equal(2, nShown());
+		// the archive's pages to the printer, as the viewer's Print does once its print dialog is answered
+		var oServer = new rpAPrintServer();
+		oControl.Printer.PrintServer = oServer;
+		Assert.True(oServer.InitParams(oControl, oControl.Printer, "Sales"));
+		Assert.True(oControl.Printer.Print());
+		Pump(() => oControl.Printer.Mode == cPrinter.PM_IDLE && Directory.GetFiles(cDir, "*.emf").Length == 2);
+		string[] aPrinted = Pages(cDir);
+		Assert.Equal(2, aPrinted.Length);
+		Assert.StartsWith("East    |Item01    |1|", aPrinted[0]);
+		Assert.EndsWith("Item30    |30|", aPrinted[1]);
 		oViewer.EndWindow();
 		oShell.Destroy();
 

@@ -323,6 +323,7 @@ namespace CalvaVex.ReportPro3
             if (printServer.InitParams(this, oPrinter, cRptTitle))
             {
                 oPrinter.PrintExport();
+                this._WaitForPrinter();
             }
             printServer.Destroy();
             oPrinter.PrintServer = null;
@@ -371,6 +372,7 @@ namespace CalvaVex.ReportPro3
             if ((printServer.InitParams(this, oPrinter, cRptTitle)) && (oPrinter.ShowPrintDlg()))
             {
                 oPrinter.Print();
+                this._WaitForPrinter();
             }
             printServer.Destroy();
             oPrinter.PrintServer = null;
@@ -411,6 +413,17 @@ namespace CalvaVex.ReportPro3
             }
             this.CalcPageSizes();
             return;
+        }
+
+        /// <summary>The printer prints (or exports) from its window's timer: its messages are handled until that
+        /// window ends, so that the print server stays while the pages are printed.</summary>
+        protected virtual void _WaitForPrinter()
+        {
+            while (oPrinter.PrintWindow != null)
+            {
+                CalvaVex_Classmate_Gui.Functions.GetAppObject().ExecWhileEvents();
+                System.Threading.Thread.Sleep(10);
+            }
         }
 
         public virtual rpPrinter Printer
