@@ -209,6 +209,16 @@ public unsafe class ExportTests : IDisposable
 		oSection.aBands = new __Array(aBands.Select(b => __Usual.op_Implicit((object)b)).ToArray());
 		oSection.CalcBandPosition();
 		Field(Band(oSection, 0), "Sales.Region", 0, 0);
+		// the region's total: a variable that starts at 0 with each region and adds each record's quantity
+		var oTotal = new rpVariable(oSection.nID);
+		oTotal.cName = "REGIONTOTAL";
+		RT.AAdd(oSection.aVars, oTotal);
+		oTotal.cIniExp = "0";
+		oTotal.cUpdateExp = oTotal.MacroExpression + " + Sales.Qty";
+		oTotal.bIniBlk = oSection.ExpBlk(null, 0, null, 0, oTotal.cIniExp);
+		oTotal.bUpdateBlk = oSection.ExpBlk(null, 0, null, 0, oTotal.cUpdateExp);
+		oTotal.symResetAt = RT.String2Symbol("_Region");
+		Field(Band(oSection, 1000), oTotal.MacroExpression, 2000, 0);
 		Field(Band(oSection, 500), "Sales.Item", 0, 0);
 		Field(Band(oSection, 500), "Sales.Qty", 2000, 0);
 		return oReport;
@@ -229,8 +239,9 @@ public unsafe class ExportTests : IDisposable
 		Assert.Equal(2, aPages.Length);                                         // the body bands go on to a second page
 		Assert.StartsWith("East    |Item01    |1|Item02    |2|", aPages[0]);
 		string cAll = string.Join("", aPages);
-		// every record once, in order, a group's header before its first record
-		Assert.Equal(string.Join("", Enumerable.Range(1, 30).Select(i => (i == 1 ? "East    |" : i == 11 ? "North   |" : i == 21 ? "West    |" : "") + "Item" + i.ToString("00") + "    |" + i + "|")), cAll);
+		// every record once, in order, a group's header before its first record and its total after its last
+		Assert.Equal(string.Join("", Enumerable.Range(1, 30).Select(i => (i == 1 ? "East    |" : i == 11 ? "North   |" : i == 21 ? "West    |" : "")
+			+ "Item" + i.ToString("00") + "    |" + i + "|" + (i == 10 ? "55|" : i == 20 ? "155|" : i == 30 ? "255|" : ""))), cAll);
 		oReport.Close();
 	}
 
@@ -272,7 +283,7 @@ public unsafe class ExportTests : IDisposable
 		foreach (string cName in new[] { "sales.txt", "sales.rtf", "sales.html" })
 		{
 			string cText = File.ReadAllText(Export(oReport, "RPEXPORT" + (cName.EndsWith("txt") ? "ASCII" : Path.GetExtension(cName).Substring(1).ToUpper()), cName));
-			Assert.True(cText.Contains("Item01") && cText.Contains("West") && cText.Contains("Item30"), cName);
+			Assert.True(cText.Contains("Item01") && cText.Contains("West") && cText.Contains("Item30") && cText.Contains("255"), cName);
 		}
 		string cPdf = PdfContents(File.ReadAllBytes(Export(oReport, "RPEXPORTPDF", "sales.pdf")));
 		Assert.Contains("(Item01    ) Tj", cPdf);
@@ -289,7 +300,7 @@ public unsafe class ExportTests : IDisposable
 			W.GetEnhMetaFileBits(hPage, (uint)aPage.Length, p);
 		}
 		W.DeleteEnhMetaFile(hPage);
-		Assert.EndsWith("Item30    |30|", EmfText(aPage));
+		Assert.EndsWith("Item30    |30|255|", EmfText(aPage));
 
 		// the designer's shell opens it in the archive viewer, which pages through it
 		var oShell = new rpBaseMDIShell();
@@ -317,7 +328,7 @@ public unsafe class ExportTests : IDisposable
 		string[] aPrinted = Pages(cDir);
 		Assert.Equal(2, aPrinted.Length);
 		Assert.StartsWith("East    |Item01    |1|", aPrinted[0]);
-		Assert.EndsWith("Item30    |30|", aPrinted[1]);
+		Assert.EndsWith("Item30    |30|255|", aPrinted[1]);
 		oViewer.EndWindow();
 		oShell.Destroy();
 
