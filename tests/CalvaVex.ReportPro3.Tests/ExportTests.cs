@@ -224,6 +224,8 @@ public unsafe class ExportTests : IDisposable
 		return oReport;
 	}
 
+	delegate void TimerProc(void* hWnd, uint uMsg, UIntPtr nID, uint nTime);
+
 	static string[] Pages(string cDir)
 	{
 		return Directory.GetFiles(cDir, "*.emf").OrderBy(f => f.Length).ThenBy(f => f).Select(f => EmfText(File.ReadAllBytes(f))).ToArray();
@@ -331,6 +333,26 @@ public unsafe class ExportTests : IDisposable
 		Assert.EndsWith("Item30    |30|255|", aPrinted[1]);
 		oViewer.EndWindow();
 		oShell.Destroy();
+
+		// Rpa2Pdf's viewer (no switches): its dialog opens on the archive chosen in the open dialog
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cRpa);
+		var oDlg = new RPADialog();
+		int nDlgPages = -1;
+		TimerProc fTimer = (h, m, id, t) =>
+		{
+			var oDlgViewer = (rpArchiveViewerControl)typeof(RPADialog).GetField("oViewerControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oDlg);
+			if (oDlgViewer != null && nDlgPages < 0)
+			{
+				nDlgPages = oDlgViewer.LastPageNo;
+				oDlg.EndDialog(0);
+			}
+		};
+		UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(fTimer));
+		oDlg.InitParams("");
+		W.KillTimer(null, nTimer);
+		GC.KeepAlive(fTimer);
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+		Assert.Equal(2, nDlgPages);
 
 		// Rpa2Pdf: the archive to a PDF without a window, logged
 		string cExe = Path.Combine(Path.GetDirectoryName(typeof(ExportTests).Assembly.Location), "Rpa2Pdf.exe");

@@ -8,7 +8,8 @@ namespace CalvaVex.ReportPro3
 		//
 		protected rpArchiveViewerControl oViewerControl;
 
-		public RPADialog(params __Usual[] args) : base(args)
+		// a dialog window is modal unless told otherwise (as the viewer's InitParams shows it: its loop runs until it is closed)
+		public RPADialog(params __Usual[] args) : base(args != null && args.Length > 0 ? args : new __Usual[] { __Usual._NIL, __Usual._NIL, true })
 		{
 		}
 
@@ -19,10 +20,7 @@ namespace CalvaVex.ReportPro3
 
 			this.oViewerControl = new rpArchiveViewerControl(this);
 			this.oViewerControl.AlignMode = 6;
-			if (cFileName != "")
-			{
-				this.oViewerControl.LoadRPA(cFileName);
-			}
+			this.oViewerControl.LoadRPA(cFileName);    // an empty name: the archive is chosen in the open dialog
 			this.Show(1);
 		}
 	}
