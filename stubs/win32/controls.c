@@ -43,7 +43,8 @@ BOOL IsWindow(HWND);
 /* ---- the address behind a 32-bit parameter ----
    Callers pass the address of a structure or string cast to a 32-bit integer. Its upper half is found
    again from the writable mappings of the process: the live part of the calling thread's stack first (a
-   message is sent on the caller's thread), then low memory (blocks the stand-in or the library keep below
+   message is sent on the caller's thread), then a VulcanRT memory block (the same low half can be mapped
+   in the C heap and in a thread's arena at once), then low memory (blocks the stand-in or the library keep below
    4 GB), then the C heap, then any other. */
 typedef struct { uintptr_t lo, hi; int rank; } REGION;
 
@@ -69,6 +70,12 @@ static int read_regions(REGION *r, int max)
 
 static uintptr_t in_regions(const REGION *r, int n, uint32_t lo)
 {
+    for (int i = 0; i < n; i++)       /* first a block of VulcanRT's MemAlloc: its header ("BMEM", cargo, group, size) before it */
+        for (uintptr_t hi = r[i].lo >> 32; hi <= (r[i].hi - 1) >> 32; hi++) {
+            uintptr_t a = hi << 32 | lo;
+            const uint32_t *h = (const uint32_t *)(a - 16);
+            if (a >= r[i].lo + 16 && a < r[i].hi && mapped(a - 16) && mapped(a) && h[0] == 0x4D454D42u && a + h[3] <= r[i].hi) return a;
+        }
     for (int rank = 0; rank < 3; rank++)
         for (int i = 0; i < n; i++) {
             if (r[i].rank != rank) continue;

@@ -6,8 +6,15 @@ using W = VeltaTro.Functions;
 
 // A shell window with a menu, an accelerator table, a toolbar and a status bar; a list view with columns
 // and items. Input arrives as the messages a user's mouse and keyboard send.
-public unsafe class MenusTests
+public unsafe class MenusTests : IDisposable
 {
+	// a closed shell (cSDI) posts WM_QUIT to this thread: taken here, it would end a later test's loop on it
+	public void Dispose()
+	{
+		Vulcan.VO._winMSG sMsg;
+		while (W.PeekMessage(&sMsg, null, 0x0012, 0x0012, 1)) { }
+	}
+
 	const uint WM_COMMAND = 0x0111, WM_KEYDOWN = 0x0100, WM_KEYUP = 0x0101, WM_LBUTTONDOWN = 0x0201, WM_LBUTTONUP = 0x0202;
 	const uint VK_CONTROL = 0x11, ID_OPEN = 101, ID_SAVE = 102;
 
