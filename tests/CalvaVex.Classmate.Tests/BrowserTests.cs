@@ -116,6 +116,7 @@ public unsafe class BrowserTests
 		}
 		finally
 		{
+			Environment.SetEnvironmentVariable("WIN32STUB_REGISTRY", null);
 			File.Delete(cFile);
 		}
 	}
