@@ -59,7 +59,7 @@ public unsafe class ReportProFaceTests : IDisposable
 		string cTable = Path.Combine(cDir, "people.dbf");
 		Assert.True(VulcanRTFuncs.Functions.DBCreate(cTable, new Vulcan.__Array(new Vulcan.__Array("NAME", "C", 10, 0), new Vulcan.__Array("AGE", "N", 3, 0)), "DBFCDX"));
 		Assert.True(VulcanRTFuncs.Functions.DBUseArea(true, "DBFCDX", cTable));
-		foreach (var (cName, nAge) in new[] { ("Bob", 31), ("Eve", 27) })
+		foreach (var (cName, nAge) in new[] { ("Bob", 31), ("Eve", 27), ("Max", 45) })
 		{
 			VulcanRTFuncs.Functions.DBAppend();
 			VulcanRTFuncs.Functions.VODBFieldPut(1u, cName);
@@ -188,10 +188,9 @@ public unsafe class ReportProFaceTests : IDisposable
 		Assert.True(oRp.SetSectionStringAttribute(1u, 12001u, "People.Age > 30"));         // its filter
 		Assert.True(oRp.GetTableStringAttribute(1u, "people", 1001u, ref cValue));        // the table's driver
 		Assert.Equal("DBFCDX", cValue);
-		Assert.True(oRp.SetTableStringAttribute(1u, "people", 1002u, "People.Name <> 'Zed'"));
+		Assert.True(oRp.SetTableStringAttribute(1u, "people", 1002u, "NAME <> 'Max'"));     // the table's filter (in its work area)
 		Assert.True(oRp.GetTableStringAttribute(1u, "people", 1002u, ref cValue));
-		Assert.Equal("People.Name <> 'Zed'", cValue);
-		Assert.True(oRp.SetTableStringAttribute(1u, "people", 1002u, ""));
+		Assert.Equal("NAME <> 'Max'", cValue);
 
 		Assert.True(oRp.Print());
 		Pump(() => Pages().Length > 0 && oRp.Printer.Printed);
@@ -223,7 +222,7 @@ public unsafe class ReportProFaceTests : IDisposable
 		Assert.True(oRp.PrintExport());
 		Pump(() => File.Exists(cText));
 		string[] aLines = File.ReadAllLines(cText).Where(c => c.Trim() != "").Select(c => string.Join(" ", c.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).ToArray();
-		Assert.Equal(new[] { "Ann 42 1.50 12/18/26 .T.", "Bob 31", "Eve 27" }, aLines);
+		Assert.Equal(new[] { "Ann 42 1.50 12/18/26 .T.", "Bob 31", "Eve 27", "Max 45" }, aLines);
 
 		Assert.True(oRp.Print2PDF(cPdf));
 		Pump(() => File.Exists(cPdf) && new FileInfo(cPdf).Length > 0);
