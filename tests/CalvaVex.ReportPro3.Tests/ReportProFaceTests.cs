@@ -240,7 +240,8 @@ public unsafe class ReportProFaceTests : IDisposable
 		Assert.Equal("Stand-in Printer", oPrinter.PrinterName);
 		Assert.Equal(9, oPrinter.PaperSize);
 		Assert.False(oPrinter.LandScape);
-		oPrinter.PaperSize = 11;                                  // A5
+		Assert.Equal("8391;11906", oPrinter.GetPaperSize(11));   // A5 in TWIPS, the report's unit
+		oPrinter.PaperSize = 11;
 		oPrinter.LandScape = true;
 		oPrinter.Copies = 2;
 		Assert.True(oRp.UpdateSectionPaperSize(1));               // the report's sections take the printer's paper

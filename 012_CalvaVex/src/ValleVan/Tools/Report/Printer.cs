@@ -845,7 +845,7 @@ namespace ValleVan.Tools.Report
             else
             {
                 object paperSize = this.__printer.GetPaperSize(nPaperSize);
-                result = (string)(VulcanRTFuncs.Functions.__InternalSend(VulcanRTFuncs.Functions.IVarGet(paperSize, "Width"), "ToString", new __Usual[0]) + (__Usual)";" + VulcanRTFuncs.Functions.__InternalSend(VulcanRTFuncs.Functions.IVarGet(paperSize, "Height"), "ToString", new __Usual[0]));
+                result = __Usual.ToObject(VulcanRTFuncs.Functions.IVarGet(paperSize, "Width")).ToString() + ";" + __Usual.ToObject(VulcanRTFuncs.Functions.IVarGet(paperSize, "Height")).ToString();
             }
             return result;
         }
