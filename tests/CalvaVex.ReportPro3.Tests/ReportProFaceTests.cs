@@ -259,10 +259,12 @@ public unsafe class ReportProFaceTests : IDisposable
 		Assert.Equal(2, BitConverter.ToInt16(aDevMode, 54));      // dmCopies
 		Assert.Equal(2, BitConverter.ToInt16(aDevMode, 44));      // dmOrientation: landscape
 
-		// the print and printer-setup dialogs answer as a user who cancels
+		// the print and printer-setup dialogs answer as a user who cancels; asked for the default printer, it answers
 		Assert.False(oRp.ShowPrintDlg(0));
 		Assert.False(oRp.ShowPrinterSetupDlg(1));
 		Assert.Equal(11, oRp.Printer.PaperSize);
+		Assert.True(oRp.Printer.SetPrinter2Default());
+		Assert.Equal("Stand-in Printer", oRp.Printer.PrinterName);
 		oRp.Close();
 	}
 
