@@ -35,6 +35,7 @@ public unsafe class ExportTests : IDisposable
 	public void Dispose()
 	{
 		Environment.SetEnvironmentVariable("WIN32STUB_PRINTER_DIR", null);
+		RT.DBCloseAll();            // the reports' tables (work area SALES)
 		Directory.Delete(cDir, true);
 	}
 
