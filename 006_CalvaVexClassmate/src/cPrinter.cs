@@ -635,7 +635,7 @@ namespace CalvaVex.Classmate
 			return aBins;
 		}
 
-		/// <summary>The size of a paper (portrait) in the unit of measure; null when the printer has no such paper.</summary>
+		/// <summary>The size of a paper (portrait) in 1/10 mm, as its caller converts it; null when the printer has no such paper.</summary>
 		public virtual cDimension GetPaperSize(int nPaper)
 		{
 			__Array aPapers = GetPaperSizes();
@@ -644,7 +644,7 @@ namespace CalvaVex.Classmate
 				__Array aRow = (__Array)__Usual.ToObject(aPapers.__GetElement(i));
 				if ((int)aRow.__GetElement(1) == nPaper)
 				{
-					return new cDimension((__Usual)(int)Math.Round(_FromTenthMM((int)aRow.__GetElement(2), true)), (__Usual)(int)Math.Round(_FromTenthMM((int)aRow.__GetElement(3), false)));
+					return new cDimension(aRow.__GetElement(2), aRow.__GetElement(3));
 				}
 			}
 			return null;

@@ -240,7 +240,7 @@ public unsafe class ReportProFaceTests : IDisposable
 		Assert.Equal("Stand-in Printer", oPrinter.PrinterName);
 		Assert.Equal(9, oPrinter.PaperSize);
 		Assert.False(oPrinter.LandScape);
-		Assert.Equal("8391;11906", oPrinter.GetPaperSize(11));   // A5 in TWIPS, the report's unit
+		Assert.Equal("1480;2100", oPrinter.GetPaperSize(11));    // A5 in 1/10 mm, as the printer reports its papers
 		oPrinter.PaperSize = 11;
 		oPrinter.LandScape = true;
 		oPrinter.Copies = 2;
