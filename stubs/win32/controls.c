@@ -44,7 +44,7 @@ BOOL IsWindow(HWND);
    Callers pass the address of a structure or string cast to a 32-bit integer. Its upper half is found
    again from the writable mappings of the process: the live part of the calling thread's stack first (a
    message is sent on the caller's thread), then a VulcanRT memory block (the same low half can be mapped
-   in the C heap and in a thread's arena at once), then low memory (blocks the stand-in or the library keep below
+   in the C heap and in a thread's arena at once), then the calling thread's malloc arena, then low memory (blocks the stand-in or the library keep below
    4 GB), then the C heap, then any other. */
 typedef struct { uintptr_t lo, hi; int rank; } REGION;
 
@@ -68,13 +68,18 @@ static int read_regions(REGION *r, int max)
     return n;
 }
 
-static uintptr_t in_regions(const REGION *r, int n, uint32_t lo)
+static uintptr_t in_regions(const REGION *r, int n, uint32_t lo, uintptr_t near)
 {
     for (int i = 0; i < n; i++)       /* first a block of VulcanRT's MemAlloc: its header ("BMEM", cargo, group, size) before it */
         for (uintptr_t hi = r[i].lo >> 32; hi <= (r[i].hi - 1) >> 32; hi++) {
             uintptr_t a = hi << 32 | lo;
             const uint32_t *h = (const uint32_t *)(a - 16);
             if (a >= r[i].lo + 16 && a < r[i].hi && mapped(a - 16) && mapped(a) && h[0] == 0x4D454D42u && a + h[3] <= r[i].hi) return a;
+        }
+    for (int i = 0; i < n; i++)       /* then one in the mapping of the calling thread's malloc arena (near: a block it takes) */
+        for (uintptr_t hi = r[i].lo >> 32; near >= r[i].lo && near < r[i].hi && hi <= (r[i].hi - 1) >> 32; hi++) {
+            uintptr_t a = hi << 32 | lo;
+            if (a >= r[i].lo && a < r[i].hi && mapped(a)) return a;
         }
     for (int rank = 0; rank < 3; rank++)
         for (int i = 0; i < n; i++) {
@@ -104,9 +109,15 @@ void *w32_ptr(LPARAM lp)
     if (a > sp && a < stack_end) return (void *)a;
     static REGION cache[4096];                            /* per copy of the library; read again on a miss */
     static int ncache;
+    void *probe = malloc(16);
+    uintptr_t near = (uintptr_t)probe;
+    free(probe);
     w32_lock();
-    a = in_regions(cache, ncache, lo);
-    if (!a) { ncache = read_regions(cache, 4096); a = in_regions(cache, ncache, lo); }
+    int known = 0;
+    for (int i = 0; i < ncache; i++) known |= near >= cache[i].lo && near < cache[i].hi;
+    if (!known) ncache = read_regions(cache, 4096);
+    a = in_regions(cache, ncache, lo, near);
+    if (!a) { ncache = read_regions(cache, 4096); a = in_regions(cache, ncache, lo, near); }
     w32_unlock();
     return (void *)a;
 }
