@@ -408,10 +408,13 @@ BOOL DestroyWindow(HWND h)
     HWND kids[256];
     int n = children(h, kids, 256);
     for (int i = 0; i < n && i < 256; i++) DestroyWindow(kids[i]);
-    w32_lock();                                    /* owned windows go too */
-    for (size_t i = 0; i < ntab; i++)
-        if (tab[i].type == H_WND && ((WND *)tab[i].obj)->owner == h) ((WND *)tab[i].obj)->owner = NULL;
+    HWND owned[256];                               /* owned windows go too */
+    int nowned = 0;
+    w32_lock();
+    for (size_t i = 0; i < ntab && nowned < 256; i++)
+        if (tab[i].type == H_WND && ((WND *)tab[i].obj)->owner == h) owned[nowned++] = (HWND)(intptr_t)(HBASE + i * 4);
     w32_unlock();
+    for (int i = 0; i < nowned; i++) DestroyWindow(owned[i]);
     call_proc(h, WM_NCDESTROY, 0, 0);
     w32_lock();
     if (hfocus == h) hfocus = NULL;
