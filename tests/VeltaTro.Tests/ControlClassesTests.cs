@@ -34,7 +34,7 @@ public unsafe class ControlClassesTests : IDisposable
     public void Dispose()
     {
         W.DestroyWindow(hParent);
-        foreach (IntPtr p in strings) Marshal.FreeHGlobal(p);
+        foreach (IntPtr p in strings) VulcanRTFuncs.Functions.MemFree((void*)p);
     }
 
     int Parent(void* hWnd, uint uMsg, uint wParam, int lParam)
@@ -61,11 +61,11 @@ public unsafe class ControlClassesTests : IDisposable
     void* Control(string cClass, uint nStyle, int nId, int nHeight = 100) =>
         W.CreateWindowEx(0, new __Psz(cClass), new __Psz(""), 0x50000000 | nStyle, 10, 10, 200, nHeight, hParent, (void*)nId, null, null);
 
-    byte* Psz(string c)                                                // a string in the C heap
+    byte* Psz(string c)                                                // a string in the runtime's memory, as the library's are
     {
-        IntPtr p = Marshal.StringToHGlobalAnsi(c);
-        strings.Add(p);
-        return (byte*)p;
+        byte* p = (byte*)VulcanRTFuncs.Functions.String2Mem(c);
+        strings.Add((IntPtr)p);
+        return p;
     }
 
     int Str(string c) => (int)(long)Psz(c);                            // its address cut to 32 bits, as the library passes it
