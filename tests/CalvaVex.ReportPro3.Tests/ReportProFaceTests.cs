@@ -232,6 +232,29 @@ public unsafe class ReportProFaceTests : IDisposable
 		oRp.Close();
 	}
 
+	// an export file that can't be written (its folder doesn't exist) is asked for, as if the host had asked
+	[Fact]
+	public void AnExportIntoAMissingFolderAsksForTheFile()
+	{
+		ReportPro oRp = Loaded();
+		string cChosen = Path.Combine(cDir, "chosen.txt");
+		oRp.Printer.ExportFileName = Path.Combine(cDir, "missing", "people.txt");
+		oRp.Printer.PromptForFile = false;
+		oRp.Printer.ExportFilterClass = "RPEXPORTASCII";
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cChosen);
+		try
+		{
+			Assert.True(oRp.PrintExport());
+			Pump(() => File.Exists(cChosen));
+			Assert.Contains("Eve", File.ReadAllText(cChosen));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+			oRp.Close();
+		}
+	}
+
 	[Fact]
 	public void APrintUsesThePrinterSettingsTheHostSets()
 	{

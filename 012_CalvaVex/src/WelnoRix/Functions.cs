@@ -732,7 +732,7 @@ namespace WelnoRix
 
 		private static unsafe bool IsFileError(void* hFile)
 		{
-			return (ulong)hFile == 0xFFFFFFFFul;
+			return (uint)hFile == 0xFFFFFFFFu;
 		}
 
 		internal static unsafe bool FileIsWritable(string cFileName)

@@ -24,13 +24,13 @@ namespace CalvaVex.ReportPro3
 		{
 			hFile = VulcanRTFuncs.Functions.FCreate2(cFile, 0u);
 			uint nTries = 0u;
-			while (nTries++ < 5u && (ulong)hFile == InvalidHandle)
+			while (nTries++ < 5u && (uint)hFile == InvalidHandle)
 			{
 				PririZa.Functions.WaitFor(new Vulcan.__VOFloat(0.25, 0, 2));
 				hFile = VulcanRTFuncs.Functions.FCreate2(cFile, 0u);
 			}
 
-			if ((ulong)hFile == InvalidHandle)
+			if ((uint)hFile == InvalidHandle)
 			{
 				hFile = null;
 				PririZa.Functions.ErrorMsg(Vulcan.__Usual._NIL, PririZa.Functions.rpLangString(4055u), PririZa.Functions.rpLangString(4540u) + " " + cFile + "\r" + "[" + VulcanRTFuncs.Functions.DosErrString(VulcanRTFuncs.Functions.DOSError()) + "]");
@@ -70,13 +70,13 @@ namespace CalvaVex.ReportPro3
 
 			hFile = VulcanRTFuncs.Functions.FOpen2(cFile, nMode);
 			uint nTries = 0u;
-			while (nTries++ < 5u && (ulong)hFile == InvalidHandle)
+			while (nTries++ < 5u && (uint)hFile == InvalidHandle)
 			{
 				PririZa.Functions.WaitFor(new Vulcan.__VOFloat(0.25, 0, 2));
 				hFile = VulcanRTFuncs.Functions.FOpen2(cFile, nMode);
 			}
 
-			if ((ulong)hFile == InvalidHandle)
+			if ((uint)hFile == InvalidHandle)
 			{
 				hFile = null;
 				PririZa.Functions.ErrorMsg(Vulcan.__Usual._NIL, PririZa.Functions.rpLangString(4058u), PririZa.Functions.rpLangString(4054u) + cFile + "\r" + "[" + VulcanRTFuncs.Functions.DosErrString(VulcanRTFuncs.Functions.DOSError()) + "]");
