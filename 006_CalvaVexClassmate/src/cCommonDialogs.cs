@@ -146,6 +146,8 @@ namespace CalvaVex.Classmate
       sOFN->lpstrDefExt = string.IsNullOrEmpty(cExt) ? null : _Psz(cExt);
       sOFN->lpstrFilter = _Psz(_FilterString());
       sOFN->nFilterIndex = sOFN->nFilterIndex == 0 ? 1u : sOFN->nFilterIndex;
+      sOFN->Flags |= 0x00000020u;   // OFN_ENABLEHOOK
+      sOFN->lpfnHook = (void*)Marshal.GetFunctionPointerForDelegate(delHook = delHook ?? _Hook);
       nError = 0;
       bool lOk = lSave ? VeltaTro.Functions.GetSaveFileName(sOFN) : VeltaTro.Functions.GetOpenFileName(sOFN);
       if (!lOk)
@@ -154,7 +156,33 @@ namespace CalvaVex.Classmate
       }
       sOFN->lpstrTitle = sOFN->lpstrInitialDir = sOFN->lpstrDefExt = sOFN->lpstrFilter = null;
       _FreeStrings();
+      _Detach();
       return lOk;
+    }
+
+    protected CalvaVex_Classmate_Gui.Functions.__WndProcDelegate delHook;
+
+    /// <summary>The dialog's hook: its window is this object's, its notifications go to OnNotify.</summary>
+    protected virtual int _Hook(void* hWnd, uint uMsg, uint wParam, int lParam)
+    {
+      if (uMsg == 0x0110u)   // WM_INITDIALOG
+      {
+        _Attach(hWnd);
+        return 1;
+      }
+      return (IntPtr)hWnd == this.hWnd ? Dispatch(new cEvent(hWnd, uMsg, wParam, lParam, this)) : 0;
+    }
+
+    /// <summary>CDN_FILEOK: the validation block (CBValid) is asked about the file chosen; False refuses it.</summary>
+    public override int OnNotify(cControlNotifyEvent oEvent)
+    {
+      _winOFNOTIFY* pOfnNotify = (_winOFNOTIFY*)(void*)oEvent.lParam;
+      if (pOfnNotify->hdr._code == 4294966690U && !IsNil(bValid) && !(bool)Eval(bValid, Psz2String(pOfnNotify->lpOFN->lpstrFile)))
+      {
+        VeltaTro.Functions.SetWindowLong((void*)hWnd, 0, 1);   // DWL_MSGRESULT
+        return 1;
+      }
+      return _Default(oEvent);
     }
   }
 

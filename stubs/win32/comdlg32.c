@@ -1,6 +1,8 @@
 /* Stand-in for comdlg32.dll: every common dialog answers as a user who cancels, except that the file
-   dialogs choose the file named by the environment variable WIN32STUB_FILEDIALOG, and the print
-   dialogs hand back the stand-in printer when asked for the default one (PD_RETURNDEFAULT). */
+   dialogs choose the file named by the environment variable WIN32STUB_FILEDIALOG (their hook, if any,
+   hears CDN_FILEOK for it and may refuse it: then the user cancels), the print dialogs hand back the
+   stand-in printer when asked for the default one (PD_RETURNDEFAULT), and the print dialog answers as
+   a user who clicks OK on the stand-in printer while WIN32STUB_PRINTDIALOG is set. */
 #include "win32gui.h"
 #include <stdlib.h>
 #include <string.h>
@@ -86,8 +88,26 @@ static BOOL choose_file(OPENFILENAMEA *o)
     return 1;
 }
 
-BOOL GetOpenFileNameA(OPENFILENAMEA *o) { return choose_file(o); }
-BOOL GetSaveFileNameA(OPENFILENAMEA *o) { return choose_file(o); }
+/* With OFN_ENABLEHOOK the hook is the dialog procedure of a child dialog of the file dialog (as with
+   OFN_EXPLORER): it hears WM_INITDIALOG, CDN_INITDONE, then CDN_FILEOK for the file chosen, which it
+   refuses by a nonzero DWL_MSGRESULT. */
+static BOOL hook_accepts(OPENFILENAMEA *o)
+{
+    extern HWND CreateWindowExA(DWORD, const char *, const char *, DWORD, int, int, int, int, HWND, HMENU, HINSTANCE, void *);
+    extern HWND CreateDialogIndirectParamA(HINSTANCE, const void *, HWND, void *, LPARAM);
+    extern BOOL DestroyWindow(HWND);
+    if (!(o->Flags & 0x20) || !o->lpfnHook) return 1;
+    HWND frame = CreateWindowExA(0, "#32770", o->lpstrTitle ? o->lpstrTitle : "", 0x80C80000, 0, 0, 320, 240, o->hwndOwner, NULL, NULL, NULL);
+    HWND dlg = CreateDialogIndirectParamA(NULL, NULL, frame, o->lpfnHook, (LPARAM)(uint32_t)(uintptr_t)o);
+    struct { NMHDR hdr; OPENFILENAMEA *lpOFN; char *pszFile; } n = { { 0 }, o, NULL };
+    w32_notify_to(dlg, frame, -601, &n, sizeof n);                    /* CDN_INITDONE */
+    BOOL ok = w32_notify_to(dlg, frame, -606, &n, sizeof n) == 0;      /* CDN_FILEOK */
+    DestroyWindow(frame);
+    return ok;
+}
+
+BOOL GetOpenFileNameA(OPENFILENAMEA *o) { return choose_file(o) && hook_accepts(o); }
+BOOL GetSaveFileNameA(OPENFILENAMEA *o) { return choose_file(o) && hook_accepts(o); }
 BOOL ChooseColorA(void *cc) { lasterror = 0; return 0; }
 BOOL ChooseFontA(void *cf) { lasterror = 0; return 0; }
 HWND FindTextA(void *fr) { lasterror = 0; return NULL; }
@@ -98,9 +118,10 @@ BOOL PrintDlgA(PRINTDLGA *p)
     extern HDC CreateDCA(const char *, const char *, const char *, const void *);
     extern HDC CreateICA(const char *, const char *, const char *, const void *);
     lasterror = 0;
-    if (!p || !(p->Flags & 0x400)) return 0;       /* PD_RETURNDEFAULT */
-    p->hDevMode = printer_devmode();
-    p->hDevNames = printer_devnames();
+    const char *ok = getenv("WIN32STUB_PRINTDIALOG");
+    if (!p || (!(p->Flags & 0x400) && !(ok && *ok))) return 0;       /* PD_RETURNDEFAULT, or the user's OK */
+    if (!p->hDevMode || (p->Flags & 0x400)) p->hDevMode = printer_devmode();
+    if (!p->hDevNames || (p->Flags & 0x400)) p->hDevNames = printer_devnames();
     if (p->Flags & 0x100) p->hDC = CreateDCA("WINSPOOL", w32_printer_name, NULL, NULL);     /* PD_RETURNDC */
     else if (p->Flags & 0x200) p->hDC = CreateICA("WINSPOOL", w32_printer_name, NULL, NULL); /* PD_RETURNIC */
     if (!p->nCopies) p->nCopies = 1;

@@ -1138,10 +1138,13 @@ LRESULT DefDlgProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return DefWindowPr
 /* ---- the rest of the desktop: message boxes, metrics, cursors, keyboard ---- */
 int MessageBoxA(HWND h, const char *text, const char *caption, UINT type)
 {
-    static const int first[] = { 1, 1, 3, 6, 6, 4, 2 }, second[] = { 1, 2, 4, 7, 7, 2, 10 };
+    static const int first[] = { 1, 1, 3, 6, 6, 4, 2 }, second[] = { 1, 2, 4, 7, 7, 2, 10 }, third[] = { 1, 2, 5, 2, 7, 2, 11 };
     unsigned kind = type & 0xF;
     if (kind > 6) kind = 0;
     fprintf(stderr, "[MessageBox] %s: %s\n", caption ? caption : "", text ? text : "");
+    const char *s = getenv("WIN32STUB_MESSAGEBOX");                /* the ID of the button the user presses */
+    int b = s ? atoi(s) : 0;
+    if (b && (b == first[kind] || b == second[kind] || b == third[kind])) return b;
     return (type & 0x100) ? second[kind] : first[kind];   /* the default button is pressed */
 }
 

@@ -265,6 +265,41 @@ public unsafe class DataJobsTests : IDisposable
 		}
 	}
 
+	// the relationship dialog's index button: the file dialog's validation block opens the index chosen in the
+	// child's work area, so its first tag and key show
+	[Fact]
+	public void TheRelationshipDialogsIndexButtonShowsTheChosenIndexsTag()
+	{
+		string cCdx = Path.Combine(cDir, "people.cdx");
+		Assert.True(RT.DBUseArea(true, "DBFCDX", cPeople));
+		Assert.True(RT.OrdCreate(cCdx, "NAME", "Upper(NAME)"));
+		RT.DBCloseArea();
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		try
+		{
+			rpDataSource oDS = NewReport(oShell, cOrders).Section.oDataSource;
+			string[] aShown = null;
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cPeople);    // the table added
+			Run(() => ((rpDesigner)oShell.GetActiveMDIChild()).Menu_SectionCFG(),
+				Command(() => oDS.oPrimary, "MENU_ADDTABLE"), Driver("DBF (CDX)"),
+				Command(() => (rpRDDTable)__Usual.ToObject(oDS.oPrimary.aChildTables[0]), "MENU_SETRELATIONSHIP"),
+				(typeof(rpRDDRelationshipDlg), w =>
+				{
+					Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cCdx);
+					Click(w, 110);
+					aShown = new[] { 109, 113, 104 }.Select(n => Ctl<cTextControl>(w, n).Caption).ToArray();
+					Click(w, 2);
+				}),
+				CloseDialog);
+			Assert.Equal(new[] { cCdx, "Name", "Upper(NAME)" }, aShown);
+		}
+		finally
+		{
+			End(oShell);
+		}
+	}
+
 	// the expression builder: the text typed, OK
 	static (Type, Action<cWindow>) Expression(string cText)
 	{

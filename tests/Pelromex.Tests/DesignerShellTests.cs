@@ -16,7 +16,7 @@ public unsafe class DesignerShellTests : IDisposable
 {
 	const uint WM_COMMAND = 0x0111, WM_MENUSELECT = 0x011F, WM_LBUTTONDOWN = 0x0201, GW_CHILD = 5, GW_HWNDNEXT = 2, MF_POPUP = 0x10;
 	const uint ID_NEWREPORT = 10001, ID_OPENREPORT = 10007, ID_EXIT = 10018, ID_TILE = 10060, ID_CASCADE = 10062;
-	const uint ID_HELPINDEX = 10070, ID_ABOUT = 10072, ID_SAVEAS = 10010;
+	const uint ID_HELPINDEX = 10070, ID_ABOUT = 10072, ID_SAVEAS = 10010, ID_CLOSE = 10008, ID_PRINT = 10015;
 
 	delegate void TimerProc(void* hWnd, uint uMsg, UIntPtr nID, uint nTime);
 
@@ -230,6 +230,55 @@ public unsafe class DesignerShellTests : IDisposable
 		Assert.True(File.Exists(cSaved));
 		Assert.True(WelnoRix.Functions.ValidReportFile(cSaved, false));
 		Assert.False(W.IsWindow(oShell.Handle()));
+	}
+
+	// the user answers No to "save the changes?" (the stand-in's message box presses WIN32STUB_MESSAGEBOX's button)
+	[Fact]
+	public void CloseOfAChangedReportAnsweredNoClosesItWithoutSaving()
+	{
+		rpShellWindow oShell = StartShell();
+		rpDesigner oDesign = NewReport(oShell);
+		Environment.SetEnvironmentVariable("WIN32STUB_MESSAGEBOX", "7");                          // IDNO
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", Path.Combine(cDir, "close"));  // were it asked where to save
+		try
+		{
+			Command(oShell, ID_CLOSE);
+			Assert.False(W.IsWindow(oDesign.Handle()));
+			Assert.False(File.Exists(Path.Combine(cDir, "close.rpt")));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("WIN32STUB_MESSAGEBOX", null);
+			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+			Exit(oShell);
+		}
+	}
+
+	// File, Print: the print dialog answered OK (WIN32STUB_PRINTDIALOG), the report's page reaches the printer
+	[Fact]
+	public void FilePrintPrintsTheReportsPagesThroughThePrintDialog()
+	{
+		string cPages = Path.Combine(cDir, "pages");
+		Directory.CreateDirectory(cPages);
+		Environment.SetEnvironmentVariable("WIN32STUB_PRINTER_DIR", cPages);
+		Environment.SetEnvironmentVariable("WIN32STUB_PRINTDIALOG", "OK");
+		rpShellWindow oShell = StartShell();
+		try
+		{
+			NewReport(oShell).lReportUpdated = false;
+			Command(oShell, ID_PRINT);
+			for (var oWatch = Stopwatch.StartNew(); Directory.GetFiles(cPages).Length == 0 && oWatch.ElapsedMilliseconds < 10000; )
+			{
+				oApp.ExecWhileEvents();
+			}
+			Assert.Single(Directory.GetFiles(cPages, "*.emf"));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("WIN32STUB_PRINTDIALOG", null);
+			Environment.SetEnvironmentVariable("WIN32STUB_PRINTER_DIR", null);
+			Exit(oShell);
+		}
 	}
 
 	[Fact]
