@@ -11,10 +11,14 @@ namespace CalvaVex.Classmate
         protected cToolbar oLocalToolbar;
         protected unsafe void* hLastFocusedControl;
         protected cIOleInPlaceUIWindow oIOleInPlaceUIWindow;
-        /// <summary>An MDI child window in the client of its owner, the shell (first argument); it becomes
-        /// the active child.</summary>
+        /// <summary>An MDI child window in the client of its owner, the shell (first argument), or of the shell
+        /// of its owner when that is an MDI child; it becomes the active child.</summary>
         public unsafe cMDIChild(params __Usual[] args) : base(args)
         {
+            if (this.oParent is cMDIChild)
+            {
+                this.oParent = this.oParent.oParent;
+            }
             cMDIShell oShell = this.oParent as cMDIShell;
             void* hClient = oShell == null ? null : oShell.Handle(4);
             _CreateWindow(0x00000040u /*WS_EX_MDICHILD*/, CalvaVex_Classmate_Gui.Functions.__WindowClassName, "",
