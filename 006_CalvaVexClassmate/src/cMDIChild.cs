@@ -139,6 +139,17 @@ namespace CalvaVex.Classmate
                 }
             }
         }
+        /// <summary>The frame shows the menu of the active child: a child with a menu puts it on the frame when
+        /// it is activated and the shell's own back when it loses the activation.</summary>
+        public override unsafe int OnMDIActivate(cEvent oEvent)
+        {
+            if (this.oMenu != null && this.oParent != null)
+            {
+                cMenu oFrameMenu = (IntPtr)oEvent.lParam == this.hWnd ? this.oMenu : this.oParent.Menu;
+                VeltaTro.Functions.SetMenu(this.oParent.Handle(0), oFrameMenu == null ? null : oFrameMenu.Handle());
+            }
+            return base.OnMDIActivate(oEvent);
+        }
         public override int OnMenuSelect(cMenuSelectEvent oEvent)
         {
             cMenu oMenu;

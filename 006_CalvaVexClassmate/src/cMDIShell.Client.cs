@@ -81,7 +81,11 @@ namespace CalvaVex.Classmate
 					_Activate(_Next(null));
 				}
 				return (int)(IntPtr)hActive;
-			case 0x0221:                // WM_MDIDESTROY
+			case 0x0221:                // WM_MDIDESTROY: the next child becomes the active one first
+				if ((void*)(IntPtr)oEvent.wParam == hActive)
+				{
+					_Activate(_Next(hActive));
+				}
 				VeltaTro.Functions.DestroyWindow((void*)(IntPtr)oEvent.wParam);
 				return 0;
 			case 0x0224:                // WM_MDINEXT

@@ -334,7 +334,12 @@ LRESULT DefWindowProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp)
 }
 
 LRESULT DefFrameProcA(HWND h, HWND client, UINT msg, WPARAM wp, LPARAM lp) { return DefWindowProcA(h, msg, wp, lp); }
-LRESULT DefMDIChildProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp) { return DefWindowProcA(h, msg, wp, lp); }
+LRESULT DefMDIChildProcA(HWND h, UINT msg, WPARAM wp, LPARAM lp)
+{
+    WND *w = wnd(h), *c = w ? wnd(w->parent) : NULL;   /* WM_CLOSE: the MDI client destroys the child (WM_MDIDESTROY) */
+    if (msg == WM_CLOSE && c && !strcasecmp(c->cls->name, "MDICLIENT")) return SendMessageA(c->self, 0x0221, PTR2LP(h), 0);
+    return DefWindowProcA(h, msg, wp, lp);
+}
 
 HWND GetParent(HWND h)
 {
