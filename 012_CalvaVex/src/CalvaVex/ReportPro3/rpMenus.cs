@@ -151,7 +151,18 @@ namespace CalvaVex.ReportPro3
                 _Separator(),
                 _Item(10018u, "E&xit", "Ends ReportPro", "Menu_FileExit"));
             _AddBar("&Edit",
-                _Item(10023u, "&Undo\tCtrl+Z", "Undoes the last change", "Menu_Undo"));
+                _Item(10023u, "&Undo\tCtrl+Z", "Undoes the last change", "Menu_Undo"),
+                _Separator(),
+                _Item(10024u, "Cu&t", "Cuts the selected objects to the clipboard", "Menu_CutSelectedObjects"),
+                _Item(10025u, "&Copy", "Copies the selected objects to the clipboard", "Menu_CopySelectedObjects"),
+                _Item(10026u, "&Paste", "Pastes the objects of the clipboard", "Menu_PasteObjects"),
+                _Item(10027u, "&Delete", "Deletes the selected objects", "Menu_DeleteSelectedObjects"),
+                _Item(10031u, "Select &All", "Selects all objects of the section", "Menu_SelectAll"),
+                _Separator(),
+                _Item(10028u, "Bring to &Front", "Brings the selected objects to the front", "Menu_Send2Front"),
+                _Item(10029u, "Send to &Back", "Sends the selected objects to the back", "Menu_Send2Back"),
+                _Item(10030u, "Ce&nter", "Centers the selected objects between the margins", "Menu_CenterObjects"),
+                _Item(10032u, "F&ont...", "Sets the font of the selected objects", "Menu_SetFont"));
             _AddBar("&View",
                 _Item(10048u, "&Grid", "Shows or hides the grid", "Menu_ToggleGrid"),
                 _Item(10049u, "&Snap to Grid", "Objects snap to the grid", "Menu_ToggleSnap"),
@@ -160,12 +171,35 @@ namespace CalvaVex.ReportPro3
                 _Item(10052u, "&Object Inspector...", "Lists the objects of the section", "Menu_ObjectInspector"));
             _AddBar("&Report",
                 _Item(10033u, "&Sections...", "Configures the sections of the report", "Menu_SectionCFG"),
+                _Item(10054u, "&Add Section...", "Adds a section", "Menu_AddSection"),
+                _Item(10055u, "&Delete Section", "Deletes the section", "Menu_DeleteSection"),
+                _Item(10056u, "Page &Header and Footer", "Adds or removes the section's page header and footer", "Menu_ToggleHdrFtrBands"),
+                _Item(10057u, "&Page Setup...", "Paper and margins of the section", "Menu_SetupPage"),
+                _Item(10058u, "&Columns...", "Columns and labels of the section", "Menu_SetupColumns"),
+                _Item(10037u, "Print &When...", "When the section prints", "Menu_SetPrintWhen"),
+                _Item(10038u, "&Trigger...", "What triggers the section", "Menu_SetTrigger"),
+                _Separator(),
+                _Item(10034u, "Sort &Order...", "Sets the order of the section's records", "Menu_SetSortOrder"),
+                _Item(10035u, "&Grouping...", "Groups the section's records", "Menu_SelectGrouping"),
+                _Item(10036u, "&Filter...", "Sets the filter of the section's records", "Menu_SetFilter"),
+                _Item(10053u, "&Variables...", "Specifies the section's variables", "Menu_SpecifyVariables"),
+                _Separator(),
                 _Item(10013u, "&Configure ReportPro...", "Configures the database drivers", "Menu_ConfigureReportPro"));
+            _AddBar("&Tools",
+                _Item(10039u, "&Pointer", "Selects and moves objects", "Menu_SelectToolPointer"),
+                _Item(10044u, "&Text", "Draws a text", "Menu_SelectToolText"),
+                _Item(10043u, "&Field", "Draws a field", "Menu_SelectToolField"),
+                _Item(10040u, "&Line", "Draws a line", "Menu_SelectToolLine"),
+                _Item(10041u, "&Rectangle", "Draws a rectangle", "Menu_SelectToolRectangle"),
+                _Item(10042u, "&Ellipse", "Draws an ellipse", "Menu_SelectToolEllipse"),
+                _Item(10045u, "P&icture", "Draws a picture", "Menu_SelectToolPicture"),
+                _Item(10046u, "E&mbedded Section", "Draws an embedded section", "Menu_SelectToolEmbeddedSection"),
+                _Item(10047u, "&Graph", "Draws a graph", "Menu_SelectToolGraph"));
             _AddBar("&Window",
                 _Item(10060u, "&Tile", "Arranges the windows side by side", "Menu_WindowTile"),
                 _Item(10061u, "Tile &Horizontal", "Arranges the windows one above the other", "Menu_WindowTileHorizontal"),
                 _Item(10062u, "&Cascade", "Arranges the windows overlapping", "Menu_WindowCascade"));
-            WindowMenuPos = 4;
+            WindowMenuPos = 5;
             _AddBar("&Help",
                 _Item(10070u, "&Index", "Shows the help index", "Menu_HelpIndex"),
                 _Item(10071u, "&Using Help", "How to use the help", "Menu_HelpUsingHelp"),
@@ -186,7 +220,7 @@ namespace CalvaVex.ReportPro3
         }
     }
 
-    /// <summary>The report window's toolbar: a button for each of the commonest menu commands.</summary>
+    /// <summary>The report window's toolbar: a button for each of the commonest menu commands and each drawing tool.</summary>
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     public class rpReportToolbar : cToolbar
     {
@@ -195,7 +229,9 @@ namespace CalvaVex.ReportPro3
             rpToolbarItems.Add(this, new object[,] {
                 { 10001, 0, "New Report" }, { 10007, 1, "Open Report" }, { 10009, 2, "Save" }, { 0, 0, "" },
                 { 10015, 5, "Print" }, { 10016, 6, "Print Preview" }, { 10017, 4, "Export" }, { 0, 0, "" },
-                { 10023, 7, "Undo" }, { 10051, 8, "Field List" } });
+                { 10023, 7, "Undo" }, { 10051, 8, "Field List" }, { 0, 0, "" },
+                { 10039, 9, "Pointer" }, { 10044, 10, "Text" }, { 10043, 11, "Field" }, { 10040, 12, "Line" }, { 10041, 13, "Rectangle" },
+                { 10042, 14, "Ellipse" }, { 10045, 15, "Picture" }, { 10046, 16, "Embedded Section" }, { 10047, 17, "Graph" } });
         }
     }
 
