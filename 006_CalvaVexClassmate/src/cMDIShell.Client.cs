@@ -93,7 +93,8 @@ namespace CalvaVex.Classmate
 				return 0;
 			case 0x0227:                // WM_MDICASCADE
 				return _Arrange(true);
-			case 0x0226:                // WM_MDITILE
+			case 0x0226:                // WM_MDITILE (MDITILE_HORIZONTAL: one above the other)
+				return _Arrange(false, (oEvent.wParam & 1u) != 0);
 			case 0x0228:                // WM_MDIICONARRANGE
 				return _Arrange(false);
 			case 0x0210:                // WM_PARENTNOTIFY: a child is destroyed, another becomes active
@@ -143,8 +144,8 @@ namespace CalvaVex.Classmate
 		}
 
 		/// <summary>Cascades (each child 24 pixels below and right of the one before, 2/3 of the client)
-		/// or tiles (a grid) the children.</summary>
-		protected virtual int _Arrange(bool lCascade)
+		/// or tiles (a grid; lHorizontal: with the rows and columns swapped) the children.</summary>
+		protected virtual int _Arrange(bool lCascade, bool lHorizontal = false)
 		{
 			_winRECT r;
 			VeltaTro.Functions.GetClientRect((void*)hWnd, &r);
@@ -155,6 +156,10 @@ namespace CalvaVex.Classmate
 				return 0;
 			}
 			int nCols = (int)Math.Ceiling(Math.Sqrt(n)), nRows = (n + nCols - 1) / nCols, i = 0;
+			if (lHorizontal)
+			{
+				int nSwap = nCols; nCols = nRows; nRows = nSwap;
+			}
 			int cx = r.right - r.left, cy = r.bottom - r.top;
 			for (void* k = VeltaTro.Functions.GetWindow((void*)hWnd, 5u); k != null; k = VeltaTro.Functions.GetWindow(k, 2u), i++)
 			{
