@@ -107,7 +107,7 @@ namespace CalvaVex.Classmate
                 cMDIChild oChild;
                 cToolbar _assignTmp;
                 oChild = this.GetActiveMDIChild();
-                if ((oChild == null) || ((_assignTmp = oChild.ToolBar) == null))
+                if ((oChild == null) || ((_assignTmp = oChild.ToolBar) == null) || !_assignTmp.IsVisible())
                 {
                     return base.ActiveToolbar;
                 }

@@ -121,7 +121,7 @@ typedef struct PROP { char *name; uintptr_t atom; HANDLE value; struct PROP *nex
 typedef struct WND {
     HWND self; WCLASS *cls; WNDPROC proc; HWND parent, owner; DWORD style, exstyle; RECT rc; char *text;
     LONG id, userdata; PROP *props; char *extra; int nextra; int tid;
-    WNDPROC dlgproc; int isdialog, ended; LONG endresult, msgresult, dlguser;
+    WNDPROC dlgproc; int isdialog, ended, shown; LONG endresult, msgresult, dlguser;
     void *ctl, *bars;                              /* a control's own state (controls*.c), a window's scroll bars */
 } WND;
 
@@ -379,7 +379,7 @@ HWND CreateWindowExA(DWORD ex, const char *cls, const char *name, DWORD style, i
     if (!ok) { DestroyWindow(h); return NULL; }
     call_proc(h, WM_SIZE, 0, (LPARAM)((cx & 0xFFFF) | (cy << 16)));
     call_proc(h, WM_MOVE, 0, (LPARAM)((x & 0xFFFF) | (y << 16)));
-    if (style & 0x10000000) call_proc(h, WM_SHOWWINDOW, 1, 0);
+    if ((w->shown = (style & 0x10000000) != 0)) call_proc(h, WM_SHOWWINDOW, 1, 0);
     return h;
 }
 
@@ -697,6 +697,11 @@ BOOL ShowWindow(HWND h, int cmd)
         if (cmd == 3) w->style |= 0x01000000;                           /* maximized */
     }
     if (was != (cmd != 0)) call_proc(h, WM_SHOWWINDOW, cmd != 0, 0);
+    if (cmd != 0 && !w->shown) {                   /* shown the first time: WM_SIZE and WM_MOVE, as Windows sends them */
+        w->shown = 1;
+        call_proc(h, WM_SIZE, 0, (LPARAM)(((w->rc.right - w->rc.left) & 0xFFFF) | ((w->rc.bottom - w->rc.top) << 16)));
+        call_proc(h, WM_MOVE, 0, (LPARAM)((w->rc.left & 0xFFFF) | (w->rc.top << 16)));
+    }
     return was;
 }
 
