@@ -114,6 +114,7 @@ namespace CalvaVex.Classmate
 		public override void AlignControls()
 		{
 			base.AlignControls();
+			if (oToolBar != null && oToolBar.Owner == this) oToolBar._AutoAlign(CanvasArea);   // this class's own field, which the base does not see
 			this.CalcPageSizes();
 		}
 
