@@ -251,32 +251,43 @@ public unsafe class ExportTests : IDisposable
 	[Fact]
 	public void ThePreviewPagesThroughTheReportAndZooms()
 	{
+		// the report in a report window of the designer's shell: File > Print Preview, then the preview's Page menu
+		// and File > Close, each clicked on the frame's menu bar
 		rpReport oReport = SalesReport();
+		string cRpt = oReport.cRptFile;
+		Assert.True(oReport.WriteRpt2File(cRpt));
+		oReport.Close();
 		var oShell = new rpBaseMDIShell();
-		oReport.oParent = oShell;
-		oReport.oPrinter.PreviewWindowClass = RT.String2Symbol("CalvaVex.ReportPro3.rpPrintPreviewMDIChild");     // as the designer sets it
-		Assert.True(oReport.Preview());
-		var oPreview = (rpPrintPreviewMDIChild)oReport.oPrinter.PrintWindow;
+		Assert.True(oShell.OpenReportFile(cRpt, ""));
+		var oDesigner = (rpDesigner)oShell.GetActiveMDIChild();
+		Action<uint> fMenu = nID => W.SendMessage(oShell.Handle(), 0x0111 /* WM_COMMAND */, nID, 0);
+		fMenu(10016);
+		var oPreview = (rpPrintPreviewMDIChild)oShell.GetActiveMDIChild();
+		Assert.True(W.GetMenu(oShell.Handle()) == oPreview.Menu.Handle());
 		var oControl = (cPreviewControl)typeof(rpPrintPreviewMDIChild).BaseType.GetField("oPreviewControl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oPreview);
 		Pump(() => oControl.FirstPageNo == 1);
 		Assert.Equal(1, oControl.FirstPageNo);
-		oPreview.Menu_PageNext();
+		fMenu(10018);                                                           // Next Page
 		Pump(() => oControl.FirstPageNo == 2);
 		Assert.Equal(2, oControl.FirstPageNo);
-		oPreview.Menu_PagePrior();
+		fMenu(10017);                                                           // Previous Page
 		Assert.Equal(1, oControl.FirstPageNo);
-		oPreview.Menu_PageLast();
+		fMenu(10019);                                                           // Last Page
 		Pump(() => oControl.FirstPageNo == 2);
 		Assert.Equal(2, oControl.FirstPageNo);
-		oPreview.Menu_PageFirst();
+		fMenu(10016);                                                           // First Page
 		Assert.Equal(1, oControl.FirstPageNo);
 		var aPages = (System.Collections.Generic.List<cPreviewPage>)typeof(cPreviewControl).GetField("aPages", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(oControl);
 		uint nZoom = aPages[0].ZoomMode;
 		Assert.True(aPages[0].ZoomIn(true));
 		Assert.Equal(nZoom + 1, aPages[0].ZoomMode);
-		oPreview.EndWindow();
-		oShell.Destroy();
-		oReport.Close();
+		fMenu(10108);                                                           // File > Close
+		Assert.False(W.IsWindow(oPreview.Handle()));
+		Assert.Equal(cPrinter.PM_IDLE, oDesigner.Printer.Mode);
+		Assert.True(W.GetMenu(oShell.Handle()) == oDesigner.Menu.Handle());
+		oShell.EndWindow();
+		_winMSG sQuit;
+		W.PeekMessage(&sQuit, null, 0x0012, 0x0012, 1);                        // the WM_QUIT of the shell's end
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ using W = VeltaTro.Functions;
 // The designer as Pelromex.Exe.Functions.Start runs it: the module init, the application object (cAppEx),
 // ReportPro's init, the shell window and the application's loop. The user's choices arrive as the
 // WM_COMMAND messages of the menu items' IDs, sent to the shell window as Windows sends them.
-public unsafe class DesignerShellTests : IDisposable
+public unsafe partial class DesignerShellTests : IDisposable
 {
 	const uint WM_COMMAND = 0x0111, WM_MENUSELECT = 0x011F, WM_LBUTTONDOWN = 0x0201, GW_CHILD = 5, GW_HWNDNEXT = 2, MF_POPUP = 0x10;
 	const uint ID_NEWREPORT = 10001, ID_OPENREPORT = 10007, ID_EXIT = 10018, ID_TILE = 10060, ID_CASCADE = 10062;
