@@ -11,10 +11,14 @@ namespace CalvaVex.Classmate
         protected cToolbar oLocalToolbar;
         protected unsafe void* hLastFocusedControl;
         protected cIOleInPlaceUIWindow oIOleInPlaceUIWindow;
-        /// <summary>An MDI child window in the client of its owner, the shell (first argument); it becomes
-        /// the active child.</summary>
+        /// <summary>An MDI child window in the client of its owner, the shell (first argument), or of the shell
+        /// of its owner when that is an MDI child; it becomes the active child.</summary>
         public unsafe cMDIChild(params __Usual[] args) : base(args)
         {
+            if (this.oParent is cMDIChild)
+            {
+                this.oParent = this.oParent.oParent;
+            }
             cMDIShell oShell = this.oParent as cMDIShell;
             void* hClient = oShell == null ? null : oShell.Handle(4);
             _CreateWindow(0x00000040u /*WS_EX_MDICHILD*/, CalvaVex_Classmate_Gui.Functions.__WindowClassName, "",
@@ -134,6 +138,17 @@ namespace CalvaVex.Classmate
                     ((cWindow)this).SendMessage(__WindowMessages.WM_MDIACTIVATE, 0, (int)(IntPtr)this.hWnd);
                 }
             }
+        }
+        /// <summary>The frame shows the menu of the active child: a child with a menu puts it on the frame when
+        /// it is activated and the shell's own back when it loses the activation.</summary>
+        public override unsafe int OnMDIActivate(cEvent oEvent)
+        {
+            if (this.oMenu != null && this.oParent != null)
+            {
+                cMenu oFrameMenu = (IntPtr)oEvent.lParam == this.hWnd ? this.oMenu : this.oParent.Menu;
+                VeltaTro.Functions.SetMenu(this.oParent.Handle(0), oFrameMenu == null ? null : oFrameMenu.Handle());
+            }
+            return base.OnMDIActivate(oEvent);
         }
         public override int OnMenuSelect(cMenuSelectEvent oEvent)
         {
