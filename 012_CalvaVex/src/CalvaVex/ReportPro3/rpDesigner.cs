@@ -896,8 +896,8 @@ namespace CalvaVex.ReportPro3
             // A menu command of the section's (the tools, Edit, its settings) goes to the section being
             // edited, with this window as the owner of its dialogs
             rpSection oSection = this.Section;
-            cMenuItem oItem = this.oMenu.GetItemAttributes( VulcanRTFuncs.Functions.LoWord( oEvent.wParam ), false );
-            if (oEvent.lParam == 0 && oSection != null && oItem != null && VulcanRTFuncs.Functions.IsMethod( oSection, oItem.symCommand.ToString() ))
+            cMenuItem oItem = oEvent.lParam != 0 || this.oMenu == null ? null : this.oMenu.GetItemAttributes( VulcanRTFuncs.Functions.LoWord( oEvent.wParam ), false );
+            if (oSection != null && oItem != null && VulcanRTFuncs.Functions.IsMethod( oSection, oItem.symCommand.ToString() ))
             {
                 VulcanRTFuncs.Functions.Send( new __Usual( oSection ), oItem.symCommand, this );
                 return 0;
