@@ -40,7 +40,7 @@ namespace CalvaVex.Classmate
 				aPages.Add(new cPreviewPage(new __Usual[] { new __Usual((object)this), new __Usual((object)oPrinter) }));
 			}
 			this.SetTimer(250);
-			this.GetMetaPages(1);
+			nPendingFetch = 1;      // page 1 is asked for from the timer, once the caller has returned to the message loop
 		}
 
 		private static __Usual[] _ControlArgs(__Usual[] args)
@@ -265,6 +265,11 @@ namespace CalvaVex.Classmate
 			{
 				nPendingFetch = 0;
 				this.OnToolbarPrint();
+			}
+			else if (nPendingFetch > 0)
+			{
+				nPendingFetch = 0;
+				this.GetMetaPages(1);
 			}
 			return base.OnTimer(oEvent);
 		}

@@ -166,6 +166,7 @@ public unsafe class PrintingTests : IDisposable
 		cWindow oWin = oPrinter.PrintWindow;
 		Assert.IsType<cPrintPreviewDialog>(oWin);
 		var oControl = (cPreviewControl)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(oWin.Handle(), 1000));
+		Pump(() => oControl.FirstPageNo == 1);                                   // page 1 comes from the message loop
 		Assert.Equal(1, oControl.FirstPageNo);
 		oControl.OnToolbarNextPage();
 		Assert.Equal(2, oControl.FirstPageNo);

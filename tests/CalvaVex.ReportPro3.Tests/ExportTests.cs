@@ -215,11 +215,11 @@ public unsafe class ExportTests : IDisposable
 		oTotal.cName = "REGIONTOTAL";
 		RT.AAdd(oSection.aVars, oTotal);
 		oTotal.cIniExp = "0";
-		oTotal.cUpdateExp = oTotal.MacroExpression + " + Sales.Qty";
+		oTotal.cUpdateExp = "REGIONTOTAL + Sales.Qty";
 		oTotal.bIniBlk = oSection.ExpBlk(null, 0, null, 0, oTotal.cIniExp);
 		oTotal.bUpdateBlk = oSection.ExpBlk(null, 0, null, 0, oTotal.cUpdateExp);
 		oTotal.symResetAt = RT.String2Symbol("_Region");
-		Field(Band(oSection, 1000), oTotal.MacroExpression, 2000, 0);
+		Field(Band(oSection, 1000), "REGIONTOTAL", 2000, 0);
 		Field(Band(oSection, 500), "Sales.Item", 0, 0);
 		Field(Band(oSection, 500), "Sales.Qty", 2000, 0);
 		return oReport;
@@ -254,6 +254,16 @@ public unsafe class ExportTests : IDisposable
 		// the report in a report window of the designer's shell: File > Print Preview, then the preview's Page menu
 		// and File > Close, each clicked on the frame's menu bar
 		rpReport oReport = SalesReport();
+		// the grand total in the summary band: reset with the report, which the designer does again after Preview()
+		var oSection = (rpSection)__Usual.ToObject(oReport.aSections[0]);
+		var oAll = new rpVariable(oSection.nID);
+		oAll.cName = "ALLTOTAL";
+		RT.AAdd(oSection.aVars, oAll);
+		oAll.cIniExp = "0";
+		oAll.cUpdateExp = "ALLTOTAL + Sales.Qty";
+		oAll.bIniBlk = oSection.ExpBlk(null, 0, null, 0, oAll.cIniExp);
+		oAll.bUpdateBlk = oSection.ExpBlk(null, 0, null, 0, oAll.cUpdateExp);
+		Field(Band(oSection, 1002), "ALLTOTAL", 2000, 0);
 		string cRpt = oReport.cRptFile;
 		Assert.True(oReport.WriteRpt2File(cRpt));
 		oReport.Close();
@@ -281,6 +291,9 @@ public unsafe class ExportTests : IDisposable
 		uint nZoom = aPages[0].ZoomMode;
 		Assert.True(aPages[0].ZoomIn(true));
 		Assert.Equal(nZoom + 1, aPages[0].ZoomMode);
+		fMenu(10001);                                                           // File > Print: the pages previewed
+		Pump(() => oDesigner.Printer.Mode == cPrinter.PM_PREVIEW && Directory.GetFiles(cDir, "*.emf").Length == 2);
+		Assert.EndsWith("Item30    |30|255|465|", Pages(cDir)[1]);                // the total of all 30 records
 		fMenu(10108);                                                           // File > Close
 		Assert.False(W.IsWindow(oPreview.Handle()));
 		Assert.Equal(cPrinter.PM_IDLE, oDesigner.Printer.Mode);

@@ -210,6 +210,7 @@ public unsafe class ReportProFaceTests : IDisposable
 		}
 		Assert.NotNull(oPreview);
 		var oControl = (cPreviewControl)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(oPreview.Handle(), 1000));
+		Pump(() => oControl.FirstPageNo == 1);                                   // page 1 comes from the message loop
 		Assert.Equal(1, oControl.FirstPageNo);
 		Assert.Empty(Pages());                                                             // a preview prints nothing
 		W.SendMessage(oPreview.Handle(), 0x0010 /* WM_CLOSE */, 0, 0);                      // the user closes it
