@@ -876,7 +876,7 @@ namespace CalvaVex.Classmate
 			return true;
 		}
 
-		/// <summary>Releases what the object holds; called when its window is gone.</summary>
+		/// <summary>Releases what the object holds; called when its window is going (WM_NCDESTROY).</summary>
 		public virtual bool Destroy()
 		{
 			return true;
@@ -889,7 +889,6 @@ namespace CalvaVex.Classmate
 			{
 				oParent.DeleteControl(this);
 			}
-			Destroy();
 			_Detach();
 		}
 

@@ -240,4 +240,50 @@ public unsafe class DialogsTests : IDisposable
 		oDesigner.EndWindow();
 		oShell.Destroy();
 	}
+
+	// Report > Page Setup... and Report > Columns... on the frame's menu bar: what their combo boxes hold after OK
+	// (read once the dialog has ended) reaches the section and its saved .rptx
+	[Fact]
+	public void PageSetupAndColumnsKeepThePaperAndTheLayoutChosen()
+	{
+		var (oShell, oDesigner, _) = NewReportWithRectangle();
+		rpSection oSection = oDesigner.Section;
+		int nPaper = oSection.nPaperSize;
+		Assert.NotEqual(0, nPaper);
+		Drive(oShell, () => W.SendMessage(oShell.Handle(), 0x0111 /* WM_COMMAND */, 10057, 0), new Dictionary<Type, Func<rpDialog, bool>>
+		{
+			[typeof(rpPageSetupDlg)] = oDialog => { Click(oDialog, 113 /* Landscape */); Click(oDialog, IDOK); return true; },
+		});
+		Assert.True(oSection.lLandscape);
+		Assert.Equal(nPaper, oSection.nPaperSize);
+
+		rpBand oHeader = Enumerable.Range(0, (int)RT.ALen(oSection.aBands)).Select(i => (rpBand)__Usual.ToObject(oSection.aBands[i])).First(b => b.nBandType == -1);
+		int nHeight = oHeader.nBandHeight;
+		string cLayout = null;
+		Drive(oShell, () => W.SendMessage(oShell.Handle(), 0x0111, 10058, 0), new Dictionary<Type, Func<rpDialog, bool>>
+		{
+			[typeof(rpColSetupDlg)] = oDialog =>
+			{
+				var oList = Ctl<cComboBox>(oDialog, 100);
+				oList.CurrentItemNo = oList.ItemCount - 1;                      // User-defined, the last
+				cLayout = oList.CurrentItem;
+				W.SendMessage(oDialog.Handle(), 0x0111, (1u << 16) /* CBN_SELCHANGE */ | 100u, (int)(IntPtr)oList.Handle());
+				Ctl<cMaskedEdit>(oDialog, 106).Value = 3;
+				Click(oDialog, IDOK);
+				return true;
+			},
+		});
+		Assert.Equal(cLayout, oSection.cColLabelName);
+		Assert.Equal(3u, oSection.nColCount);
+		Assert.Equal(nHeight, oHeader.nBandHeight);
+
+		string cFile = Path.Combine(cDir, "setup.rptx");
+		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", cFile);
+		W.SendMessage(oShell.Handle(), 0x0111, 10010 /* Save As */, 0);
+		string cXml = File.ReadAllText(cFile);
+		Assert.Contains("PaperSize=\"" + nPaper + "\"", cXml);
+		Assert.Contains("ColLabelName=\"" + cLayout + "\"", cXml);
+		oDesigner.EndWindow();
+		oShell.Destroy();
+	}
 }

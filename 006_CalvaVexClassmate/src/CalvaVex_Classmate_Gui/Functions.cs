@@ -189,6 +189,10 @@ namespace CalvaVex_Classmate_Gui
 			int nRet = 0;
 			try
 			{
+				if (uMsg == 0x0082u)        // WM_NCDESTROY: the object lets go first, while the window (a control's state) is there
+				{
+					oWindow.Destroy();
+				}
 				nRet = oWindow.Dispatch(new cEvent(hWnd, uMsg, wParam, lParam, oWindow));
 			}
 			catch (Exception e)
