@@ -139,14 +139,22 @@ namespace CalvaVex.Classmate
                 }
             }
         }
-        /// <summary>The frame shows the menu of the active child: a child with a menu puts it on the frame when
-        /// it is activated and the shell's own back when it loses the activation.</summary>
+        /// <summary>The frame shows the menu and the toolbar of the active child: a child with a menu (a toolbar) puts
+        /// it on the frame when it is activated and the shell's own back when it loses the activation.</summary>
         public override unsafe int OnMDIActivate(cEvent oEvent)
         {
+            bool lActive = (IntPtr)oEvent.lParam == this.hWnd;
             if (this.oMenu != null && this.oParent != null)
             {
-                cMenu oFrameMenu = (IntPtr)oEvent.lParam == this.hWnd ? this.oMenu : this.oParent.Menu;
+                cMenu oFrameMenu = lActive ? this.oMenu : this.oParent.Menu;
                 VeltaTro.Functions.SetMenu(this.oParent.Handle(0), oFrameMenu == null ? null : oFrameMenu.Handle());
+            }
+            if (this.oToolBar != null && this.oParent != null)
+            {
+                cToolbar oShown = lActive ? this.oToolBar : this.oParent.ToolBar, oHidden = lActive ? this.oParent.ToolBar : this.oToolBar;
+                if (oHidden != null) oHidden.Hide();
+                if (oShown != null) oShown.Show(1);
+                this.oParent.AlignControls();
             }
             return base.OnMDIActivate(oEvent);
         }

@@ -791,7 +791,7 @@ namespace CalvaVex.Classmate
 				cBoundingBox oBox = new cBoundingBox();
 				oBox.Left = r.left; oBox.Top = r.top; oBox.Right = r.right; oBox.Bottom = r.bottom;
 				cToolbar oTB = ActiveToolbar;
-				if (oTB != null && oTB.IsVisible() && oTB.Owner == this)
+				if (oTB != null && oTB.IsVisible() && VeltaTro.Functions.GetParent(oTB.Handle(0)) == (void*)hWnd)   // in this window: an MDI child's stands in its shell
 				{
 					oBox.Top += oTB.Size.Height;
 				}

@@ -453,7 +453,20 @@ namespace CalvaVex.ReportPro3
             // Design Menu
             rpSection oSection = this.Section;
             if ( oSection != null )
+            {
                 oSection.MenuInitialize( true, true );
+
+                // Add/Delete Section, Page Header and Footer, Print When, Trigger, Page Setup, Columns: as the section's own menu offers them
+                __Array aOptions = oSection.MenuOptions;
+                foreach (uint nID in new uint[] { 10054, 10055, 10056, 10037, 10038, 10057, 10058 })
+                {
+                    string cCommand = this.oMenu.GetItemAttributes( nID, false ).symCommand.ToString();
+                    bool lOffered = false;
+                    for (int i = 0; i < (int)VulcanRTFuncs.Functions.ALen( aOptions ); i++)
+                        lOffered = lOffered || (aOptions[i] != __Usual._NIL && ((__Symbol)aOptions[i, 2]).ToString() == cCommand);
+                    this.oMenu.EnableItem( nID, lOffered, false );
+                }
+            }
 
             // Tell the OS to redraw our menu
             this.DrawMenuBar();
