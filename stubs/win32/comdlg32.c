@@ -1,8 +1,10 @@
 /* Stand-in for comdlg32.dll: every common dialog answers as a user who cancels, except that the file
    dialogs choose the file named by the environment variable WIN32STUB_FILEDIALOG (their hook, if any,
    hears CDN_FILEOK for it and may refuse it: then the user cancels), the print dialogs hand back the
-   stand-in printer when asked for the default one (PD_RETURNDEFAULT), and the print dialog answers as
-   a user who clicks OK on the stand-in printer while WIN32STUB_PRINTDIALOG is set. */
+   stand-in printer when asked for the default one (PD_RETURNDEFAULT), the print dialog answers as
+   a user who clicks OK on the stand-in printer while WIN32STUB_PRINTDIALOG is set, the font dialog as
+   one who picks the face and point size that WIN32STUB_FONTDIALOG names ("Courier New,12") and the
+   colour dialog as one who picks the colour that WIN32STUB_COLORDIALOG names ("0,128,255"). */
 #include "win32gui.h"
 #include <stdlib.h>
 #include <string.h>
@@ -19,6 +21,11 @@ typedef struct { DWORD lStructSize; HWND hwndOwner; HANDLE hDevMode, hDevNames; 
 typedef struct { DWORD lStructSize; HWND hwndOwner; HANDLE hDevMode, hDevNames; DWORD Flags; POINT ptPaperSize;
                  RECT rtMinMargin, rtMargin; HINSTANCE hInstance; LPARAM lCustData; void *lpfnPageSetupHook, *lpfnPagePaintHook;
                  const char *lpPageSetupTemplateName; HANDLE hPageSetupTemplate; } PAGESETUPDLGA;
+typedef struct { DWORD lStructSize; HWND hwndOwner; HINSTANCE hInstance; COLORREF rgbResult; COLORREF *lpCustColors;
+                 DWORD Flags; LPARAM lCustData; void *lpfnHook; const char *lpTemplateName; } CHOOSECOLORA;
+typedef struct { DWORD lStructSize; HWND hwndOwner; HDC hDC; LOGFONTA *lpLogFont; int iPointSize; DWORD Flags;
+                 COLORREF rgbColors; LPARAM lCustData; void *lpfnHook; const char *lpTemplateName; HINSTANCE hInstance;
+                 char *lpszStyle; WORD nFontType, ___MISSING_ALIGNMENT__; int nSizeMin, nSizeMax; } CHOOSEFONTA;
 
 static DWORD lasterror;
 
@@ -108,8 +115,34 @@ static BOOL hook_accepts(OPENFILENAMEA *o)
 
 BOOL GetOpenFileNameA(OPENFILENAMEA *o) { return choose_file(o) && hook_accepts(o); }
 BOOL GetSaveFileNameA(OPENFILENAMEA *o) { return choose_file(o) && hook_accepts(o); }
-BOOL ChooseColorA(void *cc) { lasterror = 0; return 0; }
-BOOL ChooseFontA(void *cf) { lasterror = 0; return 0; }
+
+BOOL ChooseColorA(CHOOSECOLORA *c)
+{
+    lasterror = 0;
+    const char *f = getenv("WIN32STUB_COLORDIALOG");
+    int r, g, b;
+    if (!c || !f || sscanf(f, "%d,%d,%d", &r, &g, &b) != 3) return 0;
+    c->rgbResult = (COLORREF)(r | g << 8 | b << 16);
+    return 1;
+}
+
+/* the LOGFONT keeps the caller's other fields; its height is the size at the printer's resolution for
+   CF_PRINTERFONTS with a printer DC, else at the screen's */
+BOOL ChooseFontA(CHOOSEFONTA *c)
+{
+    extern HDC GetDC(HWND);
+    extern int GetDeviceCaps(HDC, int);
+    extern int ReleaseDC(HWND, HDC);
+    lasterror = 0;
+    const char *f = getenv("WIN32STUB_FONTDIALOG"), *comma = f ? strrchr(f, ',') : NULL;
+    if (!c || !c->lpLogFont || !comma) return 0;
+    c->iPointSize = (int)(strtod(comma + 1, NULL) * 10 + 0.5);
+    snprintf(c->lpLogFont->lfFaceName, sizeof c->lpLogFont->lfFaceName, "%.*s", (int)(comma - f), f);
+    HDC dc = (c->Flags & 2) && c->hDC ? c->hDC : GetDC(NULL);
+    c->lpLogFont->lfHeight = -((c->iPointSize * GetDeviceCaps(dc, 90) + 360) / 720);       /* LOGPIXELSY */
+    if (dc != c->hDC) ReleaseDC(NULL, dc);
+    return 1;
+}
 HWND FindTextA(void *fr) { lasterror = 0; return NULL; }
 HWND ReplaceTextA(void *fr) { lasterror = 0; return NULL; }
 
