@@ -43,7 +43,7 @@ namespace Vulcan.RDD
             public Bag Bag;
             public string Name, Expr = "", ForExpr = "";
             public ICodeblock KeyBlock, ForBlock;
-            public bool Unique, Descending;
+            public bool Unique, Descending, Binary;     // Binary: made under SetCollation("BINARY"), keys by their bytes
             public char KeyType = 'C';
             public int KeyLen, KeyDec;
             public readonly List<KeyEntry> Keys = new List<KeyEntry>();
@@ -159,12 +159,14 @@ namespace Vulcan.RDD
             return EncodeKey(o, Evaluate(o.KeyBlock), false);
         }
 
-        /// <summary>Character keys compare in the runtime's collation (SetCollation), the others ordinally.</summary>
+        /// <summary>Character keys compare in the runtime's collation (SetCollation), those of an order made in the
+        /// binary collation by their bytes; the others ordinally.</summary>
         static int CompareKeys(Order o, string key1, string key2, int length)
         {
             if (o.KeyType != 'C')
                 return string.CompareOrdinal(key1, key2);
-            int c = State.StringCompare(Ansi.GetBytes(key1), Ansi.GetBytes(key2), (uint)length);
+            int c = o.Binary ? System.Collections.StructuralComparisons.StructuralComparer.Compare(Ansi.GetBytes(key1.Substring(0, length)), Ansi.GetBytes(key2.Substring(0, length)))
+                : State.StringCompare(Ansi.GetBytes(key1), Ansi.GetBytes(key2), (uint)length);
             return c != 0 ? c : key1.Length.CompareTo(key2.Length);
         }
 
@@ -598,6 +600,7 @@ namespace Vulcan.RDD
                 KeyBlock = info.itmCobExpr,
                 Unique = info.fUnique,
                 Descending = conditional && cond.fDescending,
+                Binary = State.Collation == "BINARY",
                 ForExpr = conditional ? cond.abFor ?? "" : "",
                 ForBlock = conditional ? cond.itmCobFor : null,
             };

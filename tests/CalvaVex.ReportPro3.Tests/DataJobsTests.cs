@@ -394,6 +394,46 @@ public unsafe class DataJobsTests : IDisposable
 		}
 	}
 
+	// Report > Sort Order... on the frame's menu bar: a numeric field descending (keys of different widths: "  5"
+	// beside " 90"), alone and after an ascending part
+	[Fact]
+	public void ADescendingSortOnANumberOrdersTheRecordsByItsValue()
+	{
+		string cStock = Path.Combine(cDir, "stock.dbf");
+		Create(cStock, new __Array(new __Array("ITEM", "C", 10, 0), new __Array("SHELF", "C", 2, 0), new __Array("QTY", "N", 3, 0)),
+			new object[] { "Bolt", "B", 40 }, new object[] { "Nut", "A", 15 }, new object[] { "Washer", "B", 90 }, new object[] { "Rivet", "A", 5 });
+		var oShell = new rpBaseMDIShell();
+		oShellWindow = oShell;
+		try
+		{
+			rpSection oSection = NewReport(oShell, cStock).Section;
+			Func<(string, int)[], (Type, Action<cWindow>)> fOrder = aParts => (typeof(rpSortOrderDlg), w =>
+			{
+				for (var oOrder = Ctl<cListBox>(w, 106); oOrder.ItemCount > 0; ((rpSortOrderDlg)w).RemoveBtn())
+				{
+					oOrder.CurrentItemNo = 0;
+				}
+				foreach (var (cField, nDirection) in aParts)
+				{
+					var oFields = Ctl<cListBox>(w, 102);
+					oFields.CurrentItemNo = oFields.FindStringExact(cField, -1);
+					Ctl<cComboBox>(w, 107).CurrentItemNo = nDirection;
+					((rpSortOrderDlg)w).AddBtn();
+				}
+				Click(w, 1);
+			});
+			Run(() => W.SendMessage(oShell.Handle(), 0x0111 /* WM_COMMAND */, 10034, 0), fOrder(new[] { ("Stock.Qty", 1) }));
+			Assert.Equal(new[] { "Washer", "Bolt", "Nut", "Rivet" }, Read(oSection, "Stock.Item"));
+			Run(() => W.SendMessage(oShell.Handle(), 0x0111, 10034, 0), fOrder(new[] { ("Stock.Shelf", 0), ("Stock.Qty", 1) }));
+			Assert.Equal("Stock.Shelf ASC, Stock.Qty DESC", oSection.oDataSource.SortOrderText);
+			Assert.Equal(new[] { "Nut", "Rivet", "Washer", "Bolt" }, Read(oSection, "Stock.Item"));
+		}
+		finally
+		{
+			End(oShell);
+		}
+	}
+
 	[Fact]
 	public void TheDataDictionaryOffersItsTablesAndIndexesAndTheChosenOnesOpen()
 	{

@@ -47,7 +47,8 @@ namespace Vulcan.Runtime
 	public enum CollationMode
 	{
 		WINDOWS =0,
-		CLIPPER	=1
+		CLIPPER	=1,
+		BINARY	=2		/* byte by byte, without the nation's weights */
 	};
 
 
@@ -628,8 +629,10 @@ namespace Vulcan.Runtime
 				chLHS = abLHS[i];
 				chRHS = abRHS[i];
 			}
-			chLHS = CharWeight[chLHS];
-			chRHS = CharWeight[chRHS];
+			if (_Collation != CollationMode.BINARY) {
+				chLHS = CharWeight[chLHS];
+				chRHS = CharWeight[chRHS];
+			}
 			
 			if (chLHS < chRHS)
 				return -1;
@@ -659,8 +662,10 @@ namespace Vulcan.Runtime
 		{
 			chLHS = abLHS[i];
 			chRHS = abRHS[i];
-			chLHS = CharWeight[chLHS];
-			chRHS = CharWeight[chRHS];
+			if (_Collation != CollationMode.BINARY) {
+				chLHS = CharWeight[chLHS];
+				chRHS = CharWeight[chRHS];
+			}
 
 			if(chLHS<chRHS)
 				return -1;
