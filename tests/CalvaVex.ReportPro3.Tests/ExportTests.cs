@@ -184,6 +184,19 @@ public unsafe class ExportTests : IDisposable
 		return oField;
 	}
 
+	// a variable of the section that starts at 0 and adds each record's quantity
+	static rpVariable Total(rpSection oSection, string cName)
+	{
+		var oTotal = new rpVariable(oSection.nID);
+		oTotal.cName = cName;
+		RT.AAdd(oSection.aVars, oTotal);
+		oTotal.cIniExp = "0";
+		oTotal.cUpdateExp = cName + " + Sales.Qty";
+		oTotal.bIniBlk = oSection.ExpBlk(null, 0, null, 0, oTotal.cIniExp);
+		oTotal.bUpdateBlk = oSection.ExpBlk(null, 0, null, 0, oTotal.cUpdateExp);
+		return oTotal;
+	}
+
 	// the report: a section over sales.dbf grouped by region; the body shows each item and quantity, the group's
 	// footer the region's total (a variable reset with the group)
 	rpReport SalesReport()
@@ -210,15 +223,8 @@ public unsafe class ExportTests : IDisposable
 		oSection.aBands = new __Array(aBands.Select(b => __Usual.op_Implicit((object)b)).ToArray());
 		oSection.CalcBandPosition();
 		Field(Band(oSection, 0), "Sales.Region", 0, 0);
-		// the region's total: a variable that starts at 0 with each region and adds each record's quantity
-		var oTotal = new rpVariable(oSection.nID);
-		oTotal.cName = "REGIONTOTAL";
-		RT.AAdd(oSection.aVars, oTotal);
-		oTotal.cIniExp = "0";
-		oTotal.cUpdateExp = "REGIONTOTAL + Sales.Qty";
-		oTotal.bIniBlk = oSection.ExpBlk(null, 0, null, 0, oTotal.cIniExp);
-		oTotal.bUpdateBlk = oSection.ExpBlk(null, 0, null, 0, oTotal.cUpdateExp);
-		oTotal.symResetAt = RT.String2Symbol("_Region");
+		// the region's total: starts at 0 with each region
+		Total(oSection, "REGIONTOTAL").symResetAt = RT.String2Symbol("_Region");
 		Field(Band(oSection, 1000), "REGIONTOTAL", 2000, 0);
 		Field(Band(oSection, 500), "Sales.Item", 0, 0);
 		Field(Band(oSection, 500), "Sales.Qty", 2000, 0);
@@ -256,13 +262,7 @@ public unsafe class ExportTests : IDisposable
 		rpReport oReport = SalesReport();
 		// the grand total in the summary band: reset with the report, which the designer does again after Preview()
 		var oSection = (rpSection)__Usual.ToObject(oReport.aSections[0]);
-		var oAll = new rpVariable(oSection.nID);
-		oAll.cName = "ALLTOTAL";
-		RT.AAdd(oSection.aVars, oAll);
-		oAll.cIniExp = "0";
-		oAll.cUpdateExp = "ALLTOTAL + Sales.Qty";
-		oAll.bIniBlk = oSection.ExpBlk(null, 0, null, 0, oAll.cIniExp);
-		oAll.bUpdateBlk = oSection.ExpBlk(null, 0, null, 0, oAll.cUpdateExp);
+		Total(oSection, "ALLTOTAL");
 		Field(Band(oSection, 1002), "ALLTOTAL", 2000, 0);
 		string cRpt = oReport.cRptFile;
 		Assert.True(oReport.WriteRpt2File(cRpt));

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using CalvaVex.Classmate;
@@ -101,6 +102,20 @@ public unsafe partial class DesignerShellTests : IDisposable
 	static void Command(cWindow oWindow, uint nID)
 	{
 		W.SendMessage(oWindow.Handle(), WM_COMMAND, nID, 0);
+	}
+
+	// the report window's body band
+	static rpBand Body(rpDesigner oDesign)
+	{
+		return Enumerable.Range(0, (int)VulcanRTFuncs.Functions.ALen(oDesign.Section.aBands)).Select(i => (rpBand)__Usual.ToObject(oDesign.Section.aBands[i])).First(b => b.nBandType == 500);
+	}
+
+	// a drag with the left button in the report window, from (x, y) by (dx, dy)
+	static void Drag(rpDesigner oDesign, int x, int y, int dx, int dy)
+	{
+		W.SendMessage(oDesign.Handle(), WM_LBUTTONDOWN, 1, (y << 16) | x);
+		W.SendMessage(oDesign.Handle(), WM_MOUSEMOVE, 1, ((y + dy) << 16) | (x + dx));
+		W.SendMessage(oDesign.Handle(), WM_LBUTTONUP, 0, ((y + dy) << 16) | (x + dx));
 	}
 
 	static T Child<T>(void* hParent) where T : cWindow

@@ -14,18 +14,6 @@ public unsafe partial class DesignerShellTests
 {
 	const uint WM_CHAR = 0x0102, BM_CLICK = 0xF5, ID_TOOLPOINTER = 10039, ID_TOOLTEXT = 10044, ID_TOOLGRAPH = 10047, ID_FONT = 10032, TCM_GETITEMRECT = 0x130A;
 
-	static rpBand Body(rpDesigner oDesign)
-	{
-		return Enumerable.Range(0, (int)VulcanRTFuncs.Functions.ALen(oDesign.Section.aBands)).Select(i => (rpBand)__Usual.ToObject(oDesign.Section.aBands[i])).First(b => b.nBandType == 500);
-	}
-
-	static void Drag(rpDesigner oDesign, int x, int y, int dx, int dy)
-	{
-		W.SendMessage(oDesign.Handle(), WM_LBUTTONDOWN, 1, (y << 16) | x);
-		W.SendMessage(oDesign.Handle(), WM_MOUSEMOVE, 1, ((y + dy) << 16) | (x + dx));
-		W.SendMessage(oDesign.Handle(), WM_LBUTTONUP, 0, ((y + dy) << 16) | (x + dx));
-	}
-
 	// Edit > Font... on a text selected with the pointer: the face and size picked are the text's, in the saved .rptx
 	[Fact]
 	public void EditFontGivesTheSelectedTextTheFacePickedAndItsSize()

@@ -20,11 +20,8 @@ public unsafe partial class DesignerShellTests
 			Assert.True(W.GetMenu(oShell.Handle()) == oDesign.Menu.Handle());
 			Command(oShell, ID_TOOLRECTANGLE);
 			Assert.True(oDesign.Menu.IsChecked(ID_TOOLRECTANGLE, false));
-			rpBand oBody = Enumerable.Range(0, (int)VulcanRTFuncs.Functions.ALen(oDesign.Section.aBands)).Select(i => (rpBand)__Usual.ToObject(oDesign.Section.aBands[i])).First(b => b.nBandType == 500);
-			int x = oDesign.WorkArea.Left + 20, y = oBody.nDevicePosition + 5;
-			W.SendMessage(oDesign.Handle(), WM_LBUTTONDOWN, 1, (y << 16) | x);
-			W.SendMessage(oDesign.Handle(), WM_MOUSEMOVE, 1, ((y + 20) << 16) | (x + 60));
-			W.SendMessage(oDesign.Handle(), WM_LBUTTONUP, 0, ((y + 20) << 16) | (x + 60));
+			rpBand oBody = Body(oDesign);
+			Drag(oDesign, oDesign.WorkArea.Left + 20, oBody.nDevicePosition + 5, 60, 20);
 			Assert.IsType<rpRectangle>(__Usual.ToObject(VulcanRTFuncs.Functions.ATail(oBody.aObjList)));
 			oDesign.lReportUpdated = false;
 			Command(oShell, 10008);                  // File > Close: the frame shows the shell's own menu again
