@@ -153,7 +153,7 @@ namespace Vulcan.RDD
 				{
 					if (workareas[i] != null)
 					{
-						bResult = bResult && workareas[i].Close();
+						bResult = workareas[i].Close() && bResult;
 						workareas[i] = null;
 						aliases[i] = null;
 					}
@@ -908,7 +908,7 @@ public virtual bool FieldInfo(uint uiPos, DBFieldInfo uiOrdinal, ref object lpit
 public virtual bool FieldName(uint uiFldnr, ref string name)
 {
     // uiFldnr is one-based; numbers beyond the field table give an empty name.
-    if (uiFldnr <= m_fields.Length)
+    if (uiFldnr > 0 && uiFldnr <= m_fields.Length)
         name = m_fields[uiFldnr - 1].fieldName;
     else
         name = "";
@@ -1132,7 +1132,7 @@ public virtual bool Info(DBInfo uiOrdinal, ref object lpitm)
             // DBI_GETLOCKARRAY leaves lpitm exactly as passed and still reports success.
             break;
         case DBInfo.DBI_ISANSI:
-            lpitm = true;
+            lpitm = m_fAnsi;
             break;
         case DBInfo.DBI_LOCKCOUNT:
             lpitm = 0;
@@ -1443,7 +1443,7 @@ public virtual bool TransRec(DBTRANSINFO lpdbtrInfo)
         // The buffer is sized from this table's record length, so GetRec fills exactly one whole
         // record.
         byte[] arrBytes = new byte[m_uiRecSize];
-        fSuccess = GetRec(ref arrBytes);
+        fSuccess = fSuccess && GetRec(ref arrBytes);
         if (fSuccess)
         {
             fSuccess = dbaDest.PutRec(arrBytes);
