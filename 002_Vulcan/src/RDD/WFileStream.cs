@@ -45,13 +45,14 @@ namespace Vulcan.RDD
         {
             int hi   = (int)(offset >> 32);
             int lo   = SetFilePointerWin32(hnd, (int)offset, &hi, origin);
-            return ((long)hi << 32) + lo;
+            return ((long)hi << 32) + (uint)lo;
         }
 
         public override void SetLength(long value)
         {
             Seek(value, SeekOrigin.Begin);
-            SetEndOfFile(hnd);
+            if (!SetEndOfFile(hnd))
+                throw new IOException("SetLength: Could not set end of file");
         }
 
         public override long Length
@@ -67,7 +68,7 @@ namespace Vulcan.RDD
                     throw new IOException("Could not retrieve file length");
                 }
 
-                long res = (long) high + low;
+                long res = ((long) high << 32) + (uint)low;
                 return res;
             }
         }
