@@ -10,6 +10,7 @@ namespace Vulcan.Runtime {
 	public class MacroCompilerWrapper : IMacroCompiler, IDisposable {
 		object oMc = null;
 		System.Reflection.MethodInfo mi;
+		Exception loadError = null;
 		internal MacroCompilerWrapper()
 		{
 			System.Type type;
@@ -32,7 +33,7 @@ namespace Vulcan.Runtime {
 				{
 					assembly = System.Reflection.Assembly.Load(assemblyFullName);
 				}
-				catch (Exception) { /* Ignore Missing VulcanMacroCompiler Assembly */ }
+				catch (Exception e) { this.loadError = e; /* Missing VulcanMacroCompiler Assembly is reported by Compile */ }
 			}
 
 			if (assembly != null)
@@ -45,6 +46,8 @@ namespace Vulcan.Runtime {
 
 		public ICodeblock Compile(string macro, bool voCompatibleSyntax, System.Reflection.Module module, ref bool isCodeblock)
 		{
+			if (this.mi == null)
+				throw new InvalidOperationException("VulcanMacroCompiler assembly is not available.", this.loadError);
 			ICodeblock code = (ICodeblock)this.mi.Invoke(this.oMc, new object[] { macro, voCompatibleSyntax, module });
 			macro = macro.Replace("\t", string.Empty);
 			macro = macro.Replace(" ", string.Empty);			 
