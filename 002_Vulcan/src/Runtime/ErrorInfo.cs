@@ -72,6 +72,7 @@ namespace Vulcan.Runtime {
 			into.Arg = (string) this.Arg; 
 			into.ArgNum = this.ArgNum;
 			into.Args = (object[]) this.Args; 
+			into.ArgType = this.ArgType;
 			into.ArgTypeReq = this.ArgTypeReq;
 			into.ArgTypeReqType = this.ArgTypeReqType;
 			into.ArgTypeType = this.ArgTypeType;
@@ -81,6 +82,7 @@ namespace Vulcan.Runtime {
 			into.CanSubstitute = this.CanSubstitute;
 			into.Cargo = this.Cargo;
 			into.Choice = this.Choice;
+			into.Description = (string) this.Description; 
 			into.FileHandle = this.FileHandle;
 			into.FileName = (string) this.FileName; 
 			into.FuncPtr = this.FuncPtr;
