@@ -580,7 +580,7 @@ namespace Vulcan.Runtime
 	{
 		bool fRet = false;
 		try {
-		if (bData.Length >= 255)
+		if (bData.Length >= 256)
 		{
 			CharWeight = bData;
 			_NationDLL = cNewDLL;
@@ -935,6 +935,8 @@ namespace Vulcan.Runtime
 	{
 		get
 		{	
+			if (noMethodName == null)
+				return String.Empty;
 			return noMethodName.ToUpper();
 		}
 		set
