@@ -221,7 +221,7 @@ namespace CalvaVex.Classmate{
 		}
 		public virtual unsafe Int32 TranslateAccelerator(void * sMsg)
 		{
-			return 0;
+			return 1;
 		}
 		public virtual Int32 OnDocWindowActivate(Boolean lActivate)
 		{
