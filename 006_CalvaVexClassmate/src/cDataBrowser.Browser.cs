@@ -46,7 +46,7 @@ namespace CalvaVex.Classmate
 			oHiLiteBKColor = new cColor(GetSysColor(COLOR_HIGHLIGHT));
 			oHiLiteTextColor = new cColor(GetSysColor(COLOR_HIGHLIGHTTEXT));
 			oNFBKColor = new cColor(GetSysColor(COLOR_BTNFACE));
-			oNFTextColor = new cColor(GetSysColor(COLOR_HIGHLIGHTTEXT));
+			oNFTextColor = new cColor(GetSysColor(COLOR_BTNTEXT));
 			oGridPen = new cPen(new cColor(GetSysColor(COLOR_BTNFACE)));
 			oDrawInfo = new cDataBrowserDrawCellInfo();
 			oFont = new cFont(ANSI_VAR_FONT);

@@ -1752,7 +1752,7 @@ namespace CalvaVex.Classmate
 			{
 				if (value == null)
 				{
-					value = new cColor(GetSysColor(COLOR_HIGHLIGHTTEXT));
+					value = new cColor(GetSysColor(COLOR_BTNTEXT));
 				}
 				
 				oNFTextColor = value;

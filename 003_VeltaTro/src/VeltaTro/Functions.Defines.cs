@@ -7,6 +7,7 @@ namespace VeltaTro
         public const int COLOR_HIGHLIGHT = 13;
         public const int COLOR_HIGHLIGHTTEXT = 14;
         public const int COLOR_BTNFACE = 15;
+        public const int COLOR_BTNTEXT = 18;
         public const int DLGC_WANTARROWS = 0x0001;
         public const int DLGC_WANTMESSAGE = 0x0004;
         public const int DLGC_WANTCHARS = 0x0080;
