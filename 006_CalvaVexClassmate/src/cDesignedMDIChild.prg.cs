@@ -203,7 +203,7 @@ namespace CalvaVex.Classmate
 			this.oWinHorScrollBar.Range = aRange;
 			this.oWinHorScrollBar.Position = nPlace;
 			nPlace = (int)Round(this.nScrolledY / fVStep, 0);
-			aRange = this.oWinVerScrollBar.Range;
+			aRange = new cRange(0, Round((__VOFloat)Max(0, this.nMaxY - aBox.Height) / fVStep, 0));
 			if ((nPlace == 0) && (this.nScrolledY > 0))
 			{
 				nPlace = 1;
