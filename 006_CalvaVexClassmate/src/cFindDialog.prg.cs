@@ -31,7 +31,8 @@ namespace CalvaVex.Classmate
 			}
 			set
 			{
-				MemCopyString((void*)((_winFINDREPLACE*)this.sFR)->lpstrFindWhat, value + "\0", (uint)Min(((_winFINDREPLACE*)this.sFR)->wFindWhatLen, (uint)(value.Length + 1)));
+				uint nLen = (uint)Min(((_winFINDREPLACE*)this.sFR)->wFindWhatLen, (uint)(value.Length + 1));
+				MemCopyString((void*)((_winFINDREPLACE*)this.sFR)->lpstrFindWhat, value.Substring(0, (int)nLen - 1) + "\0", nLen);
 			}
 		}
 
@@ -48,6 +49,7 @@ namespace CalvaVex.Classmate
 			if (this.hWnd == IntPtr.Zero)
 			{
 				this.nError = VeltaTro.Functions.CommDlgExtendedError();
+				this.gch.Free();
 				return false;
 			}
 			return true;
