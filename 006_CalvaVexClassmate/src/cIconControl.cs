@@ -38,7 +38,7 @@ namespace CalvaVex.Classmate
 
 				oIcon = value;
 
-				SendMessage(STM_SETIMAGE, 1, (int)(IntPtr)oIcon.Handle());
+				SendMessage(STM_SETIMAGE, 1, (int)(oIcon != null ? (IntPtr)oIcon.Handle() : IntPtr.Zero));
 			}
 		}
 	}
