@@ -338,7 +338,7 @@ namespace CalvaVex.Classmate
 				if (oSel.Selected > 0)
 				{
 					Copy();
-					if (!_ScrollBuffer(oSel.Start, -oSel.Selected, null))
+					if (!_ScrollBuffer(oSel.Start + oSel.Selected, -oSel.Selected, null))
 					{
 						_Beep();
 					}
