@@ -265,8 +265,8 @@ namespace CalvaVex.Classmate
 						this.oHScrollBar.Origin = new cPoint(Convert.ToInt32(0), nClientHeight - Convert.ToInt32(oSize.Height));
 						this.oHScrollBar.Size = new cDimension(Convert.ToInt32(nClientWidth - Convert.ToInt32(oSize.Height)), Convert.ToInt32(oSize.Height));
 						
-						this.oHScrollBar.Range = new cRange(Convert.ToInt32(1), Convert.ToInt32(Convert.ToInt32(this.nPageWidth - (nClientWidth - 10)) / (this.nHPixelsPerInch / 4)));
-						this.oVScrollBar.Range = new cRange(Convert.ToInt32(1), Convert.ToInt32(Convert.ToInt32(this.nPageLength - (nClientHeight - 10)) / (this.nVPixelsPerInch / 4)));
+						this.oHScrollBar.Range = new cRange(Convert.ToInt32(1), VulcanRTFuncs.Functions.Max(1, Convert.ToInt32(Convert.ToInt32(this.nPageWidth - (nClientWidth - 10)) / (this.nHPixelsPerInch / 4))));
+						this.oVScrollBar.Range = new cRange(Convert.ToInt32(1), VulcanRTFuncs.Functions.Max(1, Convert.ToInt32(Convert.ToInt32(this.nPageLength - (nClientHeight - 10)) / (this.nVPixelsPerInch / 4))));
 						
 						this.oHScrollBar.Position = Convert.ToInt32(this.nPixels2Left / (this.nHPixelsPerInch / 4)) + 1;
 						this.oVScrollBar.Position = Convert.ToInt32(this.nPixels2Top / (this.nVPixelsPerInch / 4)) + 1;
