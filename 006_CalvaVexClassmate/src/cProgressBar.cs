@@ -20,9 +20,9 @@ namespace CalvaVex.Classmate
 			}
 			set
 			{
-				nPosition = (uint)value;
-				nPosition = (uint)VulcanRTFuncs.Functions.Min((__Usual)nPosition, (__Usual)oRange.Max);
-				nPosition = (uint)VulcanRTFuncs.Functions.Max((__Usual)nPosition, (__Usual)oRange.Min);
+				int nValue = (int)VulcanRTFuncs.Functions.Min((__Usual)value, (__Usual)oRange.Max);
+				nValue = (int)VulcanRTFuncs.Functions.Max((__Usual)nValue, (__Usual)oRange.Min);
+				nPosition = (uint)nValue;
 				SendMessage(0x402, (int)nPosition, 0);
 			}
 		}
