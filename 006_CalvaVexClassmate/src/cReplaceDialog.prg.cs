@@ -18,7 +18,8 @@ namespace CalvaVex.Classmate
 			}
 			set
 			{
-				MemCopyString((void*)((_winFINDREPLACE*)this.sFR)->lpstrReplaceWith, value + "\0", (uint)Min(((_winFINDREPLACE*)this.sFR)->wReplaceWithLen, (uint)(value.Length + 1)));
+				int nLen = Math.Min((int)((_winFINDREPLACE*)this.sFR)->wReplaceWithLen - 1, value.Length);
+				MemCopyString((void*)((_winFINDREPLACE*)this.sFR)->lpstrReplaceWith, value.Substring(0, nLen) + "\0", (uint)(nLen + 1));
 			}
 		}
 
