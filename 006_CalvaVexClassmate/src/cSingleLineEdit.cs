@@ -180,7 +180,7 @@ namespace CalvaVex.Classmate
 				{
 					return "";
 				}
-				return RT.SubStr(new __Usual[] { TextValue, oRet.Start, iLen });
+				return RT.SubStr(new __Usual[] { TextValue, oRet.Start + 1, iLen });
 			}
 			set
 			{
