@@ -58,7 +58,7 @@ namespace CalvaVex.Classmate
 				oPoint.X = oDragOrigin.X + iDelta;
 				if ((oPoint.X - nPos) < oDragRange.Min)
 				{
-					oPoint.X = oDragRange.Min;
+					oPoint.X = oDragRange.Min + nPos;
 				}
 				else if ((oPoint.X + nWidth - nPos - 1) > oDragRange.Max)
 				{
@@ -97,7 +97,7 @@ namespace CalvaVex.Classmate
 				oPoint.X = oDragOrigin.X + iDelta;
 				if ((oPoint.X - nPos) < oDragRange.Min)
 				{
-					oPoint.X = oDragRange.Min;
+					oPoint.X = oDragRange.Min + nPos;
 				}
 				else if ((oPoint.X + nWidth - nPos - 1) > oDragRange.Max)
 				{
