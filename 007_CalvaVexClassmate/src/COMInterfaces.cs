@@ -32,6 +32,8 @@ namespace CalvaVex.Classmate
         [PreserveSig]
         unsafe int Enum(bool fForward, void** ppenumMoniker);//Retrieves an enumerator object that can be used to enumerate the monikers composing this moniker (assuming that it was composed from other monikers).
         [PreserveSig]
+        unsafe int IsEqual(void* pmkOtherMoniker);//Determines whether a given moniker is equal to this one.
+        [PreserveSig]
         unsafe int Hash(uint* pdwHash);//Creates a hash value from the internal state of the moniker.
         [PreserveSig]
         unsafe int IsRunning(void* pbc, void* pmkToLeft, void* pmkNewlyRunning);//Determines whether an object is currently running
@@ -47,8 +49,6 @@ namespace CalvaVex.Classmate
         unsafe int GetDisplayName(void* pbc, void* pmkToLeft, void* ppszDisplayName);//Returns the display name of the moniker.
         [PreserveSig]
         unsafe int ParseDisplayName(void* pbc, void* pmkToLeft, void* pszDisplayName, uint* pchEaten, void** ppmkOut);//Translates a moniker's display name into the moniker by parsing.
-        [PreserveSig]
-        unsafe int IsEqual(void* pmkOtherMoniker);//Determines whether a given moniker is equal to this one.
         [PreserveSig]
         unsafe int IsSystemMoniker(uint* pdwMkSys);//Determines whether a given moniker is of the specified system type.
 
@@ -328,7 +328,7 @@ namespace CalvaVex.Classmate
         [PreserveSig]
         unsafe int GetUpdateOptions(uint* pdwUpdateOpt);
         [PreserveSig]
-        unsafe int SetSourceMoniker(void* pmk);
+        unsafe int SetSourceMoniker(void* pmk, void* rclsid);
         [PreserveSig]
         unsafe int GetSourceMoniker(void** Ppmk);
         [PreserveSig]
