@@ -336,7 +336,7 @@ namespace CalvaVex.Classmate {
 
 	}
 
-	[Guid("00000110-0000-0000-C000-000000000046"),
+	[Guid("00000125-0000-0000-C000-000000000046"),
 	InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
 	ComImport,
 	SuppressMessage("Microsoft.Interoperability", "CA1415:DeclarePInvokesCorrectly")]
