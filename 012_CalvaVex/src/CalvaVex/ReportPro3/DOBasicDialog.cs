@@ -684,7 +684,7 @@ namespace CalvaVex.ReportPro3
             {
                 if (!ExportObject.@HasAdvancedOptions)
                 {
-                    oCCAdvancedBtn.@Hide();
+                    oCCAdvancedBtn.@Enabled = false;
                 }
             }
             this.@Show(1);
