@@ -181,7 +181,7 @@ public class rpAViewerPage : cCustomControl
 						oSize = oVScrollBar.Size;
 						nViewWidth = nWidth - oSize.Width;
 						nViewLength = nLength;
-						nPixelRatio = Math.Truncate(nPageWidth / (double)nViewWidth);
+						nPixelRatio = nPageWidth / (double)nViewWidth;
 						nVisibleLength = (int)Math.Round(nViewLength * nPixelRatio, MidpointRounding.AwayFromZero);
 						oVScrollBar.Origin = new cPoint(new __Usual[] { nWidth - oSize.Width, 0 });
 						oVScrollBar.Size = new cDimension(new __Usual[] { oSize.Width, nLength });
