@@ -184,8 +184,7 @@ namespace CalvaVex.ReportPro3
 
         public virtual void Menu_PrintExport()
         {
-            rpPreviewControl previewControl = (rpPreviewControl)(object)oViewerControl;
-            previewControl.OnToolbarExport();
+            oViewerControl.OnToolbarExport();
             return;
         }
 
