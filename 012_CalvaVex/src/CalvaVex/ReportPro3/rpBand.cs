@@ -716,7 +716,7 @@ namespace CalvaVex.ReportPro3
         /// </summary>
         public virtual Vulcan.__Usual Menu_SelectAll()
         {
-            if (VeltaTro.Functions.GetAsyncKeyState(16) == 1)
+            if ((VeltaTro.Functions.GetAsyncKeyState(16) & 0x8000) != 0)
             {
                 oSection.DeselectAllObjects();
             }
@@ -964,6 +964,7 @@ namespace CalvaVex.ReportPro3
                     {
                         Vulcan.Error oError = new Vulcan.Error();
                         oError.Description = PririZa.Functions.rpLangString(4061u);
+                        PririZa.Functions.ShowErrorDlg(oError, true);
                     }
                     else if (oChild.ImportCfgFromXml(oChildXml, oSection, nXScale, nYScale, cDfltPath, cRptPath, cDataDict, 0))
                     {
