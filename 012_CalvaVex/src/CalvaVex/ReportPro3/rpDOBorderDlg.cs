@@ -347,8 +347,8 @@ namespace CalvaVex.ReportPro3
 				{
 					if (oDCEllipseWidthEdit.Value < (__Usual)2)
 						oDCEllipseWidthEdit.Value = 2;
-					else if (oDCEllipseWidthEdit.Value > (__Usual)(oObject.AbsWidth / 2))
-						oDCEllipseWidthEdit.Value = oObject.AbsWidth / 2;
+					else if (oDCEllipseWidthEdit.Value > (__Usual)WelnoRix.Functions.TWIPS2DeviceX(oObject.AbsWidth))
+						oDCEllipseWidthEdit.Value = WelnoRix.Functions.TWIPS2DeviceX(oObject.AbsWidth);
 					oDCEllipseWidthSlider.Position = (int)oDCEllipseWidthEdit.Value;
 					EllipseWidth = WelnoRix.Functions.DeviceX2TWIPS(oDCEllipseWidthSlider.Position);
 					RepaintExample();
@@ -357,8 +357,8 @@ namespace CalvaVex.ReportPro3
 				{
 					if (oDCEllipseHeightEdit.Value < (__Usual)2)
 						oDCEllipseHeightEdit.Value = 2;
-					else if (oDCEllipseHeightEdit.Value > (__Usual)(oObject.AbsHeight / 2))
-						oDCEllipseHeightEdit.Value = oObject.AbsHeight / 2;
+					else if (oDCEllipseHeightEdit.Value > (__Usual)WelnoRix.Functions.TWIPS2DeviceY(oObject.AbsHeight))
+						oDCEllipseHeightEdit.Value = WelnoRix.Functions.TWIPS2DeviceY(oObject.AbsHeight);
 					oDCEllipseHeightSlider.Position = (int)oDCEllipseHeightEdit.Value;
 					EllipseHeight = WelnoRix.Functions.DeviceY2TWIPS(oDCEllipseHeightSlider.Position);
 					RepaintExample();
