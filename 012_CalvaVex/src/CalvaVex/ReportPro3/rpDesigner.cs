@@ -848,8 +848,7 @@ namespace CalvaVex.ReportPro3
         public virtual void Menu_SectionCFG()
         { 
           rpSectionCfgDlg oDlg = new rpSectionCfgDlg( this.ShellWindow );
-          if (oDlg.InitParams(this) == true)
-              this.ReportUpdated();
+          bool lChanged = oDlg.InitParams(this);
 
           this.ForcePaint();
           cPointer oSavePointer = Pointer;
@@ -864,7 +863,8 @@ namespace CalvaVex.ReportPro3
               oSection.PrepareData( true, this.oRpReport.oPrinter );
           }
           this.oRpReport.ValidateExpressions();
-          this.ReportUpdated();
+          if (lChanged)
+              this.ReportUpdated();
           this.oFieldWizard.Refresh();
           this.Pointer = oSavePointer;
         }
@@ -1242,7 +1242,7 @@ namespace CalvaVex.ReportPro3
                     cExtension = rpLangString(REPORTEXT );
                 }
 
-                if (cExtension == rpLangString(REPORTEXT ))
+                if (VulcanRTFuncs.Functions.Upper(VulcanRTFuncs.Functions.Right(cReport, 5u)) != ".RPTX")
                     lSaveOK = this.oRpReport.WriteRpt2File(cReport);
                 else
                     lSaveOK = this.oRpReport.WriteRpt2Xml(cReport);
