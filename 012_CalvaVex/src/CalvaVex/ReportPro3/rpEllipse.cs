@@ -98,7 +98,7 @@ namespace CalvaVex.ReportPro3
                 AAdd(aAttributes, aTmpArray);
                 aTmpArray = new Array(new Object[] {rpLangString(4575), rpLangString(4596) + " = " + Functions.TranslateBackStyle(BackStyle), rpLangString(4583) + " = " + Functions.DOColorAttributes(BackColor)});
                 AAdd(aAttributes, aTmpArray);
-                aTmpArray = new Array(new Object[] {rpLangString(4616), rpLangString(4869) + " = " + Functions.TranslateBackStyle(ShadowBackStyle), rpLangString(4870) + " = " + Int2Str(Functions.TWIPS2DeviceX(ShadowX)), rpLangString(4871) + " = " + Int2Str(Functions.TWIPS2DeviceX(ShadowY)), rpLangString(4583) + " = " + Functions.DOColorAttributes(ShadowBackColor)});
+                aTmpArray = new Array(new Object[] {rpLangString(4616), rpLangString(4869) + " = " + Functions.TranslateBackStyle(ShadowBackStyle), rpLangString(4870) + " = " + Int2Str(Functions.TWIPS2DeviceX(ShadowX)), rpLangString(4871) + " = " + Int2Str(Functions.TWIPS2DeviceY(ShadowY)), rpLangString(4583) + " = " + Functions.DOColorAttributes(ShadowBackColor)});
                 AAdd(aAttributes, aTmpArray);
                 AAdd(aAttributes, rpLangString(4751) + " = " + (!(Empty(PrintWhenExp)) ? PrintWhenExp : rpLangString(4703)));
                 return aAttributes;
