@@ -178,7 +178,7 @@ namespace CalvaVex.ReportPro3
                 {
                     cStream += "4}}";
                 }
-                else if (sLogPen->lopnStyle == PS_SOLID)
+                else if (sLogPen->lopnStyle == PS_SOLID || sLogPen->lopnStyle == PS_INSIDEFRAME)
                 {
                     cStream += "0}}";
                 }
@@ -337,7 +337,7 @@ namespace CalvaVex.ReportPro3
                 nLFfontheight = nLFfontheight / 10;
                 cReturn += @"\f" + Int2Str((int)(nCurrentFont + 3)) + @"\fs" + Int2Str(nLFfontheight);
                 cReturn += @"\cf" + Int2Str((int)nCurrentColor);
-                if (sLogFont->lfWeight != FW_NORMAL)
+                if (sLogFont->lfWeight > FW_NORMAL)
                 {
                     cReturn += @"\b";
                 }
@@ -634,7 +634,7 @@ namespace CalvaVex.ReportPro3
             if (lInTextBlock)
             {
                 nTextY = nTop;
-                cTextBuffer += "{" + _RTFFontAttributes + " " + AllTrim(cString) + "}";
+                cTextBuffer += "{" + _RTFFontAttributes + " " + cString + "}";
                 return true;
             }
             if (!Empty(cString))
@@ -759,14 +759,34 @@ namespace CalvaVex.ReportPro3
         public override bool Polygon(uint nCount, int* pPoints)
         {
             string cStream;
+            int* pScan = pPoints;
+            int nMinX = 0;
+            int nMinY = 0;
+            int nMaxX = 0;
+            int nMaxY = 0;
+            for (uint Ix = 1; Ix <= nCount; Ix++)
+            {
+                if (Ix == 1 || pScan[0] < nMinX) nMinX = pScan[0];
+                if (Ix == 1 || pScan[0] > nMaxX) nMaxX = pScan[0];
+                if (Ix == 1 || pScan[1] < nMinY) nMinY = pScan[1];
+                if (Ix == 1 || pScan[1] > nMaxY) nMaxY = pScan[1];
+                pScan += 2;
+            }
             cStream = @"{\shp{\*\shpinst\shpbxmargin\shpbymargin\shpz0";
+            cStream += @"\shpleft" + Int2Str(nMinX);
+            cStream += @"\shptop" + Int2Str(nMinY);
+            cStream += @"\shpright" + Int2Str(nMaxX);
+            cStream += @"\shpbottom" + Int2Str(nMaxY);
+            cStream += @"{\sp{\sn ShapeType}{\sv 0}}";
+            cStream += @"{\sp{\sn geoRight}{\sv " + Int2Str(nMaxX - nMinX) + "}}";
+            cStream += @"{\sp{\sn geoBottom}{\sv " + Int2Str(nMaxY - nMinY) + "}}";
             cStream += @"{\sp{\sn fBehindDocument}{\sv 1}}"; /// Shape wird hinter das Dokument gestellt
             cStream += @"{\sp{\sn pVertices}{\sv 8;" + Int2Str((int)nCount) + ";";
             for (uint Ix = 1; Ix <= nCount; Ix++)
             {
-                cStream += "{" + Int2Str(*pPoints) + ",";
+                cStream += (Ix == 1 ? "" : ";") + "(" + Int2Str(*pPoints - nMinX) + ",";
                 pPoints++;
-                cStream += Int2Str(*pPoints) + "}";
+                cStream += Int2Str(*pPoints - nMinY) + ")";
                 pPoints++;
             }
             cStream += "}}}}";
