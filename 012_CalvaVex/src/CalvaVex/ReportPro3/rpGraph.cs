@@ -112,6 +112,10 @@ namespace CalvaVex.ReportPro3
                 hGraph = 0;
                 ASize(aCols, 0);
             }
+            if (this.graphHandle.IsAllocated)
+            {
+                this.graphHandle.Free();
+            }
             return true;
         }
 
@@ -151,7 +155,10 @@ namespace CalvaVex.ReportPro3
 
         public virtual bool InitLLGraph(UInt32 hBlob)
         {
-            this.graphHandle = GCHandle.Alloc(this);
+            if (!this.graphHandle.IsAllocated)
+            {
+                this.graphHandle = GCHandle.Alloc(this);
+            }
 
             if (hBlob == 0)
             {
