@@ -141,7 +141,7 @@ public class rpPreviewToolBar : cPreviewToolBar
             oItem.ImageIndex     = 73;
             oItem.MenuID         = 10009;
             oItem.ButtonStyle    = cToolbar.TBSTYLE_CHECK;
-            oItem.ButtonState    = cToolbar.TBSTATE_CHECKED;
+            oItem.ButtonState    = cToolbar.TBSTATE_CHECKED | cToolbar.TBSTATE_ENABLED;
             oItem.ToolTip        = Functions.rpLangString(__LSTRING_IDENTIFIER.__LSTRING_PREVIEW_SPLITBARLOCK);
             oItem.symCommand     = new __Symbol("ONTOOLBARSPLITBARLOCK");
             this.AddItem(oItem);
