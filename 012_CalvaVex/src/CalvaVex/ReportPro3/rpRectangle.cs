@@ -298,7 +298,7 @@ namespace CalvaVex.ReportPro3
                                    PririZa.Functions.rpLangString( 4616) /* _I"Background Shadow" */ , 
                                                     PririZa.Functions.rpLangString( 4869) /* _I"Style" */  + " = " + Functions.TranslateBackStyle(this.ShadowBackStyle), 
                                                     PririZa.Functions.rpLangString( 4870) /* _I"ShadowX" */  + " = " + Function.Int2Str( Functions.TWIPS2DeviceX(ShadowX)), 
-                                                    PririZa.Functions.rpLangString( 4871) /* _I"ShadowY" */  + " = " + Function.Int2Str( Functions.TWIPS2DeviceX(ShadowY)),
+                                                    PririZa.Functions.rpLangString( 4871) /* _I"ShadowY" */  + " = " + Function.Int2Str( Functions.TWIPS2DeviceY(ShadowY)),
                                                     PririZa.Functions.rpLangString( 4583) /* _I"Color" */  + " = " + Functions.DOColorAttributes(this.ShadowBackColor) }  );
                 RuntimeVoFunctions.Functions.AAdd(aInfo, aShadow);
                 
