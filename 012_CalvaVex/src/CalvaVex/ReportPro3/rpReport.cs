@@ -1525,7 +1525,10 @@ namespace CalvaVex.ReportPro3
 					this.cRptFile;
 				this.oPrinter.ExportMessage = PririZa.Functions.rpLangString(4739U);
 			}
-			this.oPrinter.Print2FileName = this.cPrintFile;
+			if (!(VulcanRTFuncs.Functions.Empty(this.cPrintFile)))
+			{
+				this.oPrinter.Print2FileName = this.cPrintFile;
+			}
 			this.oPrinter.NoSelection = true;
 			this.oPrinter.Support1ofN = this.lSupport1ofN;
 			this.oPrinter.PaperSize = oSection.nPaperSize;
@@ -1986,6 +1989,12 @@ namespace CalvaVex.ReportPro3
 			catch (Vulcan.Error ex)
 			{
 				PririZa.Functions.ShowErrorDlg((Vulcan.Error)ex, true);
+			}
+			catch (Exception ex)
+			{
+				Vulcan.Error error = new Vulcan.Error();
+				error.Description = ex.Message;
+				PririZa.Functions.ShowErrorDlg(error, true);
 			}
 			PririZa.Functions.DecErrorTrapCount();
 			VulcanRTFuncs.Functions.SetDecimalSep((uint)oldDecimalSep);
