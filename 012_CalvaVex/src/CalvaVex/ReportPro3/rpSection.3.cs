@@ -516,7 +516,7 @@ public partial class  /**/ rpSection : rpBaseSection
             return true;
         PaintDrawObject(oWorkObjFinalPosition);         // erase the outline
 
-        if (oWorkObjFinalPosition.Width != 0 || (oWorkObjFinalPosition.Height != 0 && this.oLastSelected != null)) {
+        if ((oWorkObjFinalPosition.Width != 0 || oWorkObjFinalPosition.Height != 0) && this.oLastSelected != null) {
             // Clear the selected one
             cBoundingBox oSelected =  XlateObjBB2Device(this.oLastSelected.Owner, this.oLastSelected.FullBoundingBox);
             // paint the moved one
