@@ -37,7 +37,7 @@ namespace CalvaVex.ReportPro3
 			}
 
 			nMax = RT.ALen(aSections);
-			for (n = 1; n <= nMax; n++)
+			for (n = nMax; n >= 1; n--)
 			{
 				oSection = (rpSection)__Usual.ToObject(RT.ArrayGet(aSections, n));
 				oSection.DeleteSection(oWindow);
