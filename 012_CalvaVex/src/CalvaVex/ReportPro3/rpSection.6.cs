@@ -446,6 +446,7 @@ namespace CalvaVex.ReportPro3
 	   	xScan = Functions.ALen(aDels);
 	   	if (xScan != 0)
 	   	{
+	   		Functions.ASize(aSelected, 0);
 		      for (uint nCount = 1;nCount <= xScan;nCount++)
 		      {
 		         Functions.AAdd(aSelected, aDels.__GetElement(((int)nCount) - 1));
