@@ -267,7 +267,7 @@ public partial class rpSection : rpBaseSection
                         if (oLastSelected.AbsHeight > 1)
                         {
                             oWS = oLastSelected.FullBoundingBox;
-                            oLastSelected.AbsBottom -= DesignerFunctions.DeviceX2TWIPS(1);
+                            oLastSelected.AbsBottom -= DesignerFunctions.DeviceY2TWIPS(1);
                             oDesigner.RepaintBoundingBox(XlateObjBB2Device(oLastSelected.Owner, oWS));
                             oDesigner.UpdateWindow();
                             ShowObjectPosition();
@@ -296,7 +296,7 @@ public partial class rpSection : rpBaseSection
                     {
                         if (oLastSelected.AbsBottom < oBand.nBandHeight)
                         {
-                            oLastSelected.AbsBottom += DesignerFunctions.DeviceX2TWIPS(1);
+                            oLastSelected.AbsBottom += DesignerFunctions.DeviceY2TWIPS(1);
 
                             oDesigner.RepaintBoundingBox(XlateObjBB2Device(oLastSelected.Owner, oLastSelected.FullBoundingBox));
                             oDesigner.UpdateWindow();
