@@ -94,6 +94,10 @@ namespace CalvaVex.ReportPro3
             if (oEvent.Control == oDCSectionListBox && oDCTriggeredCheckBox.IsVisible())
             {
                 oDCTriggeredCheckBox.Enabled = !(oDCSectionListBox.CurrentItemValue == 4861 || oDCSectionListBox.CurrentItemValue == 4860);
+                if (!oDCTriggeredCheckBox.Enabled)
+                {
+                    oDCTriggeredCheckBox.Checked = false;
+                }
             }
             return base.OnListBoxSelect(oEvent);
         }
