@@ -83,7 +83,7 @@ namespace CalvaVex.ReportPro3
         public override int OnTimer(cEvent oEvent)
         {
             this.KillTimer();
-            this.Hide();
+            this.EndWindow();
             return 0;
         }
         #endregion
