@@ -142,6 +142,7 @@ namespace CalvaVex.ReportPro3
         {
             AAdd(aMenuOptions, __Usual._NIL);
             AAdd(aMenuOptions, new __Array(new __Usual[] {PririZa.Functions.rpLangString(4844u), oDesigner, new __Symbol("MENU_SECTIONCFG"), false}));
+            nItems = ALen(aMenuOptions);
             
             oMenu = new cPopupMenu(new __Usual[] { this });
 
