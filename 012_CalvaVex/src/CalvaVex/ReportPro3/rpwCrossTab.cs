@@ -366,8 +366,11 @@ namespace CalvaVex.ReportPro3
 			{
 				oSection = this.Section;
 				bExp = oSection.ExpBlk(null, 0, null, 0, oDCFunctionExpEdit.TextValue);
-				uVal = ExecuteCodeBlock(bExp);
-				oDCFunctionPictureEdit.TextValue = GetDefaultPictureForUsual(uVal);
+				if (!IsNil(bExp))
+				{
+					uVal = ExecuteCodeBlock(bExp);
+					oDCFunctionPictureEdit.TextValue = GetDefaultPictureForUsual(uVal);
+				}
 			}
 
 			this.EnableControls();
