@@ -289,6 +289,13 @@ public class rpwFilteringTab : rpwBaseTab
             }
         }
 
+        if (oDCFilterGrid.ItemCount > 0)
+        {
+            oItem = oDCFilterGrid.GetItem(0);
+            oItem.aText[0] = "";
+            oDCFilterGrid.SetItemAttributes(oItem);
+        }
+
         EnableControls();
     }
 
