@@ -204,6 +204,7 @@ namespace CalvaVex.ReportPro3
             // release font first bedtore values are lost
             oFont._FreeResource();
 
+            int nOldHeight = oFont.Height;
             oFont.Height = WelnoRix.Functions.TWIPS2DeviceY(oFont.Height); // convert to pixels
 
             oDialog = new cFontDialog(new Vulcan.__Usual[] { (Vulcan.__Usual)this });
@@ -219,6 +220,10 @@ namespace CalvaVex.ReportPro3
                 nColor = oDialog.Color.ColorRef;
                 oNewFont.Destroy();
                 lRet = true;
+            }
+            else
+            {
+                oFont.Height = nOldHeight;
             }
             VeltaTro.Functions.DeleteDC(hDC);
             return lRet;
