@@ -143,7 +143,7 @@ namespace CalvaVex.ReportPro3
 
 			lEnable = (oDCFieldList.ItemCount > 0) && (oDCFieldList.SelectedItemCount > 0);
 			oCCSelectBtn.Enabled = lEnable;
-			oCCSelectAllBtn.Enabled = lEnable;
+			oCCSelectAllBtn.Enabled = (oDCFieldList.ItemCount > 0);
 
 			lEnable = (oDCSelectedList.ItemCount > 0) && (oDCSelectedList.SelectedItemCount > 0);
 			oCCRemoveBtn.Enabled = lEnable;
