@@ -231,7 +231,7 @@ namespace CalvaVex.ReportPro3
 
 		public override void OkBtn()
 		{
-			if (Empty(oDCTagNameEdit.TextValue) || ValidIndex())
+			if (Empty(oDCIndexNameEdit.TextValue) || ValidIndex())
 			{
 				EndDialog(1);
 			}
@@ -263,7 +263,7 @@ namespace CalvaVex.ReportPro3
 			if (ValidIndex())
 			{
 				rpRDDTagDlg dlg = new rpRDDTagDlg(this);
-				if (dlg.InitParams(oTable.nArea, oTable.cNtx, oDCTagNameEdit.TextValue, true))
+				if (dlg.InitParams(oTable.nArea, oDCIndexNameEdit.TextValue, oDCTagNameEdit.TextValue, true))
 				{
 					oDCTagNameEdit.TextValue = Proper(dlg.Tag);
 				}
