@@ -376,6 +376,7 @@ namespace CalvaVex.ReportPro3
             if (oDataSource != null)
             {
                 oDataSource.Close(aNames);
+                UnRegisterObject(nDSID);
             }
             this.oDataSource = new rpDataSource(this, cDataDict);
             nDSID = RegisterObject(oDataSource);
@@ -533,7 +534,7 @@ public class AdsConnections
         for (int nInd = 0; nInd <= oConnections.Count - 1; nInd++)
         {
             oCurr = oConnections[nInd];
-            if (oCurr.SymbolName == sSymbolName)
+            if (string.Equals(oCurr.SymbolName, sSymbolName, StringComparison.CurrentCultureIgnoreCase))
             {
                 oConn = oCurr;
                 break;
