@@ -404,6 +404,7 @@ namespace CalvaVex.ReportPro3
 				}
 			}
 			catch {
+				lResult = false;
 			}
 			DecErrorTrapCount();
 
@@ -806,17 +807,17 @@ namespace CalvaVex.ReportPro3
 
         public override bool ImportCfgFromXml( XElement oXml )
         {
-            cColDataExp = ( oXml.Element("ColDataExp") != null ) ? oXml.Element("ColDataExp").Value : "";
-            cColDisplayExp = ( oXml.Element("ColDisplayExp") != null ) ? oXml.Element("ColDisplayExp").Value : "";
-            cColDisplayPicture = ( oXml.Element("ColDisplayPicture") != null ) ? oXml.Element("ColDisplayPicture").Value : "";
-            cRowDataExp = ( oXml.Element("RowDataExp") != null ) ? oXml.Element("RowDataExp").Value : "";
-            cRowDisplayExp = ( oXml.Element("RowDisplayExp") != null ) ? oXml.Element("RowDisplayExp").Value : "";
-            cRowDisplayPicture = ( oXml.Element("RowDisplayPicture") != null ) ? oXml.Element("RowDisplayPicture").Value : "";
-            nFunction = (uint)(Val( ( oXml.Element("Function") != null ) ? oXml.Element("Function").Value : "0" ));
-            cFunctionDataExp = ( oXml.Element("FunctionDataExp") != null ) ? oXml.Element("FunctionDataExp").Value : "";
-            cFunctionDisplayPicture = ( oXml.Element("FunctionDisplayPicture") != null ) ? oXml.Element("FunctionDisplayPicture").Value : "";
-            lCalcColSummary = ( ( oXml.Element("CalcColSummary") != null ) ? oXml.Element("CalcColSummary").Value : "false" ) == "true";
-            lCalcRowSummary = ( ( oXml.Element("CalcRowSummary") != null ) ? oXml.Element("CalcRowSummary").Value : "false" ) == "true";
+            cColDataExp = ( oXml.Attribute("ColDataExp") != null ) ? oXml.Attribute("ColDataExp").Value : "";
+            cColDisplayExp = ( oXml.Attribute("ColDisplayExp") != null ) ? oXml.Attribute("ColDisplayExp").Value : "";
+            cColDisplayPicture = ( oXml.Attribute("ColDisplayPicture") != null ) ? oXml.Attribute("ColDisplayPicture").Value : "";
+            cRowDataExp = ( oXml.Attribute("RowDataExp") != null ) ? oXml.Attribute("RowDataExp").Value : "";
+            cRowDisplayExp = ( oXml.Attribute("RowDisplayExp") != null ) ? oXml.Attribute("RowDisplayExp").Value : "";
+            cRowDisplayPicture = ( oXml.Attribute("RowDisplayPicture") != null ) ? oXml.Attribute("RowDisplayPicture").Value : "";
+            nFunction = (uint)(Val( ( oXml.Attribute("Function") != null ) ? oXml.Attribute("Function").Value : "0" ));
+            cFunctionDataExp = ( oXml.Attribute("FunctionDataExp") != null ) ? oXml.Attribute("FunctionDataExp").Value : "";
+            cFunctionDisplayPicture = ( oXml.Attribute("FunctionDisplayPicture") != null ) ? oXml.Attribute("FunctionDisplayPicture").Value : "";
+            lCalcColSummary = ( ( oXml.Attribute("CalcColSummary") != null ) ? oXml.Attribute("CalcColSummary").Value : "false" ) == "true";
+            lCalcRowSummary = ( ( oXml.Attribute("CalcRowSummary") != null ) ? oXml.Attribute("CalcRowSummary").Value : "false" ) == "true";
 
             return true;
         }
