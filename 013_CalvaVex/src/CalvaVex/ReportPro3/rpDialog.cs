@@ -84,7 +84,7 @@ public partial class rpDialog : cDialog
         if (nDelete > -1)
         { 
     // Only delete item if dragging from this listbox
-            if (nDelete <= nInsert)
+            if (nDelete < nInsert)
             {
                 --nInsert;
             }
