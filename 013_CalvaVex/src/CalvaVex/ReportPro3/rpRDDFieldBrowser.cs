@@ -46,6 +46,11 @@ namespace CalvaVex.ReportPro3
 		/// <exclude />
 		public virtual void Close()
 		{
+			if (VulcanRTFuncs.Functions.Empty((Vulcan.__Usual)cAlias))
+			{
+				return;
+			}
+
 			VulcanRTFuncs.Functions.__pushWorkarea((Vulcan.__Usual)cAlias);
 			VulcanRTFuncs.Functions.DBCloseArea();
 			VulcanRTFuncs.Functions.__popWorkarea();
