@@ -107,8 +107,10 @@ namespace CalvaVex.ReportPro3 {
         }
         public virtual bool GetIntAttribute(uint nAttribute,ref int nResult){
             if(nAttribute==1006u){nResult=this.nStartRec;
+                return true;
             }else{
                 if(nAttribute==1009u){nResult=this.nArea;
+                    return true;
                 }
             }
             return false;
@@ -840,7 +842,7 @@ namespace CalvaVex.ReportPro3 {
                     if(!this.SetIndexTag(__Usual._NIL,__Usual._NIL)){VulcanRTFuncs.Functions.OrdSetFocus(new __Usual[]{(__Usual)1});
                         this.cNtxTag=VulcanRTFuncs.Functions.Proper(VulcanRTFuncs.Functions.OrdName(new __Usual[]{(__Usual)1}));
                     }
-                lResult=false;
+                lResult=true;
                 }else{
                     this.cNtx="";
                     this.cNtxTag="";
