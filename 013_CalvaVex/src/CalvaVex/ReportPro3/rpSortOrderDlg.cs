@@ -298,7 +298,7 @@ namespace CalvaVex.ReportPro3
             if (oEvent.IsLeftButton==true && oEvent.IsDoubleClick) {     
 
 
-                if (oEvent.Control == oDCFieldListBox) {
+                if (oEvent.Control == oDCFieldListBox && IsAlreadyAdded(oDCFieldListBox.CurrentItem) == false) {
                     AddBtn();
     
                 } else if (oEvent.Control == oDCOrderListBox)  {
