@@ -101,38 +101,56 @@ namespace PririZa
 		public static bool OpenRDDIndexValid(string cFile, uint nArea)
 		{
 			bool oRetVal = true;
+			bool lPushed = false;
 
 			IncErrorTrapCount();
 			try
 			{
 				__pushWorkarea((__Usual)nArea);
+				lPushed = true;
 				DBSetIndex((__Usual)cFile);
 				__popWorkarea();
+				lPushed = false;
 
 				__pushWorkarea((__Usual)nArea);
+				lPushed = true;
 				DBSetOrder((__Usual)1, (__Usual)cFile);
 				__popWorkarea();
+				lPushed = false;
 
 				__pushWorkarea((__Usual)nArea);
+				lPushed = true;
 				VODBGoBottom();
 				__popWorkarea();
+				lPushed = false;
 
 				__pushWorkarea((__Usual)nArea);
+				lPushed = true;
 				__Usual uKeyExpression = DBOrderInfo((__Usual)2, (__Usual)cFile, (__Usual)1);
 				__popWorkarea();
+				lPushed = false;
 
 				__Usual bSQueryBlk = Evaluate((string)uKeyExpression);
 
 				__pushWorkarea((__Usual)nArea);
+				lPushed = true;
 				VODBGoTop();
 				__popWorkarea();
+				lPushed = false;
 
 				__pushWorkarea((__Usual)nArea);
+				lPushed = true;
 				VODBSeek(bSQueryBlk, false);
 				__popWorkarea();
+				lPushed = false;
 			}
 			catch
 			{
+				if (lPushed)
+				{
+					__popWorkarea();
+				}
+
 				__pushWorkarea((__Usual)nArea);
 				DBClearIndex();
 				__popWorkarea();
@@ -1274,25 +1292,30 @@ namespace PririZa
 			uint nCurWorkArea = 0;
 			VODBSelect((uint)nArea, ref nCurWorkArea);
 
-			__Usual bSkCodeBlock = Evaluate("{||" + cExp + "}");
-
-			// manage long expressions
-			__Usual cSampleVal = Eval(bSkCodeBlock);
-
-			if ((uint)((string)cSampleVal).Length > 255u)
+			try
 			{
-				cExp = "Left(" + cExp + ",256)";
-				bSkCodeBlock = Evaluate("{||" + cExp + "}");
+				__Usual bSkCodeBlock = Evaluate("{||" + cExp + "}");
+
+				// manage long expressions
+				__Usual cSampleVal = Eval(bSkCodeBlock);
+
+				if ((uint)((string)cSampleVal).Length > 255u)
+				{
+					cExp = "Left(" + cExp + ",256)";
+					bSkCodeBlock = Evaluate("{||" + cExp + "}");
+				}
+
+				VODBOrdCreate(cNTXName, (__Usual)"TEMP", cExp, bSkCodeBlock, lUnique, (Vulcan.RDD.DBORDERCONDINFO)null);
 			}
-
-			VODBOrdCreate(cNTXName, (__Usual)"TEMP", cExp, bSkCodeBlock, lUnique, (Vulcan.RDD.DBORDERCONDINFO)null);
-
-			VODBSelect(nCurWorkArea, ref nCurWorkArea);
-
-			if (lIndexingDateField)
+			finally
 			{
-				SetCollation((string)pCurCollation);
-				SetAnsi(lCurAnsi);
+				VODBSelect(nCurWorkArea, ref nCurWorkArea);
+
+				if (lIndexingDateField)
+				{
+					SetCollation((string)pCurCollation);
+					SetAnsi(lCurAnsi);
+				}
 			}
 
 			return lIndexingDateField;
@@ -1628,6 +1651,7 @@ namespace PririZa
 			}
 
 			cString = Mem2String(pStart, TokenStringLength);
+			MemFree(pStart);
 
 			return true;
 		}
@@ -1862,7 +1886,7 @@ namespace PririZa
 				}
 			}
 
-			return (bool)oResult;
+			return oResult != null && (bool)oResult;
 		}
 
 		internal static string GetAssemblyDirectory()
