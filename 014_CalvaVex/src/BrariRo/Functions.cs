@@ -186,7 +186,7 @@ namespace BrariRo
             nColumns = cLabels.Length;
             if (nColumns > 1)
             {
-                cLabels = Left(cLabels, (uint)(nColumns - 1));
+                cLabels = Left(cLabels, (uint)(nColumns - 2));
             }
 
             return cFlds + ";" + cLabels;
@@ -588,6 +588,7 @@ namespace BrariRo
             oError.OsCode = nOsCode;
             oError.Operation = cOperation;
             oError.Description = cDescription;
+            throw oError;
         }
 
         public static __Array SQLTableRelation2UserArray(string cRel)
