@@ -339,10 +339,14 @@ namespace CalvaVex.ReportPro3
                 if (nRet == 2)
                 {
                     ShowErrorDlg( oConnection.Error, false );
+                    oConnection.Close();
+                    oConnection = null;
                     return false;
                 }
                 else if (nRet == 1)
                 {
+                    oConnection.Close();
+                    oConnection = null;
                     return false;
                 }
 
