@@ -148,13 +148,14 @@ namespace CalvaVex.ReportPro3 {
 		/// <summary> Retrieves data from the current record </summary>
 		/// <param name="nCol"> Parameter description for nCol goes here</param>
 		public override __Usual FieldGet(uint nCol) {
-			if (nCol > nCols) {
+			if (nCol == 0 || nCol > nCols) {
 				BrariRo.Functions.ThrowError("SQL",
 						   0,
 						   0,
 						   0,
 						   "Method FieldGet",
 						   "Invalid Column");
+				return __Usual._NIL;
 			}
 			rpSQLResultCol oCol = (rpSQLResultCol) __Usual.ToObject(aCols.__GetElement((int) nCol - 1));
 			return(oCol.GetValue(NullAsDefault));
