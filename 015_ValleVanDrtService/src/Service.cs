@@ -41,6 +41,7 @@ namespace ValleVan.DrtService
             catch (System.Exception ex)
             {
                 ErrorLogger.WriteException(ex);
+                throw;
             }
         }
 
