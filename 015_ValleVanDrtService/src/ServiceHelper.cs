@@ -44,9 +44,11 @@ namespace ValleVan.DrtService
         {
             try
             {
-                ServiceController SC = new ServiceController(Program.ServiceName);
-                SC.Start();
-                SC.Close();
+                using (ServiceController SC = new ServiceController(Program.ServiceName))
+                {
+                    SC.Start();
+                    SC.Close();
+                }
             }
             catch (Exception ex)
             {
