@@ -81,7 +81,7 @@ namespace ValleVan.Tools
                 string val = GetConfigString(section, key, defaultValue);
                 ret = (T)Enum.Parse(typeof(T), val);
             }
-            catch (System.Exception) { }
+            catch (System.Exception) { try { ret = (T)Enum.Parse(typeof(T), defaultValue); } catch (System.Exception) { } }
             return ret;
         }
 
