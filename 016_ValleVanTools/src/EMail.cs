@@ -25,10 +25,12 @@ namespace ValleVan.Tools
             bool bRes = false;
             LastException = null;
             System.Net.Security.RemoteCertificateValidationCallback acceptCertificate = null;
+            SmtpClient mySmtp = null;
+            MailMessage myMessage = null;
 
             try
             {
-                SmtpClient mySmtp = new SmtpClient(server);
+                mySmtp = new SmtpClient(server);
                 mySmtp.Port = port;
                 mySmtp.EnableSsl = ssl;
                 mySmtp.UseDefaultCredentials = false;
@@ -45,7 +47,7 @@ namespace ValleVan.Tools
                     System.Net.ServicePointManager.ServerCertificateValidationCallback += acceptCertificate;
                 }
 
-                MailMessage myMessage = new MailMessage();
+                myMessage = new MailMessage();
                 myMessage.From = new MailAddress(from);
                 myMessage.Subject = subject;
                 myMessage.Body = content;
@@ -91,6 +93,8 @@ namespace ValleVan.Tools
             {
                 if (acceptCertificate != null)
                     System.Net.ServicePointManager.ServerCertificateValidationCallback -= acceptCertificate;
+                if (myMessage != null) myMessage.Dispose();
+                if (mySmtp != null) mySmtp.Dispose();
             }
 
             return bRes;
