@@ -43,7 +43,7 @@ namespace ValleVan.Tools
 
                 stream.Write(b, 0, 4);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
 
         public static void WriteUInt32(this MemoryMappedViewStream stream, UInt32 value, Int64 startPos)
