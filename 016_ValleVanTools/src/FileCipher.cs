@@ -21,23 +21,25 @@ namespace ValleVan.Tools
                 byte[] key = UE.GetBytes(password);		
 
                 string cryptFile = outputFile;
-                FileStream fsCrypt = new FileStream(cryptFile, FileMode.Create);
+                using (FileStream fsCrypt = new FileStream(cryptFile, FileMode.Create))
+                {
 
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 				RMCrypto.BlockSize = key.Length * 8; // con la password a 8, solo 64 bit (Crypt failed! System.Security.Cryptography.CryptographicException: Il codificatore è troppo grande per la dimensione del blocco di cifratura.)
-                CryptoStream cs = new CryptoStream(fsCrypt,
+                using (FileStream fsIn = new FileStream(inputFile, FileMode.Open))
+                using (CryptoStream cs = new CryptoStream(fsCrypt,
                     RMCrypto.CreateEncryptor(key, key),
-                    CryptoStreamMode.Write);
+                    CryptoStreamMode.Write))
+                {
+                    int data;
+                    while ((data = fsIn.ReadByte()) != -1)
+                        cs.WriteByte((byte)data);
 
-                FileStream fsIn = new FileStream(inputFile, FileMode.Open);
-
-                int data;
-                while ((data = fsIn.ReadByte()) != -1)
-                    cs.WriteByte((byte)data);
-
-                fsIn.Close();
-                cs.Close();
-                fsCrypt.Close();
+                    fsIn.Close();
+                    cs.Close();
+                    fsCrypt.Close();
+                }
+                }
 
                 ret = true;
             }
