@@ -33,12 +33,13 @@ namespace ValleVan.Tools
             bool ret = false;
             try
             {
-                System.Drawing.Bitmap signBmp = control.GetSignature();
-                signBmp.Save(filename, System.Drawing.Imaging.ImageFormat.Jpeg);
-                signBmp.Dispose();
+                using (System.Drawing.Bitmap signBmp = control.GetSignature())
+                {
+                    signBmp.Save(filename, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
                 ret = true;
             }
-            catch (Exception) { }
+            catch (Exception ex) { Debug.Write("SignatureControl.SaveToFile [" + filename + "] exception\r\n" + ex.ToString()); }
             return ret;
         }
 
