@@ -27,7 +27,7 @@ namespace ValleVan.Tools {
             //-rwx-wx-wx   1 user group           5254 Oct 14 15:04 file.txt
             if (!fileDetails.StartsWith("-")) return result;
             string[] nodes = fileDetails.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            int filesize = 0;
+            int filesize = -1;
             int day = 0;
             int month = 0;
             int year = 0;
@@ -35,7 +35,8 @@ namespace ValleVan.Tools {
             string filename = "";
             for (int x=0; x<nodes.Length; x++) {
                 if (year > 0 && filename.Length == 0) {
-                    filename = nodes[x];
+                    filename = fileDetails.Split(new char[] { ' ' }, x + 1, StringSplitOptions.RemoveEmptyEntries)[x];
+                    break;
                 }
                 if (day > 0 && time.Length == 0) {
                     if (nodes[x].Contains (":")) {
@@ -49,11 +50,11 @@ namespace ValleVan.Tools {
                 if (month > 0 && day == 0) {
                     int.TryParse(nodes[x], out day);
                 } else
-                   if (filesize > 0 && IsMonth(nodes[x].ToUpper())) {
+                   if (filesize >= 0 && IsMonth(nodes[x].ToUpper())) {
                     Size = filesize;
                     month = MapMonthName(nodes[x].ToUpper());
                 } else
-                if (!int.TryParse(nodes[x], out filesize)) filesize = 0;
+                if (!int.TryParse(nodes[x], out filesize)) filesize = -1;
             }
             //  Size Day month Year
             result = filename.Length > 0 && month > 0 && day > 0 && year > 0;
