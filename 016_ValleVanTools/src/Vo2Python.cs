@@ -116,8 +116,9 @@ namespace ValleVan.Tools
                 else
                     frmEditor.ShowDialog();
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                Debug.Write("OpenPythonEditor\r\n" + exc.ToString());
             }
         }
 
@@ -209,7 +210,7 @@ namespace ValleVan.Tools
 
             sourceScript = null;
             code = null;
-            scope.RemoveVariable("returnValue");
+            scope.RemoveVariable("returnValues");
             scope.RemoveVariable("VoComEntry");
 
             scope = null;
@@ -234,11 +235,12 @@ namespace ValleVan.Tools
                 pyEngine = IronPython.Hosting.Python.CreateEngine();
             }
             System.Threading.Thread thread = new System.Threading.Thread(_PythonNonBlockingThread);
+            lock (threadList)
+                threadList.Add(thread);
             if (!fromFile)
                 thread.Start(source);
             else
                 thread.Start(pyFile.Source);
-            threadList.Add(thread);
         }
 
         private void _PythonNonBlockingThread(object param)
@@ -272,7 +274,8 @@ namespace ValleVan.Tools
                 scope.RemoveVariable("VoComEntry");
 
                 scope = null;
-                threadList.Remove(System.Threading.Thread.CurrentThread);
+                lock (threadList)
+                    threadList.Remove(System.Threading.Thread.CurrentThread);
                 Debug.Write("_PythonNonBlockingThread end ThreadID: " + System.Threading.Thread.CurrentThread.ManagedThreadId);
             }
             catch (Exception exc)
