@@ -234,7 +234,8 @@ namespace ValleVan.Tools.Wrapper.XML
 
         public bool SetItemName(string name)
         {
-            element = new XElement(name);
+            if (element == null) element = new XElement(name);
+            else element.Name = name;
             return true;
         }
 
