@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 
 using System.Xml.Linq;
 
@@ -135,7 +136,7 @@ namespace ValleVan.Tools.Wrapper.XML
                 Debug.Write("  merge: " + xmergeElem.Name + "  insertBefore: " + insBefore);
                 mergeAttr.Remove();
 
-                XElement xNextElem = master.FirstNode as XElement;
+                XElement xNextElem = master.Elements().FirstOrDefault();
                 bool inserted = false;
                 while (xNextElem != null)
                 {
@@ -152,7 +153,7 @@ namespace ValleVan.Tools.Wrapper.XML
                         }
                     }
                     
-                    xNextElem = xNextElem.NextNode as XElement;
+                    xNextElem = xNextElem.ElementsAfterSelf().FirstOrDefault();
                 }
 
                 if (!inserted)
