@@ -93,9 +93,11 @@ namespace ValleVan.Tools.Wrapper.XML
                     settings.Indent = format;
                     settings.NewLineHandling = NewLineHandling.Entitize;
 
-                    XmlWriter wr = XmlWriter.Create(filename, settings);
-                    document.WriteTo(wr);
-                    wr.Close();
+                    using (XmlWriter wr = XmlWriter.Create(filename, settings))
+                    {
+                        document.WriteTo(wr);
+                        wr.Close();
+                    }
                     result = true;
                 }
             }
