@@ -32,8 +32,8 @@ namespace ValleVan.Tools {
         }
 
         private void DrawSignature(Graphics graphics, bool withBorder) {
-            Pen pen = new Pen(Color.Black);
-            graphics.FillRectangle(new SolidBrush(Color.White), this.ClientRectangle);
+            Pen pen = Pens.Black;
+            graphics.FillRectangle(Brushes.White, this.ClientRectangle);
             graphics.DrawImage(BufferedBitmap, 0, 0);
             if (withBorder) graphics.DrawRectangle(pen, ClientRectangle);
         }
@@ -46,7 +46,7 @@ namespace ValleVan.Tools {
                         List<Point> lastList = points[points.Count - 1];
                         if (lastList.Count > 1) {
                             Graphics g=Graphics.FromImage(BufferedBitmap);
-                            g.DrawLine(new Pen(Color.Black),
+                            g.DrawLine(Pens.Black,
                                         lastList[lastList.Count - 2].X, lastList[lastList.Count - 2].Y,
                                         lastList[lastList.Count - 1].X, lastList[lastList.Count - 1].Y);
                             g.Dispose();
