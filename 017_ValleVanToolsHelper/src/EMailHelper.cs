@@ -80,6 +80,7 @@ namespace ValleVan.ToolsHelper
 
                             XmlEmail xmlEmail = new XmlEmail();
                             xmlEmail.LoadFromCmdLine(cmdArgs);
+                            xmlEmail.Password = null;
                             try
                             {
                                 System.Xml.Serialization.XmlSerializer ser = new System.Xml.Serialization.XmlSerializer(typeof(XmlEmail));
@@ -157,7 +158,7 @@ namespace ValleVan.ToolsHelper
 
                 if (!string.IsNullOrEmpty(attList))
                 {
-                    string[] files = attList.Split(';');
+                    string[] files = attList.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string filename in files)
                     {
                         System.IO.FileInfo fileInfo = new System.IO.FileInfo(filename);
