@@ -53,7 +53,7 @@ namespace ValleVan.ToolsHelper
                 string content = data.SourceText;
                 if (content.Length == 0) 
                     if (File.Exists(data.SourceFilename)) 
-                        content = File.ReadAllText(data.SourceFilename, Encoding.ASCII);
+                        content = File.ReadAllText(data.SourceFilename, Encoding.Default);
 
                 if (content.Length == 0)
                 {
