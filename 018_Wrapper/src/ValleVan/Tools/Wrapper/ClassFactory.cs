@@ -72,6 +72,7 @@ namespace ValleVan.Tools.Wrapper
         protected object GetClassByNameEx(string classname, params object[] args)
         {
             object result = null;
+            Exception error = null;
             foreach (Assembly ass in assemblies)
             {
                 try
@@ -84,12 +85,15 @@ namespace ValleVan.Tools.Wrapper
                         break;
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     result = null;
+                    error = ex;
                 }
             }
 
+            if (result == null && error != null)
+                throw error;
             return result;
         }
 
@@ -175,10 +179,12 @@ namespace ValleVan.Tools.Wrapper
                 FileInfo fil = new FileInfo(filename);
                 string resName = "ValleVan.Tools.Wrapper.Files." + fil.Name;
 
-                Stream stm = Assembly.GetExecutingAssembly().GetManifestResourceStream(resName);
-                byte[] buffer = new byte[stm.Length];
-                stm.Read(buffer, 0, buffer.Length);
-                ass = Assembly.Load(buffer);
+                using (Stream stm = Assembly.GetExecutingAssembly().GetManifestResourceStream(resName))
+                {
+                    byte[] buffer = new byte[stm.Length];
+                    stm.Read(buffer, 0, buffer.Length);
+                    ass = Assembly.Load(buffer);
+                }
             }
             catch (Exception)
             {
