@@ -89,6 +89,10 @@ namespace ValleVan.Tools.Wrapper
                 {
                     return (int)ErrorCodes.SavingError;
                 }
+                finally
+                {
+                    img.Dispose();
+                }
             }
 
             return (int)ErrorCodes.NO_Error;
@@ -171,7 +175,10 @@ namespace ValleVan.Tools.Wrapper
 
                 using (GZipStream compressionStream = new GZipStream(ms, CompressionMode.Decompress))
                 {
-                    compressionStream.Read(uncompressedBytes, 0, uncompressedBytes.Length);
+                    int offset = 0;
+                    int read;
+                    while (offset < uncompressedBytes.Length && (read = compressionStream.Read(uncompressedBytes, offset, uncompressedBytes.Length - offset)) > 0)
+                        offset += read;
                 }
                 return System.Text.Encoding.UTF8.GetString(uncompressedBytes);
             }
