@@ -64,9 +64,9 @@ namespace ValleVan.DatabaseLibrary
                 sd.Append("LOCAL;");
 
             sd.Append("password='");
-            sd.Append(password);
+            sd.Append((password ?? "").Replace("'", "''"));
             sd.Append("';User ID='");
-            sd.Append(user);
+            sd.Append((user ?? "").Replace("'", "''"));
             sd.Append("';");
 
             return sd.ToString();
