@@ -2,6 +2,7 @@ namespace ValleVan.DatabaseLibrary
 {
     using System;
     using System.Data;
+    using System.Globalization;
     using System.Text;
     using Advantage.Data.Provider;
 
@@ -54,6 +55,7 @@ namespace ValleVan.DatabaseLibrary
         public AdsController(string freeTableDirectory, bool remoteServer)
         {
             this.freeTableDirectory = freeTableDirectory;
+            this.remoteServer = remoteServer;
             this.DefaultConnectionString = AdsConnector.BuildConnectionString(freeTableDirectory, "",  remoteServer,"adssys", "");
         }
 
@@ -154,12 +156,19 @@ namespace ValleVan.DatabaseLibrary
         public void CreateLink(DatabaseDefinition master, DatabaseDefinition client)
         {
             AdsConnection cn = new AdsConnection(BuildConnectionString(master, "adssys", master.MasterPassword));
-            cn.Open();
-            AdsCommand cm = cn.CreateCommand();
-            cm.CommandText = "EXECUTE PROCEDURE sp_CreateLink('" + EscapeSqlLiteral(client.DatabaseName) + "','" + EscapeSqlLiteral(client.Location) + EscapeSqlLiteral(client.DatabaseName) + ".add',TRUE,FALSE,TRUE,'','');";
-            cm.ExecuteNonQuery(); 
-            cm.Dispose();
-            cn.Close(); 
+            try
+            {
+                cn.Open();
+                using (AdsCommand cm = cn.CreateCommand())
+                {
+                    cm.CommandText = "EXECUTE PROCEDURE sp_CreateLink('" + EscapeSqlLiteral(client.DatabaseName) + "','" + EscapeSqlLiteral(client.Location) + EscapeSqlLiteral(client.DatabaseName) + ".add',TRUE,FALSE,TRUE,'','');";
+                    cm.ExecuteNonQuery(); 
+                }
+            }
+            finally
+            {
+                cn.Close(); 
+            }
         }
 
         public string CheckTableMapping(string sqlStatement)
@@ -193,10 +202,21 @@ namespace ValleVan.DatabaseLibrary
                 for (i = 0; i < reader.FieldCount; i++)
                 {
                     object value = reader.GetValue(i);
-                    if (value.GetType() == typeof(string))
+                    if (value == null || value == DBNull.Value)
+                    {
+                        builder.Append("NULL");
+                    }
+                    else if (value.GetType() == typeof(string))
                     {
                         builder.Append("'");
                         builder.Append(EscapeSqlLiteral(((string)value).TrimEnd(' ')));
+                        builder.Append("'");
+                    }
+                    else if (value is DateTime)
+                    {
+                        DateTime dt = (DateTime)value;
+                        builder.Append("'");
+                        builder.Append(dt.ToString(dt.TimeOfDay == TimeSpan.Zero ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
                         builder.Append("'");
                     }
                     else
