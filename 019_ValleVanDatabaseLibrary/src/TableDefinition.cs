@@ -64,6 +64,7 @@ namespace ValleVan.DatabaseLibrary
         public TableDefinition Clone()
         {
             TableDefinition newTable=new TableDefinition(TableName);
+            newTable.FreeTable = this.FreeTable;
 
             foreach (FieldDefinition fd in this.Fields)
             {
