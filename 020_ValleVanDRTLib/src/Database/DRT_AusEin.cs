@@ -10,6 +10,8 @@ namespace ValleVan.DRTLib.Database
         protected static void Eintragen(AdsConnection connection, int lnum_aus, string aLfs_Guid, string aLa_Guid, System.DateTime date, int lager, string artikel, int lnum_ein, string eLfs_Guid, string eLa_Guid)
         {
             AdsCommand command = connection.CreateCommand();
+            try
+            {
             command.CommandText = "IF (SELECT count(*) FROM drt_ausein WHERE aLa_Guid = :aLa_Guid AND eLa_Guid = :eLa_Guid) = 0 THEN ";
             command.CommandText += "INSERT INTO drt_ausein (lnum_aus, aLfs_Guid, aLa_Guid, guid, aus_ts, lager, artikel, lnum_ein, eLfs_Guid, eLa_Guid, base) VALUES (:lnum_aus, :aLfs_Guid, :aLa_Guid, :guid, :aus_ts, :lager, :artikel, :lnum_ein, :eLfs_Guid, :eLa_Guid, :base); ENDIF";
             command.Parameters.Add(new AdsParameter("lnum_aus", lnum_aus));
@@ -27,7 +29,11 @@ namespace ValleVan.DRTLib.Database
             command.Parameters.Add(new AdsParameter("eLa_Guid", eLa_Guid));
             command.Parameters.Add(new AdsParameter("base", (lnum_ein == 0)));
             command.ExecuteNonQuery();
-            command.Dispose();
+            }
+            finally
+            {
+                command.Dispose();
+            }
 
         }
 
@@ -47,13 +53,19 @@ namespace ValleVan.DRTLib.Database
             
             DRT_LagerServer lager_server = new DRT_LagerServer();
             lager_server.Open(sqlCommand, connection);
+            try
+            {
             lager_server.GoTop();
             while (!lager_server.EOF)
             {
                 Eintragen(connection, lnummer, aLfs_Guid, aLa_Guid, date, lager, artikel, lager_server.LNummer, lager_server.Lfs_Guid, lager_server.La_Guid);
                 lager_server.Skip(1);
             }
-            lager_server.Close();
+            }
+            finally
+            {
+                lager_server.Close();
+            }
         }
 
         public static void EingangEintragen(AdsConnection connection, int lager, string artikel, System.DateTime date, int lnummer, string eLfs_Guid, string eLA_Guid)
@@ -71,13 +83,19 @@ namespace ValleVan.DRTLib.Database
             
             DRT_AusEinServer ausein_server = new DRT_AusEinServer();
             ausein_server.Open(sqlCommand, connection);
+            try
+            {
             ausein_server.GoTop();
             while (!ausein_server.EOF)
             {
                 Eintragen(connection, ausein_server.LNum_Aus, ausein_server.ALfs_Guid, ausein_server.ALa_Guid, ausein_server.Aus_Dat, lager, artikel, lnummer, eLfs_Guid, eLA_Guid);
                 ausein_server.Skip(1);
             }
-            ausein_server.Close();
+            }
+            finally
+            {
+                ausein_server.Close();
+            }
         }
 
         public static void Entfernen(AdsConnection connection, int lnummer)
