@@ -16,7 +16,8 @@ namespace ValleVan.DRTLib.Database
 
                 ErrorLogger.DebugOut("Insert Common Start: " + lNummer.ToString());
 
-                DbCommand comm = connection.CreateCommand();
+                using (DbCommand comm = connection.CreateCommand())
+                {
                 comm.CommandText = "INSERT INTO " + "drt_base" + " (lag, artikel, startdatum, lnummer, lfsguid, laguid, belegart, netto) VALUES (@lag, @artikel, @dat, @lnummer, @lfsguid, @laguid, @belegart, @netto)";
                 DbParameter idbPar = comm.CreateParameter();
                 idbPar.DbType = System.Data.DbType.Int32;
@@ -79,6 +80,7 @@ namespace ValleVan.DRTLib.Database
 
                 comm.ExecuteNonQuery();
                 ErrorLogger.DebugOut("Insert Common Execute Finished: " + lNummer.ToString());
+                }
             }
             catch (SqlException e)
             {
@@ -97,12 +99,13 @@ namespace ValleVan.DRTLib.Database
                         "Procedure: " + e.Errors[i].Procedure + "\n");
                 }
                 ErrorLogger.WriteException(e);
-
+                return false;
             }
             catch (Exception ex)
             {
                 ErrorLogger.DebugOut(ex.StackTrace);
                 ErrorLogger.DebugOut("Wtf?");
+                return false;
             }
 
             return true;
@@ -116,7 +119,8 @@ namespace ValleVan.DRTLib.Database
 
                 ErrorLogger.DebugOut("Remove Common Start: " + lnummer.ToString());
 
-                DbCommand comm = connection.CreateCommand();
+                using (DbCommand comm = connection.CreateCommand())
+                {
                 comm.CommandText = "DELETE FROM drt_base WHERE lnummer = @lnummer";
                 DbParameter idbPar = comm.CreateParameter();
                 idbPar.DbType = System.Data.DbType.Int32;
@@ -129,6 +133,7 @@ namespace ValleVan.DRTLib.Database
                 comm.ExecuteNonQuery();
 
                 ErrorLogger.DebugOut("Remove Common Execute Finished: " + lnummer.ToString());
+                }
             }
             catch (SqlException e)
             {
@@ -141,10 +146,12 @@ namespace ValleVan.DRTLib.Database
                         "Procedure: " + e.Errors[i].Procedure + "\n");
                 }
                 ErrorLogger.WriteException(e);
+                return false;
             }
             catch (Exception ex)
             {
                 ErrorLogger.WriteException(ex);
+                return false;
             }
 
             return true;
