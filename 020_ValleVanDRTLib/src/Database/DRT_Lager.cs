@@ -10,6 +10,8 @@ namespace ValleVan.DRTLib.Database
             int ulnummer, decimal netto, bool geleert, int leerung)
         {
             AdsCommand command = connection.CreateCommand();
+            try
+            {
             command.CommandText = "IF (SELECT COUNT(*) FROM drt_lager WHERE la_guid = :la_guid AND ulnummer = :ulnummer AND lager = :lager AND artikel = :artikel) = 0 THEN ";
             command.CommandText += "INSERT INTO drt_lager (lager, guid, ein_ts, artikel, lnummer, lfs_guid, la_guid, ulnummer, netto, geleert, leerung) VALUES (:lager, :guid, :ein_ts, :artikel, :lnummer, :lfs_guid, :la_guid, :ulnummer, :netto, :geleert, :leerung);";
             command.CommandText += "ENDIF";
@@ -29,7 +31,11 @@ namespace ValleVan.DRTLib.Database
             command.Parameters.Add(new AdsParameter("geleert", geleert));
             command.Parameters.Add(new AdsParameter("leerung", leerung));
             command.ExecuteNonQuery();
+            }
+            finally
+            {
             command.Dispose();
+            }
         }
 
 
@@ -53,6 +59,8 @@ namespace ValleVan.DRTLib.Database
 
             DRT_UmlagServer umlag_server = new DRT_UmlagServer();
             umlag_server.Open(sqlCommand, connection);
+            try
+            {
             umlag_server.GoTop();
             while (!umlag_server.EOF)
             {
@@ -67,7 +75,11 @@ namespace ValleVan.DRTLib.Database
                 
                 umlag_server.Skip(1);
             }
+            }
+            finally
+            {
             umlag_server.Close();
+            }
         }
 
         public static void Entfernen(AdsConnection connection, int lnummer)
