@@ -165,6 +165,7 @@ namespace ValleVan.DRTLib.Database
                 umlagServer.Skip(1);
             }
             deleteCommand.Dispose();
+            checkCommand.Dispose();
             umlagServer.Close();
         }
 
