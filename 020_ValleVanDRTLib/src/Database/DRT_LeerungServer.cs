@@ -98,7 +98,7 @@ namespace ValleVan.DRTLib.Database
         public void Open(String cmd, AdsConnection connection)
         {
             AdsController adsC = AdsController.GetSingleton();
-            base.Open(cmd, adsC.GetDefaultConnection());
+            base.Open(cmd, connection);
 
             this.SourceTableInfo = new DataServerSourceTableInfo[1];
             this.SourceTableInfo[0] = new DataServerSourceTableInfo() { Name = "drt_leer", IdFieldNameInSelect = "leerung", IdFieldNameInSourceTable = "leerung" };
