@@ -12,6 +12,8 @@ namespace ValleVan.DRTLib.Database
             DRT_UmlagServer umlaege = new DRT_UmlagServer();
             umlaege.Open("SELECT * FROM drt_umlag WHERE drt_done = false AND gueltig = true ORDER BY um_ts", connection);
 
+            try
+            {
             umlaege.GoTop();
             while (!umlaege.EOF)
             {
@@ -24,7 +26,11 @@ namespace ValleVan.DRTLib.Database
 
                 umlaege.Skip(1);
             }
+            }
+            finally
+            {
             umlaege.Close();
+            }
         }
 
         protected static void LfsUmlagern(AdsConnection connection, DRT_UmlagServer umlagerung)
@@ -39,6 +45,8 @@ namespace ValleVan.DRTLib.Database
 
 
             drt_lager.Open(cmd, connection);
+            try
+            {
             drt_lager.GoTop();
             while (!drt_lager.EOF)
             {
@@ -48,7 +56,11 @@ namespace ValleVan.DRTLib.Database
 
                 drt_lager.Skip(1);
             }
+            }
+            finally
+            {
             drt_lager.Close();
+            }
         }
 
         public static void MengenKorrektur(AdsConnection connection, DRT_UmlagServer umlagerung)
