@@ -395,7 +395,7 @@ namespace ValleVan.DRTLib.Database
         public string FieldName(int fieldPos)
         {
             // A position past the last column yields an empty string rather than an exception.
-            if (_internalDataTable.Columns == null) return "";
+            if (_internalDataTable == null || _internalDataTable.Columns == null) return "";
             if (fieldPos >= _internalDataTable.Columns.Count) return "";
             return _internalDataTable.Columns[fieldPos].ColumnName;
         }
@@ -474,6 +474,7 @@ namespace ValleVan.DRTLib.Database
             if ((Object)connection != null) externalConnection = connection;
             if ((object)externalConnection == null) return false;
 
+            Close();
             _internalDataTable = new DataTable();
             internalDataAdapter = new AdsDataAdapter(cmd, this.externalConnection);
             internalDataAdapter.Fill(_internalDataTable);
