@@ -139,9 +139,12 @@ namespace ValleVan.DRTLib.Database
                     {
                         buchung = (DateTime)dat;
                     }
-                    string zeit = (string)FieldGetByName("zeit_zweit");
-                    buchung = buchung.AddHours(double.Parse(zeit.Substring(0, 2)));
-                    buchung = buchung.AddMinutes(double.Parse(zeit.Substring(3, 2)));
+                    string zeit = FieldGetByName("zeit_zweit") as string;
+                    if (zeit != null && zeit.Length >= 5)
+                    {
+                        buchung = buchung.AddHours(double.Parse(zeit.Substring(0, 2)));
+                        buchung = buchung.AddMinutes(double.Parse(zeit.Substring(3, 2)));
+                    }
                     return buchung;
                 }
             }
