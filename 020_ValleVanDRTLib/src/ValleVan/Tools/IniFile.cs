@@ -221,9 +221,14 @@ namespace ValleVan.Tools
                     line = sr.ReadLine();
                     if (line.StartsWith("[") && line.Contains("]"))
                     {
+                        if (isCurSection && !written)
+                        {
+                            sb.AppendLine(entry + "=" + entryValue);
+                            written = true;
+                        }
+
                         IniSection isec = new IniSection(line);
-                        if (isec.SectionName.ToUpper() == section.ToUpper())
-                            isCurSection = true;
+                        isCurSection = isec.SectionName.ToUpper() == section.ToUpper();
 
                         sb.AppendLine(line);
                     }
@@ -315,6 +320,7 @@ namespace ValleVan.Tools
 
                 sw.Write(sb.ToString());
                 sw.Close();
+                ret = true;
             }
 
             return ret;
