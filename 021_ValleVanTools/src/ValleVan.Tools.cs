@@ -371,6 +371,8 @@ namespace ValleVan.Tools
     /// </summary>
     public class CachedIniFileWriter : IniFile
     {
+        private bool loaded = false;
+
         public CachedIniFileWriter(string filename) : base(filename)
         {
         }
@@ -410,6 +412,12 @@ namespace ValleVan.Tools
         public new bool SetString(string section, string entry, string entryValue)
         {
             bool found = false;
+
+            if (!loaded)
+            {
+                CheckRead();
+                loaded = true;
+            }
 
             foreach (IniSection sect in Sections)
                 if (sect.SectionName.ToUpper() == section.ToUpper())
