@@ -582,6 +582,8 @@ namespace Vulcan
 				return 6u;
 			case TypeCode.DBNull:
 				return 6u;
+			case TypeCode.String:
+				return 7u;
 			}
 			if (t == typeof(__Array))
 			{
@@ -605,7 +607,7 @@ namespace Vulcan
 			}
 			if (t == typeof(void*) || t == typeof(IntPtr) || t.IsPointer)
 			{
-				return 5u;
+				return 18u;
 			}
 			if (t == typeof(__Symbol))
 			{
@@ -737,7 +739,7 @@ namespace Vulcan
 									}
 									else
 									{
-										return typeof(ushort);
+										return typeof(short);
 									}
 								}
 								else
