@@ -177,7 +177,7 @@ namespace Vulcan
 		/// </summary>
 		public bool Equals(string s)
 		{
-			return s != null && _list[(int) _index] == s;
+			return s != null && _index < (uint) _list.Count && _list[(int) _index] == s;
 		}
 
 		/// <summary>
@@ -200,7 +200,7 @@ namespace Vulcan
 
 			    // An unknown text yields index ushort.MaxValue. ToString shows it as "", but
 			    // IsEmpty is false and it is unequal to the empty symbol.
-			    ret = (i != -1 ? new __Symbol((uint)(ushort) i) : new __Symbol(ushort.MaxValue));
+			    ret = (i != -1 ? new __Symbol((uint) i) : new __Symbol(ushort.MaxValue));
 			return ret;
 		}
 
@@ -254,12 +254,14 @@ namespace Vulcan
 		/// </summary>
 		public __Psz SysGetAtomName()
 		{
+            __Psz ret;
+            lock (_list)
+            {
             if (_pszlist == null)
             {
                 _pszlist = new HybridDictionary();
                 AppDomain.CurrentDomain.ProcessExit += __ReleasePSZs;
             }
-            __Psz ret;
             object o = _pszlist[_index];
             if (o == null)
             {
@@ -270,6 +272,7 @@ namespace Vulcan
             else
             {
                 ret = (__Psz)o;
+            }
             }
 			return ret;
 		}
