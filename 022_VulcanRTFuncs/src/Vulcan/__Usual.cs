@@ -476,8 +476,9 @@ namespace Vulcan
         private __Usual(DateTime dt)
         {
             _valueNoGC.Int64Value = 0;          // To clear other bits, just in case
-            _value = dt;
-            _usualType = UsualType.OBJECT;
+            _valueNoGC.DateValue = (__VODate)dt;
+            _value = null;
+            _usualType = UsualType.DATE;
         }
 
 
@@ -931,7 +932,7 @@ namespace Vulcan
             else
             {
                 Object o = ToObject(this);
-                if (conversionType.IsAssignableFrom(o.GetType()))
+                if (o == null ? !conversionType.IsValueType : conversionType.IsAssignableFrom(o.GetType()))
                 {
                     return o;
                 }
@@ -1165,7 +1166,7 @@ namespace Vulcan
         public __Usual Clone() {
             switch (_usualType) {
                 case UsualType.OBJECT:
-                    return new __Usual(_value);
+                    return _value == null ? this : new __Usual(_value);
                 case UsualType.STRING:
                     return (__Usual) String.Copy((String)_value);
                 case UsualType.ARRAY:
