@@ -62,6 +62,8 @@ namespace Vulcan
 
 			if (o != null && o.GetType() == typeof(bool))
 				res = (bool) o == (this.m_value == 1);
+			else if (o is __WinBool)
+				res = this == (__WinBool) o;
 			else
 				res = false;
 			return res;
