@@ -208,7 +208,8 @@ namespace Vulcan {
 		/// <param name="count">The number of elements to be sorted.</param>
 		/// <param name="comparer">An object that implements the IComparer interface. For example, an AScan compare code block.</param>
 		public void Sort(int startIndex, int count, IComparer comparer){
-			_array.Sort(startIndex-1, count, comparer);
+			if (CheckLock())
+				_array.Sort(startIndex-1, count, comparer);
 		}
 
 		/// <summary>
