@@ -57,7 +57,7 @@ namespace Vulcan
 				CompilerServices.EnterBeginSequence();
 				try
 				{
-					value = new DateTime(ticks);
+					value = new DateTime(ticks).Date;
 				}
 				finally
 				{
