@@ -291,7 +291,7 @@ namespace Vulcan
 			if (n.IsFloat)
 				return Add((__VOFloat)n);
 			else if (n.IsInteger)
-				_value+= (int) n;
+				return new __VOFloat(_value + (int) n, _digits, _decimals);
 			else
 				throw new Error(1,"n",global::SR.GetString("ArgNotNumeric"));
 			return this;
@@ -313,7 +313,7 @@ namespace Vulcan
 			if (n.IsFloat)
 				return Subtract((__VOFloat)n);
 			else if (n.IsInteger)
-				_value-= (int) n;
+				return new __VOFloat(_value - (int) n, _digits, _decimals);
 			else
 				throw new Error(1,"n",global::SR.GetString("ArgNotNumeric"));
 			return this;
