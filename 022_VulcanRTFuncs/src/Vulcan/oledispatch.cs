@@ -144,14 +144,14 @@ namespace Vulcan
 					args = new object[dims.Length + 1];
 					for (int j = 1; j <= dims.Length; j++)
 					{
-						args[j] = OleUnWrapObject(__Usual.ToObject(dims[j - 1]));
+						args[j - 1] = OleUnWrapObject(__Usual.ToObject(dims[j - 1]));
 					}
 				}
 				else
 				{
 					args = new object[1];
 				}
-				args[0] = __Usual.ToObject(uValue);
+				args[args.Length - 1] = __Usual.ToObject(uValue);
 
 				try
 				{
@@ -348,7 +348,7 @@ namespace Vulcan
 					}
 					catch (Exception)
 					{
-						throw Error.VOError(1u, cError, "args", 4u, new __Array(args));
+						throw;
 					}
 				}
 				else
@@ -459,6 +459,10 @@ namespace Vulcan
 						// The invoke can fail if the argument types did not match (but the count matches)
 						// Passing a DateTime for a Date argument. Or passing a String rather than a
 						// DWORD.
+						}
+						catch (TargetInvocationException)
+						{
+							throw;
 						}
 						catch (Exception)
 						{
