@@ -857,8 +857,9 @@ namespace VulcanRTFuncs
 			__Usual nNext      = ((p != null && p.Length > 5) ? p[5] : default(__Usual));
 			__Usual nRecord    = ((p != null && p.Length > 6) ? p[6] : default(__Usual));
 			__Usual lRest      = ((p != null && p.Length > 7) ? p[7] : default(__Usual));
-			uint oldArea;
+			uint oldArea = 0;
 			uint dotPos;
+			uint newArea = 0;
 			__Array oNewStruct;
 			bool result = false;
 			__Usual errors;
@@ -893,6 +894,7 @@ namespace VulcanRTFuncs
 					}
 					bool ansiFile = (bool) DBInfo( 25 );
 					DBCreate( cFile, oNewStruct, "DELIM", true, __UniqueAlias( (string)cFile ), cDelim, true );
+					newArea = VODBGetSelect();
 					if ( ( ! lAnsi ) && ansiFile )
 						SetAnsi( true );
 					result = DBTrans( oldArea, oNewStruct, cbFor, cbWhile, nNext, nRecord, lRest );
@@ -912,6 +914,12 @@ namespace VulcanRTFuncs
 				else if ( !(error is Vulcan.Error) && error is System.Exception )
 					error = Vulcan.Error._WrapRawException( (System.Exception)error );
 				__Usual oError = new __Usual( error );
+				if ( newArea != 0 )
+				{
+					VODBSetSelect( (int) newArea );
+					DBCloseArea();
+					VODBSetSelect( (int) oldArea );
+				}
 				((Vulcan.Error)__Usual.ToObject( oError )).FuncSym = new __Symbol( "DBAPPDELIM" );
 				Eval( errors, oError );
 			}
