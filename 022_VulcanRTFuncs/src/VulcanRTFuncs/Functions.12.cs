@@ -146,6 +146,12 @@ namespace VulcanRTFuncs
             {
                 Vulcan.__Usual error = UnwrapCaught(caught);
                 ((Vulcan.Error)Vulcan.__Usual.ToObject(error)).FuncSym = new Vulcan.__Symbol("DBCOPYDELIM");
+                if (targetSelect != 0u)
+                {
+                    VODBSetSelect((int)targetSelect);
+                    DBCloseArea();
+                    VODBSetSelect((int)sourceSelect);
+                }
                 Eval(oldErrorBlock, new Vulcan.__Usual[] { error });
             }
             __ErrorBlockNoWarning((Vulcan.Codeblock)oldErrorBlock);
@@ -240,6 +246,12 @@ namespace VulcanRTFuncs
             {
                 Vulcan.__Usual error = UnwrapCaught(caught);
                 ((Vulcan.Error)Vulcan.__Usual.ToObject(error)).FuncSym = new Vulcan.__Symbol("DBCOPYSDF");
+                if (targetSelect != 0u)
+                {
+                    VODBSetSelect((int)targetSelect);
+                    DBCloseArea();
+                    VODBSetSelect((int)sourceSelect);
+                }
                 Eval(oldErrorBlock, new Vulcan.__Usual[] { error });
             }
             __ErrorBlockNoWarning((Vulcan.Codeblock)oldErrorBlock);
