@@ -25,7 +25,7 @@ namespace VulcanRTFuncs
 			{
 				SetErrorInfoWithArgs("VULCANRTFUNCS.FUNCTIONS:VODBALIAS", 1031u, "nArea", 1u, new __Array(new __Usual[] { (__Usual)nArea }));
 			}
-			if (RDDBase.GetArea(nArea) == null)
+			else if (RDDBase.GetArea(nArea) == null)
 			{
 				SetDbCmdError("VULCANRTFUNCS.FUNCTIONS:VODBALIAS");
 			}
@@ -137,7 +137,7 @@ namespace VulcanRTFuncs
 		{
 			// [VODBCLEARFILTER](#dbfunctions_clearfilter) in the current workarea
 			RDDBase pArea;
-			bool lRetVal = true;
+			bool lRetVal = false;
 
 			pArea = CurrentWorkareaOrError("VULCANRTFUNCS.FUNCTIONS:VODBCLEARFILTER");
 			if (pArea != null)
@@ -283,7 +283,10 @@ namespace VulcanRTFuncs
 			for (x = 1u; x <= (uint)rddList.atomRddName.Length; x++)
 			{
 				rdd = RegisteredRDD.Find(rddList.atomRddName[(int)x - 1]);
-				rdd.Load();
+				if (rdd != null)
+				{
+					rdd.Load();
+				}
 			}
 
 			if (rdd != null)
