@@ -393,6 +393,7 @@ namespace VulcanRTFuncs
 				if (nNew > RDDBase.MaxWorkareas)				
 				{
 					SetErrorInfoWithArgs("VULCANRTFUNCS.FUNCTIONS:VODBSELECT", 1018, "nNew", 1, new __Array(new __Usual[] { (__Usual)nNew }));
+					retValue = false;
 				}
 				else
 				{
@@ -698,7 +699,7 @@ namespace VulcanRTFuncs
 			bool retValue = false;
 
 
-			if (rddList.atomRddName.Length == 0)			
+			if (rddList.atomRddName.Length == 0 || rddList.uiRddCount == 0)			
 			{
 				SetErrorInfo("VULCANRTFUNCS.FUNCTIONS:VODBUSEAREA", 1005, "rddList", 2);
 			} 
@@ -916,7 +917,7 @@ namespace VulcanRTFuncs
 			uint step;
 			__Usual errorinfo;
 			__Usual errornew;
-			int oldSelect = 0;
+			int oldSelect = (int)Vulcan.Runtime.State.CurrentWorkarea;
 
 
 			Default(ref lNew, false);
