@@ -840,6 +840,7 @@ namespace VulcanRTFuncs
 		public static void _Quit()
 		{
 		    System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
+		    System.Environment.Exit(0);
 		}
 
 
@@ -981,6 +982,7 @@ namespace VulcanRTFuncs
                 } catch {}
 				if (o == null) o = 0;
 			}
+            if (o is int) o = unchecked((uint)(int)o);
             res = System.Convert.ToUInt32(o);
             return res;
         }
@@ -1029,7 +1031,7 @@ namespace VulcanRTFuncs
             // we will write to the user registry only
             try {
                 if (Microsoft.Win32.Registry.GetValue(keyName, cKeyName, null) != null) {
-                    Microsoft.Win32.Registry.SetValue(keyName, cKeyName, nKeyVal);
+                    Microsoft.Win32.Registry.SetValue(keyName, cKeyName, unchecked((int)nKeyVal), Microsoft.Win32.RegistryValueKind.DWord);
                 }
             } catch {}
 
@@ -1041,7 +1043,7 @@ namespace VulcanRTFuncs
             // Let the exceptions go. In case of insufficient permissions on the local machine
             // we will write to the user registry only
             try {
-                Microsoft.Win32.Registry.SetValue(keyName, cKeyName, nKeyVal);
+                Microsoft.Win32.Registry.SetValue(keyName, cKeyName, unchecked((int)nKeyVal), Microsoft.Win32.RegistryValueKind.DWord);
             } catch {}
             
             res = (Microsoft.Win32.Registry.GetValue(keyName, cKeyName, null) != null);
