@@ -549,8 +549,11 @@ namespace VulcanRTFuncs
 			
              uint transVar = 0;
 			transVar = At(cSearch, cTarget);
-			cTarget = Left(cTarget, transVar - 1);
-			transVar = MemLines(cTarget);
+			if (transVar > 0)
+			{
+				cTarget = Left(cTarget, transVar - 1);
+				transVar = MemLines(cTarget);
+			}
 			
              return transVar;
          }
