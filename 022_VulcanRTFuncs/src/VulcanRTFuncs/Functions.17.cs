@@ -711,7 +711,7 @@ public sealed partial class Functions
             if (uReplacements.IsNumeric)
                nReplacements = (int)uReplacements;
             else if (uReplacements.IsNil)
-               nReplacements = 0;
+               nReplacements = 65528;
             else
             {
                throw Vulcan.Error.DataTypeError("StrTran", "nCount", 5, new Vulcan.__Array(new Vulcan.__Usual[] { uReplacements })) ;
