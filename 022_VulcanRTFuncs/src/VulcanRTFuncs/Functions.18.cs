@@ -118,7 +118,7 @@ namespace VulcanRTFuncs
                 }
                 else
                 {
-                    nValueCheck = (__VOFloat)(int)(-nValueCheck); // we forget about the decimals
+                    nValueCheck = new __VOFloat(Math.Truncate(-nValueCheck.Value), 0); // we forget about the decimals
                     cResult = Str(new __Usual[] { (__Usual)nValueCheck, (__Usual)(intcount - 1), (__Usual)0 }); // string version of the truncated value, 0 decimals
                     lAsterix = cResult.IndexOf('*') > -1;
                     // If the string contains one of the overflow characters, (asteriks) then there really is a problem: the value does not fit the format.
@@ -127,7 +127,7 @@ namespace VulcanRTFuncs
             }
             else // long positive value
             {
-                nValueCheck = (__VOFloat)(int)nValueCheck; // we forget about the decimals
+                nValueCheck = new __VOFloat(Math.Truncate(nValueCheck.Value), 0); // we forget about the decimals
                 cResult = Str(new __Usual[] { (__Usual)nValueCheck, (__Usual)intcount, (__Usual)0 }); // string version of the truncated value, 0 decimals
                 lAsterix = cResult.IndexOf('*') > -1;
                 // If the string contains one of the overflow characters, (asteriks) then there really is a problem: the value does not fit the format.
@@ -272,6 +272,7 @@ namespace VulcanRTFuncs
                     }
                     else
                     {
+                        cTemp = SubStr(new __Usual[] { (__Usual)cTemp, (__Usual)2 });
                         nPos -= 1;
                     }
                     cResult = new string(' ', nPos) + "(" + cTemp + ")";
@@ -350,7 +351,7 @@ namespace VulcanRTFuncs
                     else
                     {
                         cResult += cPit;
-                        if (TransformFunc != TransformFunc.NonTemplate)
+                        if ((TransformFunc & TransformFunc.NonTemplate) != TransformFunc.NonTemplate)
                         {
                             j++;
                         }
@@ -514,7 +515,7 @@ namespace VulcanRTFuncs
                         {
                             decimals = (int)SetDecimal();
                         }
-                        cRet = (__Usual)new __VOFloat(Double.Parse(str), decimals);
+                        cRet = (__Usual)new __VOFloat(Double.Parse(str.Replace((char)decchar, '.'), NumberStyles.Float, CultureInfo.InvariantCulture), decimals);
                     }
                     else if (match.Groups["hex"].Success)
                     {
