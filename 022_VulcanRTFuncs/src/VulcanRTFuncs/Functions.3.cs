@@ -401,17 +401,20 @@ namespace VulcanRTFuncs
 				/* Does this query force the inclusion of "." and ".."? */
 				if ((dwAttributes & 16u) == 16u && (cFileSpec.Contains("*") || cFileSpec.Contains("?")))
 				{
-					if (Path.GetDirectoryName(cFileSpec) != Path.GetPathRoot(cFileSpec) && (Path.GetFileName(cFileSpec) == "*.*" || Path.GetFileName(cFileSpec) == "*"))
+					string cSpecDir = Path.GetDirectoryName(cFileSpec);
+					if (cSpecDir == "")
+						cSpecDir = System.IO.Directory.GetCurrentDirectory();
+					if (cSpecDir != Path.GetPathRoot(cSpecDir) && (Path.GetFileName(cFileSpec) == "*.*" || Path.GetFileName(cFileSpec) == "*"))
 					{
-						AddDirectoryEntry(aRet, Path.GetDirectoryName(cFileSpec), dwAttributes, ".");
-						AddDirectoryEntry(aRet, Path.GetDirectoryName(cFileSpec), dwAttributes, "..");
+						AddDirectoryEntry(aRet, cSpecDir, dwAttributes, ".");
+						AddDirectoryEntry(aRet, cSpecDir, dwAttributes, "..");
 					}
 
 					// look for subdirectories of given pathspec
 					aFiles = null;
 					try
 					{
-						aFiles = System.IO.Directory.GetDirectories(Path.GetDirectoryName(cFileSpec), Path.GetFileName(cFileSpec));
+						aFiles = System.IO.Directory.GetDirectories(cSpecDir, Path.GetFileName(cFileSpec));
 					}
 					catch
 					{
@@ -744,7 +747,7 @@ namespace VulcanRTFuncs
 		/// <param name="n" >Value whose arc cotangent is to be calculated.</param>
 		public static Double ACot(Double n)  
 		{
-			Double result = 2d * ATan(1d) + ATan( n)	;return result;
+			Double result = 2d * ATan(1d) - ATan( n)	;return result;
 		}
 		internal static bool IsLineBreak(string cMemo, Int32 nPos, ref Int32 nCrLf) {
 			nCrLf = 0;
@@ -1029,7 +1032,6 @@ namespace VulcanRTFuncs
 			{
 				strvar = "";
 			}
-			nIndex = (uint)strvar.Length;
 			result = strvar;
 
 			return result;
