@@ -257,7 +257,7 @@ namespace VulcanRTFuncs
                         c2 = (int)memo[offset];
                     else
                         c2 = 26;
-                    if (c == 36106 || c == 3338 || c2 == 26)
+                    if ((IsLineBreak(memo, offset, ref c) && (c == 36106 || c == 3338)) || c2 == 26)
                         column = columNr;
                     else if (c2 == 9)
                     {
@@ -730,17 +730,18 @@ namespace VulcanRTFuncs
         {
             string cAlias;
             cAlias = Upper(System.IO.Path.GetFileNameWithoutExtension(cDbfName));
+            string cBase = cAlias;
             uint n2 = 1;
             uint wa = Select((__Usual)cAlias);
             while (wa != 0)
             {
-                if (Len(cAlias) < 9)
+                if (Len(cBase) < 9)
                 {
-                    cAlias = cAlias + AllTrim(Str((int)n2));
+                    cAlias = cBase + AllTrim(Str((int)n2));
                 }
                 else
                 {
-                    cAlias = SubStr(cAlias, 1, 8) + AllTrim(Str((int)n2));
+                    cAlias = SubStr(cBase, 1, 8) + AllTrim(Str((int)n2));
                 }
                 ++n2;
                 wa = Select((__Usual)cAlias);
