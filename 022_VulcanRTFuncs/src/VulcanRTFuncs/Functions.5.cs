@@ -113,10 +113,13 @@ namespace VulcanRTFuncs
 					}
 					if (type != null)
 					{
-						_StaticLocal_VulcanRTFuncs_Functions___FindClass_321_17_TypeCache.Add(type.Name.ToUpperInvariant(), type);
-						if (string.Compare(type.Name, type.FullName, StringComparison.OrdinalIgnoreCase) != 0)
+						lock (_StaticLocal_VulcanRTFuncs_Functions___FindClass_321_17_TypeCache.SyncRoot)
 						{
-							_StaticLocal_VulcanRTFuncs_Functions___FindClass_321_17_TypeCache.Add(type.FullName.ToUpperInvariant(), type);
+							_StaticLocal_VulcanRTFuncs_Functions___FindClass_321_17_TypeCache[type.Name.ToUpperInvariant()] = type;
+							if (string.Compare(type.Name, type.FullName, StringComparison.OrdinalIgnoreCase) != 0)
+							{
+								_StaticLocal_VulcanRTFuncs_Functions___FindClass_321_17_TypeCache[type.FullName.ToUpperInvariant()] = type;
+							}
 						}
 					}
 					result = type;
@@ -463,8 +466,11 @@ namespace VulcanRTFuncs
 								vValue = Convert.ChangeType(vValue, fi.FieldType);
 							}
 						}
-						catch (InvalidCastException)
+						catch (InvalidCastException e)
 						{
+							// an enum or pointer takes its underlying value as it is
+							if (!fi.FieldType.IsEnum && !fi.FieldType.IsPointer)
+								throw VO.Error.LateBoundConversionError((!isSelf) ? "IVarPut" : "IVarPutSelf", e, vValue.GetType(), fi.FieldType);
 						}
 					}
 					fi.SetValue(oObject, vValue);
@@ -532,8 +538,11 @@ namespace VulcanRTFuncs
 									vValue = Convert.ChangeType(vValue, pi.PropertyType);
 								}
 							}
-							catch (InvalidCastException)
+							catch (InvalidCastException e)
 							{
+								// an enum or pointer takes its underlying value as it is
+								if (!pi.PropertyType.IsEnum && !pi.PropertyType.IsPointer)
+									throw VO.Error.LateBoundConversionError((!isSelf) ? "IVarPut" : "IVarPutSelf", e, vValue.GetType(), pi.PropertyType);
 							}
 						}
 						pi.SetValue(oObject, vValue, null);
