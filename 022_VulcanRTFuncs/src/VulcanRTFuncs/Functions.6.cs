@@ -84,7 +84,7 @@ public sealed partial class Functions {
                             oMethodTable = new Hashtable();
                             try 
 							{
-								Functions.MethodCache.Add(oCachedType, oMethodTable);
+								lock (Functions.MethodCache.SyncRoot) Functions.MethodCache.Add(oCachedType, oMethodTable);
                             } catch {}
                         }
 
@@ -140,7 +140,7 @@ public sealed partial class Functions {
 							}
 						}
                         try {
-							oMethodTable.Add(cName, oSavedMethodInfo);
+							lock (Functions.MethodCache.SyncRoot) oMethodTable.Add(cName, oSavedMethodInfo);
 						} catch {}
                     }
                 }
@@ -440,9 +440,16 @@ public sealed partial class Functions {
 				oNewWorkArea = VODBGetSelect();
 				if (!fANSI && fUseTh)
 					SetAnsi(true);
-				result = DBTrans(oWorkArea, acDBStru, cbForCondition, cbWhileCondition, nNext, nRecord, lRest);
-				DBCloseArea();
-				VODBSetSelect((int) oWorkArea);
+				try
+				{
+					result = DBTrans(oWorkArea, acDBStru, cbForCondition, cbWhileCondition, nNext, nRecord, lRest);
+				}
+				finally
+				{
+					VODBSetSelect((int) oNewWorkArea);
+					DBCloseArea();
+					VODBSetSelect((int) oWorkArea);
+				}
             }
             finally
             {
