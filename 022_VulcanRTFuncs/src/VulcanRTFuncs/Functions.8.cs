@@ -132,7 +132,7 @@ namespace VulcanRTFuncs
 						needToCancel = true;
 						break;
 					}
-					int index = result.IndexOf("%" + format[3].ToString());
+					int index = result.IndexOf("%" + result[3].ToString());
 					if (index == -1)
 					{
 						needToCancel = true;
@@ -1023,6 +1023,12 @@ namespace VulcanRTFuncs
 				}
 				e = new __Usual(error);
 				SetAnsi(lOldAnsi);
+				if (NewSelect != 0u)
+				{
+					VODBSetSelect((int)NewSelect);
+					VODBCloseArea();
+				}
+				VODBSetSelect((int)OldSelect);
 				((Vulcan.Error)__Usual.ToObject(e)).FuncSym = new __Symbol("DBCOPY");
 				Eval(uErrHandler, e);
 			}
