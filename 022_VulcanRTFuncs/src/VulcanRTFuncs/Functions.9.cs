@@ -558,6 +558,13 @@ namespace VulcanRTFuncs
             {
                 ;
             }
+            finally
+            {
+                if (key != (RegistryKey)(null))
+                {
+                    key.Close();
+                }
+            }
             
             try
             {
@@ -570,6 +577,13 @@ namespace VulcanRTFuncs
             catch
             {
                 ;
+            }
+            finally
+            {
+                if (key != (RegistryKey)(null))
+                {
+                    key.Close();
+                }
             }
             
             rvknop = key != (RegistryKey)(null);
@@ -1159,7 +1173,7 @@ namespace VulcanRTFuncs
         internal static __Usual DefError(Error oError)
         {
             __Usual rvknop;
-            if (oError.CanDefault && ((oError.GenCode == 21U) && (oError.OsCode == 32U || oError.OsCode == 33U  || oError.GenCode == 40U)))
+            if (oError.CanDefault && (((oError.GenCode == 21U) && (oError.OsCode == 32U || oError.OsCode == 33U)) || oError.GenCode == 40U))
             {
                 NetErr(true);
                 rvknop = false;
