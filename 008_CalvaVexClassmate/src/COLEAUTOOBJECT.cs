@@ -424,14 +424,14 @@ namespace CalvaVex.Classmate
                     int x;
                     for (x = 1; x <= dims.Length; x++)
                     {
-                        myDims[x] = OleUnWrapObject(__Usual.ToObject(dims[x - 1]));
+                        myDims[x - 1] = OleUnWrapObject(__Usual.ToObject(dims[x - 1]));
                     }
                 }
                 else
                 {
                     myDims = new object[1];
                 }
-                myDims[0] = __Usual.ToObject(uValue);
+                myDims[myDims.Length - 1] = __Usual.ToObject(uValue);
                 try
                 {
                     otyp.InvokeMember(symName, bind, null, oComObject, myDims);
@@ -857,7 +857,7 @@ namespace CalvaVex.Classmate
                     }
                     catch (Exception)
                     {
-                        throw Error.VOError(2, sErrInfo, "args", 4, new __Array(args));
+                        throw;
                     }
                 }
                 else
@@ -953,6 +953,10 @@ namespace CalvaVex.Classmate
                                     }
                                 }
                             }
+                        }
+                        catch (TargetInvocationException)
+                        {
+                            throw;
                         }
                         catch (Exception)
                         {
