@@ -100,6 +100,7 @@ namespace VulcanRDD.Tests
             F.DBSkip(new __Usual[] { 1 });
             Assert.Equal("Bob       ", Get("NAME"));
             Assert.Equal(21, Get("AGE"));
+            Assert.Equal("", F.FieldName(0));                 // no field 0: an empty name
             F.DBCloseArea();
             byte[] file = File.ReadAllBytes(Table("people.DBF"));
             Assert.Equal(2, BitConverter.ToInt32(file, 4));   // record count in the header

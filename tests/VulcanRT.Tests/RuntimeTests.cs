@@ -45,6 +45,9 @@ public unsafe class RuntimeTests
         Assert.Equal(new DateTime(2024, 12, 24), d.ToDateTime());
         Assert.Equal("24.12.2024", F.DToC(d));
         Assert.Equal("20241224", F.DToS(d));
+        __Usual u = new DateTime(2024, 12, 24, 15, 30, 0);          // a .NET date held in a usual is a DATE
+        Assert.Equal("D", F.ValType(u));
+        Assert.Equal("24.12.2024", F.DToC(u));
     }
 
     [Fact]
