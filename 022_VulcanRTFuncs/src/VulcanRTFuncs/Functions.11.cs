@@ -768,7 +768,7 @@ namespace VulcanRTFuncs
 			__Usual lRest      = ((p != null && p.Length > 6) ? p[6] : default(__Usual));
 			__Usual cDriver    = ((p != null && p.Length > 7) ? p[7] : default(__Usual));
 			__Usual uRDD       = ((p != null && p.Length > 8) ? p[8] : default(__Usual));
-			uint oldArea;
+			uint oldArea = 0;
 			uint i;
 			uint fieldCount;
 			__Array newStructure;
@@ -835,6 +835,7 @@ namespace VulcanRTFuncs
 				{
 					VODBSetSelect( (int) newArea );
 					DBCloseArea();
+					VODBSetSelect( (int) oldArea );
 				}
 				((Vulcan.Error)__Usual.ToObject( oError )).FuncSym = new __Symbol( "DBAPP" );
 				Eval( errors, oError );
