@@ -188,4 +188,28 @@ public unsafe class RuntimeTests
         Assert.Throws<Error>(() => (__Usual)"a" == (__Usual)1);
         Assert.Throws<Error>(() => (__Usual)"a" < (__Usual)1);
     }
+
+    [Fact]
+    public void StringsAreSearchedAndReplacedToTheEnd()
+    {
+        Assert.Equal(2u, F.AtLine("cd", "ab\r\ncd"));
+        Assert.Equal(0u, F.AtLine("zz", "ab\r\ncd"));                 // not found
+        Assert.Equal("a-b-c", F.StrTran(new __Usual[] { "a.b.c", ".", "-", __Usual._NIL, __Usual._NIL }));
+        Assert.Equal("y-x", F.VO_Sprintf("%V2a%V1b %a-%b", "x", "y"));  // every mapping is applied
+    }
+
+    [Fact]
+    public void PicturesShapeTransformedValues()
+    {
+        Assert.Equal("A-BC", F.Transform((__Usual)"abc", "@R! X-XX"));
+        Assert.Equal(" (5)", F.Transform((__Usual)(-5), "@) 9999"));
+        Assert.Equal("4000000000", F.Transform((__Usual)4000000000.0, "9999999999"));
+        Assert.Equal(Math.PI / 4, F.ACot(1.0), 10);
+    }
+
+    [Fact]
+    public void MemoColumnsStopAtTheLineEnd()
+    {
+        Assert.Equal(3u, F.MLcToPos(new __Usual[] { "ab\r\ncd", 10, 1, 5 }));
+    }
 }
