@@ -715,6 +715,13 @@ namespace VulcanRTFuncs
             {
                 Vulcan.__Usual error = UnwrapCaught(caught);
                 ((Vulcan.Error)Vulcan.__Usual.ToObject(error)).FuncSym = new Vulcan.__Symbol("DBJOIN");
+                if (targetSelect != 0u)
+                {
+                    VODBSetSelect((int)targetSelect);
+                    DBCloseArea();
+                    targetSelect = 0u;
+                }
+                VODBSetSelect((int)mainSelect);
                 Eval(oldErrorBlock, new Vulcan.__Usual[] { error });
             }
 
