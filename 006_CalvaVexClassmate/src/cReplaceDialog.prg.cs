@@ -36,6 +36,7 @@ namespace CalvaVex.Classmate
 			if (this.hWnd == IntPtr.Zero)
 			{
 				this.nError = VeltaTro.Functions.CommDlgExtendedError();
+				this.gch.Free();
 				return false;
 			}
 			return true;
