@@ -45,7 +45,7 @@ namespace CalvaVex.Classmate
 				oPoint.Y = oDragOrigin.Y + iDelta;
 				if ((oPoint.Y - nPos) < oDragRange.Min)
 				{
-					oPoint.Y = oDragRange.Min;
+					oPoint.Y = oDragRange.Min + nPos;
 				}
 				else if ((oPoint.Y + nWidth - nPos - 1) > oDragRange.Max)
 				{
@@ -85,7 +85,7 @@ namespace CalvaVex.Classmate
 				oPoint.Y = oDragOrigin.Y + iDelta;
 				if ((oPoint.Y - nPos) < oDragRange.Min)
 				{
-					oPoint.Y = oDragRange.Min;
+					oPoint.Y = oDragRange.Min + nPos;
 				}
 				else if ((oPoint.Y + nWidth - nPos - 1) > oDragRange.Max)
 				{
