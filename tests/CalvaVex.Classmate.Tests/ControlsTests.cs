@@ -98,6 +98,11 @@ public unsafe class ControlsTests
 		Assert.Equal("L", oDlg.oDCSizeCombo.CurrentItem);
 		Assert.Equal(2, oDlg.oDCTabs.TabCount);
 		Assert.Same(oPage1, oDlg.oDCTabs.SelectedTabPage);
+		oDlg.oDCNameEdit.Selection = new cSelection(1, 3);
+		Assert.Equal("nn", oDlg.oDCNameEdit.SelectedText);
+		var oIconCtl = new cIconControl(oDlg, 111, new cPoint(240, 140), new cDimension(32, 32));
+		oIconCtl.Icon = null;                                       // no icon: the control is emptied
+		Assert.Null(oIconCtl.Icon);
 
 		// a user's input reaches the owner's handlers
 		oDlg.aEvents.Clear();
@@ -218,6 +223,9 @@ public unsafe class ControlsTests
 		Assert.Equal("AB1", oEdit.TextValue);
 		Type(oEdit, "z");                                           // the picture is full
 		Assert.Equal("AB1", oEdit.TextValue);
+		oEdit.Selection = new cSelection(1, 2);
+		oEdit.Cut();                                                // the selected B goes, the 1 moves up
+		Assert.Equal("A1 ", oEdit.TextValue);
 
 		oEdit.Picture = "999.999";                                  // a number: typed over all, the point
 		oEdit.Value = 0;                                            // right-justifies the whole part
