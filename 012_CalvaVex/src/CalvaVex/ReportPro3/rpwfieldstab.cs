@@ -147,7 +147,7 @@ namespace CalvaVex.ReportPro3
 
 			lEnable = (oDCSelectedList.ItemCount > 0) && (oDCSelectedList.SelectedItemCount > 0);
 			oCCRemoveBtn.Enabled = lEnable;
-			oCCRemoveAllBtn.Enabled = lEnable;
+			oCCRemoveAllBtn.Enabled = (oDCSelectedList.ItemCount > 0);
 			oDCHeadingEdit.Enabled = lEnable;
 		}
 		/// <summary>
