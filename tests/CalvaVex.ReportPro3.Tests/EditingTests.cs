@@ -311,6 +311,19 @@ public unsafe class EditingTests : IDisposable
 		SectionCommand(oDesigner, oTitle, "MENU_DELETESECTION");                // answered yes
 		Assert.Equal(1u, RT.ALen(oDesigner.Sections));
 		Assert.Same(oMaster, oDesigner.Section);
+		// a triggered section goes with both of its own sub-sections
+		var oSub = new rpSection(oDesigner.oRpReport, 6, oMaster);
+		RT.AAdd(oMaster.aSections, oSub);
+		RT.AAdd(oDesigner.Sections, oSub);
+		for (int i = 0; i < 2; i++)
+		{
+			var oSubSub = new rpSection(oDesigner.oRpReport, 6, oSub);
+			RT.AAdd(oSub.aSections, oSubSub);
+			RT.AAdd(oDesigner.Sections, oSubSub);
+		}
+		Assert.True(oSub.DeleteSection(oDesigner));
+		Assert.Equal(1u, RT.ALen(oDesigner.Sections));
+		Assert.Equal(0u, RT.ALen(oMaster.aSections));
 		SectionCommand(oDesigner, oMaster, "MENU_TOGGLEHDRFTRBANDS");
 		Assert.False(oMaster.lHdrFtrBands);
 		Assert.Equal(new[] { 500, 1002 }, Enumerable.Range(0, (int)RT.ALen(oMaster.aBands)).Select(i => ((rpBand)__Usual.ToObject(oMaster.aBands[i])).nBandType).ToArray());
