@@ -235,6 +235,7 @@ namespace CalvaVex.ReportPro3
 		public override bool SelectSource(cWindow oWindow, string cDataDict, __Array aNames, bool lPrompt) {
 			if( this.oDataSource != null ) {
 				this.oDataSource.Close(aNames);
+				UnRegisterObject(this.nDSID);
 			}
 			this.oDataSource = new rpDataSourceCT(this, cDataDict);
 			this.nDSID = RegisterObject(this.oDataSource);
