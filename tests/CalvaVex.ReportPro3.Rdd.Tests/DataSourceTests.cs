@@ -192,7 +192,7 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 			oDS.RebuildTableList();
 			var oOwner = new CalvaVex.Classmate.cSDI();
 
-			// the user picks People.Age, descending, adds it and clicks OK
+			// the user picks People.Age, descending, adds it, double-clicks it and clicks OK
 			TimerProc fAnswer = (h, m, id, t) =>
 			{
 				for (void* hTop = W.GetWindow(oOwner.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, 2))
@@ -201,6 +201,7 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 					((CalvaVex.Classmate.cListBox)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 102))).CurrentItemNo = 2;
 					((CalvaVex.Classmate.cComboBox)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 107))).CurrentItemNo = 1;
 					oDlg.AddBtn();
+					W.SendMessage(hTop, 0x0111 /* WM_COMMAND */, (2u /* LBN_DBLCLK */ << 16) | 102u, (int)(IntPtr)W.GetDlgItem(hTop, 102));   // a double-click on the field added: no second entry
 					oDlg.OkBtn();
 					return;
 				}
