@@ -234,6 +234,27 @@ namespace CalvaVex.ReportPro3.Rdd.Tests
 			// in the tag dialog and clicks OK
 			rpRDDTable oTable = oDS.oPrimary;
 			var oOwner = new CalvaVex.Classmate.cSDI();
+			// a misspelt index file and OK: the dialog stays open (the user then cancels), no index is taken
+			bool lTyped = false, lStayed = false;
+			TimerProc fWrong = (h, m, id, t) =>
+			{
+				for (void* hTop = W.GetWindow(oOwner.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, 2))
+				{
+					if (!(CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is rpIndexChangeDlg oDlg)) continue;
+					if (lTyped) { lStayed = true; oDlg.CancelBtn(); return; }
+					lTyped = true;
+					((CalvaVex.Classmate.cSingleLineEdit)CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)W.GetDlgItem(hTop, 101))).TextValue = cdx + "x";
+					oDlg.OkBtn();
+					return;
+				}
+			};
+			UIntPtr nWrong = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fWrong));
+			oTable.Menu_SetPrimaryIndex(oOwner, new __Array());
+			W.KillTimer(null, nWrong);
+			GC.KeepAlive(fWrong);
+			Assert.True(lStayed);
+			Assert.Equal("", oTable.cNtx);
+
 			bool lAsked = false;
 			TimerProc fAnswer = (h, m, id, t) =>
 			{
