@@ -30,7 +30,7 @@ namespace ValleVan.Tools.Tests
             Assert.Equal("n", ((Wrapper.XML.XmlAttribute)factory.GetClassByName2("ValleVan.Tools.Wrapper.XML.XmlAttribute", "n", "v")).GetName());
             Assert.Equal(5, ((SimpleFtpFile)factory.GetClassByName3("ValleVan.Tools.SimpleFtpFile", "f.txt", 5, DateTime.Now)).Size);
             Assert.Equal("LS1/2/1.5/20240131", ((Delivery)factory.GetClassByName4(typeof(Delivery).FullName, "LS1", 2, 1.5m, new DateTime(2024, 1, 31))).Text);
-            Assert.Null(factory.GetClassByName1("ValleVan.Tools.Hash", "no such constructor"));
+            Assert.Throws<MissingMethodException>(() => factory.GetClassByName1("ValleVan.Tools.Hash", "no such constructor"));
             Assert.Null(factory.GetClassByName0("ValleVan.Tools.Nothing"));
         }
 
