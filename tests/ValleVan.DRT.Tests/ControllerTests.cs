@@ -104,6 +104,22 @@ namespace ValleVan.DRT.Tests
         }
 
         [Fact]
+        public void DeliveryNoteWithoutTimeIsEnteredAtItsDate()
+        {
+            using (Db db = new Db("notime"))
+            {
+                Basics(db);
+                Lfs(db, "lfs100", "lfsart10", "E1", 1, new DateTime(2024, 3, 1), 1001, 0, 1, 10m);
+                db.Exec("UPDATE lfs100 SET zeit_zweit = NULL");
+
+                db.RunController();
+
+                Assert.Equal(new[] { "1001|20240301000000" }, db.Rows("SELECT lnummer, ein_ts FROM drt_lager"));
+                Assert.Equal(new[] { "True" }, db.Rows("SELECT drt_done FROM lfsart10"));
+            }
+        }
+
+        [Fact]
         public void ExternalFilterLeavesOtherDeliveryNotesUntouched()
         {
             using (Db db = new Db("filter"))
