@@ -338,6 +338,8 @@ namespace ValleVan.Tools
 
 	public class CachedIniFileWriter : IniFile
 	{
+		private bool loaded = false;
+
 		public CachedIniFileWriter(string filename)
 			: base(filename)
 		{
@@ -385,6 +387,12 @@ namespace ValleVan.Tools
 		public bool SetString(string section, string entry, string entryValue)
 		{
 			bool entrySet = false;
+			if (!loaded)
+			{
+				CheckRead();
+				loaded = true;
+			}
+
 			foreach (IniSection sec in Sections)
 			{
 				if (sec.SectionName.ToUpper() == section.ToUpper())
