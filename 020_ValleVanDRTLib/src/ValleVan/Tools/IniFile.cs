@@ -295,6 +295,8 @@ namespace ValleVan.Tools
 
     public class CachedIniFileWriter : IniFile
     {
+        private bool loaded = false;
+
         public CachedIniFileWriter(string filename) : base(filename)
         {
         }
@@ -329,6 +331,12 @@ namespace ValleVan.Tools
         public bool SetString(string section, string entry, string entryValue)
         {
             bool found = false;
+
+            if (!loaded)
+            {
+                CheckRead();
+                loaded = true;
+            }
 
             foreach (IniSection isec in Sections)
             {
