@@ -78,6 +78,12 @@ namespace ValleVan.Tools.Tests
                 Assert.Equal("[A]\nk=1\n", File.ReadAllText(dir.File("c.ini")));
                 Assert.True(ini.Write());
                 Assert.Equal("[A]\nk=2\nj=3\n\n[B]\nn=4\n\n", File.ReadAllText(dir.File("c.ini")).Replace("\r\n", "\n"));
+
+                CachedIniFileWriter unread = new CachedIniFileWriter(dir.File("c.ini"));
+                unread.SetString("B", "n", "5");
+                Assert.Equal("2", unread.GetString("A", "k", ""));
+                Assert.True(unread.Write());
+                Assert.Equal("[A]\nk=2\nj=3\n\n[B]\nn=5\n\n", File.ReadAllText(dir.File("c.ini")).Replace("\r\n", "\n"));
             }
         }
     }
