@@ -84,10 +84,11 @@ namespace ValleVan.DRTLib.Database
 
         public static void Entfernen(AdsConnection connection, int lnummer)
         {
-            AdsCommand command = connection.CreateCommand();
-            command.CommandText = "DELETE FROM drt_lager WHERE lnummer = " + lnummer;
-            command.ExecuteNonQuery();
-            command.Dispose();
+            using (AdsCommand command = connection.CreateCommand())
+            {
+                command.CommandText = "DELETE FROM drt_lager WHERE lnummer = " + lnummer;
+                command.ExecuteNonQuery();
+            }
         }
     }
 }
