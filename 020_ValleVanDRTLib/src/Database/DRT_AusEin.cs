@@ -100,10 +100,11 @@ namespace ValleVan.DRTLib.Database
 
         public static void Entfernen(AdsConnection connection, int lnummer)
         {
-            AdsCommand command = connection.CreateCommand();
-            command.CommandText = "DELETE FROM drt_ausein WHERE lnum_aus = " + lnummer + " or lnum_ein = " + lnummer;
-            command.ExecuteNonQuery();
-            command.Dispose();
+            using (AdsCommand command = connection.CreateCommand())
+            {
+                command.CommandText = "DELETE FROM drt_ausein WHERE lnum_aus = " + lnummer + " or lnum_ein = " + lnummer;
+                command.ExecuteNonQuery();
+            }
         }
     }
 }
