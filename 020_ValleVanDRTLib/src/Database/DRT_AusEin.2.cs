@@ -35,7 +35,7 @@ namespace ValleVan.DRTLib.Database
                 idbPar3.DbType = System.Data.DbType.DateTime;
                 idbPar3.ParameterName = "@dat";
                 idbPar3.Direction = System.Data.ParameterDirection.Input;
-                idbPar3.Value = DateTime.Now;
+                idbPar3.Value = startdatum;
                 comm.Parameters.Add(idbPar3);
 
                 DbParameter idbPar4 = comm.CreateParameter();
@@ -100,13 +100,13 @@ namespace ValleVan.DRTLib.Database
 
                 }
                 ErrorLogger.WriteException(e);
-
+                return false;
             }
             catch (Exception ex)
             {
                 ErrorLogger.DebugOut(ex.StackTrace);
                 ErrorLogger.DebugOut("Wtf?");
-
+                return false;
             }
 
             return true;
@@ -197,12 +197,13 @@ namespace ValleVan.DRTLib.Database
 
                 }
                 ErrorLogger.WriteException(e);
-
+                return false;
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.StackTrace);
                 Console.WriteLine("Wtf?");
+                return false;
             }
 
             return true;
