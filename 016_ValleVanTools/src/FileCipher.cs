@@ -63,23 +63,25 @@ namespace ValleVan.Tools
 					password = password.Substring(0, 16);				
                 byte[] key = UE.GetBytes(password);
 
-                FileStream fsCrypt = new FileStream(inputFile, FileMode.Open);
+                using (FileStream fsCrypt = new FileStream(inputFile, FileMode.Open))
+                {
 
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 				RMCrypto.BlockSize = key.Length * 8;
-                CryptoStream cs = new CryptoStream(fsCrypt,
+                using (CryptoStream cs = new CryptoStream(fsCrypt,
                     RMCrypto.CreateDecryptor(key, key),
-                    CryptoStreamMode.Read);
+                    CryptoStreamMode.Read))
+                using (FileStream fsOut = new FileStream(outputFile, FileMode.Create))
+                {
+                    int data;
+                    while ((data = cs.ReadByte()) != -1)
+                        fsOut.WriteByte((byte)data);
 
-                FileStream fsOut = new FileStream(outputFile, FileMode.Create);
-
-                int data;
-                while ((data = cs.ReadByte()) != -1)
-                    fsOut.WriteByte((byte)data);
-
-                fsOut.Close();
-                cs.Close();
-                fsCrypt.Close();
+                    fsOut.Close();
+                    cs.Close();
+                    fsCrypt.Close();
+                }
+                }
                 ret = true;
             }
             catch (Exception ex)
