@@ -73,7 +73,7 @@ namespace ValleVan.Tools {
                 List<Point> lastList = points[points.Count - 1];
                 if (lastList.Count == 1) {
                     Graphics g = Graphics.FromImage(BufferedBitmap);
-                    g.DrawRectangle(new Pen(Color.Black), lastList[0].X, lastList[0].Y, 1, 1);
+                    g.DrawRectangle(Pens.Black, lastList[0].X, lastList[0].Y, 1, 1);
                     g.Dispose();
                     this.Invalidate(new Rectangle(lastList[0].X, lastList[0].Y, 1, 1));
                 }
