@@ -115,6 +115,7 @@ namespace ValleVan.DrtService
 
                 //Lock-Datei schließen/löschen
                 CloseLockFile();
+                throw;
             }
 
             ErrorLogger.DebugOut("Leave Start DRTService");
