@@ -39,5 +39,26 @@ namespace ValleVan.DRT.Tests
             }
             Directory.Delete(prog, true);
         }
+
+        [Fact]
+        public void ServiceWhoseStartFailsDoesNotStayRunning()
+        {
+            string prog = Db.Root + "service-fail/";
+            Directory.CreateDirectory(prog + Environment.MachineName);
+            string bin = Path.GetDirectoryName(typeof(ServiceRunTests).Assembly.Location);
+            foreach (string f in Directory.GetFiles(bin))
+                if (!f.Contains("xunit") && !f.Contains(".Tests.")) File.Copy(f, prog + Path.GetFileName(f));
+            File.WriteAllText(prog + "sfwin2.ini", "[Path]\nMain=" + prog + "no-such-main/\n");
+            File.WriteAllText(prog + Environment.MachineName + "/setup.ini", "[DRT]\nRemoteServer=0\nMandanten=1\n");
+
+            Process.Start(new ProcessStartInfo("mono-service", "-d:" + prog + " -l:" + prog + "svc.lock ValleVan.DrtService.exe") { UseShellExecute = false }).WaitForExit();
+            for (int i = 0; i < 60 && !File.Exists(prog + "Debug/DRT.log"); i++) System.Threading.Thread.Sleep(500);
+            for (int i = 0; i < 20 && File.Exists(prog + "svc.lock"); i++) System.Threading.Thread.Sleep(500);
+            bool running = File.Exists(prog + "svc.lock");
+            if (running) Process.Start("kill", "-KILL " + File.ReadAllText(prog + "svc.lock").Trim()).WaitForExit();
+
+            Assert.False(running);
+            Directory.Delete(prog, true);
+        }
     }
 }
