@@ -24,6 +24,7 @@ namespace ValleVan.Tools.Tests
 
                 root.GetElementOnPosition(0).SetAttributeValue("text", "Öffnen");
                 root.GetElementOnPosition(2).DeleteSelf();
+                root.GetElementOnName("group").SetItemName("submenu");
                 XmlElement help = new XmlElement();
                 help.SetItemName("help");
                 help.SetItemValue("F1");
@@ -37,6 +38,7 @@ namespace ValleVan.Tools.Tests
                 Assert.Equal("Öffnen", again.GetElementOnName("item").GetAttributeOnName("text").GetValue());
                 Assert.Equal("F1", again.GetElementOnPosition(3).GetItemValue());
                 Assert.Equal(4, again.GetElementCount());
+                Assert.Equal("x", again.GetElementOnName("submenu").GetElementOnPosition(0).GetAttributeValue("name"));
 
                 XmlParser copy = new XmlParser();
                 Assert.True(copy.SetRootElement(help));

@@ -46,6 +46,10 @@ public class ToolsHelperTests : IDisposable
         File.WriteAllText(P("in.kd"), "plain text");
         Run("-qrencode", "-source:" + P("in.kd"), "-dest:" + P("qr.png"));
         Assert.Equal("plain text", Decode(P("qr.png")));
+
+        File.WriteAllBytes(P("in.kd"), Encoding.Default.GetBytes("Größe 7"));
+        Run("-QRENCODE", "-SOURCE:" + P("in.kd"), "-DEST:" + P("qr2.png"));
+        Assert.Equal("Größe 7", Decode(P("qr2.png")));
     }
 
     [Fact]
@@ -91,12 +95,14 @@ public class ToolsHelperTests : IDisposable
     [Fact]
     public void SendMailFailingWithTryAgainWritesErrorAndCachesMail()
     {
+        File.WriteAllText(P("att.txt"), "anhang");
         Run("-SENDMAIL", "-SMTPSERVER:127.0.0.1", "-SMTPPORT:" + Servers.FreePort(), "-USESSL:0", "-FROMNAME:" + B64("lager@example.org"),
-            "-SENDTO:" + B64("a@example.org"), "-SUBJECT:" + B64("Wiederholen"), "-BODY:" + B64("x"), "-RESULTFILE:" + B64(P("mail.res")), "-TRYAGAIN");
+            "-SENDTO:" + B64("a@example.org"), "-SUBJECT:" + B64("Wiederholen"), "-BODY:" + B64("x"), "-RESULTFILE:" + B64(P("mail.res")), "-TRYAGAIN",
+            "-ATTLIST:" + B64(P("att.txt") + ";"));
         Assert.StartsWith("ERROR", File.ReadAllText(P("mail.res")));
         string cache = Path.Combine(Path.GetDirectoryName(program.Location) + @"\", "_MailCache");
         var cached = Directory.GetFiles(cache, "*.kdx").Select(File.ReadAllText).Where(x => x.Contains("Wiederholen")).ToArray();
-        Assert.Single(cached);
+        Assert.Contains("name=\"att.txt\"", Assert.Single(cached));
         foreach (var f in Directory.GetFiles(cache)) File.Delete(f);
     }
 
