@@ -15,7 +15,7 @@ namespace VulcanRTFuncs
     {
         internal static uint BinarySearchPosition(__Array a, __Usual seekVal, bool lExact)
         {
-            uint rvknop; uint fAdr = 1U; uint l = (uint)a.Count; uint middle = default;
+            uint retVal; uint fAdr = 1U; uint l = (uint)a.Count; uint middle = default;
 
             uint lastMiddle = default; int diff = default; uint foundAt = default ; bool isCodeblock; __Usual block;
 
@@ -100,14 +100,14 @@ namespace VulcanRTFuncs
                     fAdr = l + 1U;
                 }
             }
-            rvknop = foundAt;
-            return rvknop;
+            retVal = foundAt;
+            return retVal;
         }
 
         public static bool IsInstanceOfUsual(__Usual o, string cName)
         {
-            bool rvknop0 = IsInstanceOf(__Usual.ToObject(o), cName);
-            return rvknop0;
+            bool retVal = IsInstanceOf(__Usual.ToObject(o), cName);
+            return retVal;
         }
 
         /// <param name="a">Parameter a of type .__Usual.</param>
@@ -121,7 +121,7 @@ namespace VulcanRTFuncs
             __Usual x = (args != null && args.Length > 1 ? args[1] : default (__Usual));
             __Usual nStart = (args != null && args.Length > 2 ? args[2] : default (__Usual));
             __Usual nCount = (args != null && args.Length > 3 ? args[3] : default (__Usual));
-            uint rvknop = 0U; uint uiLen = 0U;
+            uint retVal = 0U; uint uiLen = 0U;
 
             if (IsArray(a))
             {
@@ -129,7 +129,7 @@ namespace VulcanRTFuncs
             }
             if (uiLen == 0U)
             {
-                return rvknop;
+                return retVal;
             }
 
             if (!IsNumeric(nCount))
@@ -151,8 +151,8 @@ namespace VulcanRTFuncs
                     nStart = 1;
                 }
             }
-            rvknop = ScanElements((__Array)a, x, (uint)nStart, (uint)nCount, true, uiLen);
-            return rvknop;
+            retVal = ScanElements((__Array)a, x, (uint)nStart, (uint)nCount, true, uiLen);
+            return retVal;
         }
 
          /// <param name="a">Parameter a of type .__Array.</param>
@@ -160,29 +160,29 @@ namespace VulcanRTFuncs
         public static __Array ASize(__Array a, uint nSize)
         {
             a.Resize((int)nSize);
-            __Array rvknop = a;
-            return rvknop;
+            __Array retVal = a;
+            return retVal;
         }
 
          /// <param name="a">Parameter a of type .__Array.</param>
         public static __Usual ATail(__Array a)
         {
-            __Usual rvknop; int cnt = a.Count; __Usual item = default;
+            __Usual retVal; int cnt = a.Count; __Usual item = default;
             if (cnt > 0)
             {
                 item = a[cnt - 1];
             }
-            rvknop = item;
-            return rvknop;
+            retVal = item;
+            return retVal;
         }
 
          /// <param name="nValue">Parameter nValue of type .__Usual.</param>
         public static __Usual Floor(__Usual nValue)
         {
-            __Usual rvknop0;
+            __Usual retVal;
             if (nValue.IsInteger)
             {
-                rvknop0 = nValue;
+                retVal = nValue;
             }
             else if (nValue.IsFloat)
             {
@@ -190,18 +190,18 @@ namespace VulcanRTFuncs
                 dValue = Math.Floor(dValue);
                 if (dValue <= int.MaxValue && dValue >= int.MinValue)
                 {
-                    rvknop0 = Convert.ToInt32(dValue);
+                    retVal = Convert.ToInt32(dValue);
                 }
                 else
                 {
-                    rvknop0 = dValue;
+                    retVal = dValue;
                 }
             }
             else
             {
                 throw Error.ArgumentError("VULCANRTFUNCS.FUNCTIONS:FLOOR", nameof(nValue), (uint)1U, SR.GetString("ArgNotNumeric"), new __Array(new __Usual[] { nValue })); 
             }
-            return rvknop0;
+            return retVal;
         }
 
         /// <param name="aTest">Parameter aTest of type .__Usual.</param>
@@ -211,7 +211,7 @@ namespace VulcanRTFuncs
         {
             __Usual aTest = (args != null && args.Length > 0 ? args[0] : default (__Usual));
             __Usual cName = (args != null && args.Length > 1 ? args[1] : default (__Usual));
-            uint rvknop1; uint n; uint uiLen; __Usual item; uint type;
+            uint retVal; uint n; uint uiLen; __Usual item; uint type;
             string s0 = "a"; string name = "";
 
             if (cName == __Usual._NIL)
@@ -243,13 +243,13 @@ namespace VulcanRTFuncs
                 }
                 ++n;
             }
-            rvknop1 = uiLen;
-            return rvknop1;
+            retVal = uiLen;
+            return retVal;
         }
 
         public static string CurDrive()
         {
-            string rvknop; char chr;
+            string retVal; char chr;
             string result = "";
             result = System.IO.Directory.GetCurrentDirectory();
             chr = Path.VolumeSeparatorChar;
@@ -258,23 +258,23 @@ namespace VulcanRTFuncs
             {
                 result = result.Substring(0,pos);
             }
-            rvknop = result;
-            return rvknop;
+            retVal = result;
+            return retVal;
         }
 
         /// <param name="ptrFunc">Parameter ptrFunc of type unsafe void*.</param>
         [Obsolete("'_RegisterExit()' is not supported.  Use an event handler added to the AppDomain.CurrentDomain:ProcessExit event instead", true)]
         public unsafe static bool _RegisterExit(void* ptrFunc)
         {
-            bool rvknop;
-            rvknop = false;
-            return rvknop;
+            bool retVal;
+            retVal = false;
+            return retVal;
         }
 
         /// <param name="c">Parameter c of type string.</param>
         public static int DirChange(string c)
         {
-            int rvknop; int fResult = 0;
+            int retVal; int fResult = 0;
             try
             {
                 EnterBeginSequence();
@@ -291,8 +291,8 @@ namespace VulcanRTFuncs
             {
                 fResult = -1;
             }
-            rvknop = fResult;
-            return rvknop;
+            retVal = fResult;
+            return retVal;
         }
 
         internal static void AddDirectoryEntry(__Array aReturn, string cDirectory, uint dwAttributes, string cName)
@@ -343,7 +343,7 @@ namespace VulcanRTFuncs
         /// <param name="c">Parameter c of type string.</param>
         public static int DirMake(string c)
         {
-            int rvknop; int fResult = 0;
+            int retVal; int fResult = 0;
             try
             {
                 EnterBeginSequence();
@@ -360,14 +360,14 @@ namespace VulcanRTFuncs
             {
                 fResult = -1;
             }
-            rvknop = fResult;
-            return rvknop;
+            retVal = fResult;
+            return retVal;
         }
 
         /// <param name="c">Parameter c of type string.</param>
         public static bool DiskChange(string c)
         {
-            bool rvknop;
+            bool retVal;
             if (c[c.Length - 1] == Path.VolumeSeparatorChar)
             {
                 c += Path.DirectorySeparatorChar.ToString();
@@ -376,68 +376,68 @@ namespace VulcanRTFuncs
             {
                 c += (Path.VolumeSeparatorChar.ToString()) + Path.DirectorySeparatorChar.ToString();
             }
-            rvknop = DirChange(c) == 0;
-            return rvknop;
+            retVal = DirChange(c) == 0;
+            return retVal;
         }
 
         public static long DiskFree()
         {
-            long rvknop;
-            rvknop = DiskFree(CurDrive());
-            return rvknop;
+            long retVal;
+            retVal = DiskFree(CurDrive());
+            return retVal;
         }
 
         /// <param name="nDrive">Parameter nDrive of type uint.</param>
         public static long DiskFree(uint nDrive)
         {
-            long rvknop;
-            rvknop = DiskFree((((char)('a' + nDrive - 1U))).ToString());
-            return rvknop;
+            long retVal;
+            retVal = DiskFree((((char)('a' + nDrive - 1U))).ToString());
+            return retVal;
         }
 
         /// <param name="cDrive">Parameter cDrive of type string.</param>
         public static long DiskFree(string cDrive)
         {
-            long rvknop;
-            rvknop = new DriveInfo(cDrive).TotalFreeSpace;
-            return rvknop;
+            long retVal;
+            retVal = new DriveInfo(cDrive).TotalFreeSpace;
+            return retVal;
         }
 
         /// <param name="c">Parameter c of type string.</param>
         public static bool IsAlNum(string c)
         {
-            bool rvknop0; bool isLetterOrDigit = default ;
+            bool retVal; bool isLetterOrDigit = default ;
             if (!string.IsNullOrEmpty(c))
             {
                 isLetterOrDigit = char.IsLetterOrDigit(c, 0);
             }
-            rvknop0 = isLetterOrDigit;
-            return rvknop0;
+            retVal = isLetterOrDigit;
+            return retVal;
         }
         /// <param name="c">Parameter c of type .__Psz.</param>
         public static bool IsAlNum(__Psz c)
         {
-            bool rvknop; bool isLetterOrDigit = default ;
+            bool retVal; bool isLetterOrDigit = default ;
             if (c != new __Psz((string)null))
             {
                 isLetterOrDigit = char.IsLetterOrDigit((char)c[0U]);
             }
-            rvknop = isLetterOrDigit;
-            return rvknop;
+            retVal = isLetterOrDigit;
+            return retVal;
         }
 
         public static string DiskName()
         {
-            string rvknop;
-            rvknop = CurDrive();
-            return rvknop;
+            string retVal;
+            retVal = CurDrive();
+            return retVal;
         }
 
         /// <param name="cOrdBag">Parameter cOrdBag of type string.</param>
         /// <param name="uOrder">Parameter uOrder of type .__Usual.</param>
         public static bool VODBOrdListAdd(string cOrdBag, __Usual uOrder)
         {
-            bool rvknop; bool result = false;
+            bool retVal; bool result = false;
             RDD.RDDBase oRDD = CurrentWorkareaOrError("VULCANRTFUNCS.FUNCTIONS:VODBORDLISTADD") ;
             if (oRDD != null)
             {
@@ -464,14 +464,14 @@ namespace VulcanRTFuncs
                     }
                 }
             }
-            rvknop = result;
-            return rvknop;
+            retVal = result;
+            return retVal;
         }
 
         /// <param name="dwAttributes">Parameter dwAttributes of type uint.</param>
         public static string FAttr2String(uint dwAttributes)
         {
-            string rvknop;
+            string retVal;
             string cAttr = "";
             if ((dwAttributes & 16) == 0x10)
             {
@@ -497,28 +497,28 @@ namespace VulcanRTFuncs
             {
                 cAttr += "S";
             }
-            rvknop = cAttr;
-            return rvknop;
+            retVal = cAttr;
+            return retVal;
         }
 
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         [SuppressUnmanagedCodeSecurity()]
         public unsafe static bool FCommit(void* pHandle)
         {
-            bool rvknop; bool lResult;
+            bool retVal; bool lResult;
             lResult = FlushFileBuffers((IntPtr)pHandle);
             NetErr(!lResult);
-            rvknop = lResult;
-            return rvknop;
+            retVal = lResult;
+            return retVal;
         }
 
         /// <param name="cSource">Parameter cSource of type string.</param>
         /// <param name="cTarget">Parameter cTarget of type string.</param>
         public static bool FCopy(string cSource, string cTarget)
         {
-            bool rvknop;
-            rvknop = FCopy(cSource, cTarget, true);
-            return rvknop;
+            bool retVal;
+            retVal = FCopy(cSource, cTarget, true);
+            return retVal;
         }
 
         /// <param name="cSource">Parameter cSource of type string.</param>
@@ -526,7 +526,7 @@ namespace VulcanRTFuncs
         /// <param name="lOverWrite">Parameter lOverWrite of type bool.</param>
         public static bool FCopy(string cSource, string cTarget, bool lOverWrite)
         {
-            bool rvknop; bool lResult = false;
+            bool retVal; bool lResult = false;
 
             try
             {
@@ -537,13 +537,13 @@ namespace VulcanRTFuncs
             {
                 ;
             }
-            rvknop = lResult;
-            return rvknop;
+            retVal = lResult;
+            return retVal;
         }
 
         public static bool DeleteRTRegKey(string cSubKey)
         {
-            bool rvknop;
+            bool retVal;
             RegistryKey key = null;
             
             try
@@ -586,68 +586,68 @@ namespace VulcanRTFuncs
                 }
             }
             
-            rvknop = key != (RegistryKey)(null);
-            return rvknop;
+            retVal = key != (RegistryKey)(null);
+            return retVal;
         }
 
         public unsafe static void* FCreate(string cFile)
         {
-            void* rvknop;
-            rvknop = FCreate(cFile, 0U);
-            return rvknop;
+            void* retVal;
+            retVal = FCreate(cFile, 0U);
+            return retVal;
         }
 
         /// <param name="cFile">Parameter cFile of type string.</param>
         /// <param name="dwAttributes">Parameter dwAttributes of type uint.</param>
         public unsafe static void* FCreate(string cFile, uint dwAttributes)
         {
-            void* rvknop; VulcanFileMode oFM = new VulcanFileMode(0x1000U, dwAttributes);
-            rvknop = OpenFileHandle(cFile, oFM);
-            return rvknop;
+            void* retVal; VulcanFileMode oFM = new VulcanFileMode(0x1000U, dwAttributes);
+            retVal = OpenFileHandle(cFile, oFM);
+            return retVal;
         }
 
         /// <param name="cFile">Parameter cFile of type string.</param>
         /// <param name="dwAttributes">Parameter dwAttributes of type int.</param>
         public unsafe static void* FCreate(string cFile, int dwAttributes)
         {
-            void* rvknop; VulcanFileMode oFM = new VulcanFileMode(0x1000U, (uint)dwAttributes);
-            rvknop = OpenFileHandle(cFile, oFM);
-            return rvknop;
+            void* retVal; VulcanFileMode oFM = new VulcanFileMode(0x1000U, (uint)dwAttributes);
+            retVal = OpenFileHandle(cFile, oFM);
+            return retVal;
         }
 
         /// <param name="cFile">Parameter cFile of type string.</param>
         /// <param name="uAttributes">Parameter uAttributes of type .__Usual.</param>
         public unsafe static void* FCreate(string cFile, __Usual uAttributes)
         {
-            void* rvknop; VulcanFileMode oFM = new VulcanFileMode(0x1000U, GetFAttr(uAttributes));
-            rvknop = OpenFileHandle(cFile, oFM);
-            return rvknop;
+            void* retVal; VulcanFileMode oFM = new VulcanFileMode(0x1000U, GetFAttr(uAttributes));
+            retVal = OpenFileHandle(cFile, oFM);
+            return retVal;
         }
         /// <param name="cFile">Parameter cFile of type string.</param>
         /// <param name="dwAttributes">Parameter dwAttributes of type uint.</param>
         public unsafe static void* FCreate2(string cFile, uint dwAttributes)
         {
-            void* rvknop;
-            rvknop = FCreate(cFile, dwAttributes);
-            return rvknop;
+            void* retVal;
+            retVal = FCreate(cFile, dwAttributes);
+            return retVal;
         }
 
         /// <param name="cFile">Parameter cFile of type string.</param>
         /// <param name="dwAttributes">Parameter dwAttributes of type uint.</param>
         public unsafe static void* FOpen2(string cFile, uint dwAttributes)
         {
-            void* rvknop;
-            rvknop = FOpen(cFile, dwAttributes);
-            return rvknop;
+            void* retVal;
+            retVal = FOpen(cFile, dwAttributes);
+            return retVal;
         }
 
         /// <param name="wLow">Parameter wLow of type ushort.</param>
         /// <param name="wHigh">Parameter wHigh of type ushort.</param>
         public static int MakeLong(ushort wLow, ushort wHigh)
         {
-            int rvknop;
-            rvknop = wHigh << 16 | wLow;
-            return rvknop;
+            int retVal;
+            retVal = wHigh << 16 | wLow;
+            return retVal;
         }
 
         internal static void __SetFError()
@@ -657,7 +657,7 @@ namespace VulcanRTFuncs
 
         internal unsafe static __Psz ToScratchPsz(string s)
         {
-            __Psz rvknop; int len; byte* p0; int i;
+            __Psz retVal; int len; byte* p0; int i;
             len = s.Length;
             Vulcan.Runtime.State.ScratchDataSize = (int)(len + 1);
             p0 = Vulcan.Runtime.State.ScratchData;
@@ -668,21 +668,21 @@ namespace VulcanRTFuncs
                 ++i;
             }
             p0[len] = (byte)(0);
-            rvknop = new __Psz((IntPtr) p0);
-            return rvknop;
+            retVal = new __Psz((IntPtr) p0);
+            return retVal;
         }
 
         public static uint RecCount()
         {
-            uint rvknop;
-            rvknop = VODBLastRec();
-            return rvknop;
+            uint retVal;
+            retVal = VODBLastRec();
+            return retVal;
         }
 
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         public unsafe static bool FEof(void* pHandle)
         {
-            bool rvknop0; bool lRes; int x; int y;
+            bool retVal; bool lRes; int x; int y;
             x = FTell(pHandle);
             y = FSeek(pHandle, 0, 2U);
             lRes = x == y;
@@ -690,38 +690,38 @@ namespace VulcanRTFuncs
             {
                 FSeek(pHandle, x, 0U);
             }
-            rvknop0 = lRes;
-            return rvknop0;
+            retVal = lRes;
+            return retVal;
         }
 
         /// <param name="cFile">Parameter cFile of type string.</param>
         public static bool FErase(string cFile)
         {
-            bool rvknop;
+            bool retVal;
             try
             {
                 System.IO.File.Delete(cFile);
-                rvknop = true;
+                retVal = true;
             }
             catch
             {
-                rvknop = false;
+                retVal = false;
             }
-            return rvknop;
+            return retVal;
         }
 
         /// <param name="nFieldPos">Parameter nFieldPos of type uint.</param>
         /// <param name="cFile">Parameter cFile of type string.</param>
         public static bool VODBFileGet(uint nFieldPos, string cFile)
         {
-            bool rvknop; bool result = false;
+            bool retVal; bool result = false;
             RDD.RDDBase oRDD = CurrentWorkareaOrError("VULCANRTFUNCS.FUNCTIONS:VODBFILEGET") ;
             if (oRDD != null)
             {
                 result = oRDD.GetValueFile(nFieldPos - 1U, cFile);
             }
-            rvknop = result;
-            return rvknop;
+            retVal = result;
+            return retVal;
         }
 
         /// <param name="cOrdBag">Parameter cOrdBag of type string.</param>
@@ -729,7 +729,7 @@ namespace VulcanRTFuncs
         /// <param name="previousOrder">Parameter previousOrder of type ref string.</param>
         public static bool VODBOrdSetFocus(string cOrdBag, __Usual uOrder, ref string previousOrder)
         {
-            bool rvknop; bool result = false;
+            bool retVal; bool result = false;
             RDD.RDDBase oRDD = CurrentWorkareaOrError("VULCANRTFUNCS.FUNCTIONS:VODBORDSETFOCUS") ;
             if (oRDD == null)
             {
@@ -749,16 +749,16 @@ namespace VulcanRTFuncs
                 }
                 previousOrder = (string) oDbOrderInfo.itmResult;
             }
-            rvknop = result;
-            return rvknop;
+            retVal = result;
+            return retVal;
         }
 
         /// <param name="i">Parameter i of type int.</param>
         public static int SwapLong(int i)
         {
-            int rvknop;
-            rvknop = i << 16 | (i >> 16) & 0xFFFF;
-            return rvknop;
+            int retVal;
+            retVal = i << 16 | (i >> 16) & 0xFFFF;
+            return retVal;
         }
 
         /// <param name="uVar">Parameter uVar of type ref .__Usual.</param>
@@ -778,7 +778,7 @@ namespace VulcanRTFuncs
         [SuppressUnmanagedCodeSecurity()]
         public unsafe static bool FFLock(void* pHandle, int lOffset, uint dwLength)
         {
-            bool rvknop; bool lRes = LockFile((IntPtr)pHandle, (uint)lOffset, 0U, dwLength, 0U);
+            bool retVal; bool lRes = LockFile((IntPtr)pHandle, (uint)lOffset, 0U, dwLength, 0U);
             if (!lRes)
             {
                 NetErr(true);
@@ -789,8 +789,8 @@ namespace VulcanRTFuncs
                 NetErr(false);
                 FError(0U);
             }		
-            rvknop = lRes;
-            return rvknop;
+            retVal = lRes;
+            return retVal;
         }
     
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
@@ -804,73 +804,73 @@ namespace VulcanRTFuncs
         /// <param name="c">Parameter c of type string.</param>
         public unsafe static uint FWrite(void* pHandle, string c)
         {
-            uint rvknop;
-            rvknop = FWrite(pHandle, c, (uint) c.Length);
-            return rvknop;
+            uint retVal;
+            retVal = FWrite(pHandle, c, (uint) c.Length);
+            return retVal;
         }
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         /// <param name="c">Parameter c of type string.</param>
         /// <param name="dwCount">Parameter dwCount of type uint.</param>
         public unsafe static uint FWrite(void* pHandle, string c, uint dwCount)
         {
-            uint rvknop;
-            rvknop = WriteFileString(pHandle, c, dwCount, false);
-            return rvknop;
+            uint retVal;
+            retVal = WriteFileString(pHandle, c, dwCount, false);
+            return retVal;
         }
 
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         /// <param name="dwCount">Parameter dwCount of type uint.</param>
         public unsafe static string FGets2(void* pHandle, uint dwCount)
         {
-            string rvknop;
-            rvknop = FGets(pHandle, dwCount);
-            return rvknop;
+            string retVal;
+            retVal = FGets(pHandle, dwCount);
+            return retVal;
         }
 
         public unsafe static void* FOpen(string cFile)
         {
-            void* rvknop;
-            rvknop = FOpen(cFile, 0U);
-            return rvknop;
+            void* retVal;
+            retVal = FOpen(cFile, 0U);
+            return retVal;
         }
 
         public unsafe static void* FOpen(string cFile, uint dwAttributes)
         {
-            void* rvknop; VulcanFileMode oFM = new VulcanFileMode(dwAttributes, 0U);
-            rvknop = OpenFileHandle(cFile, oFM);
-            return rvknop;
+            void* retVal; VulcanFileMode oFM = new VulcanFileMode(dwAttributes, 0U);
+            retVal = OpenFileHandle(cFile, oFM);
+            return retVal;
         }
 
         public static string FPathName()
         {
-            string rvknop;
-            rvknop = Vulcan.Runtime.State.FPathName;
-            return rvknop;
+            string retVal;
+            retVal = Vulcan.Runtime.State.FPathName;
+            return retVal;
         }
 
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         public unsafe static string FReadLine(void* pHandle)
         {
-            string rvknop;
-            rvknop = FReadLine(pHandle, 0U);
-            return rvknop;
+            string retVal;
+            retVal = FReadLine(pHandle, 0U);
+            return retVal;
         }
 
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         public unsafe static uint FRewind(void* pHandle)
         {
-            uint rvknop;
-            rvknop = (uint)FSeek(pHandle, 0, 0U);
-            return rvknop;
+            uint retVal;
+            retVal = (uint)FSeek(pHandle, 0, 0U);
+            return retVal;
         }
 
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         /// <param name="lOffset">Parameter lOffset of type int.</param>
         public unsafe static uint FSeek(void* pHandle, int lOffset)
         {
-            uint rvknop;
-            rvknop = (uint)FSeek(pHandle, lOffset, 0U);
-            return rvknop;
+            uint retVal;
+            retVal = (uint)FSeek(pHandle, lOffset, 0U);
+            return retVal;
         }
 
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
@@ -879,7 +879,7 @@ namespace VulcanRTFuncs
         [SuppressUnmanagedCodeSecurity()]
         public unsafe static int FSeek(void* pHandle, int lOffset, uint dwOrigin)
         {
-            int rvknop; uint uiResult = SetFilePointer((IntPtr)pHandle, lOffset, (IntPtr) 0, dwOrigin);
+            int retVal; uint uiResult = SetFilePointer((IntPtr)pHandle, lOffset, (IntPtr) 0, dwOrigin);
             if (uiResult == 0xFFFFFFFF)
             {
                 __SetFError();
@@ -888,54 +888,54 @@ namespace VulcanRTFuncs
             {
                 FError(0U);
             }
-            rvknop = (int)uiResult;
-            return rvknop;
+            retVal = (int)uiResult;
+            return retVal;
         }
 
         public unsafe static int FSeek3(void* pHandle, int lOffset, uint dwOrigin)
         {
-            int rvknop;
-            rvknop = FSeek(pHandle, lOffset, dwOrigin);
-            return rvknop;
+            int retVal;
+            retVal = FSeek(pHandle, lOffset, dwOrigin);
+            return retVal;
         }
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         public unsafe static int FTell(void* pHandle)
         {
-            int rvknop;
-            rvknop = FSeek(pHandle, 0, 1U);
-            return rvknop;
+            int retVal;
+            retVal = FSeek(pHandle, 0, 1U);
+            return retVal;
         }
 
         /// <param name="n">Parameter n of type short.</param>
         public static short AbsShort(short n)
         {
-            short rvknop;
-            rvknop = (short) Math.Abs(n);
-            return rvknop;
+            short retVal;
+            retVal = (short) Math.Abs(n);
+            return retVal;
         }
 
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         /// <param name="c">Parameter c of type string.</param>
         public unsafe static uint FWriteText(void* pHandle, string c)
         {
-            uint rvknop;
-            rvknop = WriteFileString(pHandle, c, (uint) c.Length, (SetAnsi() ?false : true));
-            return rvknop;
+            uint retVal;
+            retVal = WriteFileString(pHandle, c, (uint) c.Length, (SetAnsi() ?false : true));
+            return retVal;
         }
         /// <param name="pHandle">Parameter pHandle of type unsafe void*.</param>
         /// <param name="c">Parameter c of type string.</param>
         /// <param name="dwCount">Parameter dwCount of type uint.</param>
         public unsafe static uint FWriteText(void* pHandle, string c, uint dwCount)
         {
-            uint rvknop;
-            rvknop = WriteFileString(pHandle, c, dwCount, (SetAnsi() ?false : true));
-            return rvknop;
+            uint retVal;
+            retVal = WriteFileString(pHandle, c, dwCount, (SetAnsi() ?false : true));
+            return retVal;
         }
 
         /// <param name="uxFileAttr">Parameter uxFileAttr of type .__Usual.</param>
         public static uint GetFAttr(__Usual uxFileAttr)
         {
-            uint rvknop; uint retval = 0U; string attrs = "" ;
+            uint retVal; uint retval = 0U; string attrs = "" ;
             if (uxFileAttr.IsString)
             {
                 attrs = ((string)(uxFileAttr)).ToUpperInvariant();
@@ -977,21 +977,21 @@ namespace VulcanRTFuncs
                 throw Error.ArgumentError("GetFAttr", nameof(uxFileAttr), (uint)1U, new __Array(new __Usual[] { uxFileAttr }));
             }
 
-            rvknop = retval;
-            return rvknop;
+            retVal = retval;
+            return retVal;
         }
 
         /// <param name="cClassName">Parameter cClassName of type string.</param>
         public static __Array ClassTreeClass(string cClassName)
         {
-            __Array rvknop;
+            __Array retVal;
             Type oType = __FindClass(cClassName);
             if (oType == null)
             {
                 throw Error.VOError(27U, "ClassTreeClass", nameof(cClassName), 1U, new __Array(new __Usual[] { cClassName }));
             }
-            rvknop = TypeChain(oType);
-            return rvknop;
+            retVal = TypeChain(oType);
+            return retVal;
         }
 
         /// <param name="cFileSpec">Parameter cFileSpec of type string.</param>
@@ -1001,16 +1001,16 @@ namespace VulcanRTFuncs
             {
                 cFileSpec += "*.*";
             }
-            string rvknop = cFileSpec;
-            return rvknop;
+            string retVal = cFileSpec;
+            return retVal;
         }
 
         /// <param name="n">Parameter n of type float.</param>
         public static float AbsReal4(float n)
         {
-            float rvknop;
-            rvknop = System.Math.Abs(n);
-            return rvknop;
+            float retVal;
+            retVal = System.Math.Abs(n);
+            return retVal;
         }
 
         /// <param name="nFieldPos">Parameter nFieldPos of type .__Usual.</param>
@@ -1020,78 +1020,78 @@ namespace VulcanRTFuncs
         {
             __Usual nFieldPos = (args != null && args.Length > 0 ? args[0] : default (__Usual));
             __Usual cFileName = (args != null && args.Length > 1 ? args[1] : default (__Usual));
-            __Usual rvknop;
+            __Usual retVal;
             bool lResult = VODBFilePut((uint)nFieldPos, (string)cFileName);
             if (!lResult)
             {
                 DoError("BLOBIMPORT");
             }
-            rvknop = lResult;
-            return rvknop;
+            retVal = lResult;
+            return retVal;
         }
 
         /// <param name="ldwValue">Parameter ldwValue of type ulong.</param>
         public static uint LoDWord(ulong ldwValue)
         {
-            uint rvknop;
-            rvknop = (uint)(ldwValue & 0xFFFFFFFF);
-            return rvknop;
+            uint retVal;
+            retVal = (uint)(ldwValue & 0xFFFFFFFF);
+            return retVal;
         }
 
         /// <param name="nFieldPos">Parameter nFieldPos of type uint.</param>
         /// <param name="cFile">Parameter cFile of type string.</param>
         public static bool VODBFilePut(uint nFieldPos, string cFile)
         {
-            bool rvknop; bool result = false;
+            bool retVal; bool result = false;
             RDD.RDDBase oRDD = CurrentWorkareaOrError("VULCANRTFUNCS.FUNCTIONS:VODBFILEPUT");
             if (oRDD != null)
             {
                 result = oRDD.PutValueFile(nFieldPos - 1U, cFile);
             }
-            rvknop = result;
-            return rvknop;
+            retVal = result;
+            return retVal;
         }
 
         public static bool NetErr()
         {
-            bool rvknop;
-            rvknop = Vulcan.Runtime.State.NetErr;
-            return rvknop;
+            bool retVal;
+            retVal = Vulcan.Runtime.State.NetErr;
+            return retVal;
         }
 
         /// <param name="l">Parameter l of type bool.</param>
         public static bool NetErr(bool l)
         {
-            bool rvknop; bool oldVal = Vulcan.Runtime.State.NetErr;
+            bool retVal; bool oldVal = Vulcan.Runtime.State.NetErr;
             Vulcan.Runtime.State.NetErr = l;
-            rvknop = oldVal;
-            return rvknop;
+            retVal = oldVal;
+            return retVal;
         }
 
         public static int RecSize()
         {
-            int rvknop;
-            rvknop = (int)DBInfo(new __Usual[] { 7 });
-            return rvknop;
+            int retVal;
+            retVal = (int)DBInfo(new __Usual[] { 7 });
+            return retVal;
         }
 
         public static string WorkDir()
         {
-            string rvknop;
+            string retVal;
             string result = "";
             result = Path.GetDirectoryName(Assembly.GetCallingAssembly().ManifestModule.FullyQualifiedName);
             if (result[result.Length - 1] != Path.DirectorySeparatorChar)
             {
                 result += Path.DirectorySeparatorChar.ToString();
             }
-            rvknop = result;
-            return rvknop;
+            retVal = result;
+            return retVal;
         }
 
         [SuppressUnmanagedCodeSecurity()]
         internal unsafe static void* OpenFileHandle(string cFile, VulcanFileMode oFileMode)
         {
-            void* rvknop; IntPtr fHandle = CreateFile(cFile, oFileMode.dwAccess, oFileMode.dwShare, (void*)0, oFileMode.dwCreate, oFileMode.dwAttributes, (IntPtr) 0);
+            void* retVal; IntPtr fHandle = CreateFile(cFile, oFileMode.dwAccess, oFileMode.dwShare, (void*)0, oFileMode.dwCreate, oFileMode.dwAttributes, (IntPtr) 0);
             if (fHandle == ((IntPtr)(-1)))
             {
                 __SetFError();
@@ -1100,13 +1100,13 @@ namespace VulcanRTFuncs
             {
                 FError(0U);
             }
-            rvknop = (void*)fHandle;
-            return rvknop;
+            retVal = (void*)fHandle;
+            return retVal;
         }
 
         internal static __Usual FormatDebugValue(object o)
         {
-            __Usual rvknop;
+            __Usual retVal;
             string s0 = "";
             if (o == null)
             {
@@ -1128,8 +1128,8 @@ namespace VulcanRTFuncs
             {
                 s0 = o.ToString();
             }
-            rvknop = s0;
-            return rvknop;
+            retVal = s0;
+            return retVal;
         }
 
         /// <param name="ptrError">Parameter ptrError of type .Runtime.ErrorInfo.</param>
@@ -1142,48 +1142,48 @@ namespace VulcanRTFuncs
         [Obsolete("ErrorExec() is not supported", true)]
         public unsafe static __Usual ErrorExec(void* ptrErrInfo)
         {
-            __Usual rvknop;
-            rvknop = __Usual._NIL;
-            return rvknop;
+            __Usual retVal;
+            retVal = __Usual._NIL;
+            return retVal;
         }
 
         /// <param name="nSymFunc">Parameter nSymFunc of type string.</param>
         public static __Usual DoError(string nSymFunc)
         {
-            __Usual rvknop;
-            rvknop = DoError(nSymFunc, __Usual._NIL);
-            return rvknop;
+            __Usual retVal;
+            retVal = DoError(nSymFunc, __Usual._NIL);
+            return retVal;
         }
 
         /// <param name="nSymFunc">Parameter nSymFunc of type string.</param>
         /// <param name="nTries">Parameter nTries of type .__Usual.</param>
         public static __Usual DoError(string nSymFunc, __Usual nTries)
         {
-            __Usual rvknop;
+            __Usual retVal;
             Error oError = ErrorBuild(_VODBErrInfoPtr());
             oError.FuncSym = (__Symbol) nSymFunc.ToUpperInvariant();
             if (!IsNil(nTries))
             {
                 oError.Tries = (uint)nTries;
             }
-            rvknop = DefError(oError);
-            return rvknop;
+            retVal = DefError(oError);
+            return retVal;
         }
 
         internal static __Usual DefError(Error oError)
         {
-            __Usual rvknop;
+            __Usual retVal;
             if (oError.CanDefault && (((oError.GenCode == 21U) && (oError.OsCode == 32U || oError.OsCode == 33U)) || oError.GenCode == 40U))
             {
                 NetErr(true);
-                rvknop = false;
+                retVal = false;
             }
             else
             {
                 oError.Throw();
-                rvknop = __Usual._NIL;
+                retVal = __Usual._NIL;
             }
-            return rvknop;
+            return retVal;
         }
 
         internal static Codeblock __ErrorBlockNoWarning()
@@ -1192,104 +1192,104 @@ namespace VulcanRTFuncs
             {
                 Functions.ErrorCodeblock = new Codeblocks.FallbackErrorBlock();
             }
-            Codeblock rvknop = Functions.ErrorCodeblock;
-            return rvknop;
+            Codeblock retVal = Functions.ErrorCodeblock;
+            return retVal;
         }
 
         /// <param name="cbNew">Parameter cbNew of type .Codeblock.</param>
         internal static Codeblock __ErrorBlockNoWarning(Codeblock cbNew)
         {
-            Codeblock rvknop; Codeblock cbOld = ErrorBlock();
+            Codeblock retVal; Codeblock cbOld = ErrorBlock();
             Functions.ErrorCodeblock = cbNew;
-            rvknop = cbOld;
-            return rvknop;
+            retVal = cbOld;
+            return retVal;
         }
 
         public static Error ErrorNew()
         {
-            Error rvknop;
-            rvknop = new Error();
-            return rvknop;
+            Error retVal;
+            retVal = new Error();
+            return retVal;
         }
 
         /// <param name="e">Parameter e of type System.Exception.</param>
         public static System.Windows.Forms.DialogResult ErrorDialog(global::System.Exception e)
         {
-            System.Windows.Forms.DialogResult rvknop;
+            System.Windows.Forms.DialogResult retVal;
             Vulcan.ErrorDialog oDlg = new Vulcan.ErrorDialog(e);
-            rvknop = oDlg.ShowDialog();
-            return rvknop;
+            retVal = oDlg.ShowDialog();
+            return retVal;
         }
 
         /// <param name="txt">Parameter txt of type string.</param>
         public static System.Windows.Forms.DialogResult ErrorDialog(string txt)
         {
-            System.Windows.Forms.DialogResult rvknop;
+            System.Windows.Forms.DialogResult retVal;
             Vulcan.ErrorDialog oDlg = new Vulcan.ErrorDialog(txt);
-            rvknop = oDlg.ShowDialog();
-            return rvknop;
+            retVal = oDlg.ShowDialog();
+            return retVal;
         }
 
         public static bool VODBClearRelation()
         {
-            bool rvknop; bool result = false;
+            bool retVal; bool result = false;
             RDD.RDDBase oRDD = CurrentWorkareaOrError("VULCANRTFUNCS.FUNCTIONS:VODBCLEARRELATION");
             if (oRDD != null)
             {
                 result = oRDD.ClearRel();
             }
-            rvknop = result;
-            return rvknop;
+            retVal = result;
+            return retVal;
         }
 
         public static __Usual Abs(__Usual u)
         {
-            __Usual rvknop0;
+            __Usual retVal;
             Vulcan.UsualType usualtype = u.UsualType;
             if (usualtype == Vulcan.UsualType.INT64)
             {
-                rvknop0 = Math.Abs((long)(long)u);
+                retVal = Math.Abs((long)(long)u);
             }
             else if (usualtype == Vulcan.UsualType.INT)
             {
-                rvknop0 = Math.Abs((int)(int)u);
+                retVal = Math.Abs((int)(int)u);
             }
             else if (usualtype == Vulcan.UsualType.FLOAT) 
             {
-                rvknop0 = AbsFloat((__VOFloat)u);
+                retVal = AbsFloat((__VOFloat)u);
             }
             else
             {
                 throw Error.ArgumentError("VULCANRTFUNCS.FUNCTIONS:ABS", nameof(u), (uint)1U, SR.GetString("ArgNotNumeric"), new __Array(new __Usual[] { u }));
             }
-            return rvknop0;
+            return retVal;
         }
 
         /// <param name="n">Parameter n of type double.</param>
         public static double AbsReal8(double n)
         {
-            double rvknop;
-            rvknop = System.Math.Abs(n);
-            return rvknop;
+            double retVal;
+            retVal = System.Math.Abs(n);
+            return retVal;
         }
 
         /// <param name="n">Parameter n of type double.</param>
         public static double Cos(double n)
         {
-            double rvknop;
-            rvknop = System.Math.Cos(n);
-            return rvknop;
+            double retVal;
+            retVal = System.Math.Cos(n);
+            return retVal;
         }
 
         /// <param name="cOrdBag">Parameter cOrdBag of type string.</param>
         /// <param name="uOrder">Parameter uOrder of type .__Usual.</param>
         public static bool VODBOrdListClear(string cOrdBag, __Usual uOrder)
         {
-            bool rvknop;
+            bool retVal;
             RDD.RDDBase oRDD = CurrentWorkareaOrError("VULCANRTFUNCS.FUNCTIONS:VODBORDLISTCLEAR") ;
             if (oRDD == null)
             {
-                rvknop = true;
+                retVal = true;
             }
             else
             {
@@ -1305,18 +1305,18 @@ namespace VulcanRTFuncs
                 }
                 lock (oRDD)
                 {
-                    rvknop = oRDD.OrderListDelete(oDbOrderInfo);
+                    retVal = oRDD.OrderListDelete(oDbOrderInfo);
                 }
             }
-            return rvknop;
+            return retVal;
         }
 
         /// <param name="n">Parameter n of type double.</param>
         public static double Exp(double n)
         {
-            double rvknop;
-            rvknop = System.Math.Exp(n);
-            return rvknop;
+            double retVal;
+            retVal = System.Math.Exp(n);
+            return retVal;
         }
     }
 }
