@@ -215,7 +215,6 @@ namespace CalvaVex.Classmate
 					nPlace = aRange.Max - 1;
 				}
 			}
-			aRange = new cRange(0, Round((__VOFloat)Max(0, this.nMaxY - aBox.Height) / fVStep, 0));
 			this.oWinVerScrollBar.Range = aRange;
 			this.oWinVerScrollBar.Position = nPlace;
 		}
