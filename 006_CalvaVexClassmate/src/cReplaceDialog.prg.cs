@@ -18,8 +18,8 @@ namespace CalvaVex.Classmate
 			}
 			set
 			{
-				int nLen = Math.Min((int)((_winFINDREPLACE*)this.sFR)->wReplaceWithLen - 1, value.Length);
-				MemCopyString((void*)((_winFINDREPLACE*)this.sFR)->lpstrReplaceWith, value.Substring(0, nLen) + "\0", (uint)(nLen + 1));
+				uint nLen = (uint)Min(((_winFINDREPLACE*)this.sFR)->wReplaceWithLen, (uint)(value.Length + 1));
+				MemCopyString((void*)((_winFINDREPLACE*)this.sFR)->lpstrReplaceWith, value.Substring(0, (int)nLen - 1) + "\0", nLen);
 			}
 		}
 
