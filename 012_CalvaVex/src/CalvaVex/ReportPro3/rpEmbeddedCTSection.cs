@@ -129,7 +129,7 @@ namespace CalvaVex.ReportPro3
                 // Local Code
                 if (oAPrintObject.Ok2Print())
                 {
-                	nObjBottom = oAPrintObject.AbsBottom;
+                	nObjBottom = oAPrintObject.Print(oRpReport.oPrinter, nXPosition, nYPosition, nPrintAreaLength, false, "");
                 	if (nObjBottom > nBandHeight)
                 	{
                 		nBandHeight = nObjBottom;
