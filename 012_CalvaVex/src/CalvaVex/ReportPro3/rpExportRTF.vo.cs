@@ -160,7 +160,7 @@ namespace CalvaVex.ReportPro3
             else
             {
                 cStream += @"{\sp {\sn lineColor}{\sv " + AllTrim(Str(sLogPen->lopnColor)) + "}}";
-                cStream += @"{\sp {\sn lineWidth}{\sv " + AllTrim(Str(sLogPen->lopnWidth.x * 12700)) + "}}";
+                cStream += @"{\sp {\sn lineWidth}{\sv " + AllTrim(Str(sLogPen->lopnWidth.x * 635)) + "}}";
                 cStream += @"{\sp {\sn lineDashing}{\sv ";
                 if (sLogPen->lopnStyle == PS_DASH)
                 {
@@ -270,7 +270,7 @@ namespace CalvaVex.ReportPro3
             {
                 cStream += @"\dplinehollow";
             }
-            cStream += @"\dplinew" + AllTrim(Str(sLogPen->lopnWidth.x * 20));
+            cStream += @"\dplinew" + AllTrim(Str(sLogPen->lopnWidth.x));
             cStream += @"\dpfillbgcb" + AllTrim(Str(GetBValue(sLogBrush->lbColor)));
             cStream += @"\dpfillbgcg" + AllTrim(Str(GetGValue(sLogBrush->lbColor)));
             cStream += @"\dpfillbgcr" + AllTrim(Str(GetRValue(sLogBrush->lbColor)));
