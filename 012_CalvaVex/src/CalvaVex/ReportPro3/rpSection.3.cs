@@ -325,7 +325,7 @@ public partial class  /**/ rpSection : rpBaseSection
 
 
     //----------------------------------------------------------------//
-    public virtual bool GetVariableValue(string cVariableName, Vulcan.__Usual xResult) {
+    public virtual bool GetVariableValue(string cVariableName, ref Vulcan.__Usual xResult) {
         rpVariable oVariable = this._GetVar(cVariableName);
         if (oVariable == null)
             return false;
