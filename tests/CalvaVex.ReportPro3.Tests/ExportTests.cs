@@ -117,6 +117,9 @@ public unsafe class ExportTests : IDisposable
 		var oRect = new rpRectangle(oBand, new cPoint(0, 1200), new cDimension(1440, 720));
 		oRect.SetBackground(0xC0C0C0u, -1);
 		oBand.AddDrawObject(oRect);
+		var oRound = new rpRectangle(oBand, new cPoint(2000, 1200), new cDimension(1440, 720));
+		oRound.SetBorder(30, 0, 0u, 30, 0, 0u, 30, 0, 0u, 30, 0, 0u, true, 100, 100);
+		oBand.AddDrawObject(oRound);
 		return oReport;
 	}
 
@@ -142,6 +145,8 @@ public unsafe class ExportTests : IDisposable
 		Assert.StartsWith("{\\rtf1", cRtf);
 		Assert.Contains("Sales & more", cRtf);
 		Assert.Contains("{\\sv 20}", cRtf);         // the line
+		Assert.Contains("{\\sp {\\sn lineWidth}{\\sv 19050}}", cRtf);  // the rounded rectangle's 30-twip pen (635 EMU a twip)
+		Assert.Contains("\\dproundr\\dplinecob0\\dplinecog0\\dplinecor0\\dplinesolid\\dplinew30", cRtf);
 		string cHtml = File.ReadAllText(Export(oReport, "RPEXPORTHTML", "simple.html"));
 		Assert.Contains(">Sales &amp; more</text>", cHtml);
 		Assert.Contains("<line ", cHtml);
@@ -155,7 +160,21 @@ public unsafe class ExportTests : IDisposable
 		Assert.Contains(" l\nS", cPdf);             // the lines
 		Assert.Contains(" re\nf", cPdf);            // the rectangle's fill
 		oReport.Close();
-	
+	}
+
+	class AsciiRows : rpExportASCII
+	{
+		public string cOut = "";
+		public override bool WriteStream(string cStream) { cOut += cStream; return true; }
+	}
+
+	[Fact]
+	public void TheTextExportPlacesEachTextByItsAlignment()
+	{
+		// a row of texts in twips (85 a column): left at 850, right-aligned ending at 4250, centred on 5950
+		var oAscii = new AsciiRows();
+		oAscii.WriteRow(new __Array(new __Array(850, 0, 1700, 0, "ab"), new __Array(2000, 0, 4250, 2, "cd"), new __Array(5100, 0, 6800, 1, "ef")));
+		Assert.Equal("          ab                                    cd                   ef\r\n", oAscii.cOut);
 	}
 
 	// sales.dbf: 30 records over three regions (10 each), quantities 1..30
@@ -246,6 +265,9 @@ public unsafe class ExportTests : IDisposable
 		Pump(() => oReport.oPrinter.Mode == cPrinter.PM_IDLE);
 		string[] aPages = Pages(cDir);
 		Assert.Equal(2, aPages.Length);                                         // the body bands go on to a second page
+		__Usual uTotal = __Usual._NIL;
+		Assert.True(((rpSection)__Usual.ToObject(oReport.aSections[0])).GetVariableValue("RegionTotal", ref uTotal));
+		Assert.Equal(255, (int)uTotal);                                         // the last region's
 		Assert.StartsWith("East    |Item01    |1|Item02    |2|", aPages[0]);
 		string cAll = string.Join("", aPages);
 		// every record once, in order, a group's header before its first record and its total after its last

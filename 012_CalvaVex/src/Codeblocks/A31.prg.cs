@@ -531,7 +531,7 @@ namespace CalvaVex.ReportPro3
                 }
                 else if (nType == 1) // center
                 {
-                    nCount2 = (int)(aRow.__GetElement(new int[] { (int)nIndex - 1, 2 }) / nAvgCharWidth) - cText.Length - (int)((uint)((string)aRow.__GetElement(new int[] { (int)nIndex - 1, 4 })).Length / 2u);
+                    nCount2 = (int)((aRow.__GetElement(new int[] { (int)nIndex - 1, 0 }) + aRow.__GetElement(new int[] { (int)nIndex - 1, 2 })) / 2 / nAvgCharWidth) - cText.Length - (int)((uint)((string)aRow.__GetElement(new int[] { (int)nIndex - 1, 4 })).Length / 2u);
                 }
                 else // left
                 {
