@@ -67,5 +67,19 @@ namespace ValleVan.Tools.Tests
                 master.GetRootElement().SaveToString(false));
             Assert.Equal(-1, new XmlHelper().Merge(master.GetRootElement(), new XmlElement(), 7));
         }
+
+        [Fact]
+        public void MergeAppliesOnlyTheOperationsOfTheMergeType()
+        {
+            XmlParser master = new XmlParser();
+            master.LoadFromString(Menu);
+            XmlElement merge = new XmlElement();
+            merge.LoadFromString("<menu name=\"main\"><item name=\"new\" merge=\"insert\"/><item name=\"old\" merge=\"delete\"/>" +
+                "<group name=\"g\" merge=\"replace\"><item name=\"y\"/></group></menu>");
+
+            Assert.Equal(0, new XmlHelper().Merge(master.GetRootElement(), merge, (int)MergeTypeEnum.Delete));
+            Assert.Equal("<menu name=\"main\"><item name=\"open\" text=\"Open\" /><item name=\"save\" text=\"Save\" />" +
+                         "<group name=\"g\"><item name=\"x\" /></group></menu>", master.GetRootElement().SaveToString(false));
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace ValleVan.Tools.Wrapper.XML
         /// </summary>
         /// <param name="master">Master element</param>
         /// <param name="merge">Merge element</param>
-        /// <param name="mergeType">Merge type</param>
+        /// <param name="mergeType">Merge type: the MergeTypeEnum flags of the operations to apply</param>
         /// <returns>0 on success, -1 on missing elements</returns>
         public int Merge(XElement master, XElement merge, int mergeType)
         {
@@ -27,7 +27,7 @@ namespace ValleVan.Tools.Wrapper.XML
             if (merge == null)
                 return (-1);
 
-            return (_Merge(master, merge));
+            return (_Merge(master, merge, mergeType));
         }
 
         /// <summary>
@@ -35,8 +35,9 @@ namespace ValleVan.Tools.Wrapper.XML
         /// </summary>
         /// <param name="master">Master</param>
         /// <param name="merge">Merge</param>
+        /// <param name="mergeType">MergeTypeEnum flags of the operations to apply</param>
         /// <returns>Always 0</returns>
-        protected int _Merge(XElement master, XElement merge)
+        protected int _Merge(XElement master, XElement merge, int mergeType)
         {
             List<XElement> matchingMaster = _GetMatchingMaster(master, merge);
 
@@ -46,7 +47,7 @@ namespace ValleVan.Tools.Wrapper.XML
                 XAttribute mAttr = merge.Attribute("merge");
                 if (mAttr != null)
                 {
-                    if (mAttr.Value == "insert")
+                    if (mAttr.Value == "insert" && (mergeType & (int)MergeTypeEnum.Insert) != 0)
                     {
                         _MergeInsert(master, merge);
                     }
@@ -59,15 +60,15 @@ namespace ValleVan.Tools.Wrapper.XML
                     XAttribute mAttr = merge.Attribute("merge");
                     if (mAttr != null)
                     {
-                        if (mAttr.Value == "delete")
+                        if (mAttr.Value == "delete" && (mergeType & (int)MergeTypeEnum.Delete) != 0)
                         {
                             _MergeDelete(xmasterElem);
                         }
-                        if (mAttr.Value == "insert")
+                        if (mAttr.Value == "insert" && (mergeType & (int)MergeTypeEnum.Insert) != 0)
                         {
                             _MergeInsert(xmasterElem, merge);
                         }
-                        if (mAttr.Value == "replace")
+                        if (mAttr.Value == "replace" && (mergeType & (int)MergeTypeEnum.Replace) != 0)
                         {
                             _MergeReplace(xmasterElem, merge);
                         }
@@ -80,7 +81,7 @@ namespace ValleVan.Tools.Wrapper.XML
                     {
                         foreach (XElement xmergeElem in merge.Elements())
                         {
-                            _Merge(xmasterElem, xmergeElem);
+                            _Merge(xmasterElem, xmergeElem, mergeType);
                         }
                     }
                 }
