@@ -284,7 +284,7 @@ namespace ValleVan.Tools
             StreamReader reader = OpenReader(Filename, 1000.0);
             bool result = false;
 
-            if (reader != null)
+            if (reader != null || !File.Exists(Filename))
             {
                 // Erstelle ein string-array mit der inhalt der ini-datei
                 StringBuilder builder = new StringBuilder();
@@ -293,7 +293,7 @@ namespace ValleVan.Tools
 
                 // Copy all lines from ini into string array, occasionally replacing
                 // a value or appending a new value
-                while (!reader.EndOfStream)
+                while (reader != null && !reader.EndOfStream)
                 {
                     string line = reader.ReadLine();
                     if (line.StartsWith("[") && line.Contains("]"))
@@ -332,7 +332,7 @@ namespace ValleVan.Tools
                 }
 
                 // Write the string array to the solveto
-                reader.Close();
+                if (reader != null) reader.Close();
                 StreamWriter writer = OpenWriter(Filename, false, 1000.0);
                 if (writer != null)
                 {
