@@ -7,12 +7,22 @@ namespace CalvaVex.Classmate {
     [Guid ("00020411-0000-0000-C000-000000000046")]
     public interface xITypeLib2 {
         [PreserveSig]
-        unsafe int FindName (
-            void* szNameBuf,
-            uint dwHasVal,
-            void** ppTInfo,
-            void* rgMemId,
-            uint* pcFound);
+        int GetTypeInfoCount ();
+
+        [PreserveSig]
+        unsafe int GetTypeInfo (uint index, void** ppTInfo);
+
+        [PreserveSig]
+        unsafe int GetTypeInfoType (uint index, void* pTKind);
+
+        [PreserveSig]
+        unsafe int GetTypeInfoOfGuid (void* guid, void** ppTInfo);
+
+        [PreserveSig]
+        unsafe int GetLibAttr (void** ppTLibAttr);
+
+        [PreserveSig]
+        unsafe int GetTypeComp (void** ppTComp);
 
         [PreserveSig]
         unsafe int GetDocumentation (
@@ -23,25 +33,15 @@ namespace CalvaVex.Classmate {
             void* pBstrHelpFile);
 
         [PreserveSig]
-        unsafe int GetLibAttr (void** ppTLibAttr);
+        unsafe int IsName (void* szNameBuf, uint lHashVal, int* pfName);
 
         [PreserveSig]
-        unsafe int GetTypeComp (void** ppTComp);
-
-        [PreserveSig]
-        unsafe int GetTypeInfo (uint index, void** ppTInfo);
-
-        [PreserveSig]
-        int GetTypeInfoCount ();
-
-        [PreserveSig]
-        unsafe int GetTypeInfoOfGuid (void* guid, void** ppTInfo);
-
-        [PreserveSig]
-        unsafe int GetTypeInfoType (uint index, void* pTKind);
-
-        [PreserveSig]
-        unsafe int IsName (void* szNameBuf, uint lHashVal, bool* pfName);
+        unsafe int FindName (
+            void* szNameBuf,
+            uint dwHasVal,
+            void** ppTInfo,
+            void* rgMemId,
+            uint* pcFound);
 
         [PreserveSig]
         unsafe int ReleaseTLibAttr (void* pTLibAttr);
@@ -50,15 +50,15 @@ namespace CalvaVex.Classmate {
         unsafe int GetCustData (void* guid, void* pVarVal);
 
         [PreserveSig]
+        unsafe int GetLibStatistics (int* pcUniqueNames, int* pcchUniqueNames);
+
+        [PreserveSig]
         unsafe int GetDocumentation2 (
             int index,
             int lcid,
             void** pbstrHelpString,
             uint* pdwHelpStringContext,
             void** pbstrHelpStringDll);
-
-        [PreserveSig]
-        unsafe int GetLibStatistics (int* pcUniqueNames, int* pcchUniqueNames);
 
         [PreserveSig]
         unsafe int GetAllCustData (void* pCustData);
