@@ -358,12 +358,12 @@ namespace WD4000_Installer
 				PluginNumber += 1;
 				ini.Pfad = Zieldirectory;
 				// Writes the running number with the DLL name PI_<item>.dll, passing "PlugIn" and
-				// "sfWin2"; the following copy passes no overwrite flag, so File.Copy throws if
-				// that DLL already exists in the target.
+				// "sfWin2"; the following copy overwrites that DLL if it already exists in the
+				// target, like the other files.
 				ini.schreiben(Conversions.ToString(PluginNumber), Conversions.ToString("PI_" + SelectedPlugin + ".dll"), "PlugIn", "sfWin2");
 
 				// im Hauptverzeichnis kopieren
-				File.Copy(sourceDirectory + @"\PI_" + SelectedPlugin + ".dll", Zieldirectory + @"\PI_" + SelectedPlugin + ".dll");	
+				File.Copy(sourceDirectory + @"\PI_" + SelectedPlugin + ".dll", Zieldirectory + @"\PI_" + SelectedPlugin + ".dll", true);	
 			}
 				
 

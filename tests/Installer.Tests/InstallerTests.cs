@@ -40,6 +40,16 @@ public class InstallerTests : IDisposable
 
 	string[] Plugins() => Control<CheckedListBox>("CLB_Plugins").Items.Cast<string>().ToArray();
 
+	// Industrie with plug-in Abc ticked, into target, up to the Fertigstellen step.
+	void ToLastStep(string target)
+	{
+		Press("Btn_weiter");
+		Control<CheckedListBox>("CLB_Plugins").SetItemChecked(Plugins().ToList().IndexOf("Abc"), true);
+		Press("Btn_weiter");
+		Control<TextBox>("TB_Dateipfad").Text = target;
+		Press("Btn_weiter");
+	}
+
 	[Fact]
 	public void InstallCopiesEditionTicksPluginsAndWritesIni()
 	{
@@ -62,6 +72,19 @@ public class InstallerTests : IDisposable
 		Assert.Contains("[PlugIn]", File.ReadAllText(Path.Combine(target, "sfWin2.ini")));
 		Assert.Equal("PI_Abc.dll", new ValleVan.Tools.IniFile(Path.Combine(target, "sfWin2.ini")).GetString("PlugIn", "1", null));
 		Assert.Contains("TargetPath=" + target + @"\sfwin2.exe", File.ReadAllText(Path.Combine(root, "Desktop/WD4000.lnk")));
+	}
+
+	[Fact]
+	public void InstallAgainIntoTheSameFolderReplacesTheTickedPlugin()
+	{
+		string target = Path.Combine(root, "WD4000");
+		Directory.CreateDirectory(target);
+		File.WriteAllText(Path.Combine(target, "PI_Abc.dll"), "old");
+		ToLastStep(target);
+		Press("Btn_weiter");
+
+		Assert.Equal("Schließen", Control<Button>("Btn_weiter").Text);
+		Assert.Equal("bin/Daten1/PI_Abc.dll", File.ReadAllText(Path.Combine(target, "PI_Abc.dll")));
 	}
 
 	[Fact]
