@@ -104,11 +104,14 @@ namespace WD4000_Installer
 			{
 				Lbl_Beschreibung.Text = "Installation läuft...";
 				CB_mit_Verknüpfung.Visible = false;
+				// The copy calls DoEvents, so Weiter and Zurück stay disabled until it is done.
+				Btn_weiter.Enabled = Btn_zurück.Enabled = false;
 				// Lets the new label text paint before the synchronous copy blocks the UI thread.
 				Application.DoEvents();
 				System.Threading.Thread.Sleep(500);
 					Dateien_und_Ordner_kopieren();
 				Shortcut_erstellen();
+				Btn_weiter.Enabled = Btn_zurück.Enabled = true;
 			}
 			else if (Status >= 5)
 			{

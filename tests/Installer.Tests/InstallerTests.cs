@@ -88,6 +88,19 @@ public class InstallerTests : IDisposable
 	}
 
 	[Fact]
+	public void WeiterPressedDuringTheCopyDoesNotEndTheInstall()
+	{
+		string target = Path.Combine(root, "WD4000");
+		ToLastStep(target);
+		bool pressed = false;
+		Control<Label>("Lbl_Datei").TextChanged += (s, e) => { if (!pressed) form.BeginInvoke((Action)(() => Press("Btn_weiter"))); pressed = true; };
+		Press("Btn_weiter");
+
+		Assert.Equal("Schließen", Control<Button>("Btn_weiter").Text);
+		Assert.True(File.Exists(Path.Combine(target, "sfwin2.exe")));
+	}
+
+	[Fact]
 	public void StepOneListsThePluginsOfTheChosenEditionAndBackReturnsToWelcome()
 	{
 		Press("Btn_weiter");
