@@ -113,6 +113,9 @@ namespace ValleVan.DrtService
                 ErrorLogger.DebugOut("Exception in Start\r\n" + e.ToString());
                 ErrorLogger.WriteException(e);
 
+                //Timer beenden, der Dienst läuft nicht
+                if (timer != null) timer.Dispose();
+
                 //Lock-Datei schließen/löschen
                 CloseLockFile();
                 throw;
