@@ -41,31 +41,35 @@ public unsafe partial class DesignerShellTests : IDisposable
 		return cTable;
 	}
 
-	// File, New report in the shell: the user takes the driver offered and the table
-	static rpDesigner NewReport(rpShellWindow oShell)
+	// fRun with the stand-in's setting cVar at cValue, while a 50 ms timer hands each window of the shell's
+	// top level (its handle and object) to fAnswer, as a user who answers the dialogs that come up
+	static void Answering(rpShellWindow oShell, string cVar, string cValue, Action<IntPtr, cWindow> fAnswer, Action fRun)
 	{
-		TimerProc fAnswer = (h, m, id, t) =>
+		TimerProc fTimer = (h, m, id, t) =>
 		{
 			for (void* hTop = W.GetWindow(oShell.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, GW_HWNDNEXT))
 			{
-				if (CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is rpDBDriverDlg oDlg)
-				{
-					oDlg.OkBtn();
-				}
+				fAnswer((IntPtr)hTop, CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop));
 			}
 		};
-		UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fAnswer));
-		Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", Table());
+		UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fTimer));
+		Environment.SetEnvironmentVariable(cVar, cValue);
 		try
 		{
-			Command(oShell, ID_NEWREPORT);
+			fRun();
 		}
 		finally
 		{
-			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
+			Environment.SetEnvironmentVariable(cVar, null);
 			W.KillTimer(null, nTimer);
-			GC.KeepAlive(fAnswer);
+			GC.KeepAlive(fTimer);
 		}
+	}
+
+	// File, New report in the shell: the user takes the driver offered and the table
+	static rpDesigner NewReport(rpShellWindow oShell)
+	{
+		Answering(oShell, "WIN32STUB_FILEDIALOG", Table(), (h, o) => (o as rpDBDriverDlg)?.OkBtn(), () => Command(oShell, ID_NEWREPORT));
 		return (rpDesigner)oShell.GetActiveMDIChild();
 	}
 
@@ -120,14 +124,7 @@ public unsafe partial class DesignerShellTests : IDisposable
 
 	static T Child<T>(void* hParent) where T : cWindow
 	{
-		for (void* h = W.GetWindow(hParent, GW_CHILD); h != null; h = W.GetWindow(h, GW_HWNDNEXT))
-		{
-			if (CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)h) is T o)
-			{
-				return o;
-			}
-		}
-		return null;
+		return Children(hParent).OfType<T>().FirstOrDefault();
 	}
 
 	[Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using CalvaVex.Classmate;
 using CalvaVex.ReportPro3;
 using Vulcan;
@@ -55,11 +54,12 @@ public unsafe partial class DesignerShellTests
 	public void TheGraphLegendsBorderColourIsTheColourPicked()
 	{
 		rpShellWindow oShell = StartShell();
-		TimerProc fAnswer = (h, m, id, t) =>
+		try
 		{
-			for (void* hTop = W.GetWindow(oShell.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, GW_HWNDNEXT))
+			Answering(oShell, "WIN32STUB_COLORDIALOG", "0,128,255", (h, o) =>
 			{
-				if (CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop) is GraphWizardDialog && W.IsWindowEnabled(hTop))
+				void* hTop = (void*)h;
+				if (o is GraphWizardDialog && W.IsWindowEnabled(hTop))
 				{
 					var oTabs = Child<cTabControl>(hTop);
 					Vulcan.VO._winRECT r;
@@ -69,25 +69,19 @@ public unsafe partial class DesignerShellTests
 					W.SendMessage(W.GetDlgItem(((rpGWLegendDlg)oTabs.SelectedTabPage).Handle(), 107), BM_CLICK, 0, 0);
 					W.SendMessage(W.GetDlgItem(hTop, 103), BM_CLICK, 0, 0);
 				}
-			}
-		};
-		UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fAnswer));
-		Environment.SetEnvironmentVariable("WIN32STUB_COLORDIALOG", "0,128,255");
-		try
-		{
-			rpDesigner oDesign = NewReport(oShell);
-			rpBand oBody = Body(oDesign);
-			Command(oShell, ID_TOOLGRAPH);
-			Drag(oDesign, oDesign.WorkArea.Left + 20, oBody.nDevicePosition + 5, 50, 30);
-			var oGraph = Assert.IsType<rpGraph>(__Usual.ToObject(VulcanRTFuncs.Functions.ATail(oBody.aObjList)));
-			oDesign.lReportUpdated = false;
-			Assert.Equal(0xFF8000u, oGraph.oLegend.ColorOutLine.ColorRef);
+			}, () =>
+			{
+				rpDesigner oDesign = NewReport(oShell);
+				rpBand oBody = Body(oDesign);
+				Command(oShell, ID_TOOLGRAPH);
+				Drag(oDesign, oDesign.WorkArea.Left + 20, oBody.nDevicePosition + 5, 50, 30);
+				var oGraph = Assert.IsType<rpGraph>(__Usual.ToObject(VulcanRTFuncs.Functions.ATail(oBody.aObjList)));
+				oDesign.lReportUpdated = false;
+				Assert.Equal(0xFF8000u, oGraph.oLegend.ColorOutLine.ColorRef);
+			});
 		}
 		finally
 		{
-			Environment.SetEnvironmentVariable("WIN32STUB_COLORDIALOG", null);
-			W.KillTimer(null, nTimer);
-			GC.KeepAlive(fAnswer);
 			Exit(oShell);
 		}
 	}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.InteropServices;
 using CalvaVex.Classmate;
 using CalvaVex.ReportPro3;
 using Vulcan;
@@ -99,15 +98,11 @@ public unsafe partial class DesignerShellTests
 			Assert.False(Enabled(oShell, ID_DELETESECTION));
 			// Report > Add Section...: a standard section, triggered, over the table, its trigger typed in the builder
 			var aDone = new HashSet<IntPtr>();
-			TimerProc fAnswer = (h, m, id, t) =>
+			Answering(oShell, "WIN32STUB_FILEDIALOG", Table(), (h, oDlg) =>
 			{
-				for (void* hTop = W.GetWindow(oShell.Handle(), 0); hTop != null; hTop = W.GetWindow(hTop, GW_HWNDNEXT))
+				void* hTop = (void*)h;
+				if (W.IsWindowVisible(hTop) && W.IsWindowEnabled(hTop) && oDlg is rpDialog && aDone.Add(h))
 				{
-					cWindow oDlg = CalvaVex_Classmate_Gui.Functions.WindowObjectFromHandle((IntPtr)hTop);
-					if (!W.IsWindowVisible(hTop) || !W.IsWindowEnabled(hTop) || !(oDlg is rpDialog) || !aDone.Add((IntPtr)hTop))
-					{
-						continue;
-					}
 					if (oDlg is rpSectionTypeDlg)
 					{
 						((cListBox)Children(hTop).First(o => o is cListBox)).CurrentItemValue = 4859;    // standard section
@@ -124,19 +119,7 @@ public unsafe partial class DesignerShellTests
 						oBuilder.OkBtn();
 					}
 				}
-			};
-			UIntPtr nTimer = W.SetTimer(null, UIntPtr.Zero, 50, (void*)Marshal.GetFunctionPointerForDelegate(fAnswer));
-			Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", Table());
-			try
-			{
-				Command(oShell, ID_ADDSECTION);
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("WIN32STUB_FILEDIALOG", null);
-				W.KillTimer(null, nTimer);
-				GC.KeepAlive(fAnswer);
-			}
+			}, () => Command(oShell, ID_ADDSECTION));
 			Assert.NotNull(oDesign.Section.oParSection);
 			Assert.True(Enabled(oShell, ID_TRIGGER));
 			Assert.True(Enabled(oShell, ID_DELETESECTION));
