@@ -107,7 +107,7 @@ namespace ValleVan.Tools {
                     session.Open(sessionOptions);
                     RemoteDirectoryInfo directory = session.ListDirectory(RemotePath);
                     foreach (RemoteFileInfo fileInfo in directory.Files) {
-                        if (!fileInfo.IsDirectory) result.Add(new SimpleFtpFile(fileInfo.Name, fileInfo.Length32, fileInfo.LastWriteTime));
+                        if (!fileInfo.IsDirectory) result.Add(new SimpleFtpFile(fileInfo.Name, fileInfo.Length, fileInfo.LastWriteTime));
                     }
                     session.Close();
                 }

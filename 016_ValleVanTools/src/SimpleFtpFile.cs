@@ -7,7 +7,7 @@ namespace ValleVan.Tools {
         public SimpleFtpFile() {
         }
 
-        public SimpleFtpFile(string name, int length, DateTime lastAccess) {
+        public SimpleFtpFile(string name, long length, DateTime lastAccess) {
             Name = name;
             Size = length;
             Timestamp = lastAccess;
@@ -15,7 +15,7 @@ namespace ValleVan.Tools {
 
         public string Name { get; protected set; }
         public DateTime Timestamp { get; protected set; }
-        public int Size { get; protected set; }
+        public long Size { get; protected set; }
 
         public bool Parse(string fileDetails) {
             bool result = false;
@@ -27,7 +27,7 @@ namespace ValleVan.Tools {
             //-rwx-wx-wx   1 user group           5254 Oct 14 15:04 file.txt
             if (!fileDetails.StartsWith("-")) return result;
             string[] nodes = fileDetails.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            int filesize = -1;
+            long filesize = -1;
             int day = 0;
             int month = 0;
             int year = 0;
@@ -54,7 +54,7 @@ namespace ValleVan.Tools {
                     Size = filesize;
                     month = MapMonthName(nodes[x].ToUpper());
                 } else
-                if (!int.TryParse(nodes[x], out filesize)) filesize = -1;
+                if (!long.TryParse(nodes[x], out filesize)) filesize = -1;
             }
             //  Size Day month Year
             result = filename.Length > 0 && month > 0 && day > 0 && year > 0;

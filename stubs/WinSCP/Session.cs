@@ -35,7 +35,6 @@ namespace WinSCP
         public string Name { get; internal set; }
         public bool IsDirectory { get; internal set; }
         public long Length { get; internal set; }
-        public int Length32 { get { return (int)Length; } }
         public DateTime LastWriteTime { get; internal set; }
     }
 

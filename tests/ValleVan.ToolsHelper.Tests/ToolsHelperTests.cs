@@ -127,6 +127,10 @@ public class ToolsHelperTests : IDisposable
                 Assert.Equal("OK", File.ReadAllText(P("recv.res")));
                 Assert.Equal("Lieferschein", File.ReadAllText(Path.Combine(back, "lfs.txt")));
                 Assert.False(File.Exists(Path.Combine(server, "lfs.txt")));
+
+                // A file over 2 GB (sparse) is listed with its full size.
+                using (var big = File.Create(Path.Combine(server, "big.mpg"))) big.SetLength(3L << 30);
+                Assert.StartsWith("big.mpg\t3221225472\t", new ValleVan.Tools.SimpleFtp("127.0.0.1:" + port, "u", "p").GetFileListVO());
             }
             finally { ftp.Kill(); }
         }
