@@ -170,27 +170,23 @@ namespace CalvaVex.Classmate {
 		int DragEnter(
 			void *pDataObject, 
 			uint grfKeyState, 
-			int X, 
-			int Y, 
+			Vulcan.VO._winPOINT pt, 
 			uint *pdwEffect);
 
 		[PreserveSig] unsafe
 		int DragOver(
 			uint grfKeyState, 
-			int X, 
-			int Y, 
+			Vulcan.VO._winPOINT pt, 
 			uint *pdwEffect);
 
 		[PreserveSig] unsafe
-		int DragLeave(
-			void *pReserved);
+		int DragLeave();
 
 		[PreserveSig] unsafe
 		int Drop(
 			void *pDataObject, 
 			uint grfKeyState, 
-			int X, 
-			int Y, 
+			Vulcan.VO._winPOINT pt, 
 			uint *pdwEffect);
 	}
 
