@@ -381,6 +381,21 @@ namespace ValleVan.DatabaseLibrary
                 case DbType.Decimal:
                     sd.Append("NUMERIC");
                     break;
+                case DbType.Boolean:
+                    sd.Append("LOGICAL");
+                    break;
+                case DbType.Int16:
+                    sd.Append("SHORT");
+                    break;
+                case DbType.DateTime:
+                    sd.Append("TIMESTAMP");
+                    break;
+                case DbType.Currency:
+                    sd.Append("MONEY");
+                    break;
+                case DbType.Object:
+                    sd.Append("MEMO");
+                    break;
                 default:
                     sd.Append(field.Type.ToString());
                     break;

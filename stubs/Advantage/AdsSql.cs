@@ -18,7 +18,7 @@ namespace Advantage.Data.Provider
         static readonly Dictionary<string, string> SystemViews = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             ["columns"] = "SELECT column_name::text AS name, table_name::text AS parent, (CASE data_type WHEN 'boolean' THEN 1 WHEN 'numeric' THEN 2 " +
-                "WHEN 'date' THEN 3 WHEN 'bytea' THEN 6 WHEN 'double precision' THEN 10 WHEN 'integer' THEN 11 WHEN 'smallint' THEN 12 " +
+                "WHEN 'date' THEN 3 WHEN 'bytea' THEN 6 WHEN 'double precision' THEN 10 WHEN 'integer' THEN 11 WHEN 'smallint' THEN 12 WHEN 'text' THEN 5 " +
                 "WHEN 'timestamp without time zone' THEN 14 WHEN 'money' THEN 18 WHEN 'bigint' THEN 21 ELSE 4 END)::smallint AS field_type, " +
                 "(CASE data_type WHEN 'boolean' THEN 1 WHEN 'numeric' THEN coalesce(numeric_precision, 0) WHEN 'date' THEN 4 WHEN 'integer' THEN 4 " +
                 "WHEN 'smallint' THEN 2 WHEN 'bigint' THEN 8 WHEN 'double precision' THEN 8 WHEN 'timestamp without time zone' THEN 8 " +
@@ -136,9 +136,10 @@ namespace Advantage.Data.Provider
         {
             s = Regex.Replace(s, @"\bCICHAR\b", "VARCHAR", RegexOptions.IgnoreCase);
             s = Regex.Replace(s, @"\bCONSTRAINT\s+NOT\s+NULL\b", "NOT NULL", RegexOptions.IgnoreCase);
-            s = Regex.Replace(s, @"\bDateTime\b", "TIMESTAMP");
+            s = Regex.Replace(s, @"\bLOGICAL\b", "BOOLEAN", RegexOptions.IgnoreCase);
+            s = Regex.Replace(s, @"\bMEMO\b", "TEXT", RegexOptions.IgnoreCase);
             s = Regex.Replace(s, @"\bDouble\b", "DOUBLE PRECISION");
-            s = Regex.Replace(s, @"\bInt16\b", "SMALLINT");
+            s = Regex.Replace(s, @"\bSHORT\b", "SMALLINT", RegexOptions.IgnoreCase);
             return Regex.Replace(s, @"\bInt64\b", "BIGINT");
         }
 

@@ -17,6 +17,10 @@ namespace ValleVan.DRT.Tests
             t.Fields.Add(new FieldDefinition("name", DbType.String, nameLength, 0));
             t.Fields.Add(umsatz == DbType.Decimal ? new FieldDefinition("umsatz", DbType.Decimal, 10, 2) : new FieldDefinition("umsatz", DbType.Int32, 4, 0));
             if (ort) t.Fields.Add(new FieldDefinition("ort", DbType.String, 20, 0));
+            t.Fields.Add(new FieldDefinition("seit", DbType.DateTime, 8, 0));
+            t.Fields.Add(new FieldDefinition("stufe", DbType.Int16, 2, 0));
+            t.Fields.Add(new FieldDefinition("notiz", DbType.Object, 0, 0));
+            t.Fields.Add(new FieldDefinition("preis", DbType.Currency, 0, 0));
             t.Indixes.Add(new IndexDefinition { IndexName = "kunden_name", IndexValue = "name", IsUnique = true });
             dd.TableDefinitions.Add(t);
             return dd;
@@ -27,6 +31,9 @@ namespace ValleVan.DRT.Tests
             return string.Join(" ", td.Fields.Select(f => f.Name + ":" + f.Type + "(" + f.Length + "," + f.DecimalLength + ")" + (f.PrimaryKey ? "PK" : "") + (f.IsNullable ? "" : "!")))
                 + " / " + string.Join(" ", td.Indixes.Select(i => i.IndexName + "(" + i.IndexValue + ")" + (i.IsUnique ? "U" : "") + (i.IsASC ? "" : "D")));
         }
+
+        // Timestamp, short integer, memo and money columns, created and backed up with the others.
+        const string Typed = " seit:DateTime(8,0) stufe:Int16(2,0) notiz:Object(0,0) preis:Currency(0,0)";
 
         [Fact]
         public void CheckDatabaseCreatesTablesThenAltersChangedColumnsKeepingTheData()
@@ -43,7 +50,7 @@ namespace ValleVan.DRT.Tests
 
                 Assert.True(File.Exists(db.Dir + "kd"));
                 AdsConnection conn = controller.GetConnection(dd, "adssys", dd.MasterPassword);
-                Assert.Equal("nr:Int32(4,0)PK! name:String(30,0) umsatz:Decimal(10,2) / kunden_name(name)U", Describe(builder.GetTableDefinition(conn, "kunden")));
+                Assert.Equal("nr:Int32(4,0)PK! name:String(30,0) umsatz:Decimal(10,2)" + Typed + " / kunden_name(name)U", Describe(builder.GetTableDefinition(conn, "kunden")));
                 AdsCommand insert = conn.CreateCommand();
                 insert.CommandText = "INSERT INTO kunden (nr, name, umsatz) VALUES (:nr, :name, :umsatz)";
                 insert.Parameters.Add(new AdsParameter("nr", 1));
@@ -56,7 +63,7 @@ namespace ValleVan.DRT.Tests
                 controller.CheckDatabase(changed);
                 controller.CheckDatabase(changed);
 
-                Assert.Equal("nr:Int32(4,0)PK! name:String(40,0) umsatz_decimal:Decimal(10,2) umsatz:Int32(4,0) ort:String(20,0) / kunden_name(name)U",
+                Assert.Equal("nr:Int32(4,0)PK! name:String(40,0) umsatz_decimal:Decimal(10,2)" + Typed + " umsatz:Int32(4,0) ort:String(20,0) / kunden_name(name)U",
                     Describe(builder.GetTableDefinition(conn, "kunden")));
                 AdsCommand read = conn.CreateCommand();
                 read.CommandText = "SELECT name, umsatz_decimal FROM kunden";
